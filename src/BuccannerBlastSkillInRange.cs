@@ -1,0 +1,65 @@
+using MEC;
+using UnityEngine;
+/// <summary>
+/// On every TimetoActiveSkill-th call, with chance RateActiveSkill and only while target is set, it
+/// plays the sound and spawns the skill effect.
+/// </summary>
+public class BuccannerBlastSkillInRange : SkillBaseController
+{
+    public Vector3 OffsetNotActive;
+
+    [Header("Setting")]
+    public float ActiveTime;
+
+    public float DelayTimeActiveEffect;
+
+    public Character root;
+    [Header("Rate")]
+    [Range(0, 100)]
+    public float RateActiveSkill;  //Ti le active skill
+    public GameObject LazeBeam;
+    public float TimeDelayCreateLazeBeam;
+    public Vector3 offsetCreateLazeBeam;
+    private Transform target;    
+    public override void Active(CharacterData.KindOfEnemy kindOfEnemy)
+    {
+        if (ActiveSkillPercent == 0)
+        {
+            // A zero percent disables the skill and avoids dividing by zero.
+            return;
+        }
+        TimetoActiveSkill = (int)(100 / ActiveSkillPercent);
+        if (++t == TimetoActiveSkill)
+        {
+            if (UltiGenerics.RandomMinTwice(RateActiveSkill))
+            {
+                t = 0;
+                if (target != null)
+                {
+                    if (audioClip != null)
+                    {
+                        Singleton<SoundManager>.Instance.PlaySound(audioClip, transform.position);
+                    }
+                    if (SkillEffect != null)
+                    {
+                        if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
+                        {
+                            Instantiate(SkillEffect, transform.position + OffSetVector, Quaternion.identity);
+                            
+                        }
+                        else
+                        {
+                            // The enemy-side effect is mirrored by turning 180° around Y.
+                            Instantiate(SkillEffect, transform.position + OffSetVector, Quaternion.Euler(0f, 180f, 0f));
+                            
+                        }
+                    }
+
+                }
+            }
+
+
+            }
+
+    }
+}

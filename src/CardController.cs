@@ -1,0 +1,143 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Random = System.Random;
+
+public class CardController : MonoBehaviour
+{
+    public GameObject RootFindCardCollection;
+    [HideInInspector]
+    public CardButtonController[] _cardButtonControllerArray;
+    private void Awake()
+    {
+        if(RootFindCardCollection)
+        {
+            _cardButtonControllerArray = RootFindCardCollection.GetComponentsInChildren<CardButtonController>();
+        }
+    }
+
+    private int t;
+    public void Initialization()
+    {
+        // t counts the buttons that were filled. The array needs at least one button per owned
+        // card, or indexing runs past its end.
+        t = 0;
+        foreach (var enemyID in Gamemanager.Instance.UserData.EnemyUserData)
+        {
+            int targetCard = 0;
+            // The entry at index EnemyLevel holds the cards needed for the next upgrade. Past the
+            // last level, targetCard stays 0 and the card shows as fully upgraded.
+            if (enemyID.Value.EnemyLevel < Gamemanager.Instance.DatalevelEnemy[enemyID.Value.EnemyId].Count)
+            {
+                targetCard = (int)(Gamemanager.Instance.DatalevelEnemy[enemyID.Value.EnemyId][enemyID.Value.EnemyLevel].cardUpgrade);
+            }
+            
+            _cardButtonControllerArray[t].SetUpDataCardInfomation(enemyID.Value.EnemyLevel, enemyID.Value.EnemyId,
+                enemyID.Value.EnemyCard, targetCard,
+                (int)Gamemanager.Instance.Enemydata[enemyID.Value.EnemyId].Mana, enemyID.Value.Type, Gamemanager.Instance.Enemydata[enemyID.Value.EnemyId].TypeHero);
+            _cardButtonControllerArray[t].ActiveBlackBG();
+            
+            _cardButtonControllerArray[t].gameObject.SetActive(true);
+            t++;
+
+        }
+
+        // Leftover buttons are hidden so no stale card stays visible.
+        for (int i = t; i < _cardButtonControllerArray.Length; i++)
+        {
+            _cardButtonControllerArray[i].gameObject.SetActive(false);
+        }
+    }
+
+    public void SetUp(int index, int enemyId, bool active= true)
+    {
+        if (!active)
+        {
+            _cardButtonControllerArray[index].gameObject.SetActive(false);
+            
+        }
+        else
+        {
+            var enemyData = Gamemanager.Instance.UserData.EnemyUserData[enemyId];
+            int targetCard = 0;
+            if (enemyData.EnemyLevel < Gamemanager.Instance.DatalevelEnemy[enemyData.EnemyId].Count)
+            {
+                targetCard = (int)(Gamemanager.Instance.DatalevelEnemy[enemyData.EnemyId][enemyData.EnemyLevel].cardUpgrade);
+            }
+            // Unlike Initialization, this neither refreshes the dimming nor activates the button.
+            _cardButtonControllerArray[index].SetUpDataCardInfomation(enemyData.EnemyLevel, enemyData.EnemyId, enemyData.EnemyCard, targetCard, (int)Gamemanager.Instance.Enemydata[enemyId].Mana, enemyData.Type, enemyData.TypeHero);
+            
+        }
+    }
+
+    public void AddCard(int enemyId)
+    {
+    }
+
+    public void UpdateData(int enemyId)
+    {
+    }
+
+    public void UpdateData(int index, int enemyId, int currentCard, int enemyLevel, int targetCard)
+    {
+            _cardButtonControllerArray[index].SetUpDataCardInfomation(enemyLevel, enemyId,
+                currentCard, targetCard,
+                (int) Gamemanager.Instance.Enemydata[enemyId].Mana, Gamemanager.Instance.UserData.EnemyUserData[enemyId].Type, Gamemanager.Instance.UserData.EnemyUserData[enemyId].TypeHero);
+    }
+
+    public void UpdateBlackBg(int enemyId, bool active)
+    {
+        // Only the first t buttons hold current data. The search stops at the first match, so each
+        // enemy id is expected on one button only.
+        for (int i = 0; i < t; i++)
+        {
+            if (_cardButtonControllerArray[i].Infomation.EnemyId == enemyId)
+            {
+                _cardButtonControllerArray[i].ActiveBlackBG(active);
+                break;
+            }
+        }
+    }
+
+    public List<int> GetButtonIdInBattleDeck(int enemyId, float width, float height, float x, float y)
+    {
+        var triggerCardIndex = new List<int>();
+        int length = _cardButtonControllerArray.Length;
+        // This scans every button, hidden ones included, and skips the card being dragged.
+        for (int i = 0; i < length; i++)
+        {
+            if (enemyId != _cardButtonControllerArray[i].Infomation.EnemyId)
+            {
+                // The hit test uses the parent slot's local position, not the button's own.
+                if (IsTrigger(x, y, _cardButtonControllerArray[i].transform.parent.GetComponent<RectTransform>().localPosition, width, height))
+                {
+                    triggerCardIndex.Add(i);
+                }
+            }
+        }
+
+        return triggerCardIndex;
+    }
+
+    public bool IsTrigger(float x, float y, Vector2 targetPosition, float width, float height)
+    {
+        // A hit means both axis distances are at most 45, a 90×90 square centred on the slot.
+        // Example: x = 100 against slot x = 140 gives 40, which is a hit.
+        if (Mathf.Abs(x - targetPosition.x) <= 45f  && Mathf.Abs(y - targetPosition.y) <= 45f)
+        {
+            return true;
+        }
+        return false;
+    }
+
+    public void SetData(int enemyId, int index)
+    {
+        var enemyData = Gamemanager.Instance.UserData.EnemyUserData[enemyId];
+        int targetCard = 0;
+        if (enemyData.EnemyLevel < Gamemanager.Instance.DatalevelEnemy[enemyId].Count)
+        {
+            targetCard = (int)(Gamemanager.Instance.DatalevelEnemy[enemyId][enemyData.EnemyLevel].cardUpgrade);
+        }
+        _cardButtonControllerArray[index].SetUpDataCardInfomation(enemyData.EnemyLevel, enemyData.EnemyId, enemyData.EnemyCard, targetCard, (int)Gamemanager.Instance.Enemydata[enemyData.EnemyId].Mana, enemyData.Type, enemyData.TypeHero);
+        
+    }
+}

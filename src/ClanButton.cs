@@ -1,0 +1,63 @@
+using DG.Tweening;
+using MEC;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ClanButton : MonoBehaviour
+{
+    public TextController TextClan;
+    public float timeDelayShow;
+    public Button btn;
+    public DOTweenAnimation DotAnim;
+
+
+
+    private void Start()
+    {
+        Init();
+    }
+
+    public void Init()
+    {
+        btn.onClick.RemoveAllListeners();
+        btn.onClick.AddListener(TaskOnClick);
+    }
+
+    /// <summary>
+    /// Ignored while StaticDatagame.IsFinishTouch is false, or when index 5 is already current.
+    /// </summary>
+    public void TaskOnClick()
+    {
+        if (StaticDatagame.IsFinishTouch == false)
+        {
+            return;
+        }
+        if (Singleton<GuiMenuController>.Instance.CurrentIndex == 5)
+            return;
+        DotAnim.DORestart(false);
+        // Uses the outgoing index, so this must run before CurrentIndex is set to 5.
+        Singleton<GuiMenuController>.Instance.DisableCanvas(Singleton<GuiMenuController>.Instance.CurrentIndex);
+        Singleton<GuiMenuController>.Instance.WorldMapScrollview.SetActive(false);
+        Singleton<GuiMenuController>.Instance.ButtonControllerArea.GetComponent<DOTweenAnimation>().DORestartById("punpunposbtncontroller");
+        Singleton<GuiMenuController>.Instance.InfomationUserController.GetComponent<DOTweenAnimation>()
+            .DORestartById("puninfomationdata");
+        // The background is hidden only after timeDelayShow. CurrentIndex changes immediately, so
+        // repeat taps during the delay return early.
+        Timing.CallDelayed(timeDelayShow, () =>
+        {
+            Singleton<GuiMenuController>.Instance.CanvasMainBackground.SetActive(false);
+            Singleton<GuiMenuController>.Instance.Arena.gameObject.SetActive(true);
+        });
+        Singleton<GuiMenuController>.Instance.CurrentIndex = 5;
+    }
+
+    public void ResetScale(float scale)
+    {
+        transform.localScale = new Vector3(scale, scale, 1);
+    }
+
+    public void SetInteracable(bool _interacable)
+    {
+        btn.interactable = _interacable;
+    }
+}

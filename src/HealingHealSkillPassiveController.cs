@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Stores;
+
+/// <summary>
+/// Active does nothing here. GetTarget is what finds an ally within MinLengthtoActive.
+/// </summary>
+public class HealingHealSkillPassiveController : SkillPassiveBaseController
+{
+    [Tooltip("Same value properti MinLenghtActive Of Skill HealthTarget")]
+    public float MinLengthtoActive;
+
+    public override void Active(CharacterData.KindOfEnemy kindOfEnemy)
+    {
+    }
+
+    /// <summary>
+    /// Each entry in target is a key into the side's position dictionary. Units tagged
+    /// BuffSupporter and towers are skipped. Returns null when nothing qualifies.
+    /// </summary>
+    public Transform GetTarget(List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
+    {
+        Transform _tranform = transform;
+        List<Transform> _tempList = new List<Transform>();
+        if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
+        {
+            foreach (var _target in target)
+            {
+                foreach (Transform item in Singleton<Gamemanager>.Instance.EnemyDataPosition[_target])
+                {
+                    if (item.gameObject.tag != "BuffSupporter" &&
+                        item.gameObject.tag != StaticDatagame.TowerTag && 
+                        (Value(transform.position, item.position) < MinLengthtoActive))
+                    {
+                        _tempList.Add(item);
+                    }
+                }
+            }
+        }
+        else if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
+        {
+            foreach (var _target in target)
+            {
+                foreach (Transform item in Singleton<Gamemanager>.Instance.PlayerDataPosition[_target])
+                {
+                    if (item.gameObject.tag != "BuffSupporter" &&
+                        item.gameObject.tag != StaticDatagame.TowerTag && 
+                        (Value(transform.position, item.position) < MinLengthtoActive))
+                    {
+                        _tempList.Add(item);
+                    }
+                }
+            }
+        }
+
+        if (_tempList.Count == 0)
+        {
+            return null;
+        }
+
+        // Sorting descending and taking Last picks the smallest Value. Sorting uses local
+        // positions, while the range filter above uses world positions. Among ties, the last unit
+        // added wins.
+        _tempList = _tempList.OrderByDescending(foo => Value(foo.localPosition, _tranform.localPosition)).ToList();
+        return _tempList.Last();
+    }
+}

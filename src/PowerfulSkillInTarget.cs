@@ -1,0 +1,142 @@
+using System.Linq;
+using UnityEngine;
+using MEC;
+
+/// <summary>
+/// Buffs one randomly chosen same-side character near the caster, never root or a Tower.
+/// </summary>
+public class PowerfulSkillInTarget : SkillBaseController
+{
+    [Header("Setting")]
+    public float MinLengthtoActive;
+    public float ActiveTime;
+    public Vector3 OffsetNotActive;
+    [Range(0, 100)]
+    public float RateActiveSkill;
+    [Header("Increase")]
+    public bool isIncreaseDame;
+    public bool isIncreaseMoveSpeed;
+    public bool isincreaseAttackSpeed;
+    [Range(0, 100)]
+    public float IncreaseDamageRate;
+    [Range(0, 100)]
+    public float IncreaseMoveSpeed;
+    [Range(0, 100)]
+    public float IncreaseAttackSpeed;
+    [Range(0, 90)]
+    public float DecreaseCooldown;
+    public bool isDecreaseCooldownAttackSpeed;
+    public float DelayTimeActiveEffect;
+    public Character root;
+    public override void Active(CharacterData.KindOfEnemy kindOfEnemy)
+    {
+        if (ActiveSkillPercent == 0)
+        {
+            return;
+        }
+        TimetoActiveSkill = (int)((100.0f / ActiveSkillPercent));
+        t++;
+        if (t == TimetoActiveSkill && UltiGenerics.RandomMinTwice(RateActiveSkill))
+        {
+            t = 0;
+            // The local Target shadows the field; this.Target holds the registry keys.
+            var Target = GetTarget(this.Target, kindOfEnemy);
+            if (Target != null)
+            {
+                if (audioClip != null)
+                {
+                    Singleton<SoundManager>.Instance.PlaySound(audioClip, transform.position);
+                }
+                if (SkillEffect != null)
+                {
+                    if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
+                    {
+                        // The caster effect here is neither parented nor named.
+                        Instantiate(SkillEffect, transform.position + OffSetVector, Quaternion.identity);
+                    }
+                    else
+                    {
+                        Instantiate(SkillEffect, transform.position + OffSetVector, Quaternion.Euler(0, 180, 0));
+                    }
+                }
+                Target.gameObject.GetComponent<PowerfulSkillController>().Active(ActiveTime, IncreaseDamageRate, kindOfEnemy, IncreaseMoveSpeed, IncreaseAttackSpeed, isIncreaseDame, isIncreaseMoveSpeed, isincreaseAttackSpeed, isDecreaseCooldownAttackSpeed, DecreaseCooldown);
+                if (SkillEffectOnTarget != null)
+                {
+                    if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
+                    {
+
+                        // The on-target effect is named "powerful" so the target's
+                        // PowerfulSkillController finds it when the buff is reapplied or its
+                        // status is cleared early.
+                        Timing.CallDelayed(DelayTimeActiveEffect, () =>
+                        {
+                            var go = Instantiate(SkillEffectOnTarget, Target.GetComponent<HealthBar>().HealthBarOffset + Target.position + OffSetVectorOnTarget, Quaternion.identity) as GameObject;
+                            go.name = "powerful";
+                            go.transform.SetParent(Target, true);
+                        });
+                    }
+                    else
+                    {
+
+                        Timing.CallDelayed(DelayTimeActiveEffect, () =>
+                        {
+                            var go = Instantiate(SkillEffectOnTarget, Target.position + Target.GetComponent<HealthBar>().HealthBarOffset + OffSetVectorOnTarget, Quaternion.Euler(0, 180, 0)) as GameObject;
+                            go.name = "powerful";
+                            go.transform.SetParent(Target, true);
+                        });                        
+                    }
+                }
+            }
+        }
+    }
+    protected override Transform GetTarget(System.Collections.Generic.List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
+    {
+        Transform _tranform = this.transform;
+        System.Collections.Generic.List<Transform> listTransform = new System.Collections.Generic.List<Transform>();
+
+        if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
+        {
+
+            foreach (var _target in target)
+            {
+                foreach (var _target_location in Gamemanager.Instance.EnemyDataPosition[_target])
+                {
+					float length = Value (transform.position, _target_location.position);
+					// Excluding root keeps the caster from buffing itself.
+					bool conditionCheck = (length < MinLengthtoActive) && (_target_location != root.transform);
+                    if (conditionCheck && _target_location.gameObject.tag != StaticDatagame.TowerTag)
+                    {
+                        listTransform.Add(_target_location);
+
+                    }
+                }
+            }
+        }
+        else if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
+        {
+            foreach (var _target in target)
+            {
+
+                foreach (var _target_location in Gamemanager.Instance.PlayerDataPosition[_target])
+                {
+					float length = Value (transform.position, _target_location.position);
+					bool conditionCheck = (length < MinLengthtoActive) && (_target_location != root.transform);
+					if (conditionCheck && _target_location.gameObject.tag != StaticDatagame.TowerTag)
+                    {
+                        listTransform.Add(_target_location);
+
+                    }
+                }
+            }
+        }
+        if (listTransform.Count == 0)
+        {
+            return null;
+        }
+        listTransform = listTransform.OrderByDescending(foo => Value(foo.localPosition, _tranform.localPosition)).ToList();
+        // The int overload of Random.Range excludes its max, so the index stays within 0 to
+        // Count-1. The empty check above guarantees Count is at least 1.
+        int random = Random.Range(0, listTransform.Count);
+        return listTransform[random];
+    }
+}

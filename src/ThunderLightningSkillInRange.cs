@@ -1,0 +1,197 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DG.Tweening;
+using MovementOverTime;
+using UnityEngine;
+
+
+/// <summary>
+/// Casts chained lightning from root at the nearest opposing unit in range, plus one more unit from
+/// the same range.
+/// </summary>
+public class ThunderLightningSkillInRange : SkillBaseController
+{
+    [Header("Setting")]
+    public float ActiveTime;
+    public float DelayTimeActive;
+    public float TimeFrozen;
+    public float DelayTimeActiveEffect;
+    public float RateCastingAttack;
+    [Header("Setting Beffore Active")]
+    public float DistanceAffect;
+    public int CountObjectAffect;
+    public float DameReductionAffect;
+    public GameObject ThunderLightning;
+    public Character root;
+    public GameObject Lightning;
+    Transform target2;
+    public override void Active(CharacterData.KindOfEnemy kindOfEnemy)
+    {
+        if (ActiveSkillPercent == 0)
+        {
+            return;
+        }
+        // A value of 25 gives 4, so a cast starts on every 4th call. t resets on each match
+        // because there is no random roll here.
+        TimetoActiveSkill = (int)(100 / ActiveSkillPercent);
+        t++;
+        if (t == TimetoActiveSkill)
+        {
+            t = 0;
+            // GetTarget also refreshes target2 as a side effect, so it must run before the Active
+            // call below reads target2.
+            Transform target = GetTarget(Target, kindOfEnemy);
+            if (target != null)
+            {
+                if (audioClip != null)
+                {
+                    SoundManager.Instance.PlaySound(audioClip, transform.position);
+                }
+              
+
+
+                if (SkillEffect != null)
+                {
+                    if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
+                    {
+                        try
+                        {
+                            MEC.Timing.CallDelayed(DelayTimeActiveEffect, () =>
+                            {
+                                GameObject go1 = Instantiate(SkillEffect, transform.position + OffSetVector, Quaternion.identity);
+                                go1.name = "StartThunder";
+                                go1.transform.SetParent(root.transform, true);
+
+                                // The caster effect is removed ActiveTime - 0.15 s after it
+                                // appears.
+                                MEC.Timing.CallDelayed(ActiveTime - 0.15f, () =>
+                                {
+                                    Destroy(go1);
+                                });
+                            });
+                        }
+                        catch (Exception e)
+                        {
+
+                        }
+                    }
+                    else
+                    {
+                        try
+                        {
+                            MEC.Timing.CallDelayed(DelayTimeActiveEffect, () =>
+                            {
+                                GameObject go1 = Instantiate(SkillEffect, transform.position + OffSetVector, Quaternion.Euler(0, 0, 0));
+                                go1.name = "StartThunder";
+                                go1.transform.SetParent(root.transform, true);
+                                MEC.Timing.CallDelayed(ActiveTime - 0.15f, () =>
+                                {
+                                    Destroy(go1);
+                                });
+                            });
+                        }
+                        catch (Exception e)
+                        {
+
+                        }
+                    }
+                }
+                // root must carry a ThunderLightningSkillController. CountObjectAffect is widened
+                // to float here.
+                root.GetComponent<ThunderLightningSkillController>().Active(ActiveTime, kindOfEnemy,
+                    RateCastingAttack, DistanceAffect, CountObjectAffect, DameReductionAffect,
+                        ThunderLightning, Lightning, target, DelayTimeActive, TimeFrozen, target2);
+                
+                // The target must have a HealthBar. The effect is placed at the bar offset plus
+                // OffSetVectorOnTarget and follows the target.
+                if (SkillEffectOnTarget != null)
+                {
+                    if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
+                    {
+                        MEC.Timing.CallDelayed(DelayTimeActiveEffect, () =>
+                        {
+                            GameObject go1 = Instantiate(SkillEffectOnTarget,
+                                target.GetComponent<HealthBar>().HealthBarOffset + target.position + OffSetVectorOnTarget,
+                                Quaternion.identity);
+                            go1.transform.SetParent(target, true);
+                            go1.name = "Thunder";
+                            MEC.Timing.CallDelayed(ActiveTime - .1f, () =>
+                            {
+                                Destroy(go1);
+                            });
+                        });
+                    }
+                    else
+                    {
+                        MEC.Timing.CallDelayed(DelayTimeActiveEffect, () =>
+                        {
+                            GameObject go1 = Instantiate(SkillEffectOnTarget,
+                                target.position + target.GetComponent<HealthBar>().HealthBarOffset+ OffSetVectorOnTarget,
+                                Quaternion.Euler(0, 180, 0));
+                            go1.transform.SetParent(target, true);
+                            go1.name = "Thunder";
+                            MEC.Timing.CallDelayed(ActiveTime - .1f, () =>
+                            {
+                                Destroy(go1);
+                            });
+                        });
+                    }
+                }
+            }
+        }
+    }
+
+
+    /// <summary>
+    /// Same range search as the teleport skill. It also picks target2 from the in-range list.
+    /// </summary>
+    protected override Transform GetTarget(List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
+    {
+        Transform _tranform = transform;
+        List<Transform> ListObject = new List<Transform>();
+        if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
+        {
+            foreach (var item in target)
+            {
+                // Every name in target must be a key of the position dictionary, or the lookup
+                // throws.
+                foreach (var inventory in Gamemanager.Instance.EnemyDataPosition[item])
+                {
+                    float Distance = Value(inventory.position, _tranform.position);
+                    if (Distance <= GetTargetListRange)
+                    {
+                        ListObject.Add(inventory);
+                    }
+                }
+            }
+        }
+        else if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
+        {
+            foreach (var item in target)
+            {
+                foreach (var inventory in Gamemanager.Instance.PlayerDataPosition[item])
+                {
+                    float Distance = Value(inventory.position, _tranform.position);
+                    if (Distance <= GetTargetListRange)
+                    {
+                        ListObject.Add(inventory);
+                    }
+                }
+            }
+        }
+        if (ListObject.Count == 0)
+        {
+            return null;
+        }
+        else
+        {
+
+            ListObject = ListObject.OrderByDescending(foo => Value(foo.localPosition, _tranform.localPosition)).ToList();
+            // target2 is recomputed on every search from the nearest unit and the same list.
+            target2 = UltiGenerics.GetTransformDiffirent(ListObject.Last(),ListObject);
+            return ListObject.Last();
+        }
+    }
+
+}

@@ -1,0 +1,153 @@
+using System.Collections.Generic;
+using UnityEngine;
+using System.Linq;
+using MEC;
+
+
+/// <summary>
+/// On every Nth call, with a random roll, changes the shape of the nearest foe in range for
+/// ActiveTime seconds.
+/// </summary>
+public class TransformSkillInTarget : SkillBaseController
+{
+    public Vector3 OffsetNotActive;
+    [Header("Setting")]
+    public float ActiveTime;
+    public float DelayTimeActiveEffect;
+    public Character root;
+    [Header("Rate")]
+    [Range(0f, 100f)]
+    public float RateActiveSkill;
+
+    Transform target;
+    public override void Active(CharacterData.KindOfEnemy kindOfEnemy)
+    {
+        if (ActiveSkillPercent == 0)
+        {
+            return;
+        }
+        // N = 100 / ActiveSkillPercent, truncated. For example, 30 gives 3 and 40 gives 2. Zero
+        // returns above, before the division.
+        TimetoActiveSkill = (int)(100f / ActiveSkillPercent);
+        t++;
+        if (t == TimetoActiveSkill)
+        {
+            // RateActiveSkill is a chance from 0 to 100. t is reset only when the roll succeeds.
+            if (UltiGenerics.RandomMinTwice(RateActiveSkill))
+            {
+                t = 0;
+
+                // Null when no foe is in range, and then nothing plays.
+                target = GetTarget(Target, kindOfEnemy);
+                if (target != null)
+                {
+                    if (audioClip != null)
+                    {
+                        Singleton<SoundManager>.Instance.PlaySound(audioClip, transform.position);
+                    }
+
+                    if (SkillEffect != null)
+                    {
+                        if (kindOfEnemy == CharacterData.KindOfEnemy.Character)
+                        {
+                            Instantiate(SkillEffect, transform.position + OffSetVector, Quaternion.identity);
+                        }
+                        else
+                        {
+                            // Enemy-side effects are turned 180° around Y so they face the other
+                            // way.
+                            Instantiate(SkillEffect, transform.position + OffSetVector, Quaternion.Euler(0, 180, 0));
+                        }
+                    }
+                    if (kindOfEnemy == CharacterData.KindOfEnemy.Character)
+                    {
+                        target.gameObject.GetComponent<TransformSkillController>().Active(ActiveTime, kindOfEnemy);
+                    }
+                    else
+                    {
+                        target.gameObject.GetComponent<TransformSkillController>().Active(ActiveTime, kindOfEnemy);
+                    }
+
+                    if (SkillEffectOnTarget != null)
+                    {
+                        if (kindOfEnemy == CharacterData.KindOfEnemy.Character)
+                        {
+                            // The effect spawns after DelayTimeActiveEffect, is named
+                            // "transformshape", and is destroyed ActiveTime - 0.1 s after it
+                            // spawns.
+                            Timing.CallDelayed(DelayTimeActiveEffect, () =>
+                            {
+                                GameObject go = Instantiate(SkillEffectOnTarget, target.position + OffSetVectorOnTarget, Quaternion.identity);
+                                go.transform.SetParent(root.transform, true);
+                                go.name = "transformshape";
+                                Timing.CallDelayed(ActiveTime - 0.1f, () =>
+                                {
+                                    Destroy(go);
+                                });
+                            });
+                        }
+                        else
+                        {
+                            Timing.CallDelayed(DelayTimeActiveEffect, () =>
+                            {
+                                GameObject go = Instantiate(SkillEffectOnTarget, target.position + OffSetVectorOnTarget, Quaternion.Euler(0, 180, 0));
+                                go.transform.SetParent(root.transform, true);
+                                go.name = "transformshape";
+                                Timing.CallDelayed(ActiveTime - 0.1f, () =>
+                                {
+                                    Destroy(go);
+                                });
+                            });
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Gathers foes in the listed lanes within GetTargetListRange. The Character side picks from
+    /// enemies and the Enemy side from players. Other kinds return null.
+    /// </summary>
+    protected override Transform GetTarget(List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
+    {
+        Transform _tranform = transform;
+        List<Transform> datas = new List<Transform>();
+        if (kindOfEnemy == CharacterData.KindOfEnemy.Character)
+        {
+            foreach (string index in target)
+            {
+                foreach (var item in Gamemanager.Instance.EnemyDataPosition[index])
+                {
+                    if (Value(item.position, _tranform.position) <= GetTargetListRange)
+                    {
+                        datas.Add(item);
+                    }
+                }
+            }
+        }
+        else if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
+        {
+            foreach (string index in target)
+            {
+                foreach (var item in Gamemanager.Instance.PlayerDataPosition[index])
+                {
+                    if (Value(item.position, _tranform.position) <= GetTargetListRange)
+                    {
+                        datas.Add(item);
+                    }
+                }
+            }
+        }
+
+        if (datas.Count == 0)
+        {
+            return null;
+        }
+        // Sorted farthest first, so Last() is the nearest. The sort uses localPosition, while the
+        // range check above uses world position.
+        datas = datas.OrderByDescending((Transform foo) => Value(foo.localPosition, _tranform.localPosition)).ToList();
+        return datas.Last();
+
+    }
+}

@@ -1,0 +1,192 @@
+using System.Collections.Generic;
+using System.Linq;
+using System;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.Rendering;
+using MEC;
+using Facebook.Unity.MiniJSON;
+/// <summary>
+/// Skill that locks onto the nearest foe in range. It fires ice crystals at it repeatedly until its
+/// estimated health runs out or ActiveTime ends.
+/// </summary>
+public class WinterIcecreamSkillInTarget : SkillBaseController
+{
+    public Vector3 OffsetNotActive;
+    [Header("Setting")]
+
+    public float ActiveTime;
+    public float DelayTimeActiveEffect;
+    public float TimeBettweenTwiceAttack;
+    public Character root;
+    Transform target;
+    CoroutineHandle handle;
+
+    [Header("Rate")]
+    [Range(0, 100)]
+    public float RateActiveSkill;
+
+    // [crystal]
+    public GameObject IceCrystal;
+    public float TimeDelayCreateCrystal;
+    public Vector3 offsetCreateCrystal;
+
+    public override void Active(CharacterData.KindOfEnemy kindOfEnemy)
+    {
+        if (ActiveSkillPercent == 0f)
+        {
+            return;
+        }
+        TimetoActiveSkill = (int)(100f / ActiveSkillPercent);
+        t++;
+        if (t == TimetoActiveSkill)
+        {
+            if (UltiGenerics.RandomMinTwice(RateActiveSkill))
+            {
+                t = 0;
+
+                // Null when nothing is in range. Then nothing plays and t stays reset.
+                target = GetTarget(Target, kindOfEnemy);
+                if (target != null)
+                {
+                    if (audioClip != null)
+                    {
+                        Singleton<SoundManager>.Instance.PlaySound(audioClip, transform.position);
+
+                    }
+                    if (SkillEffect != null)
+                    {
+                        if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
+                        {
+
+                            Instantiate(SkillEffect, transform.position + OffSetVector, Quaternion.identity);
+                        }
+                        else
+                        {
+
+                            Instantiate(SkillEffect, transform.position + OffSetVector, Quaternion.Euler(0, 180, 0));
+                        }
+
+                    }
+                    // Local health estimate, read once. Only root's attack damage per tick lowers
+                    // it, not what the crystals actually deal.
+                    var _tempHealth = target.GetComponent<Character>().Data.CurrentHealth;
+                    // Every TimeBettweenTwiceAttack for ActiveTime, IceCrystal is passed to the
+                    // callback. For example, with health 250 and damage 100 the ticks leave 150,
+                    // then 50, and the third tick fires and stops, so three crystals.
+                    handle = Timing.CallPeriodically(IceCrystal, ActiveTime, TimeBettweenTwiceAttack, (GameObject iceCrystal) =>
+                    {
+                        // Unity's null check is false once the target is destroyed, which ends the
+                        // run.
+                        if (target)
+                        {
+                            target.gameObject.GetComponent<WinterIcreCreamSkillController>().Active(ActiveTime, kindOfEnemy, iceCrystal, TimeDelayCreateCrystal, offsetCreateCrystal, root);
+
+                            if (_tempHealth <= root.Data.AttackDamge)
+                            {
+                                Timing.KillCoroutines(handle);
+                            }
+                            else
+                            {
+                                _tempHealth -= root.Data.AttackDamge;
+                            }
+                        }
+                        else
+                        {
+                            Timing.KillCoroutines(handle);
+                        }
+
+                    });
+
+
+                    if (SkillEffectOnTarget != null)
+                    {
+                        if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
+                        {
+                            Timing.CallDelayed(DelayTimeActiveEffect, () =>
+                            {
+                                // Reads the target field when the callback runs, so a newer
+                                // activation in between retargets this effect.
+                                GameObject go = Instantiate(SkillEffectOnTarget, target.GetComponent<HealthBar>().HealthBarOffset + target.position + OffSetVectorOnTarget, Quaternion.identity);
+                                go.transform.SetParent(root.transform, true);
+                                go.name = ("winterCream");
+                                Timing.CallDelayed(ActiveTime - 0.1f, () =>
+                                {
+                                    Destroy(go);
+                                });
+
+                            });
+                        }
+                        else
+                        {
+                            Timing.CallDelayed(DelayTimeActiveEffect, () =>
+                            {
+                                GameObject go = Instantiate(SkillEffectOnTarget, target.position + target.GetComponent<HealthBar>().HealthBarOffset + OffSetVectorOnTarget, Quaternion.Euler(0, 180, 0));
+                                go.transform.SetParent(root.transform, true);
+                                go.name = ("winterCream");
+                                Timing.CallDelayed(ActiveTime - 0.1f, () =>
+                                {
+                                    Destroy(go);
+                                });
+                            });
+                        }
+
+
+
+                    }
+
+                }
+
+            }
+        }
+    }
+    /// <summary>
+    /// Returns the nearest foe in range: candidates are sorted by distance descending, and Last is
+    /// the closest. Filtering uses world position, while sorting uses localPosition.
+    /// </summary>
+    protected override Transform GetTarget(List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
+    {
+        Transform _tranform = transform;
+        List<Transform> _list = new List<Transform>();
+        List<Transform> _listFoo = new List<Transform>();
+        if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
+        {
+            foreach (string b in target)
+            {
+                foreach (Transform i in Singleton<Gamemanager>.Instance.EnemyDataPosition[b])
+                {
+                    if (Value(i.position, _tranform.position) <= GetTargetListRange)
+                    {
+                        _list.Add(i);
+                    }
+
+                }
+            }
+        }
+        else if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
+        {
+            foreach (string b in target)
+            {
+                foreach (Transform i in Singleton<Gamemanager>.Instance.PlayerDataPosition[b])
+                {
+                    if (Value(i.position, _tranform.position) <= GetTargetListRange)
+                    {
+                        _list.Add(i);
+                    }
+
+                }
+            }
+        }
+        if (_list.Count == 0)
+        {
+            return null;
+        }
+        else
+        {
+            // OrderByDescending is stable, so among equal distances the one found last wins.
+            _listFoo = _list.OrderByDescending(foo => Value(foo.localPosition, _tranform.localPosition)).ToList();
+            return _listFoo.Last();
+        }
+    }
+
+}
