@@ -1,0 +1,35 @@
+// Stand-in for TextMeshPro (namespace TMPro): a text component that keeps its text, colour, size
+// and gradient preset. Nothing is drawn.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public class TMP_Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_text = "";
+        public float fontSize = 36f;
+        public bool enableVertexGradient;
+        public TMP_ColorGradient colorGradientPreset;
+        public int maxVisibleCharacters = 99999;
+
+        public virtual string text
+        {
+            get { return m_text; }
+            set { m_text = value ?? ""; }
+        }
+
+        public void SetText(string value) { text = value; }
+
+        public void ForceMeshUpdate() { }
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+
+    public class TextMeshPro : TMP_Text { }
+
+    public class TMP_ColorGradient : ScriptableObject
+    {
+        public Color topLeft = Color.white, topRight = Color.white, bottomLeft = Color.white, bottomRight = Color.white;
+    }
+}

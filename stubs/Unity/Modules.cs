@@ -1,0 +1,303 @@
+// Stand-in for Unity's modules the scripts touch: ScriptableObject, Sprite, Material, audio
+// (AudioClip has a length; AudioSource plays for that long, nothing is heard), Animator and Animation
+// (clips with lengths; no pose is computed), renderers (nothing is drawn), Camera (Camera.main is the
+// active camera tagged "MainCamera"), Canvas, Rigidbody2D (keeps its values; nothing moves by
+// physics), Screen and Input (the host sets the pointer).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
+    }
+
+    public class Texture : Object
+    {
+        public int width = 1, height = 1;
+    }
+
+    public class Texture2D : Texture { }
+
+    public class Sprite : Object
+    {
+        public Rect rect = new Rect(0, 0, 100, 100);
+        public Texture2D texture;
+        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0f)); } }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
+    }
+
+    public class Material : Object
+    {
+        public Color color = Color.white;
+        public Material() { }
+        public Material(Material source) { if (source != null) color = source.color; }
+    }
+
+    public class AudioClip : Object
+    {
+        public float length = 1f;
+
+        public static AudioClip Create(string name, float length)
+        {
+            return new AudioClip { name = name, length = length };
+        }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public bool loop;
+        public bool mute;
+        public bool playOnAwake = true;
+        private bool playing;
+        private bool paused;
+        private float startedAt;
+        private float pausedAt;
+
+        /// <summary>Plays the clip for its length (or until stopped, when looping).</summary>
+        public void Play()
+        {
+            playing = clip != null;
+            paused = false;
+            startedAt = Time.unscaledTime;
+        }
+
+        public void PlayOneShot(AudioClip oneShot) { }
+
+        public void PlayOneShot(AudioClip oneShot, float volumeScale) { }
+
+        public void Stop() { playing = false; paused = false; }
+
+        public void Pause()
+        {
+            if (!isPlaying) return;
+            paused = true;
+            pausedAt = Time.unscaledTime;
+        }
+
+        public void UnPause()
+        {
+            if (!paused) return;
+            paused = false;
+            startedAt += Time.unscaledTime - pausedAt;
+        }
+
+        public float time { get { return playing ? (paused ? pausedAt : Time.unscaledTime) - startedAt : 0f; } }
+
+        public bool isPlaying
+        {
+            get { return playing && !paused && clip != null && (loop || Time.unscaledTime - startedAt < clip.length); }
+        }
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length = 1f;
+        public bool legacy = true;
+    }
+
+    public class AnimationState
+    {
+        public AnimationClip clip;
+        public string name;
+        public float speed = 1f;
+        public float time;
+        public float length { get { return clip == null ? 0f : clip.length; } }
+    }
+
+    /// <summary>Legacy animation: clips by name, playing for their length.</summary>
+    public class Animation : Behaviour
+    {
+        public AnimationClip clip;
+        public List<AnimationClip> clips = new List<AnimationClip>();
+        public bool playAutomatically = true;
+        private AnimationClip current;
+        private float startedAt;
+
+        private AnimationClip Find(string n)
+        {
+            return clips.FirstOrDefault(c => c != null && c.name == n) ?? (clip != null && clip.name == n ? clip : null);
+        }
+
+        public bool Play()
+        {
+            if (clip == null) return false;
+            current = clip;
+            startedAt = Time.time;
+            return true;
+        }
+
+        public bool Play(string animation)
+        {
+            AnimationClip c = Find(animation);
+            if (c == null) return false;
+            current = c;
+            startedAt = Time.time;
+            return true;
+        }
+
+        public void Stop() { current = null; }
+
+        public void AddClip(AnimationClip c, string newName)
+        {
+            c.name = newName;
+            clips.Add(c);
+        }
+
+        public void RemoveClip(string n) { clips.RemoveAll(c => c != null && c.name == n); }
+
+        public int GetClipCount() { return clips.Count; }
+
+        public AnimationState this[string n]
+        {
+            get
+            {
+                AnimationClip c = Find(n);
+                return c == null ? null : new AnimationState { clip = c, name = n };
+            }
+        }
+
+        public bool isPlaying { get { return current != null && Time.time - startedAt < current.length; } }
+
+        public bool IsPlaying(string n) { return isPlaying && current.name == n; }
+    }
+
+    /// <summary>Animator: keeps its parameters and the state last asked for.</summary>
+    public class Animator : Behaviour
+    {
+        public float speed = 1f;
+        private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        public string CurrentState { get; private set; }
+
+        public void Play(string stateName) { CurrentState = stateName; }
+        public void Play(string stateName, int layer) { CurrentState = stateName; }
+        public void SetTrigger(string n) { parameters[n] = true; }
+        public void ResetTrigger(string n) { parameters.Remove(n); }
+        public void SetBool(string n, bool value) { parameters[n] = value; }
+        public bool GetBool(string n) { return parameters.TryGetValue(n, out object v) && v is bool b && b; }
+        public void SetInteger(string n, int value) { parameters[n] = value; }
+        public void SetFloat(string n, float value) { parameters[n] = value; }
+    }
+
+    public class Renderer : Component
+    {
+        [SerializeField] private bool m_Enabled = true;
+        public int sortingOrder;
+        public string sortingLayerName = "Default";
+        public Material material = new Material();
+        public Material sharedMaterial;
+
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set { m_Enabled = value; }
+        }
+
+        public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX, flipY;
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+
+    public class Canvas : Behaviour
+    {
+        public RenderMode renderMode;
+        public Camera worldCamera;
+        public int sortingOrder;
+        public string sortingLayerName = "Default";
+        public bool overrideSorting;
+        public float planeDistance = 100f;
+    }
+
+    public class Camera : Behaviour
+    {
+        public bool orthographic = true;
+        public float orthographicSize = 5f;
+        public float fieldOfView = 60f;
+        public Color backgroundColor = Color.black;
+
+        public static Camera main
+        {
+            get
+            {
+                GameObject go = GameObject.FindGameObjectWithTag("MainCamera");
+                return go == null ? null : go.GetComponent<Camera>();
+            }
+        }
+
+        public float aspect { get { return (float)Screen.width / Screen.height; } }
+
+        /// <summary>Screen pixels to world units for an orthographic camera at this camera's position.</summary>
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            float unitsPerPixel = orthographicSize * 2f / Screen.height;
+            Vector3 c = transform.position;
+            return new Vector3(c.x + (p.x - Screen.width / 2f) * unitsPerPixel, c.y + (p.y - Screen.height / 2f) * unitsPerPixel, p.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            float pixelsPerUnit = Screen.height / (orthographicSize * 2f);
+            Vector3 c = transform.position;
+            return new Vector3(Screen.width / 2f + (p.x - c.x) * pixelsPerUnit, Screen.height / 2f + (p.y - c.y) * pixelsPerUnit, p.z);
+        }
+    }
+
+    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float gravityScale = 1f;
+        public bool isKinematic;
+        public bool simulated = true;
+        public RigidbodyType2D bodyType;
+        public float mass = 1f;
+
+        public void AddForce(Vector2 force) { velocity += force / mass; }
+    }
+
+    public static class Screen
+    {
+        public static int width = 1920;
+        public static int height = 1080;
+        public static int sleepTimeout;
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+    }
+
+    /// <summary>Pointer state; the host's `drag` sets it frame by frame as a finger would.</summary>
+    public static class Input
+    {
+        public static Vector3 mousePosition;
+        private static bool down, wasDown;
+
+        public static void SetPointer(Vector3 position, bool pressed)
+        {
+            mousePosition = position;
+            wasDown = down;
+            down = pressed;
+        }
+
+        public static bool GetMouseButton(int button) { return button == 0 && down; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && down && !wasDown; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && !down && wasDown; }
+        public static int touchCount { get { return down ? 1 : 0; } }
+    }
+}

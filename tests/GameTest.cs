@@ -1,0 +1,30 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of every test: a fresh engine (no objects, no scene, time at zero) and an empty folder for
+/// PlayerPrefs and persistentDataPath.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string DataPath;
+
+    protected GameTest()
+    {
+        DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(DataPath);
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
+        EngineLoop.Reset();
+        UnityEngine.Random.InitState(7);
+    }
+
+    public virtual void Dispose()
+    {
+        EngineLoop.Reset();
+        try { Directory.Delete(DataPath, true); } catch (IOException) { }
+    }
+}
