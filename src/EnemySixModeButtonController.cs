@@ -63,7 +63,7 @@ public class EnemySixModeButtonController : EnemyButtonController
                 _enemySixModeButtonClickControllerArray[i].Reset();
                 // During a tutorial, or when skipping is set, only Reset runs and the last child
                 // is left as it is.
-                if (TutorialController.Instance.StateTutorial != TutorialState.NONE || Singleton<Gamemanager>.Instance.InitialData.IsSkipTutorial)
+                if (TutorialController.Instance.StateTutorial != TutorialController.TutorialState.DONE || Singleton<Gamemanager>.Instance.InitialData.IsSkipTutorial)
                 {
                     continue;
                 }
@@ -74,7 +74,7 @@ public class EnemySixModeButtonController : EnemyButtonController
             }
             else
             {
-                if (TutorialController.Instance.StateTutorial != TutorialState.NONE || Singleton<Gamemanager>.Instance.InitialData.IsSkipTutorial)
+                if (TutorialController.Instance.StateTutorial != TutorialController.TutorialState.DONE || Singleton<Gamemanager>.Instance.InitialData.IsSkipTutorial)
                 {
                     continue;
                 }

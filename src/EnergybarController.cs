@@ -142,7 +142,7 @@ public class EnergybarController : MonoBehaviour {
 			IsFloating = false;
 		}
 		else {
-			if (TutorialController.Instance.StateTutorial == TutorialController.StateStep.SixMode &&
+			if (TutorialController.Instance.StateTutorial == TutorialController.TutorialState.SixMode &&
 			    !Gamemanager.Instance.InitialData.IsSkipTutorial) {
 				EnemySixModeButtonClickController[] _array =
 					GuiLevelController.Instance.tutorial.SixModeController._enemySixModeButtonClickControllerArray;

@@ -381,7 +381,7 @@ public class GuiMenuController : Singleton<GuiMenuController>
         switch (index)
         {
             case 0:
-                Shop_Button.TaskOnClick(false, 0f);
+                Shop_Button.TaskOnClick(false, 0);
                 break;
             case 1:
                 CardUpgrade_Button.TaskOnClick();
@@ -633,7 +633,7 @@ public class GuiMenuController : Singleton<GuiMenuController>
                 Singleton<GuiMenuController>.Instance.Card.UpdateCard();
                 // While the tutorial is unfinished and not skipped, the buttons enabled just above
                 // are locked again.
-                if (!TutorialController.Instance.StateTutorial.Equals(EStateTutorials.DONE) && !Singleton<Gamemanager>.Instance.InitialData.IsSkipTutorial)
+                if (!TutorialController.Instance.StateTutorial.Equals(TutorialController.TutorialState.DONE) && !Singleton<Gamemanager>.Instance.InitialData.IsSkipTutorial)
                 {
                     Singleton<GuiMenuController>.Instance.InteracableAll(false);
                 }

@@ -264,7 +264,7 @@ public class RewardChest : MonoBehaviour
                 int countCard;
                 // While the tutorial is unfinished and not skipped, each card slot gives exactly 1
                 // card.
-                if (TutorialController.Instance.StateTutorial == TutorialController.ConditionTutorial.NotComplete && Gamemanager.Instance.InitialData.IsSkipTutorial == false)
+                if (TutorialController.Instance.StateTutorial == TutorialController.TutorialState.Begining && Gamemanager.Instance.InitialData.IsSkipTutorial == false)
                 {
                     countCard = 1;
                 }else{
@@ -379,9 +379,9 @@ public class RewardChest : MonoBehaviour
                 
                 // In the tutorial's chest step, the level is forced back to 1 and saved as both
                 // the current and the maximum level.
-                if ((TutorialController.Instance.Step == TutorialController.NumberStepTotorial.OpenChest)
+                if ((TutorialController.Instance.Step == TutorialController.StepProgress.OpenChest)
                     && !Gamemanager.Instance.InitialData.IsSkipTutorial 
-                    && (TutorialController.Instance.StateTutorial == TutorialController.ConditionTutorial.NotComplete))
+                    && (TutorialController.Instance.StateTutorial == TutorialController.TutorialState.Begining))
                 {
                     Gamemanager.Instance.UserData.CurrentLevel = 1;
                     PlayerPrefs.SetInt(StaticDatagame.CurrentLevel, Gamemanager.Instance.UserData.CurrentLevel);

@@ -69,7 +69,7 @@ public class ShopController : MonoBehaviour {
 	/// Variant with no store product, used only for type 2. It clears ProductId and shows "Claim"
 	/// where the price would go.
 	/// </summary>
-	public void CallPurchase(int type, string title, string description, ConfirmController.TypeCard typeCard, Sprite _sprite, int cardId, IAPItem root) {
+	public void CallPurchase(int type, string title, string description, ConfirmController.TypeCard typeCard, Sprite _sprite, int cardId = 0, IAPItem root = null) {
 		if (type == 2) {
 			if (!ConfirmBuyStep2.gameObject.activeSelf) {
 				ConfirmBuyStep2.gameObject.SetActive(true);

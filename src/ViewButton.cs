@@ -41,7 +41,7 @@ public class ViewButton : MonoBehaviour
             case 3:
                 GuiMenuController.Instance.PreparationPlaySceneController.BattleButton.gameObject.SetActive(false);
                 GuiMenuController.Instance.PreparationPlaySceneController.gameObject.SetActive(false);
-                GuiMenuController.Instance.PayBackInfomationTopBar();
+                GuiMenuController.Instance.PayBackInfomationTopBar(0f);
                 break;
         }
 

@@ -100,7 +100,7 @@ public class ViewCardController : MonoBehaviour
             
             Timing.CallDelayed(0.3f, () =>
             {
-                if(TutorialController.Instance.StateTutorial == EStateTutorials.DONE || Singleton<Gamemanager>.Instance.InitialData.IsSkipTutorial)
+                if(TutorialController.Instance.StateTutorial == TutorialController.TutorialState.DONE || Singleton<Gamemanager>.Instance.InitialData.IsSkipTutorial)
                 {
                     TurnOnXButton();
                     if (Singleton<GuiMenuController>.Instance.CurrentIndex == 1)

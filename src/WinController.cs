@@ -31,7 +31,7 @@ public class WinController : MonoBehaviour
 
         //// log gửi dữ liệu lên cho analytics
         if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "GameplayTutorial"
-            && TutorialController.Instance.Step == TutorialController.StepTutorial.Complete)
+            && TutorialController.Instance.Step == TutorialController.StepProgress.Complete)
         {
             ////////gửi lên log khi tutorial hoàn thành
             Parameter[] Firsy_Complete_Level =

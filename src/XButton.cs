@@ -32,7 +32,7 @@ public class XButton : MonoBehaviour
                 GuiMenuController.Instance.Card.UpdateCard();
                 // Until the tutorial is done or skipped, the button area stays hidden.
                 // Interactivity, which was turned on just above, is switched off again.
-                if (TutorialController.Instance.StateTutorial == EStateTutorials.DONE
+                if (TutorialController.Instance.StateTutorial == TutorialController.TutorialState.DONE
                     || Gamemanager.Instance.InitialData.IsSkipTutorial)
                 {
                    
