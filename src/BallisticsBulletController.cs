@@ -2,7 +2,6 @@ using UnityEngine;
 using MEC;
 using BezierCurves;
 using NaughtyAttributes;
-using GameData.Core;
 using Spine.Unity;
 /// <summary>
 /// Follows a quadratic Bezier from its own local position to the target's, and lives for TimeActive

@@ -4,7 +4,6 @@ using SIS;
 using TMPro;
 using UnityEngine.SocialPlatforms.Impl;
 using UnityEngine.Purchasing;
-using MovementOverTime;
 using NaughtyAttributes;
 using Firebase.Analytics;
 using I2.Loc;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using System;
-using Stores;
 using MEC;
 using NaughtyAttributes;
 

@@ -1,4 +1,3 @@
-using CChip;
 using DG.Tweening;
 using MovementEffects;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Stores;
 
 /// <summary>
 /// Active does nothing here. GetTarget is what finds an ally within MinLengthtoActive.

@@ -3,7 +3,6 @@ using Sirenix.OdinInspector;
 using UnityEngine;
 using Spine.Unity;
 using MEC;
-using API_Define;
 using AssetKits.ParticleImage;
 
 /// <summary>

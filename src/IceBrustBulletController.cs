@@ -2,7 +2,6 @@ using UnityEngine;
 using MEC;
 using BezierCurves;
 using NaughtyAttributes;
-using GameData.Core;
 using Spine.Unity;
 /// <summary>
 /// Curve shot whose control point is picked at random inside a height band, with positions written

@@ -3,7 +3,6 @@ using Spine.Unity;
 using UnityEngine;
 using MEC;
 using BezierCurves;
-using GameData.Core;
 
 /// <summary>
 /// Curve shot with a configurable impact: optional hitbox growth and either a Spine effect or a

@@ -3,7 +3,6 @@ using Sirenix.OdinInspector;
 using UnityEngine;
 using Spine.Unity;
 using MEC;
-using API_Define;
 
 /// <summary>
 /// Damaging area strike. After TimeStartAttack it damages every non-tower transform GetListTarGet

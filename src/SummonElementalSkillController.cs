@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using MovementOverTime;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;

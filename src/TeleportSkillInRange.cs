@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using MovementOverTime;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;

@@ -1,7 +1,6 @@
 using System;
 using DG.Tweening;
 using DigitalRuby.ThunderAndLightning;
-using MovementOverTime;
 using UnityEngine;
 
 /// <summary>

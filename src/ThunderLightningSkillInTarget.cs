@@ -1,12 +1,10 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using MovementOverTime;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 using DigitalRuby.ThunderAndLightning;
-using MovementOverTime;
 /// <summary>
 /// Adds no behaviour. Active and GetTarget both defer to SkillBaseController.
 /// </summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using API_Define;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;

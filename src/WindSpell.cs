@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Sirenix.OdinInspector;
 using UnityEngine;
-using API_Define;
 using MEC;
-using GamemanagerInstanceByType;
 
 /// <summary>
 /// After a countdown this travels along the lane, freezing opposing characters it touches and
