@@ -12,6 +12,7 @@ namespace TMPro
         public bool enableVertexGradient;
         public TMP_ColorGradient colorGradientPreset;
         public int maxVisibleCharacters = 99999;
+        public Vector4 margin;
 
         public virtual string text
         {
