@@ -78,22 +78,22 @@ public class AiEnemyWrathfulControllerExtension : AiEnemyController
                     {
                         if (_target.GetComponent<Character>().Data.State.CurrentState == EnemyStates.CharacterConditions.Moving)
                         {
-                            var x = Attack(_target.localPosition.x, _target.localPosition.y, -_target.GetComponent<Character>().Data.Speed);
+                            Attack(_target.localPosition.x, _target.localPosition.y, -_target.GetComponent<Character>().Data.Speed);
                         }
                         else
                         {
-                            var x = Attack(_target.localPosition.x, _target.localPosition.y, 0);
+                            Attack(_target.localPosition.x, _target.localPosition.y, 0);
                         }
                     }
                     else
                     {
                         if (_target.GetComponent<Character>().Data.State.CurrentState == EnemyStates.CharacterConditions.Moving)
                         {
-                            var x = Attack(_target.localPosition.x, _target.localPosition.y, _target.GetComponent<Character>().Data.Speed);
+                            Attack(_target.localPosition.x, _target.localPosition.y, _target.GetComponent<Character>().Data.Speed);
                         }
                         else
                         {
-                            var x = Attack(_target.localPosition.x, _target.localPosition.y, 0);
+                            Attack(_target.localPosition.x, _target.localPosition.y, 0);
                         }
                     }
 
@@ -125,22 +125,22 @@ public class AiEnemyWrathfulControllerExtension : AiEnemyController
                         {
                             if (_target.GetComponent<Character>().Data.State.CurrentState == EnemyStates.CharacterConditions.Moving)
                             {
-                                var x = Attack(_target.localPosition.x, _target.localPosition.y, -_target.GetComponent<Character>().Data.Speed);
+                                Attack(_target.localPosition.x, _target.localPosition.y, -_target.GetComponent<Character>().Data.Speed);
                             }
                             else
                             {
-                                var x = Attack(_target.localPosition.x, _target.localPosition.y, 0);
+                                Attack(_target.localPosition.x, _target.localPosition.y, 0);
                             }
                         }
                         else
                         {
                             if (_target.GetComponent<Character>().Data.State.CurrentState == EnemyStates.CharacterConditions.Moving)
                             {
-                                var x = Attack(_target.localPosition.x, _target.localPosition.y, _target.GetComponent<Character>().Data.Speed);
+                                Attack(_target.localPosition.x, _target.localPosition.y, _target.GetComponent<Character>().Data.Speed);
                             }
                             else
                             {
-                                var x = Attack(_target.localPosition.x, _target.localPosition.y, 0);
+                                Attack(_target.localPosition.x, _target.localPosition.y, 0);
                             }
                         }
 

@@ -83,7 +83,7 @@ public class AttackControllerCharacter : CharaterAbility
                     {
                         GameObject bullet;
                         // Facing left, the bullet is turned 180° about Y to mirror it.
-                        if (Character.Data.Direction == CharacterData.FacingDirection.Right)
+                        if (Character.Data.Direction == CharacterData.MovingDirection.Right)
                             bullet = Instantiate(Bullet, BulletPosition.position, Quaternion.identity);
                         else
                             bullet = Instantiate(Bullet, BulletPosition.position, Quaternion.Euler(0, 180, 0));

@@ -103,7 +103,7 @@ public class AttackControllerCharacterExtenJump : AttackControllerCharacter
                         {
                             GameObject bullet;
                             // Bullets from units not facing Left are turned 180 degrees about Y.
-                            if (Character.Data.Direction == CharacterData.DirectionMove.Left)
+                            if (Character.Data.Direction == CharacterData.MovingDirection.Left)
                             {
                                 bullet = Instantiate(Bullet, BulletPosition.position, Quaternion.identity) as GameObject;
                             }

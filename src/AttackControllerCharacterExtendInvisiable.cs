@@ -94,7 +94,7 @@ public class AttackControllerCharacterExtendInvisiable : AttackControllerCharact
                     try
                     {
                         GameObject bullet;
-                        if (Character.Data.Direction == StaticDatagame.LeftDirection)
+                        if (Character.Data.Direction == CharacterData.MovingDirection.Left)
                         {
 							bullet =Instantiate(Bullet, BulletPosition.position, Quaternion.identity);
                         }

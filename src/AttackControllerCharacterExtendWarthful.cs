@@ -80,7 +80,7 @@ public class AttackControllerCharacterExtendWarthful : AttackControllerCharacter
                     try
                     {
                         GameObject Theclone;
-                        if (Character.Data.Direction == Direction.Right)
+                        if (Character.Data.Direction == CharacterData.MovingDirection.Right)
                         {
                              Theclone = Instantiate(Bullet, BulletPosition.position, Quaternion.identity);
                         }

@@ -109,7 +109,7 @@ public class IceBrustBulletController : BulletController
         float max = _endPosition.x;
         // Player-side shots start the range _offsetNotActive.x ahead of the start, other shots
         // start it behind. max is always the target's x.
-        if(_kindOfEnemy == CharacterData.KindOfEnemy.player)
+        if(_kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
             min = _startPosition.x + _offsetNotActive.x;
         }else

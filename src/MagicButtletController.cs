@@ -155,7 +155,7 @@ public class MagicButtletController : BulletController
         Vector2 bezireLastPoint = new Vector2(_endPosition.y, _startPosition.x);
         float min = 0;
         float max = _endPosition.x;
-        if (_kindOfEnemy == CharacterData.KindOfEnemy.player)
+        if (_kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
             min = _startPosition.x + _offsetNotActive.x;
         }

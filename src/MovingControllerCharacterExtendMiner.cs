@@ -37,7 +37,7 @@ public class MovingControllerCharacterExtendMiner : MovingControllerCharacter
             SpeedMoveinGround = 1;
         }
         // Left direction moves toward +x, as the code stands.
-        if (Character.Data.Direction == CharacterData.DirectionMove.Left)
+        if (Character.Data.Direction == CharacterData.MovingDirection.Left)
         {
             _transform.localPosition += Character.Data.Speed * Vector3.right * Time.deltaTime* SpeedMoveinGround;
         }

@@ -34,7 +34,7 @@ public class BaseSpell : MonoBehaviour
         Vector2 _position = transform.position;
         // The Character side hits enemies and the Enemy side hits players. Any other kind returns
         // an empty list.
-        if (kindOfEnemy == CharacterData.KindOfEnemy.Character)
+        if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
             foreach (string index in _character.Data.TargetLand)
             {
@@ -463,7 +463,7 @@ public class HealthSpell : BaseSpell
     {
         List<Transform> datas = new List<Transform>();
         Vector2 _position = transform.position;
-        if (kindOfEnemy == CharacterData.KindOfEnemy.Character)
+        if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
             foreach (string index in _character.Data.TargetLand)
             {

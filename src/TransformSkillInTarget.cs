@@ -48,7 +48,7 @@ public class TransformSkillInTarget : SkillBaseController
 
                     if (SkillEffect != null)
                     {
-                        if (kindOfEnemy == CharacterData.KindOfEnemy.Character)
+                        if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
                         {
                             Instantiate(SkillEffect, transform.position + OffSetVector, Quaternion.identity);
                         }
@@ -59,7 +59,7 @@ public class TransformSkillInTarget : SkillBaseController
                             Instantiate(SkillEffect, transform.position + OffSetVector, Quaternion.Euler(0, 180, 0));
                         }
                     }
-                    if (kindOfEnemy == CharacterData.KindOfEnemy.Character)
+                    if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
                     {
                         target.gameObject.GetComponent<TransformSkillController>().Active(ActiveTime, kindOfEnemy);
                     }
@@ -70,7 +70,7 @@ public class TransformSkillInTarget : SkillBaseController
 
                     if (SkillEffectOnTarget != null)
                     {
-                        if (kindOfEnemy == CharacterData.KindOfEnemy.Character)
+                        if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
                         {
                             // The effect spawns after DelayTimeActiveEffect, is named
                             // "transformshape", and is destroyed ActiveTime - 0.1 s after it
@@ -113,7 +113,7 @@ public class TransformSkillInTarget : SkillBaseController
     {
         Transform _tranform = transform;
         List<Transform> datas = new List<Transform>();
-        if (kindOfEnemy == CharacterData.KindOfEnemy.Character)
+        if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
             foreach (string index in target)
             {
