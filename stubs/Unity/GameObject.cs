@@ -140,6 +140,11 @@ namespace UnityEngine
             return list.ToArray();
         }
 
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+        {
+            return GetComponentsInChildren<Component>(includeInactive).Where(type.IsInstanceOfType).ToArray();
+        }
+
         private static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
         {
             if (!includeInactive && !go.activeInHierarchy) return;

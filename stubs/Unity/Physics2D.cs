@@ -21,6 +21,12 @@ namespace UnityEngine
         public bool Intersects(Bounds b) { return min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y; }
     }
 
+    /// <summary>3D collider: only its enabled switch (nothing here uses 3D physics).</summary>
+    public class Collider : Component
+    {
+        public bool enabled = true;
+    }
+
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
