@@ -62,7 +62,7 @@ public class SoundManager : Singleton<SoundManager>
     }
 
     /// <summary>
-    /// Plays the music from its start.
+    /// Plays the music.
     /// </summary>
     public void PlaySound()
     {
