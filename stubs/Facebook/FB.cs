@@ -83,5 +83,11 @@ namespace Facebook.Unity
         {
             callback?.Invoke(new RefusedResult { Error = "Not logged in to Facebook" });
         }
+
+        /// <summary>An invite to friends: with no sign-in there is no one to send it to.</summary>
+        public static void AppRequest(string message, string title = "")
+        {
+            Debug.Log("Facebook invite not sent (not logged in): " + title);
+        }
     }
 }
