@@ -139,6 +139,7 @@ public class Gamemanager : Singleton<Gamemanager>
     private Transform _towerEnemy;
     private Dictionary<Character, HashSet<EnemyStates.CharacterStatus>> _status;
     private CoroutineHandle _gamePlanHandle;
+    private Dictionary<string, int> _savedBundle;
     #endregion
 
     #region METHODS
@@ -174,12 +175,13 @@ public class Gamemanager : Singleton<Gamemanager>
     }
 
     /// <summary>
-    /// A save bundle waiting in cloudSaveSystem (loaded from the cloud or from the local save) is
-    /// written to PlayerPrefs first, so the progress is built from it.
+    /// A save bundle waiting in cloudSaveSystem, loaded from the cloud or from the local save (not
+    /// the one last saved from here), is written to PlayerPrefs first, so the progress is built
+    /// from it.
     /// </summary>
     private void LoadData()
     {
-        if (cloudSaveSystem.m_defaultSaveBundle != null)
+        if (cloudSaveSystem.m_defaultSaveBundle != null && cloudSaveSystem.m_defaultSaveBundle != _savedBundle)
         {
             ApplyBundle(cloudSaveSystem.m_defaultSaveBundle);
             cloudSaveSystem.m_defaultSaveBundle = null;
@@ -330,6 +332,7 @@ public class Gamemanager : Singleton<Gamemanager>
                 bundle.Add(key, PlayerPrefs.GetInt(key));
             }
         }
+        _savedBundle = bundle;
         cloudSaveSystem.m_defaultSaveBundle = bundle;
         SaveLoadBinaryController.Save(bundle);
     }
