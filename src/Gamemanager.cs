@@ -412,8 +412,8 @@ public class Gamemanager : Singleton<Gamemanager>
             TargetLand = enemy.TargetLand,
             CharacterType = enemy.CharacterType,
             AttackDamge = stats.damage,
-            Health = stats.health,
-            CurrentHealth = stats.health,
+            Health = (int)stats.health,
+            CurrentHealth = (int)stats.health,
             Speed = enemy.MoveSpeed,
             CountDowntime = enemy.TimeBetweenAttack,
             AttackRange = enemy.AttackRange,
@@ -610,26 +610,33 @@ public class Gamemanager : Singleton<Gamemanager>
 
     /// <summary>
     /// Puts the scene's two towers (tagged Tower, their side in their Character data) on the
-    /// field.
+    /// field with the health the battle screen shows: the player's tower at the user level, the
+    /// enemy's at the level the map level gives it (from the tutorial table in the first tutorial
+    /// battle).
     /// </summary>
     public void StartGame()
     {
         Clear();
         checkCooldownRefreshCardInShop = true;
+        bool isFirstTutorialBattle = SceneManager.GetActiveScene().name == "GameplayTutorial" && TutorialController.Instance.Step == TutorialController.StepProgress.Battle;
         foreach (GameObject tower in GameObject.FindGameObjectsWithTag(StaticDatagame.TowerTag))
         {
-            if (tower.GetComponent<Character>().Data.KindofEnemy == CharacterData.KindOfEnemy.Player)
+            CharacterData data = tower.GetComponent<Character>().Data;
+            if (data.KindofEnemy == CharacterData.KindOfEnemy.Player)
             {
                 _towerPlayer = tower.transform;
                 TowerPlayerStart = tower.transform.position;
-                PlayerDataPosition[StaticDatagame.GroundName].Add(tower.transform);
+                data.Health = DataTowers[UserData.LevelUserInfomation].Health;
             }
             else
             {
                 _towerEnemy = tower.transform;
                 TowerEnemyStart = tower.transform.position;
-                EnemyDataPosition[StaticDatagame.GroundName].Add(tower.transform);
+                int levelTower = LevelTowerEnemyGameplan[UserData.CurrentLevel].GSLevelTower;
+                data.Health = isFirstTutorialBattle ? DataTowersTutorial[levelTower].Health : DataTowers[levelTower].Health;
             }
+            data.CurrentHealth = data.Health;
+            DataPosition(data.KindofEnemy)[StaticDatagame.GroundName].Add(tower.transform);
         }
     }
 
