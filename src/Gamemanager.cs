@@ -698,11 +698,17 @@ public class Gamemanager : Singleton<Gamemanager>
     }
 
     /// <summary>
-    /// Brings a card's unit onto the field for its side.
+    /// Brings a card's unit onto the field for its side. The prefabs face +x, so a unit going the
+    /// other way is mirrored, as MutaneController does when a unit changes side.
     /// </summary>
     private Transform CreateCharacter(Vector3 position, int idEnemy, int level, CharacterData.MovingDirection direction, CharacterData.KindOfEnemy kindOfEnemy)
     {
         GameObject unit = Instantiate(CharacterPrefabs[idEnemy - 1], position, Quaternion.identity);
+        if (direction == CharacterData.MovingDirection.Right)
+        {
+            Vector3 scale = unit.transform.localScale;
+            unit.transform.localScale = new Vector3(-scale.x, scale.y, scale.z);
+        }
         Character character = unit.GetComponent<Character>();
         character.Data = GetCharacterData(idEnemy, level, direction, kindOfEnemy);
         DataPosition(kindOfEnemy)[character.Data.CharacterLand].Add(unit.transform);
