@@ -53,6 +53,9 @@ public class Gamemanager : Singleton<Gamemanager>
     public Dictionary<int, SkillInfoData> DataSkillInfos;
     public InitialDataCreate InitialData = new InitialDataCreate();
 
+    /// <summary>
+    /// On this object or its children, so they last as long as it does.
+    /// </summary>
     public ChestRewardController ChestReward;
     public ChestShopController ChestShop;
     public CardInShopController CardShopData;
@@ -100,7 +103,8 @@ public class Gamemanager : Singleton<Gamemanager>
     /// </summary>
     [HideInInspector] public bool CheckInitAgain;
     /// <summary>
-    /// Set by each battle, so the menu checks the daily refresh on the way back.
+    /// Set when a new card offer was dealt while loading, so the menu starts the offer's refresh
+    /// cooldown when the player comes back to it.
     /// </summary>
     [HideInInspector] public bool checkCooldownRefreshCardInShop;
     public AudioClip ClipBuyInShop;
@@ -207,6 +211,7 @@ public class Gamemanager : Singleton<Gamemanager>
         CardShopData.DataSellCard = new CardInShopController.DataSellCardInShop();
         CardShopData.DataCostCard = new CardInShopController.DataCostOfCard();
         CheckInitAgain = !CardShopData.CheckExistFile("/aprius.lu");
+        checkCooldownRefreshCardInShop = CheckInitAgain;
         CardShopData.InitDataCardInShop(!CheckInitAgain);
 
         // A player past the last level keeps the last level's plan.
@@ -617,7 +622,6 @@ public class Gamemanager : Singleton<Gamemanager>
     public void StartGame()
     {
         Clear();
-        checkCooldownRefreshCardInShop = true;
         bool isFirstTutorialBattle = SceneManager.GetActiveScene().name == "GameplayTutorial" && TutorialController.Instance.Step == TutorialController.StepProgress.Battle;
         foreach (GameObject tower in GameObject.FindGameObjectsWithTag(StaticDatagame.TowerTag))
         {
