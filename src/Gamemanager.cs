@@ -148,13 +148,15 @@ public class Gamemanager : Singleton<Gamemanager>
 
     #region METHODS
     /// <summary>
-    /// A second manager, brought by EventHorizon opening again, leaves the first one in charge.
+    /// A second manager, brought by EventHorizon opening again, has the first one load the data
+    /// again and leaves it in charge.
     /// </summary>
     protected override void Awake()
     {
         base.Awake();
         if (Instance != this)
         {
+            Instance.LoadData();
             Destroy(gameObject);
             return;
         }
@@ -173,7 +175,6 @@ public class Gamemanager : Singleton<Gamemanager>
     {
         if (scene.name == "EventHorizon")
         {
-            LoadData();
             LoaderSceneByNameEvent(SceneAfterTutorialCheck("Gameplay", "Menu"), null, false);
         }
     }
