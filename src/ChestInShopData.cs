@@ -3,7 +3,7 @@ using System.Collections.Generic;
 /// <summary>
 /// One level band of the shop chests: the chance in percent of each rarity in the free (wood),
 /// blue (silver), violet (gold) and red (magic) chests, the cards of each rarity, and per chest
-/// and rarity the pair [number of cards, most copies of one card].
+/// and rarity the pair [number of cards, copies shared among them].
 /// </summary>
 public class ChestInShopData
 {

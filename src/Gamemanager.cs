@@ -536,7 +536,7 @@ public class Gamemanager : Singleton<Gamemanager>
     }
 
     /// <summary>
-    /// Each NumberCard list of the shop table is [number of cards, most copies of one card].
+    /// Each NumberCard list of the shop table is [number of cards, copies shared among them].
     /// </summary>
     public void LoadCardRewardDataShop(RewardChest.KindOfChest kindChest)
     {

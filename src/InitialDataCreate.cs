@@ -26,8 +26,8 @@ public class InitialDataCreate
 
     /// <summary>
     /// A level's chest. Coin and Exp and, per rarity (Common, Rare, Epic, Legendary), the number
-    /// of cards and most copies of one card come from the data; the lists are what the chest gives,
-    /// filled by Gamemanager before it opens.
+    /// of cards and the copies shared among them come from the data; the lists are what the chest
+    /// gives, filled by Gamemanager before it opens.
     /// </summary>
     [Serializable]
     public class DataChestReward
