@@ -29,7 +29,7 @@ public class CharacterData
     public MovingDirection Direction;
     public float AttackDamge;
     public int Health;
-    public int CurrentHealth;
+    public float CurrentHealth;
     public float Speed;
     public float AttackRange;
     public float CountDowntime; // seconds between two attacks

@@ -10,7 +10,7 @@ public class Health : MonoBehaviour
 {
     private Character _character;
 
-    public int CurrentHealth
+    public float CurrentHealth
     {
         get { return _character.Data.CurrentHealth; }
     }

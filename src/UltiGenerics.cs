@@ -180,7 +180,7 @@ public static class UltiGenerics
     /// The card kind a text names, ignoring case and spaces around it: " rare" gives Rare. A text
     /// naming no kind gives a value outside the kinds, which the callers' switches pass over.
     /// </summary>
-    public static Gamemanager.KindCard ParseKind(string type)
+    public static Gamemanager.KindCard ParseKind(this string type)
     {
         Gamemanager.KindCard kind;
         return Enum.TryParse(type.Trim(), true, out kind) ? kind : (Gamemanager.KindCard)(-1);

@@ -93,7 +93,7 @@ namespace MEC
             return new CoroutineHandle(r.id);
         }
 
-        public static IEnumerator<float> CancelWith(this IEnumerator<float> coroutine, GameObject gameObject)
+        internal static IEnumerator<float> Link(IEnumerator<float> coroutine, GameObject gameObject)
         {
             return new Linked { inner = coroutine, link = gameObject };
         }
@@ -211,5 +211,14 @@ namespace MEC
                 if (r.wait <= Epsilon) Step(r);
             }
         }
+    }
+}
+
+/// <summary>CancelWith is chained in files that don't import MEC, so it lives outside the namespace.</summary>
+public static class MECExtensionMethods
+{
+    public static IEnumerator<float> CancelWith(this IEnumerator<float> coroutine, GameObject gameObject)
+    {
+        return MEC.Timing.Link(coroutine, gameObject);
     }
 }
