@@ -16,6 +16,7 @@ namespace Host
     {
         private readonly TextWriter output;
         private int exceptionsSeen;
+        private string scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 
         public Commands(TextWriter output)
         {
@@ -68,6 +69,9 @@ namespace Host
                 output.WriteLine("! " + e.Message);
             }
             ReportExceptions();
+            string now = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+            if (now != scene) output.WriteLine("-- scene " + now);
+            scene = now;
             return !EngineLoop.QuitRequested;
         }
 
