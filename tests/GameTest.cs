@@ -22,6 +22,25 @@ public abstract class GameTest : IDisposable
         UnityEngine.Random.InitState(7);
     }
 
+    /// <summary>Starts the game as the host does: the loading scene, then the scene the progress calls for.</summary>
+    protected static Gamemanager StartGame()
+    {
+        Host.Player.Start();
+        return Gamemanager.Instance;
+    }
+
+    /// <summary>Quits and starts again on the same saved data.</summary>
+    protected static Gamemanager Restart()
+    {
+        EngineLoop.Reset();
+        return StartGame();
+    }
+
+    protected static string Scene
+    {
+        get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }
+    }
+
     public virtual void Dispose()
     {
         EngineLoop.Reset();
