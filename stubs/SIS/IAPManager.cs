@@ -78,8 +78,8 @@ namespace SIS
             }
             instance = this;
             DontDestroyOnLoad(gameObject);
-            Component listener = GetComponent("IAPListener");
-            if (listener != null) EngineLoop.Send(listener, "Init");
+            IAPListener listener = GetComponent<IAPListener>();
+            if (listener != null) listener.Init();
         }
 
         public static IAPObject GetIAPObject(string id)
