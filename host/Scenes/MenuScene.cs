@@ -22,18 +22,20 @@ namespace Host
     ///   Canvas/WorldMap/Content/Island1-3 the world map (WorldMapScrollView, its elements)
     ///   Canvas/RegionMap/Content/RegionN/Levels/LevelM   a region's level nodes (MapLevel), M = 1..60
     ///   Canvas/Header                     InfomationUserController: Profile (ViewUserButton), Stamina,
-    ///                                     Coin, Gem, DailyBonus (DailyBonusButton), Setting
-    ///                                     (SettingButton), Back
-    ///   Canvas/BottomBar/Shop, Cards, Arena, Map, Clan, DailyMode, Quest   the bottom bar
+    ///                                     Coin, Gem (their Add buttons open the shop), DailyBonus,
+    ///                                     Setting (QuestButton: the settings at once), Back
+    ///   Canvas/BottomBar/Shop, Cards, Arena, Map, Clan, DailyMode, DailyBonus, Setting
+    ///                                     the bottom bar (the seven of InteracableAll, and Map)
     ///   Canvas/Shop, Cards, Arena, Settings, DailyBonus, UserInfo, CardView, Preparation,
     ///   ChooseLanguage, ShopChest, Sale, Rate, Popup         the panels, closed at the start
     ///   Canvas/Preparation/Bottom/Fight   the battle button (FightButton, NextSceneName "Gameplay")
     ///
     /// The panels open and close through the scripts (the panel index of GuiMenuController: 0 shop,
-    /// 1 cards, 2 arena, 3 map, 4 settings, 5 clan, 6 daily mode, 7 daily bonus); the Map button
-    /// brings the map back from the shop, arena, settings, clan and daily mode, the header's Back
-    /// from the cards and the region map. What the scripts leave to the inspector (a button's call
-    /// that no code adds) is set with MenuPrefabs.OnClick.
+    /// 1 cards, 2 arena, 3 map, 4 settings, 5 clan, 6 daily mode, 7 daily bonus); a panel shows on
+    /// the frame after its button is tapped (MEC's CallDelayed). The Map button brings the map back
+    /// from the shop, arena, settings, clan and daily mode, the header's Back from the cards and the
+    /// region map, the daily bonus its Close button. What the scripts leave to the inspector (a
+    /// button's call that no code adds) is set with MenuPrefabs.OnClick.
     /// </summary>
     public static class MenuScene
     {
@@ -94,14 +96,30 @@ namespace Host
 
             Fill();
 
-            // Fill gives every empty field a value; these start empty in the scene.
+            // Fill gives every empty field a value; these start empty in the scene (the code checks
+            // them for null, or sets them itself).
             menu.LastSelectedCard = null;
-            menu.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>(true).PreviousCardShow = null;
+            var shopChest = menu.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>(true);
+            shopChest.PreviousCardShow = Drop(shopChest.PreviousCardShow);
+            shopChest.BtnX2Coins = Drop(shopChest.BtnX2Coins);
+            menu.Shop.ConfirmBuyStep1.Video = Drop(menu.Shop.ConfirmBuyStep1.Video);
+            popup.TypePopup1.NoButton = Drop(popup.TypePopup1.NoButton);
+            popup.TypePopup1.NoText = Drop(popup.TypePopup1.NoText);
+            foreach (CardButtonController card in canvasObject.GetComponentsInChildren<CardButtonController>(true))
+            {
+                if (!card.IsHasStatus) card.Status = Drop(card.Status);
+            }
             if (tutorial)
             {
-                menu.InfomationUserController.FreeGem = null;
-                menu.InfomationUserController.SaleOff = null;
+                menu.InfomationUserController.FreeGem = Drop(menu.InfomationUserController.FreeGem);
+                menu.InfomationUserController.SaleOff = Drop(menu.InfomationUserController.SaleOff);
             }
+        }
+
+        private static T Drop<T>(T made) where T : Object
+        {
+            if (made) Object.DestroyImmediate(made is Component c ? c.gameObject : made);
+            return null;
         }
 
         // ---- the world map and the region maps -------------------------------------------------
@@ -195,18 +213,17 @@ namespace Host
             header.ButtonGem = Btn(header.Gem.transform, "Add");
             OnClick(header.ButtonGem, header.OpenShopGem);
 
-            DailyBonusButton dailyBonus = MenuButton<DailyBonusButton>(go.transform, "DailyBonus", "Daily Bonus", out TextController dailyText, "punposdlb");
-            Configure(dailyBonus, dailyText);
-            menu.DailyBonus_Button = dailyBonus;
+            // The header's daily bonus icon opens the bottom bar's daily bonus; its gear opens the
+            // settings at once (QuestButton).
+            Button dailyBonus = Btn(go.transform, "DailyBonus", "Bonus");
+            Tween(dailyBonus.gameObject, "punposdlb");
+            OnClick(dailyBonus, () => Singleton<GuiMenuController>.Instance.DailyBonus_Button.TaskOnClick());
             header.DailyBonus = dailyBonus.gameObject;
-
-            SettingButton setting = MenuButton<SettingButton>(go.transform, "Setting", "Settings", out TextController settingText, "punposst001");
-            setting.TextSetting = settingText;
-            setting.btn = setting.GetComponent<Button>();
-            setting.DotAnim = setting.GetComponent<DOTweenAnimation>();
-            setting.timeDelayShow = PanelDelay;
-            menu.Setting_Button = setting;
-            header.Setting = setting.gameObject;
+            Button gear = Btn(go.transform, "Setting", "Gear");
+            Tween(gear.gameObject, "punposst001");
+            gear.gameObject.AddComponent<Animator>();
+            gear.gameObject.AddComponent<QuestButton>();
+            header.Setting = gear.gameObject;
 
             Button back = Btn(go.transform, "Back", "Back");
             Tween(back.gameObject, "punposbackinfomation");
@@ -224,14 +241,6 @@ namespace Host
             }
 
             go.AddComponent<HeaderRefresh>();
-        }
-
-        private static void Configure(DailyBonusButton button, TextController text)
-        {
-            button.TextDailyBonus = text;
-            button.btn = button.GetComponent<Button>();
-            button.DotAnim = button.GetComponent<DOTweenAnimation>();
-            button.timeDelayShow = PanelDelay;
         }
 
         private static void BuildBottomBar(GuiMenuController menu, Transform canvas, bool tutorial)
@@ -287,9 +296,19 @@ namespace Host
             dailyMode.timeDelayShow = PanelDelay;
             menu.DailyMode_Button = dailyMode;
 
-            Button quest = Btn(t, "Quest", "Quests");
-            quest.gameObject.AddComponent<Animator>();
-            quest.gameObject.AddComponent<QuestButton>();
+            DailyBonusButton dailyBonus = MenuButton<DailyBonusButton>(t, "DailyBonus", "Daily Bonus", out TextController dailyText, "pundailybonus");
+            dailyBonus.TextDailyBonus = dailyText;
+            dailyBonus.btn = dailyBonus.GetComponent<Button>();
+            dailyBonus.DotAnim = dailyBonus.GetComponent<DOTweenAnimation>();
+            dailyBonus.timeDelayShow = PanelDelay;
+            menu.DailyBonus_Button = dailyBonus;
+
+            SettingButton setting = MenuButton<SettingButton>(t, "Setting", "Settings", out TextController settingText, "punsetting");
+            setting.TextSetting = settingText;
+            setting.btn = setting.GetComponent<Button>();
+            setting.DotAnim = setting.GetComponent<DOTweenAnimation>();
+            setting.timeDelayShow = PanelDelay;
+            menu.Setting_Button = setting;
 
             if (tutorial)
             {
