@@ -32,6 +32,7 @@ namespace Host
             {
                 EngineLoop.RunFrame();
             }
+            EngineLoop.RunFrame();
         }
     }
 }

@@ -43,8 +43,8 @@ public class InfomationUserController : MonoBehaviour
     }
 
     /// <summary>
-    /// This runs every time the header is shown, so level and experience are re-read from UserData
-    /// on each show.
+    /// This runs every time the header is shown, so level, experience, coins and gems are re-read on
+    /// each show.
     /// </summary>
     private void OnEnable()
     {
@@ -65,6 +65,8 @@ public class InfomationUserController : MonoBehaviour
                                                ForcegroundExpBarRect.rect.width,
             ExpBarRect.localPosition.y,
             ExpBarRect.localPosition.z);
+
+        SetData();
     }
 
     /// <summary>

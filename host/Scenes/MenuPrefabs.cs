@@ -65,7 +65,7 @@ namespace Host
         /// <summary>A call set on the button in the inspector (what the code does not wire itself).</summary>
         public static void OnClick(Button button, UnityAction call)
         {
-            button.onClick.AddListener(call);
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, call);
         }
 
         /// <summary>A DOTweenAnimation that waits to be restarted by its id: a short punch of the scale.</summary>

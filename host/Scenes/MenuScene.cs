@@ -240,7 +240,6 @@ namespace Host
                 header.SaleOff = saleOff.gameObject;
             }
 
-            go.AddComponent<HeaderRefresh>();
         }
 
         private static void BuildBottomBar(GuiMenuController menu, Transform canvas, bool tutorial)
@@ -615,9 +614,9 @@ namespace Host
             settings.loaderCloud = loader;
             Label(go.transform, "Title", "Settings");
             settings.MusicButton = Toggle(go.transform, "Music", "puntoglemusicsetting1", "puntoglemusicsetting2");
-            Keep(settings.MusicButton, settings.ChangeStateMusic);
+            OnClick(settings.MusicButton, settings.ChangeStateMusic);
             settings.SfxButton = Toggle(go.transform, "Sfx", "puntoglesfxsetting1", "puntoglesfxsetting2");
-            Keep(settings.SfxButton, settings.ChangeStateSfx);
+            OnClick(settings.SfxButton, settings.ChangeStateSfx);
             settings.LanguageButton = Btn(go.transform, "Language", "Language");
             settings.FacebookButton = Btn(go.transform, "Facebook");
             settings.TextButtonFacebook = Term(settings.FacebookButton.transform, "Label", "BtnSettingConnect").GetComponent<Localize>();
@@ -627,12 +626,6 @@ namespace Host
             settings.LogoutGoogle = Picture(settings.GoogleButton.transform, "Connected", false).gameObject;
             settings.CreditButton = Btn(go.transform, "Credits", "Credits");
             settings.AchievementButton = Btn(go.transform, "Achievements", "Achievements");
-        }
-
-        /// <summary>A call set in the inspector on a button whose code clears its run-time listeners.</summary>
-        private static void Keep(Button button, UnityAction call)
-        {
-            button.gameObject.AddComponent<InspectorCall>().Call = call;
         }
 
         private static void BuildDailyBonus(GuiMenuController menu, Transform canvas)
@@ -867,71 +860,6 @@ namespace Host
             guide.GuideUpgrade.gameObject.SetActive(false);
             guide.GuideSwipeCard = Btn(go.transform, "GuideSwipeCard", "Put the card in your deck");
             guide.GuideSwipeCard.gameObject.SetActive(false);
-        }
-    }
-
-    /// <summary>
-    /// InfomationUserController.SetData (coins, gems and stamina read again from the save), which no
-    /// script calls: the scene calls it each time the header is shown and whenever the saved coins
-    /// or gems change (as Simple IAP System's currency-changed event does for its wallet labels).
-    /// The first time the counters start at the saved amounts instead of counting up from 0.
-    /// </summary>
-    public class HeaderRefresh : MonoBehaviour
-    {
-        private bool shown;
-        private int coins, gems;
-
-        private void OnEnable()
-        {
-            var header = GetComponent<InfomationUserController>();
-            if (!shown)
-            {
-                header.CoinText.text = PlayerPrefs.GetInt(StaticDatagame.Coin) + string.Empty;
-                header.GemText.text = PlayerPrefs.GetInt(StaticDatagame.Gem) + string.Empty;
-                shown = true;
-            }
-            Refresh(header);
-        }
-
-        private void Update()
-        {
-            if (PlayerPrefs.GetInt(StaticDatagame.Coin) != coins || PlayerPrefs.GetInt(StaticDatagame.Gem) != gems)
-            {
-                Refresh(GetComponent<InfomationUserController>());
-            }
-        }
-
-        private void Refresh(InfomationUserController header)
-        {
-            coins = PlayerPrefs.GetInt(StaticDatagame.Coin);
-            gems = PlayerPrefs.GetInt(StaticDatagame.Gem);
-            header.SetData();
-        }
-    }
-
-    /// <summary>
-    /// A call set on a Button in the inspector. Unity keeps such a call when the code clears the
-    /// button's run-time listeners (RemoveAllListeners); here it is put back each frame.
-    /// </summary>
-    public class InspectorCall : MonoBehaviour
-    {
-        public UnityAction Call;
-
-        private void OnEnable()
-        {
-            Keep();
-        }
-
-        private void Update()
-        {
-            Keep();
-        }
-
-        private void Keep()
-        {
-            var button = GetComponent<Button>();
-            button.onClick.RemoveListener(Call);
-            button.onClick.AddListener(Call);
         }
     }
 }

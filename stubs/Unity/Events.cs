@@ -1,7 +1,10 @@
-// Stand-in for Unity's UnityEngine.Events: UnityAction delegates and UnityEvent, whose listeners
-// added at run time are called by Invoke.
+// Stand-in for Unity's UnityEngine.Events: UnityAction delegates and UnityEvent. Invoke calls the
+// persistent listeners (those a scene sets in the editor, which RemoveAllListeners keeps), then
+// those added at run time. UnityEditor.Events.UnityEventTools adds a persistent one, as an editor
+// script building a scene does.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -18,12 +21,13 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
+        internal readonly List<UnityAction> persistent = new List<UnityAction>();
         private readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
         public override int ListenerCount { get { return listeners.Count; } }
-        public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+        public void Invoke() { foreach (UnityAction a in persistent.Concat(listeners).ToArray()) a(); }
     }
 
     [Serializable]
@@ -35,5 +39,16 @@ namespace UnityEngine.Events
         public void RemoveAllListeners() { listeners.Clear(); }
         public override int ListenerCount { get { return listeners.Count; } }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
+    }
+}
+
+namespace UnityEditor.Events
+{
+    public static class UnityEventTools
+    {
+        public static void AddPersistentListener(UnityEngine.Events.UnityEvent unityEvent, UnityEngine.Events.UnityAction call)
+        {
+            unityEvent.persistent.Add(call);
+        }
     }
 }

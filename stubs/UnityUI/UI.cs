@@ -67,7 +67,16 @@ namespace UnityEngine.UI
         /// <summary>A tap: what the UI's event system does when the button is pressed and released.</summary>
         public void Press()
         {
-            if (isActiveAndEnabled && interactable) onClick.Invoke();
+            if (!isActiveAndEnabled || !interactable) return;
+            try
+            {
+                onClick.Invoke();
+            }
+            catch (Exception e)
+            {
+                EngineLoop.Exceptions.Add(e);
+                Debug.LogException(e);
+            }
         }
     }
 
