@@ -1,0 +1,64 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class StartTests : GameTest
+{
+    /// <summary>Types the lines as a player would at the host's prompt and returns what it printed.</summary>
+    protected static string Play(params string[] lines)
+    {
+        var output = new StringWriter();
+        var commands = new Host.Commands(output);
+        foreach (string line in lines) commands.Run(line);
+        return output.ToString();
+    }
+
+    protected static GuiMenuController StartInMenu()
+    {
+        PlayerPrefs.SetString(StaticDatagame.Tutorial, TutorialController.TutorialState.DONE.ToString());
+        StartGame();
+        Assert.Equal("Menu", Scene);
+        Play("wait 1", "click Canvas/Sale/Close");
+        return GuiMenuController.Instance;
+    }
+
+    [Fact]
+    public void MenuShowsTheSavedPlayerAndEachBottomButtonOpensItsPanel()
+    {
+        StartGame().UserData.UpdateCoin(734);
+        EngineLoop.Reset();
+        GuiMenuController menu = StartInMenu();
+
+        string header = Play("show Canvas/Header");
+        Assert.Contains("Level: 1", header);
+        Assert.Contains("Coin/Amount: 1234", header);
+        Assert.Contains("Gem/Amount: 50", header);
+
+        (string button, int index, GameObject panel)[] tabs =
+        {
+            ("Shop", 0, menu.Shop.gameObject), ("Cards", 1, menu.Card.gameObject), ("Arena", 2, menu.Arena.gameObject),
+            ("Setting", 4, menu.Setting.gameObject), ("DailyBonus", 7, menu.CanvasDailyBonus),
+        };
+        foreach (var tab in tabs)
+        {
+            Assert.DoesNotContain("!", Play("click Canvas/BottomBar/" + tab.button, "wait 0.2"));
+            Assert.Equal(tab.index, menu.CurrentIndex);
+            Assert.True(tab.panel.activeInHierarchy, tab.button);
+            Play("click Canvas/BottomBar/Map", "wait 0.2");
+            Assert.Equal(3, menu.CurrentIndex);
+            Assert.False(tab.panel.activeInHierarchy && tab.index != 7, tab.button);
+        }
+    }
+
+    [Fact]
+    public void ALevelOnTheMapOpensThePreparationAndFightLoadsTheBattle()
+    {
+        GuiMenuController menu = StartInMenu();
+
+        Play("click Canvas/WorldMap/Content/Island1", "wait 0.2", "click Canvas/RegionMap/Content/Region1/Levels/Level1", "wait 0.5");
+        Assert.True(menu.PreparationPlaySceneController.gameObject.activeInHierarchy);
+
+        string fight = Play("click Canvas/Preparation/Bottom/Fight", "wait 1");
+        Assert.Contains("-- scene Gameplay", fight);
+    }
+}
