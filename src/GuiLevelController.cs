@@ -87,6 +87,7 @@ public class GuiLevelController : Singleton<GuiLevelController>
         BackGround.sprite = ListBackGrounds[a].ListBackgroundMaps[RandomNumber.GenerateNewRandom(0, ListBackGrounds[a].ListBackgroundMaps.Count)];
 
         Gamemanager.Instance.StartGame();
+        StartGamePlan();
         if (SceneManager.GetActiveScene().name == "GameplayTutorial")
         {
             if (TutorialController.Instance.Step == TutorialController.StepProgress.Battle)

@@ -1,14 +1,214 @@
+using System.Collections.Generic;
+using System.Linq;
+using DG.Tweening;
+using I2.Loc;
+using Spine.Unity;
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using static Host.SceneKit;
 
 namespace Host
 {
-    /// <summary>"Gameplay" and "GameplayTutorial": not built yet.</summary>
+    /// <summary>
+    /// "Gameplay" and "GameplayTutorial": the field (camera, background, the two towers, the ground's
+    /// "Wall") and the battle canvas run by GuiLevelController: tower bars and levels, the six unit
+    /// buttons and the energy bar, the win, defeat and pause panels, the tutorial's card introduction.
+    /// Paths a player types: Canvas/Top/PauseButton, Canvas/PausePanel/ResumeButton,
+    /// Canvas/DefeatPanel/HomeButton, Canvas/IntroduceCard/Close, Canvas/MainGamePlay/Cards/Card0..5.
+    /// </summary>
     public static class GameplayScene
     {
         public static void Build(bool tutorial)
         {
-            Obj("Main Camera", null, typeof(Camera)).tag = "MainCamera";
+            GameObject cam = Obj("Main Camera", null, typeof(Camera), typeof(CameraShake));
+            cam.tag = "MainCamera";
+            cam.transform.position = new Vector3(0f, 0f, -10f);
+            var background = Obj("Background", null, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            Prefabs.Tower("TowerPlayer", CharacterData.KindOfEnemy.Player, -10f);
+            Prefabs.Tower("TowerEnemy", CharacterData.KindOfEnemy.Enemy, 10f);
+            GameObject wall = Obj("Wall", null, typeof(BoxCollider2D));
+            wall.tag = "Wall";
+            wall.transform.position = new Vector3(0f, Prefabs.Ground - 2f, 0f);
+            wall.GetComponent<BoxCollider2D>().size = new Vector2(60f, 2f);
+            // Values the Gamemanager prefab holds (the loading scene leaves them at zero): where each
+            // side's units come onto the field, just in front of its tower.
+            Gamemanager.Instance.StartPointPlayer = new Vector3(-8f, Prefabs.Ground, 0f);
+            Gamemanager.Instance.StartPointEnemy = new Vector3(8f, Prefabs.Ground, 0f);
+
+            GameObject canvas = Ui("Canvas", null, typeof(Canvas));
+            var gui = canvas.AddComponent<GuiLevelController>();
+            gui.BackGround = background;
+            gui.ListBackGrounds = Enumerable.Range(1, 3).Select(i => new GuiLevelController.BackgroundMap { ListBackgroundMaps = LoadingScene.Sprites("Map" + i + "_", 2) }).ToList();
+            gui.TimeDelayWin = gui.TimeDelayDefeat = 1.5f;
+            gui.amoutShakeCamera = 0.2f;
+            gui.durationShakeCamera = 0.3f;
+
+            Transform top = Ui("Top", canvas.transform, typeof(DotweenController)).transform;
+            gui.Top = top.GetComponent<DotweenController>();
+            gui.PlayerUI = Add<UIGamePlayController>("PlayerUI", top);
+            gui.EnemyUI = Add<UIGamePlayController>("EnemyUI", top);
+            gui.HealthPlayerForce = Bar("HealthPlayer", top, out gui.HealthPlayerBG);
+            gui.HealthEnemyForce = Bar("HealthEnemy", top, out gui.HealthEnemyBG);
+            gui.PauseButton = Add<Button>("PauseButton", top);
+            gui.PauseButton.onClick.AddListener(gui.ShowPausePanel);
+
+            Transform main = Ui("MainGamePlay", canvas.transform, typeof(DotweenController)).transform;
+            gui.MainGamePlay = main.GetComponent<DotweenController>();
+            var cards = Add<EnemySixModeButtonController>("Cards", main);
+            cards._enemySixModeButtonClickControllerArray = Enumerable.Range(0, 6).Select(i => Card(cards.transform, i)).ToArray();
+            gui.EnergyBarController = EnergyBar(main);
+
+            gui.ChooseArea = Ui("ChooseArea", canvas.transform).GetComponent<RectTransform>();
+            gui.SpellArea = Ui("SpellArea", canvas.transform).GetComponent<RectTransform>();
+            Ui("Guide", gui.SpellArea).SetActive(false);
+            gui.CardToMove = Ui("CardToMove", canvas.transform).transform;
+            gui.CanvasBG = Ui("CanvasBG", canvas.transform);
+            gui.PausePanel = Panel<PauseController>("PausePanel", canvas);
+            gui.DefeatPanel = Panel<DefeatController>("DefeatPanel", canvas);
+            gui.WinPanel = WinPanel(canvas);
+            gui.ViewUserController = Panel<ViewUserInfoController>("ViewUser", canvas);
+            gui.ViewLevelUpController = Panel<LevelUpController>("LevelUp", canvas);
+            gui.ChestCard = Panel<ChestCardata>("ChestCard", canvas);
+            gui.PopupController = Add<MyPopupController>("Popup", canvas.transform);
+            gui.PopupController.PopupImagniation = Panel<PopupImagniationController>("PopupImagniation", gui.PopupController.gameObject);
+            gui.Loader = Add<bl_SceneLoader>("Loader", canvas.transform);
+            gui.turnOffNewCard = Add<TurnOffNewCard>("TurnOffNewCard", canvas.transform);
+            gui.turnOffNewCard.content = Ui("Content", gui.turnOffNewCard.transform).transform;
+            foreach (string deck in new[] { "InitDeck", "BattleDeck" })
+            {
+                Ui("NewCard", Ui(deck, gui.turnOffNewCard.content).transform);
+            }
+            Add<IntroBattleController>("IntroBattle", canvas.transform);
+            gui.tutorial = Tutorial(canvas, cards, tutorial);
+
+            foreach (GameObject root in new[] { cam, background.gameObject, wall, canvas })
+            {
+                Prefabs.Serialize(root);
+            }
+            Fill();
+        }
+
+        /// <summary>A tower's health bar: the frame and the bar that slides inside it.</summary>
+        private static RectTransform Bar(string name, Transform parent, out RectTransform bar)
+        {
+            var frame = Ui(name, parent).GetComponent<RectTransform>();
+            frame.sizeDelta = new Vector2(200f, 20f);
+            bar = Ui("Bar", frame).GetComponent<RectTransform>();
+            bar.sizeDelta = frame.sizeDelta;
+            return frame;
+        }
+
+        /// <summary>A panel shown later (its OnEnable belongs to that moment): made inactive.</summary>
+        private static T Panel<T>(string name, GameObject parent) where T : Component
+        {
+            T panel = Add<T>(name, parent.transform);
+            panel.gameObject.SetActive(false);
+            return panel;
+        }
+
+        /// <summary>
+        /// A unit button: the texts, the icon (shown while the button cannot be used), the reload
+        /// overlay, and last the "ready" mark EnemySixModeButtonController turns on and off.
+        /// </summary>
+        private static EnemySixModeButtonClickController Card(Transform parent, int i)
+        {
+            var c = Add<EnemySixModeButtonClickController>("Card" + i, parent);
+            Transform t = c.transform;
+            c.IdButton = i;
+            c.EnergyToSpawnText = Add<TextMeshProUGUI>("Energy", t);
+            c.Level = Add<TextMeshProUGUI>("Level", t);
+            c.EnemyIcon = Add<Image>("Icon", t);
+            Ui("Shade", c.EnemyIcon.transform);
+            c.Boder = Add<Image>("Boder", t);
+            c.XSpell = Add<Image>("XSpell", t);
+            c.XSpell.gameObject.SetActive(false);
+            c.EnemyIconColor = Add<Image>("IconColor", t);
+            var countDown = Add<CountDownTimeController>("CountDown", t);
+            countDown._rect = countDown.GetComponent<RectTransform>();
+            countDown.Anim = countDown.gameObject.AddComponent<DOTweenAnimation>();
+            countDown.Anim.id = countDown.IdAnimation = "ready";
+            c._countDownTimeController = countDown;
+            c.EffectSelect = Ui("EffectSelect", t);
+            c.EffectSelect.SetActive(false);
+            Ui("Ready", t);
+            var button = c.gameObject.AddComponent<Button>();
+            button.onClick.AddListener(() => c.TaskOnClick());
+            return c;
+        }
+
+        private static EnergybarController EnergyBar(Transform parent)
+        {
+            var bar = Add<EnergybarController>("EnergyBar", parent);
+            bar.EnergyBackground = Ui("Background", bar.transform).GetComponent<RectTransform>();
+            bar.EnergyBackground.sizeDelta = new Vector2(500f, 40f);
+            bar.NumberEnergy = Add<TextMeshProUGUI>("Number", bar.transform);
+            bar.NumberEnergy.gameObject.AddComponent<SlidingNumber>();
+            int energy = Gamemanager.Instance.EnergyPlayer.CurrentEnergy;
+            bar.EnergyArray = Enumerable.Range(0, Gamemanager.Instance.EnergyPlayer.MaxEnergy).Select(i =>
+            {
+                GameObject point = Ui("Energy" + i, bar.transform);
+                point.SetActive(i < energy);
+                return point;
+            }).ToArray();
+            bar.Floating = Add<FloatingImage>("Floating", bar.transform);
+            bar.Floating.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "Float", length = 1f };
+            bar.AllowFloating = true;
+            return bar;
+        }
+
+        /// <summary>The win panel: its chest (three chest skeletons) and its rewards, on the level's data.</summary>
+        private static WinController WinPanel(GameObject canvas)
+        {
+            var win = Panel<WinController>("WinPanel", canvas);
+            GameObject go = win.gameObject;
+            go.AddComponent<DotweenController>();
+            win.skeletonWin = Add<SkeletonAnimation>("SkeletonWin", go.transform);
+            win.skeletonWin.skeletonDataAsset = Skeleton("Open", "Idle");
+            win.AnimationNameFirstOpen = "Open";
+            win.AnimationNameIdle = "Idle";
+            win.RangeLevelTracking = 10;
+            win.NameEvent = Enumerable.Range(1, StaticDatagame.MaxMapCountInGame / 10).Select(i => "complete_levels_" + i).ToList();
+            var chest = go.AddComponent<RewardChest>();
+            chest.ChestImage = Add<ChestImageAnimationController>("ChestImage", go.transform);
+            chest.ChestImage.ListChestAnimations = new[] { "Wood", "Silver", "Gold" }.Select(n =>
+            {
+                var c = Add<ChestAnimationController>(n, chest.ChestImage.transform);
+                c.gameObject.AddComponent<SkeletonAnimation>().skeletonDataAsset = Skeleton("Idle", "animation2");
+                c.TimeScale = c.TimeScaleIdle = 1f;
+                return c;
+            }).ToList();
+            return win;
+        }
+
+        /// <summary>
+        /// BattleTutorialController with its card introduction; in "Gameplay" it stays inactive (its
+        /// Start belongs to the tutorial's battles).
+        /// </summary>
+        private static BattleTutorialController Tutorial(GameObject canvas, EnemySixModeButtonController cards, bool active)
+        {
+            var tutorial = Add<BattleTutorialController>("Tutorial", canvas.transform);
+            tutorial.SixModeController = cards;
+            tutorial.ListArrowGuide = Enumerable.Range(0, 6).Select(i =>
+            {
+                GameObject arrow = Ui("Arrow" + i, tutorial.transform);
+                arrow.SetActive(false);
+                return arrow;
+            }).ToList();
+            var intro = Panel<IntroduceCardController>("IntroduceCard", canvas);
+            intro.nameInfoCard = Add<Localize>("Name", intro.transform);
+            intro.descriptionInfoCard = Add<Localize>("Description", intro.transform);
+            tutorial.IntroduceCard = intro;
+            tutorial.CloseIntroduceButton = Add<Button>("Close", intro.transform);
+            tutorial.ListDataDilogs = new[] { "IntroEnemy1", "IntroEnemy2" }.Select(n => new BattleTutorialController.DataDilog
+            {
+                ImageCard = new Sprite { name = n + "Card" },
+                ImageBg = new Sprite { name = n + "Bg" },
+                KeyTermName = "Txt" + n + "Name",
+                KeyTermDescription = "Txt" + n + "Description",
+            }).ToList();
+            tutorial.gameObject.SetActive(active);
+            return tutorial;
         }
     }
 }
