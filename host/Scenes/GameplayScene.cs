@@ -58,14 +58,16 @@ namespace Host
             var cards = Add<EnemySixModeButtonController>("Cards", main);
             cards._enemySixModeButtonClickControllerArray = Enumerable.Range(0, 6).Select(i => Card(cards.transform, i)).ToArray();
             gui.EnergyBarController = EnergyBar(main);
+            // In the tutorial's battles the guide arrows follow the energy instead of the full-bar glow.
+            gui.EnergyBarController.AllowFloating = !tutorial;
 
             gui.ChooseArea = Ui("ChooseArea", canvas.transform).GetComponent<RectTransform>();
             gui.SpellArea = Ui("SpellArea", canvas.transform).GetComponent<RectTransform>();
             Ui("Guide", gui.SpellArea).SetActive(false);
             gui.CardToMove = Ui("CardToMove", canvas.transform).transform;
             gui.CanvasBG = Ui("CanvasBG", canvas.transform);
-            gui.PausePanel = Panel<PauseController>("PausePanel", canvas);
-            gui.DefeatPanel = Panel<DefeatController>("DefeatPanel", canvas);
+            gui.PausePanel = Panel<PauseController>("PausePanel", canvas, "Paused");
+            gui.DefeatPanel = Panel<DefeatController>("DefeatPanel", canvas, "Defeat");
             gui.WinPanel = WinPanel(canvas);
             gui.ViewUserController = Panel<ViewUserInfoController>("ViewUser", canvas);
             gui.ViewLevelUpController = Panel<LevelUpController>("LevelUp", canvas);
@@ -100,10 +102,11 @@ namespace Host
         }
 
         /// <summary>A panel shown later (its OnEnable belongs to that moment): made inactive.</summary>
-        private static T Panel<T>(string name, GameObject parent) where T : Component
+        private static T Panel<T>(string name, GameObject parent, string title = null) where T : Component
         {
             T panel = Add<T>(name, parent.transform);
             panel.gameObject.SetActive(false);
+            if (title != null) Add<TextMeshProUGUI>("Title", panel.transform).text = title;
             return panel;
         }
 
@@ -153,14 +156,13 @@ namespace Host
             }).ToArray();
             bar.Floating = Add<FloatingImage>("Floating", bar.transform);
             bar.Floating.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "Float", length = 1f };
-            bar.AllowFloating = true;
             return bar;
         }
 
         /// <summary>The win panel: its chest (three chest skeletons) and its rewards, on the level's data.</summary>
         private static WinController WinPanel(GameObject canvas)
         {
-            var win = Panel<WinController>("WinPanel", canvas);
+            var win = Panel<WinController>("WinPanel", canvas, "Victory");
             GameObject go = win.gameObject;
             go.AddComponent<DotweenController>();
             win.skeletonWin = Add<SkeletonAnimation>("SkeletonWin", go.transform);
@@ -196,8 +198,8 @@ namespace Host
                 return arrow;
             }).ToList();
             var intro = Panel<IntroduceCardController>("IntroduceCard", canvas);
-            intro.nameInfoCard = Add<Localize>("Name", intro.transform);
-            intro.descriptionInfoCard = Add<Localize>("Description", intro.transform);
+            intro.nameInfoCard = Ui("Name", intro.transform, typeof(TextMeshProUGUI), typeof(Localize)).GetComponent<Localize>();
+            intro.descriptionInfoCard = Ui("Description", intro.transform, typeof(TextMeshProUGUI), typeof(Localize)).GetComponent<Localize>();
             tutorial.IntroduceCard = intro;
             tutorial.CloseIntroduceButton = Add<Button>("Close", intro.transform);
             tutorial.ListDataDilogs = new[] { "IntroEnemy1", "IntroEnemy2" }.Select(n => new BattleTutorialController.DataDilog

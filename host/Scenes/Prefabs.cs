@@ -57,12 +57,12 @@ namespace Host
         public static void Serialize(GameObject root)
         {
             foreach (MonoBehaviour c in root.GetComponentsInChildren<MonoBehaviour>(true))
-                if (Own(c.GetType())) Fill(c, 0);
+                if (Own(c.GetType())) Defaults(c, 0);
         }
 
         private static bool Own(Type t) { return t.Namespace == null && t.Assembly == typeof(Character).Assembly; }
 
-        private static void Fill(object o, int depth)
+        private static void Defaults(object o, int depth)
         {
             for (Type t = o.GetType(); t != null && Own(t); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -76,7 +76,7 @@ namespace Host
                              && ft.GetConstructor(Type.EmptyTypes) != null && !typeof(IDictionary).IsAssignableFrom(ft))
                     {
                         object v = Activator.CreateInstance(ft);
-                        Fill(v, depth + 1);
+                        Defaults(v, depth + 1);
                         f.SetValue(o, v);
                     }
                 }
@@ -98,59 +98,55 @@ namespace Host
         private static GameObject Lightning => lightning ?? (lightning = Scenes.Asset(() => Obj("ThunderLightning", null, typeof(LightningBoltPrefabScript))));
 
         /// <summary>A bullet: its flight (a BulletController), its hit (a DamageOnTouch or MutaneOnTouch) and a small trigger.</summary>
-        private static GameObject Bullet(string name, Type flight, Type hit, Action<GameObject> set = null, string tag = "Untagged", float size = 0.4f)
+        private static GameObject Bullet<TF, TH>(string name, Action<TF> fly = null, Action<TH> hit = null, string tag = "Untagged", float size = 0.4f)
+            where TF : BulletController where TH : Component
         {
             GameObject b = Obj(name);
             b.tag = tag;
             Skel(b, "animation");
-            b.AddComponent(flight);
-            b.AddComponent(hit);
+            Add(b, fly);
+            Add(b, hit);
             Add<BulletIdentifier>(b);
             Box(b, size, size);
-            set?.Invoke(b);
             Serialize(b);
             return b;
         }
 
-        private static void Bezier<T>(GameObject b, Action<T> set) where T : Component { set(b.GetComponent<T>()); }
-
         /// <summary>The bullet prefabs, by the name the unit table uses.</summary>
         private static System.Collections.Generic.Dictionary<string, GameObject> Bullets()
         {
-            var slow = (Action<GameObject>)(b => Bezier<DamageOnTouchBadEffectBullet>(b, d =>
+            // No effect art on the target: it would be put there after a delay, by when a target hit while dying may be gone.
+            Action<DamageOnTouchBadEffectBullet> bad = d =>
             {
-                // No effect art on the target: it would be put there after a delay, by when a target hit
-                // while dying may be gone.
                 d.TimeActiveSkill = 1.5f;
                 d.IsSlowTarget = true; d.RateActiveSkillSlow = 50f; d.PercentSpeedReduction = 40f;
                 d.IsPoisonTarget = true; d.RateActiveSkillPoison = 30f; d.PercentDamagePoison = 20f; d.TimeBetweenTwiceAttack = 0.5f;
                 d.IsFrozenTarget = true; d.RateActiveSkillFrozen = 20f;
-            }));
+            };
             return new System.Collections.Generic.Dictionary<string, GameObject>
             {
-                ["Arrow"] = Bullet("Arrow", typeof(ArrowBulletController), typeof(DamageOnTouch)),
-                ["FrostArrow"] = Bullet("FrostArrow", typeof(ArrowBulletController), typeof(DamageOnTouchBadEffectBullet), slow),
-                ["MutantArrow"] = Bullet("MutantArrow", typeof(ArrowBulletController), typeof(MutaneOnTouch),
-                    b => Bezier<MutaneOnTouch>(b, m => { m.RateMutane = 30f; m.ActiveTime = 3f; m.DamageReduction = 30f; m.SkillEffect = Effect; }), "Arrow"),
-                ["Stone"] = Bullet("Stone", typeof(ProjectileMotionController), typeof(DamageOnTouch)),
-                ["FrostStone"] = Bullet("FrostStone", typeof(ProjectileMotionController), typeof(DamageOnTouchBadEffectBullet), slow),
-                ["Cannonball"] = Bullet("Cannonball", typeof(BallisticsBulletController), typeof(DamageOnTouch), b => Bezier<BallisticsBulletController>(b, c =>
-                    { c.Speed = 0.5f; c.TimeActive = 2f; c.coeffictionHeight = new Vector2(2f, 4f); c.EffectAttack = Effect; c.isLookAt = true; })),
-                ["IceBurst"] = Bullet("IceBurst", typeof(IceBrustBulletController), typeof(DamageOnTouch), b => Bezier<IceBrustBulletController>(b, c =>
-                    {
-                        c.Speed = 0.5f; c.TimeActive = 2f; c.coeffictionHeight = new Vector2(2f, 2f); c.EffectAttack = Effect; c.IsUsingMBezier = true;
-                        c.OffsetMinActiveBezierCurve = new Vector2(1f, 0f); c.OffsetLimitBezierCurve = new Vector2(float.PositiveInfinity, float.NegativeInfinity);
-                    })),
-                ["MagicBall"] = Bullet("MagicBall", typeof(MagicButtletController), typeof(DamageOnTouch), b => Bezier<MagicButtletController>(b, c =>
-                    { c.Speed = 0.5f; c.TimeActive = 2f; c.coeffictionHeight = new Vector2(2f, 4f); c.EffectAttack = Effect; c.UsingSkeletonAsEffect = true; })),
-                ["Homing"] = Bullet("Homing", typeof(FinalTargetBulletController), typeof(DamageOnTouchFinalBullet), b => Bezier<FinalTargetBulletController>(b, c => c.Speed = 8f)),
-                ["Tomato"] = Bullet("Tomato", typeof(TomatoBulletController), typeof(DamageOnTouch), b =>
+                ["Arrow"] = Bullet<ArrowBulletController, DamageOnTouch>("Arrow"),
+                ["FrostArrow"] = Bullet<ArrowBulletController, DamageOnTouchBadEffectBullet>("FrostArrow", null, bad),
+                ["MutantArrow"] = Bullet<ArrowBulletController, MutaneOnTouch>("MutantArrow", null, m => { m.RateMutane = 30f; m.ActiveTime = 3f; m.DamageReduction = 30f; m.SkillEffect = Effect; }, "Arrow"),
+                ["Stone"] = Bullet<ProjectileMotionController, DamageOnTouch>("Stone"),
+                ["FrostStone"] = Bullet<ProjectileMotionController, DamageOnTouchBadEffectBullet>("FrostStone", null, bad),
+                ["Cannonball"] = Bullet<BallisticsBulletController, DamageOnTouch>("Cannonball", c =>
+                    { c.Speed = 0.5f; c.TimeActive = 2f; c.coeffictionHeight = new Vector2(2f, 4f); c.EffectAttack = Effect; c.isLookAt = true; }),
+                ["IceBurst"] = Bullet<IceBrustBulletController, DamageOnTouch>("IceBurst", c =>
                 {
-                    Add<Rigidbody2D>(b);
-                    Bezier<TomatoBulletController>(b, c => { c.RangeAttack = 6f; c.Force = new Vector2(6f, 4f); c.BangTomato = Effect; });
+                    c.Speed = 0.5f; c.TimeActive = 2f; c.coeffictionHeight = new Vector2(2f, 2f); c.EffectAttack = Effect; c.IsUsingMBezier = true;
+                    c.OffsetMinActiveBezierCurve = new Vector2(1f, 0f); c.OffsetLimitBezierCurve = new Vector2(float.PositiveInfinity, float.NegativeInfinity);
+                }),
+                ["MagicBall"] = Bullet<MagicButtletController, DamageOnTouch>("MagicBall", c =>
+                    { c.Speed = 0.5f; c.TimeActive = 2f; c.coeffictionHeight = new Vector2(2f, 4f); c.EffectAttack = Effect; c.UsingSkeletonAsEffect = true; }),
+                ["Homing"] = Bullet<FinalTargetBulletController, DamageOnTouchFinalBullet>("Homing", c => c.Speed = 8f),
+                ["Tomato"] = Bullet<TomatoBulletController, DamageOnTouch>("Tomato", c =>
+                {
+                    c.gameObject.AddComponent<Rigidbody2D>();
+                    c.RangeAttack = 6f; c.Force = new Vector2(6f, 4f); c.BangTomato = Effect;
                 }),
                 // WinterIcreCreamSkillController's ice crystal: fired in place, it hits what it covers.
-                ["IceCrystal"] = Bullet("IceCrystal", typeof(BulletController), typeof(DamageOnTouch), null, "Untagged", 3f),
+                ["IceCrystal"] = Bullet<BulletController, DamageOnTouch>("IceCrystal", null, null, "Untagged", 3f),
             };
         }
 
