@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Reflection;
-using DG.Tweening;
 using DigitalRuby.ThunderAndLightning;
 using Spine.Unity;
 using TMPro;

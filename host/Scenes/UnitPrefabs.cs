@@ -157,7 +157,6 @@ namespace Host
                         Add<SkeletonGhost>(u);
                         u.GetComponent<AiEnemyControllerExtenJump>().CoefficientDistanceAttack = 3f;
                     }
-                    Skill<NoneSkillOrSkillNotActive>(u);
                     break;
                 case 2: // Multi Arrow
                     Skill<MultiArrowSkillInTarget>(u, s =>
@@ -169,7 +168,6 @@ namespace Host
                 case 3: case 18: case 39: // Critical
                     Critical(u);
                     if (id == 18) Skill<ThunderLightningSkillInTarget>(u);
-                    else Skill<NoneSkillOrSkillNotActive>(u);
                     break;
                 case 4: // Teleport: straight in front of the foes' tower, then it fights
                     Skill<TeleportSkillInTarget>(u, s =>
@@ -223,11 +221,9 @@ namespace Host
                 case 10: // the Necromancer's risen: it walks past the foes' tower and crumbles
                     Add<NecromancerSkillController>(u);
                     u.GetComponent<AiEnemyControllerExtendSandMan>().DistanceWillDeadAfterTower = Vector3.right;
-                    Skill<NoneSkillOrSkillNotActive>(u);
                     break;
                 case 12: // the Summon Elemental's elemental: it spends itself on its first blow
                     Add<SubSummonElementalController>(u);
-                    Skill<NoneSkillOrSkillNotActive>(u);
                     break;
                 case 13: // Anti Damage, with a guard against magic bullets
                     Skill<AntiDamageSkillInTarget>(u, s => { s.AntiRateActive = 50f; s.RatioDamageAnti = 30f; s.ActiveTime = 3f; s.DelayTimeActiveEffect = 0.2f; });
@@ -293,14 +289,12 @@ namespace Host
                 case 31: case 36: // Transform (31), Healing
                     Add<HealingHealSkillPassiveController>(u, h => { h.RateSkillPassive = 50f; h.MinLengthtoActive = 5f; h.AnimationPassive = "BootHeart"; });
                     if (id == 31) Skill<TransformSkillInTarget>(u, s => { s.RateActiveSkill = 60f; s.ActiveTime = 2f; s.DelayTimeActiveEffect = 0.2f; }, 50f, 3f);
-                    else Skill<NoneSkillOrSkillNotActive>(u);
                     break;
                 case 32: // digs in, surfaces by its foe; Critical
                     var miner = u.GetComponent<AiEnemyControllerExtenMiner>();
                     miner.coefficet = 3f;
                     miner.Shadow = shadow; miner.EffectMiner = Child(u, "EffectMiner"); miner.EffectMineGround = Child(u, "EffectMineGround", 0f, 0f, false);
                     u.GetComponent<MovingControllerCharacterExtendMiner>().SpeedMoveinGround = 1.5f;
-                    Skill<NoneSkillOrSkillNotActive>(u);
                     Critical(u);
                     break;
                 case 33: // Mutant (its arrows), Poison around
@@ -308,12 +302,10 @@ namespace Host
                     break;
                 case 35: // a marcher that never fights (never dealt: card 35 is hidden)
                     Add<TempFix>(u);
-                    Skill<NoneSkillOrSkillNotActive>(u);
                     break;
                 case 38: // Summon Elemental (card 12), Super Payback
                     Add<SummonElementalSkillController>(u, s => { s.IdEnemyElemental = 12; s.TimeEachSummon = 6f; s.UsingDataYourSide = s.IsOnlyElementalLife = true; s.OffsetSummon = new Vector3(-1f, 0f, 0f); });
                     Payback(u);
-                    Skill<NoneSkillOrSkillNotActive>(u);
                     break;
                 case 40: // Transform side: takes the shape of a foe's card (copies of cards 1 and 3 ride inside), Super Payback
                     var copies = Add<CharacterCoppyController>(u, c => c.ListCoppies = new[] { 1, 3 }.Select(i =>
@@ -327,12 +319,9 @@ namespace Host
                     }).ToList());
                     Add<TransformSideCoppyController>(u, t => { t.Effect = Effect; t.RateActive = 30f; t.ActiveTime = 1f; t.DelayActiveTime = 3f; t.CharacterCoppy = copies; });
                     Payback(u);
-                    Skill<NoneSkillOrSkillNotActive>(u);
-                    break;
-                default:
-                    Skill<NoneSkillOrSkillNotActive>(u);
                     break;
             }
+            if (!u.GetComponent<SkillBaseController>()) Skill<NoneSkillOrSkillNotActive>(u);
         }
     }
 }
