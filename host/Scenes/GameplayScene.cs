@@ -30,10 +30,6 @@ namespace Host
             wall.tag = "Wall";
             wall.transform.position = new Vector3(0f, Prefabs.Ground - 2f, 0f);
             wall.GetComponent<BoxCollider2D>().size = new Vector2(60f, 2f);
-            // Values the Gamemanager prefab holds (the loading scene leaves them at zero): where each
-            // side's units come onto the field, just in front of its tower.
-            Gamemanager.Instance.StartPointPlayer = new Vector3(-8f, Prefabs.Ground, 0f);
-            Gamemanager.Instance.StartPointEnemy = new Vector3(8f, Prefabs.Ground, 0f);
 
             GameObject canvas = Ui("Canvas", null, typeof(Canvas));
             var gui = canvas.AddComponent<GuiLevelController>();

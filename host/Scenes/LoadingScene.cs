@@ -29,6 +29,8 @@ namespace Host
 
             var manager = Obj("Gamemanager", null, typeof(Gamemanager)).GetComponent<Gamemanager>();
             manager.CharacterPrefabs = units;
+            manager.StartPointPlayer = new Vector3(-8f, Prefabs.Ground, 0f);
+            manager.StartPointEnemy = new Vector3(8f, Prefabs.Ground, 0f);
             manager.IconEnemy = Sprites("IconEnemy", StaticDatagame.MaxEnemyCount);
             manager.IconEnemyLock = Sprites("IconEnemyLock", StaticDatagame.MaxEnemyCount);
             manager.TypeBoderCardTall = Sprites("BoderTall", 4);
