@@ -51,7 +51,7 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void ALevelOnTheMapOpensThePreparationAndFightLoadsTheBattle()
+    public void ALevelOnTheMapLeadsToABattleThatRunsToItsEnd()
     {
         GuiMenuController menu = StartInMenu();
 
@@ -60,5 +60,11 @@ public class StartTests : GameTest
 
         string fight = Play("click Canvas/Preparation/Bottom/Fight", "wait 1");
         Assert.Contains("-- scene Gameplay", fight);
+
+        string battle = Play("wait 300", "show Canvas/Top", "show Canvas/DefeatPanel");
+        Assert.DoesNotContain("!", battle);
+        Assert.Contains("PlayerUI/Health: 0", battle);
+        Assert.Contains("DefeatPanel/Title: Defeat", battle);
+        Assert.Contains("-- scene Menu", Play("click Canvas/DefeatPanel/HomeButton", "wait 1"));
     }
 }
