@@ -4,24 +4,6 @@ using Xunit;
 
 public class StartTests : GameTest
 {
-    /// <summary>Types the lines as a player would at the host's prompt and returns what it printed.</summary>
-    protected static string Play(params string[] lines)
-    {
-        var output = new StringWriter();
-        var commands = new Host.Commands(output);
-        foreach (string line in lines) commands.Run(line);
-        return output.ToString();
-    }
-
-    protected static GuiMenuController StartInMenu()
-    {
-        PlayerPrefs.SetString(StaticDatagame.Tutorial, TutorialController.TutorialState.DONE.ToString());
-        StartGame();
-        Assert.Equal("Menu", Scene);
-        Play("wait 1", "click Canvas/Sale/Close");
-        return GuiMenuController.Instance;
-    }
-
     [Fact]
     public void MenuShowsTheSavedPlayerAndEachBottomButtonOpensItsPanel()
     {
