@@ -147,7 +147,11 @@ namespace Host
             }
         }
 
-        /// <summary>Calls a method marked [ContextMenu] or [Button] on the object, by its name or menu text.</summary>
+        /// <summary>
+        /// Calls a method marked [ContextMenu] or [Button] on the object, by its name or menu text;
+        /// or, given "FIELD VALUE", sets that public field as the inspector does and runs its
+        /// [OnValueChanged] method.
+        /// </summary>
         private void Menu(GameObject go, string name)
         {
             foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
@@ -169,6 +173,17 @@ namespace Host
                     EngineLoop.RunFrame();
                     return;
                 }
+            }
+            string[] edit = name.Split(' ');
+            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+            {
+                FieldInfo f = edit.Length == 2 ? mb.GetType().GetField(edit[0]) : null;
+                if (f == null) continue;
+                f.SetValue(mb, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, edit[1]) : Convert.ChangeType(edit[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                var changed = f.GetCustomAttribute<NaughtyAttributes.OnValueChangedAttribute>();
+                if (changed != null) mb.GetType().GetMethod(changed.CallbackName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(mb, null);
+                EngineLoop.RunFrame();
+                return;
             }
             throw new ArgumentException("no menu item " + name + " on " + PathOf(go.transform));
         }

@@ -93,6 +93,8 @@ namespace Host
             {
                 BuildTutorial(menu, loader);
             }
+            // The editor's cheat: SET-UP-FULL fills the new player's deck cards.
+            Obj("ToolCheat", null, typeof(ToolCheatSetingLevelController)).GetComponent<ToolCheatSetingLevelController>().IDCardCollection = new List<int> { 1, 2, 3, 4, 5, 6 };
 
             Fill();
 
@@ -217,6 +219,9 @@ namespace Host
             // settings at once (QuestButton).
             Button dailyBonus = Btn(go.transform, "DailyBonus", "Bonus");
             Tween(dailyBonus.gameObject, "punposdlb");
+            // The editor's punch template, whose Generate made that tween (host's `menu` command).
+            var template = dailyBonus.gameObject.AddComponent<AnimationTemplateController>();
+            template.IdAnimationMove = template.IdAnimationScale = template.IdAnimationRotate = "punposdlb";
             OnClick(dailyBonus, () => Singleton<GuiMenuController>.Instance.DailyBonus_Button.TaskOnClick());
             header.DailyBonus = dailyBonus.gameObject;
             Button gear = Btn(go.transform, "Setting", "Gear");
@@ -860,6 +865,11 @@ namespace Host
             guide.GuideUpgrade.gameObject.SetActive(false);
             guide.GuideSwipeCard = Btn(go.transform, "GuideSwipeCard", "Put the card in your deck");
             guide.GuideSwipeCard.gameObject.SetActive(false);
+            // The guide's portrait, dialog and pointing hand (its "t" sways the hand, from the editor).
+            var profile = Add<ProfileController>("Profile", go.transform);
+            profile.ProfileCharacterSprites = Sprites("Guide", 2);
+            profile.DialogSprites = Sprites("Dialog", 2);
+            profile.TimeMove = 0.5f;
         }
     }
 }

@@ -13,6 +13,7 @@ namespace Host
             SceneManager.Register("MenuTutorial", () => MenuScene.Build(true));
             SceneManager.Register("Gameplay", () => GameplayScene.Build(false));
             SceneManager.Register("GameplayTutorial", () => GameplayScene.Build(true));
+            SceneManager.Register("Test", TestScene.Build);
         }
 
         /// <summary>Prefabs are made once, outside every scene, and never wake.</summary>
