@@ -321,7 +321,7 @@ public class GuiMenuController : Singleton<GuiMenuController>
 
     /// <summary>
     /// Background and world map are always shown first, whatever the index. Index 3 closes the
-    /// region view and leaves CurrentIndex as it is. Indexes 5 to 7 all close the Arena object. The
+    /// region view and leaves CurrentIndex as it is. Indexes 5 and 6 close the Arena object. The
     /// profile comes back only for 0, 2, 3 and 4. Unknown indexes just show the map.
     /// </summary>
     public void DisableCanvas(int index)
@@ -366,7 +366,7 @@ public class GuiMenuController : Singleton<GuiMenuController>
                 Singleton<GuiMenuController>.Instance.CurrentIndex = 3;
                 break;
             case 7:
-                Singleton<GuiMenuController>.Instance.Arena.gameObject.SetActive(false);
+                Singleton<GuiMenuController>.Instance.CanvasDailyBonus.SetActive(false);
                 Singleton<GuiMenuController>.Instance.CurrentIndex = 3;
                 break;
             default:
