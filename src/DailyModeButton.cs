@@ -24,7 +24,7 @@ public class DailyModeButton : MonoBehaviour
     }
 
     /// <summary>
-    /// Ignored while StaticDatagame.IsFinishTouch is false, or when index 5 is already current.
+    /// Ignored while StaticDatagame.IsFinishTouch is false, or when index 6 is already current.
     /// </summary>
     public void TaskOnClick()
     {
@@ -32,7 +32,7 @@ public class DailyModeButton : MonoBehaviour
         {
             return;
         }
-        if (Singleton<GuiMenuController>.Instance.CurrentIndex == 5)
+        if (Singleton<GuiMenuController>.Instance.CurrentIndex == 6)
             return;
         DotAnim.DORestart(false);
         // Receives the previous index, so CurrentIndex must only be written afterwards.
@@ -48,7 +48,7 @@ public class DailyModeButton : MonoBehaviour
             Singleton<GuiMenuController>.Instance.CanvasMainBackground.SetActive(false);
             Singleton<GuiMenuController>.Instance.Arena.gameObject.SetActive(true);
         });
-        Singleton<GuiMenuController>.Instance.CurrentIndex = 5;
+        Singleton<GuiMenuController>.Instance.CurrentIndex = 6;
     }
 
     public void ResetScale(float scale)

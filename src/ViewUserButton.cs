@@ -33,11 +33,11 @@ public class ViewUserButton : MonoBehaviour
 
         GuiMenuController.Instance.CanvasMainBackground.SetActive(false);
         GuiMenuController.Instance.WorldMapScrollview.SetActive(false);
-        // IsPrebattleScene becomes true on index 3 and false on any index other than 1. On index 1
-        // it keeps its previous value.
+        // On index 3, IsPrebattleScene records whether the region view was open (the world map
+        // otherwise); it becomes false on any index other than 1, and on index 1 it keeps its value.
         if (GuiMenuController.Instance.CurrentIndex == 3)
         {
-            GuiMenuController.Instance.IsPrebattleScene = true;
+            GuiMenuController.Instance.IsPrebattleScene = GuiMenuController.Instance.RegionControllers.gameObject.activeSelf;
             GuiMenuController.Instance.RegionControllers.gameObject.SetActive(false);
         }
         else if (GuiMenuController.Instance.CurrentIndex == 1)

@@ -37,9 +37,11 @@ public class ViewUserInfoController : MonoBehaviour
 
     public void SetupLogin()
     {
-        FBManager.Instance.Login(null, null);
-        ImageProfileUser.sprite = FBManager.Instance.profiles;
-        NameUser.text = FBManager.Instance.userName;
+        FBManager.Instance.Login(delegate
+        {
+            ImageProfileUser.sprite = FBManager.Instance.profiles;
+            NameUser.text = FBManager.Instance.userName;
+        }, null);
     }
 
     public void SetupInvite()
@@ -75,13 +77,17 @@ public class ViewUserInfoController : MonoBehaviour
             {
                 Singleton<GuiMenuController>.Instance.EnemyPreview.gameObject.SetActive(true);
             }
-            // The region view is shown again only when the profile was opened from the pre-battle
-            // screen, and the flag is cleared.
+            // The region view is shown again when the profile was opened from it, and the flag is
+            // cleared; opened from the world map, the world map comes back.
             if (Singleton<GuiMenuController>.Instance.IsPrebattleScene)
             {
                 Singleton<GuiMenuController>.Instance.IsPrebattleScene = false;
                 Singleton<GuiMenuController>.Instance.RegionControllers.gameObject.SetActive(true);
             }             
+            else if (Singleton<GuiMenuController>.Instance.CurrentIndex == 3)
+            {
+                Singleton<GuiMenuController>.Instance.PayBackWorldMap();
+            }
         }
         else
         {

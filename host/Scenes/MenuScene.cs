@@ -77,6 +77,8 @@ namespace Host
             shopManager.errorWindow = popup;
             shopManager.clip = AudioClip.Create("OpenChest", 1f);
             shopManager.Xbutton = popup.CloseButton;
+            // The Facebook sign-in the settings and the profile call.
+            Obj("FBManager", null, typeof(FeatureFB.FBManager)).GetComponent<FeatureFB.FBManager>().defaultProfiles = new Sprite { name = "DefaultProfile" };
 
             menu.CardButtonMove = Group(canvas, "CardButtonMove", false);
             menu.CardToMove = Ui("CardToMove", canvas).transform;
