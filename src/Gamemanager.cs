@@ -241,7 +241,7 @@ public class Gamemanager : Singleton<Gamemanager>
             {
                 enemyUserData.Add(id, new EnemyUserData(id, Level[id - 1], PlayerPrefs.GetInt(StaticDatagame.Enemycard + id), Enemydata[id].Type, Enemydata[id].TypeHero));
             }
-            else if (!StaticDatagame.EnemyHide.Contains(id))
+            else
             {
                 cardNotBeFound.Add(id);
             }

@@ -19,8 +19,8 @@ public class ProgressTests : GameTest
         Assert.Equal(game.InitialData.Cards, user.EnemyUserData.Keys.OrderBy(id => id));
         Assert.All(user.EnemyUserData.Values, card => Assert.Equal(1, card.EnemyLevel));
         Assert.All(user.BattleDeck.Values, deck => Assert.Equal(game.InitialData.Cards, deck));
-        Assert.DoesNotContain(user.CardNotBeFound, id => StaticDatagame.EnemyHide.Contains(id) || user.EnemyUserData.ContainsKey(id));
-        Assert.Equal(StaticDatagame.MaxEnemyCount - game.InitialData.Cards.Count - StaticDatagame.EnemyHide.Count, user.CardNotBeFound.Count);
+        Assert.DoesNotContain(user.CardNotBeFound, id => user.EnemyUserData.ContainsKey(id));
+        Assert.Equal(StaticDatagame.MaxEnemyCount - game.InitialData.Cards.Count, user.CardNotBeFound.Count);
     }
 
     [Fact]
