@@ -106,7 +106,7 @@ public class UpgradeEnemyButton : MonoBehaviour
         _viewCard.SetUpView(_viewCard.EnemyId, _viewCard.Level,
             (int) Gamemanager.Instance.DatalevelEnemy[_viewCard.EnemyId][_viewCard.Level - 1].damage,
             (int) Gamemanager.Instance.DatalevelEnemy[_viewCard.EnemyId][_viewCard.Level - 1].health,
-            _viewCard.ListProperties[0].Value.text, Gamemanager.Instance.Enemydata[_viewCard.EnemyId].MoveSpeed,
+            Gamemanager.Instance.Enemydata[_viewCard.EnemyId].TypeHero, Gamemanager.Instance.Enemydata[_viewCard.EnemyId].MoveSpeed,
             Gamemanager.Instance.Enemydata[_viewCard.EnemyId].TimeBetweenAttack,
             _viewCard.CurrentCard, _target,
             Gamemanager.Instance.NameEnemydata[_viewCard.EnemyId].nameEnemy, false, false, true);

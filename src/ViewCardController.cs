@@ -409,10 +409,10 @@ public class ViewCardController : MonoBehaviour
 
                     // Child 0 is the lock overlay. Its text gets the unlock level through the
                     // VALUE parameter.
-                    if ((bool)Skill[i].transform.GetChild(0).GetComponentInChildren<Localize>())
+                    if ((bool)Skill[i].transform.GetChild(0).GetComponentInChildren<Localize>(true))
                     {
-                        Skill[i].transform.GetChild(0).GetComponentInChildren<LocalizationParamsManager>().SetParameterValue("VALUE", Singleton<Gamemanager>.Instance.Enemydata[EnemyId].LevelUpgradeSkill[i].ToString(), true);
-                        Skill[i].transform.GetChild(0).GetComponentInChildren<Localize>().SetTerm("TxtCardLeveUnlock1");
+                        Skill[i].transform.GetChild(0).GetComponentInChildren<LocalizationParamsManager>(true).SetParameterValue("VALUE", Singleton<Gamemanager>.Instance.Enemydata[EnemyId].LevelUpgradeSkill[i].ToString(), true);
+                        Skill[i].transform.GetChild(0).GetComponentInChildren<Localize>(true).SetTerm("TxtCardLeveUnlock1");
                     }
                 }
                 else

@@ -110,7 +110,7 @@ namespace Host
         /// <summary>
         /// A card button (CardButtonController with its EnemyCardInfomation, ViewButton and Button on
         /// the same object, as FightButton and ViewButton reach them). Collection cards also have the
-        /// "new" badge and the move control; enemy cards show no copies bar.
+        /// "new" badge and are dragged onto the deck (ButtonMoveController); enemy cards show no copies bar.
         /// </summary>
         public static CardButtonController CardButton(Transform parent, string name, bool isEnemy, bool collection)
         {
@@ -134,9 +134,7 @@ namespace Host
             {
                 card.IsHasStatus = true;
                 card.Status = Picture(go.transform, "New", false);
-                var move = go.AddComponent<ButtonMoveController>();
-                move.ButtonMove = Btn(go.transform, "Move", "Move").gameObject;
-                move.ButtonMove.SetActive(false);
+                go.AddComponent<ButtonMoveController>();
             }
             return card;
         }

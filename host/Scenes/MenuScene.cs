@@ -52,6 +52,8 @@ namespace Host
             var menu = menuObject.GetComponent<GuiMenuController>();
 
             GameObject canvasObject = Ui("Canvas", null, typeof(Canvas), typeof(CanvasScaler));
+            // Screen Space - Camera: one canvas unit is a screen pixel, the canvas's centre the screen's.
+            canvasObject.transform.localScale = Vector3.one * (2f * Camera.main.orthographicSize / Screen.height);
             Transform canvas = canvasObject.transform;
 
             menu.CanvasMainBackground = Picture(canvas, "Background").gameObject;
@@ -79,7 +81,7 @@ namespace Host
             shopManager.Xbutton = popup.CloseButton;
 
             menu.CardButtonMove = Group(canvas, "CardButtonMove", false);
-            menu.CardToMove = Ui("CardToMove", canvas).transform;
+            menu.CardToMove = Picture(menu.CardButtonMove.transform, "CardToMove").transform;
             menu.BattleArrangement = Ui("BattleArrangement", canvas).GetComponent<RectTransform>();
             menu.IconSkills = Sprites("Skill", 30);
             menu.IconSkillLocks = Sprites("SkillLocked", 30);
@@ -99,6 +101,10 @@ namespace Host
             // Fill gives every empty field a value; these start empty in the scene (the code checks
             // them for null, or sets them itself).
             menu.LastSelectedCard = null;
+            // No upgrade effect: with one the upgrade disables X, and only the effect's animation (not
+            // made here) would turn it on again.
+            var upgrade = menu.ViewCardController.Upgrade_Button.GetComponent<UpgradeEnemyButton>();
+            upgrade.Effectupgrade = Drop(upgrade.Effectupgrade);
             var shopChest = menu.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>(true);
             shopChest.PreviousCardShow = Drop(shopChest.PreviousCardShow);
             shopChest.BtnX2Coins = Drop(shopChest.BtnX2Coins);
@@ -559,7 +565,6 @@ namespace Host
             view.CoinUpgrade = upgradeButton.CoinUpgrade = Number(cost.transform, "Coins", "0");
             upgradeButton.MaxLevel = Label(upgrade.transform, "MaxLevel", "Max level");
             upgradeButton.MaxLevel.gameObject.SetActive(false);
-            upgradeButton.Effectupgrade = Group(view.Bottom.transform, "UpgradeEffect", false);
             upgradeButton.Effectupgrade2 = Group(view.Bottom.transform, "UpgradeEffect2", false);
             upgradeButton.ClipNotEnoughCoin = AudioClip.Create("NotEnoughCoin", 0.5f);
             view.Upgrade_Button = upgrade.gameObject;
