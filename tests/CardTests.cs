@@ -205,13 +205,14 @@ public class CardTests : GameTest
     [Fact]
     public void DecksUnlockWithThePlayerLevel()
     {
-        foreach ((int level, bool second, bool third) in new[] { (1, false, false), (11, true, false), (21, true, true) })
+        // Level 21 opens the third (CardDraggedOntoASlotOfTheChosenDeckIsSavedAndReadBack).
+        foreach ((int level, bool second) in new[] { (1, false), (11, true) })
         {
             EngineLoop.Reset();
             CardsOf(("level", level));
             Assert.True(Host.Commands.Find("Canvas/Cards/BattleDeck/SelectDeck1").activeSelf);
             Assert.Equal(second, Host.Commands.Find("Canvas/Cards/BattleDeck/SelectDeck2").activeSelf);
-            Assert.Equal(third, Host.Commands.Find("Canvas/Cards/BattleDeck/SelectDeck3").activeSelf);
+            Assert.False(Host.Commands.Find("Canvas/Cards/BattleDeck/SelectDeck3").activeSelf);
         }
     }
 }
