@@ -50,6 +50,8 @@ public class TutorialFlowTests : GameTest
 
         Assert.Contains("-- scene MenuTutorial", GiveUp());
         Assert.Equal(TutorialController.StepProgress.Card, Step);
+        Play("click Canvas/WorldMap/Content/Island1", "wait 0.5");
+        Assert.False(GuiMenuController.Instance.RegionControllers.gameObject.activeSelf);
         Assert.Contains("GuideUpgrade/Label", Play("click Canvas/BottomBar/Cards", "wait 0.5", "show MenuTutorialController"));
         Play("click MenuTutorialController/GuideUpgrade", "wait 1");
         Assert.Equal(TutorialController.StepProgress.Card2, Step);
@@ -61,5 +63,15 @@ public class TutorialFlowTests : GameTest
         Assert.Equal(TutorialController.StepProgress.Shop, Step);
         Assert.Contains("-- scene MenuTutorial", GiveUp());
         Assert.Equal(TutorialController.StepProgress.Shop, Step);
+    }
+
+    [Fact]
+    public void ASkippedTutorialOpensTheMenu()
+    {
+        StartGame().InitialData.IsSkipTutorial = true;
+
+        Play("click Canvas/IntroduceCard/Close");
+        GiveUp();
+        Assert.Equal("Menu", Scene);
     }
 }
