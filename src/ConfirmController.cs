@@ -427,7 +427,7 @@ public class ConfirmController : MonoBehaviour
         Title.gameObject.SetActive(true);
         // The shop chest prefab is given the same kind and image index as this popup, so both show
         // the same chest.
-        var ShopBuyPrefabObject = GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>();
+        var ShopBuyPrefabObject = GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>(true);
         // The chest type comes from the product id. An id that matches none of these cases leaves
         // the sprite, kindChest and prefab as the previous call set them.
         switch (UltiGenerics.TypeItem(idProduct).ToLower())
@@ -565,7 +565,7 @@ public class ConfirmController : MonoBehaviour
 
         Chest.gameObject.SetActive(true);
 
-        var ShopBuyPrefabObject = GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>();
+        var ShopBuyPrefabObject = GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>(true);
         switch (UltiGenerics.TypeItem(idProduct).ToLower())
         {
             case "rare":

@@ -115,7 +115,7 @@ public class DailyDealController : MonoBehaviour
             case ConfirmController.TypeCard.CHEST:
                 // CHEST skips the Claim/Video popup. The chest window opens and the deal is marked
                 // collected in the same call.
-                Singleton<GuiMenuController>.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>().ChestImage.ActiveChest(0);
+                Singleton<GuiMenuController>.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>(true).ChestImage.ActiveChest(0);
                 Singleton<GuiMenuController>.Instance.InitChestInShop(kinOfChest);
                 Singleton<Gamemanager>.Instance.PlayAudio(ShopManager.instance.clip, ShopManager.instance.volume,
                     transform.position);

@@ -164,6 +164,8 @@ public class Gamemanager : Singleton<Gamemanager>
         SceneManager.sceneLoaded += OnSceneLoaded;
         Clear();
         LoadData();
+        // The shop's purchases are answered by the IAP listener; its events are static, so once.
+        FindObjectOfType<SIS.IAPListener>().Init();
     }
 
     private void OnDestroy()

@@ -242,7 +242,7 @@ namespace Host
 
         // ---- prefabs ------------------------------------------------------------------------------
 
-        private static GameObject skillIcon, chestCard, chestCardShow, coinCard, coinCardShow, expCard, expCardShow;
+        private static GameObject shopCard, skillIcon, chestCard, chestCardShow, coinCard, coinCardShow, expCard, expCardShow;
 
         /// <summary>
         /// A skill icon of the card view (CurveControllerFollowCoutElement.ElementPrefab): the icon,
@@ -271,6 +271,26 @@ namespace Host
             });
         }
 
+        /// <summary>A card on sale in the shop (SIS's item of the card container): its icon, name, copies bar and price.</summary>
+        public static GameObject ShopCard()
+        {
+            return shopCard = shopCard ?? Scenes.Asset(() =>
+            {
+                GameObject go = Ui("ShopCard", null, typeof(Image), typeof(Button), typeof(CardButtonController), typeof(SIS.IAPItem));
+                var card = go.GetComponent<CardButtonController>();
+                card.CardBg = go.GetComponent<Image>();
+                card.EnemyIcon = Picture(go.transform, "Icon");
+                card.CardInfomationBg = Picture(go.transform, "CardBar").rectTransform;
+                card.CardInfomation = Picture(card.CardInfomationBg, "Fill").rectTransform;
+                card.CardDetailText = Label(card.CardInfomationBg, "Copies");
+                card.NormalArrow = Picture(card.CardInfomationBg, "NormalArrow").gameObject;
+                card.UpgradeArrow = Picture(card.CardInfomationBg, "UpgradeArrow", false).gameObject;
+                card.FullCardUpgrade = Picture(go.transform, "Full", false);
+                go.GetComponent<SIS.IAPItem>().price = new[] { Add<Text>("Price", go.transform) };
+                return go;
+            });
+        }
+
         private static GameObject Removable(GameObject go)
         {
             go.AddComponent<DotweenController>();
@@ -282,13 +302,14 @@ namespace Host
         {
             return chestCard = chestCard ?? Scenes.Asset(() =>
             {
-                GameObject go = Removable(Ui("ChestCard", null, typeof(ChestCardata)));
+                GameObject go = Removable(Ui("ChestCard", null, typeof(ChestCardata), typeof(ChestCardShowController)));
                 var card = go.GetComponent<ChestCardata>();
                 card.BackImage = Picture(go.transform, "Back");
                 card.Boder = Picture(go.transform, "Border");
                 card.ImageIcon = Picture(go.transform, "Icon");
                 card.Name = Label(go.transform, "Name");
                 card.Type = Label(go.transform, "Type");
+                card.Type.gameObject.AddComponent<Localize>();
                 card.Level = Label(go.transform, "Level");
                 card.InfomationCardCollection = Label(go.transform, "Copies");
                 card.BonusText = Label(go.transform, "Bonus");
@@ -307,7 +328,8 @@ namespace Host
         {
             return chestCardShow = chestCardShow ?? Scenes.Asset(() =>
             {
-                GameObject go = Ui("ChestCardRow", null, typeof(LastCardata));
+                GameObject go = Ui("ChestCardRow", null, typeof(LastCardata), typeof(ChestCardShowController));
+                go.GetComponent<ChestCardShowController>().IsSummary = true;
                 var card = go.GetComponent<LastCardata>();
                 card.Boder = Picture(go.transform, "Border");
                 card.ImageIcon = Picture(go.transform, "Icon");
@@ -320,7 +342,8 @@ namespace Host
 
         private static GameObject CoinOrExp<T>(string name) where T : Component
         {
-            GameObject go = Removable(Ui(name, null, typeof(Image), typeof(T)));
+            GameObject go = Removable(Ui(name, null, typeof(Image), typeof(T), typeof(ChestCardShowController)));
+            go.GetComponent<ChestCardShowController>().IsSummary = name.EndsWith("Row");
             TextMeshProUGUI amount = Label(go.transform, "Amount");
             if (go.GetComponent<CoinCardData>() is CoinCardData coin) coin.CoinText = amount;
             if (go.GetComponent<ExpCardData>() is ExpCardData exp) exp.ExText = amount;

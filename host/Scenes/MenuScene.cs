@@ -77,6 +77,8 @@ namespace Host
             shopManager.errorWindow = popup;
             shopManager.clip = AudioClip.Create("OpenChest", 1f);
             shopManager.Xbutton = popup.CloseButton;
+            shopManager.cardItem = ShopCard().GetComponent<IAPItem>();
+            shopManager.cardContainer = menu.Shop.contentCardInShop.transform;
 
             menu.CardButtonMove = Group(canvas, "CardButtonMove", false);
             menu.CardToMove = Ui("CardToMove", canvas).transform;
@@ -338,7 +340,7 @@ namespace Host
             return page;
         }
 
-        private static void ShopItem(ShopController shop, Transform parent, string productId, string title, string price, ConfirmController.TypeCard type)
+        private static void ShopItem(ShopController shop, Transform parent, string productId, string title, string price, ConfirmController.TypeCard type, string description = null)
         {
             Button button = Btn(parent, productId);
             var item = button.gameObject.AddComponent<IAPItem>();
@@ -349,7 +351,7 @@ namespace Host
             item.price = new[] { priceText };
             Sprite sprite = new Sprite { name = productId };
             // SIS's item button opens the first confirm dialog with the product.
-            OnClick(button, () => shop.CallPurchase(1, productId, item.price[0].text, title, title, type, sprite, 0, item));
+            OnClick(button, () => shop.CallPurchase(1, productId, item.price[0].text, title, description ?? title, type, sprite, 0, item));
         }
 
         private static ConfirmController Confirm(Transform parent, string name, bool free)
@@ -384,6 +386,8 @@ namespace Host
             confirm.FulLArrow = Picture(confirm.CardObject.transform, "FullArrow", false).gameObject;
             confirm.DetailNumberCard = Label(confirm.CardObject.transform, "Copies");
             confirm.DescriptionCard = Label(confirm.CardObject.transform, "Description");
+            confirm.DescriptionCard.gameObject.AddComponent<LocalizationParamsManager>();
+            confirm.DescriptionCard.gameObject.AddComponent<Localize>();
             confirm.Claim = Btn(go.transform, "Claim");
             confirm.CostClaim = Label(confirm.Claim.transform, "Price");
             confirm.AudioClaim = AudioClip.Create("Claim", 0.5f);
@@ -444,8 +448,9 @@ namespace Host
             Transform items;
             shop.ItemCardGem = ShopPage(go.transform, "GemPage", out shop.contentCardGemInShop, out items);
             string[] gemPrices = { "$0.99", "$4.99", "$9.99", "$19.99", "$49.99", "$99.99" };
+            string[] gemAmounts = { "210 ", "420 ", "1,025 ", "2,500 ", "7,800 ", "19,500 " };
             for (int i = 0; i < 6; i++)
-                ShopItem(shop, items, "gem_pack_" + (i + 1), "Gem pack " + (i + 1), gemPrices[i], ConfirmController.TypeCard.GEM);
+                ShopItem(shop, items, "gem_pack_" + (i + 1), "Gem pack " + (i + 1), gemPrices[i], ConfirmController.TypeCard.GEM, gemAmounts[i]);
 
             shop.ItemCardCoin = ShopPage(go.transform, "CoinPage", out shop.contentCardCoinInShop, out items);
             for (int i = 0; i < 3; i++)
@@ -754,7 +759,9 @@ namespace Host
             chest.dataChestShop = new RewardChestInShop.DataChestShop();
             GameObject stage = Ui("Stage", opening.transform);
             GameObject drop = Ui("Drop", stage.transform);
-            Tween(drop, "Scale001");
+            // The chest drops in each time the view opens; then its first reward shows.
+            DOTweenAnimation dropTween = Tween(drop, "Scale001", DOTweenAnimationType.Scale);
+            dropTween.autoPlay = true;
             chest.BackgroundMapOpenChest = Picture(stage.transform, "Background");
             chest.ListSpriteMapOpenChests = Sprites("OpenChestBackground", 5);
             chest.chest = Picture(stage.transform, "Chest").gameObject;
@@ -791,6 +798,7 @@ namespace Host
             chest.BtnNextMenu = Btn(opening.transform, "NextMenu", "OK");
             chest.ConfirmController1 = menu.Shop.ConfirmBuyStep1;
             chest.ConfirmController2 = menu.Shop.ConfirmBuyStep2;
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(dropTween.onComplete, chest.LoadDataRewards);
         }
 
         private static PopupImagniationController.Panel PopupPanel(Transform parent, string name, bool yesNo)

@@ -89,21 +89,21 @@ public class IAPListener : MonoBehaviour {
 					PopupImagniationController.TypePopup.OneButtonOkWithDescription,
 					()=> {
 						GuiMenuController.Instance.InitChestInShop(RewardChest.KindOfChest.Magic);
-						GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>().ChestImage.ActiveChest(4);
+						GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>(true).ChestImage.ActiveChest(4);
 						GuiMenuController.Instance.TurnOffWhenOpenChest();
 						ShopManager.instance.Xbutton.onClick.RemoveAllListeners();
 						popupController.PopupImagniation.gameObject.SetActive(false);
 					},
 					() => {
 						GuiMenuController.Instance.InitChestInShop(RewardChest.KindOfChest.Magic);
-						GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>().ChestImage.ActiveChest(4);
+						GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>(true).ChestImage.ActiveChest(4);
 						GuiMenuController.Instance.TurnOffWhenOpenChest();
 						ShopManager.instance.Xbutton.onClick.RemoveAllListeners();
 						popupController.PopupImagniation.gameObject.SetActive(false);
 					},
 					() => {
 						GuiMenuController.Instance.InitChestInShop(RewardChest.KindOfChest.Magic);
-						GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>().ChestImage.ActiveChest(4);
+						GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>(true).ChestImage.ActiveChest(4);
 						GuiMenuController.Instance.TurnOffWhenOpenChest();
 						ShopManager.instance.Xbutton.onClick.RemoveAllListeners();
 						popupController.PopupImagniation.gameObject.SetActive(false);
@@ -125,21 +125,21 @@ public class IAPListener : MonoBehaviour {
 					PopupImagniationController.TypePopup.OneButtonOkWithDescription,
 					()=> {
 						GuiMenuController.Instance.InitChestInShop(RewardChest.KindOfChest.Silver);
-						GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>().ChestImage.ActiveChest(2);
+						GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>(true).ChestImage.ActiveChest(2);
 						GuiMenuController.Instance.TurnOffWhenOpenChest();
 						ShopManager.instance.Xbutton.onClick.RemoveAllListeners();
 						popupController1.PopupImagniation.gameObject.SetActive(false);
 					},
 					() => {
 						GuiMenuController.Instance.InitChestInShop(RewardChest.KindOfChest.Silver);
-						GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>().ChestImage.ActiveChest(2);
+						GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>(true).ChestImage.ActiveChest(2);
 						GuiMenuController.Instance.TurnOffWhenOpenChest();
 						ShopManager.instance.Xbutton.onClick.RemoveAllListeners();
 						popupController1.PopupImagniation.gameObject.SetActive(false);
 					},
 					() => {
 						GuiMenuController.Instance.InitChestInShop(RewardChest.KindOfChest.Silver);
-						GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>().ChestImage.ActiveChest(2);
+						GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>(true).ChestImage.ActiveChest(2);
 						GuiMenuController.Instance.TurnOffWhenOpenChest();
 						ShopManager.instance.Xbutton.onClick.RemoveAllListeners();
 						popupController1.PopupImagniation.gameObject.SetActive(false);
@@ -161,21 +161,21 @@ public class IAPListener : MonoBehaviour {
 					PopupImagniationController.TypePopup.OneButtonOkWithDescription,
 					()=> {
 						GuiMenuController.Instance.InitChestInShop(RewardChest.KindOfChest.Gold);
-						GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>().ChestImage.ActiveChest(3);
+						GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>(true).ChestImage.ActiveChest(3);
 						GuiMenuController.Instance.TurnOffWhenOpenChest();
 						ShopManager.instance.Xbutton.onClick.RemoveAllListeners();
 						popupController2.PopupImagniation.gameObject.SetActive(false);
 					},
 					() => {
 						GuiMenuController.Instance.InitChestInShop(RewardChest.KindOfChest.Gold);
-						GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>().ChestImage.ActiveChest(3);
+						GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>(true).ChestImage.ActiveChest(3);
 						GuiMenuController.Instance.TurnOffWhenOpenChest();
 						ShopManager.instance.Xbutton.onClick.RemoveAllListeners();
 						popupController2.PopupImagniation.gameObject.SetActive(false);
 					},
 					() => {
 						GuiMenuController.Instance.InitChestInShop(RewardChest.KindOfChest.Gold);
-						GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>().ChestImage.ActiveChest(3);
+						GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>(true).ChestImage.ActiveChest(3);
 						GuiMenuController.Instance.TurnOffWhenOpenChest();
 						ShopManager.instance.Xbutton.onClick.RemoveAllListeners();
 						popupController2.PopupImagniation.gameObject.SetActive(false);

@@ -65,10 +65,7 @@ namespace SIS
             };
         }
 
-        /// <summary>
-        /// One IAPManager lives across scenes; a later one is destroyed. The IAPListener on its
-        /// object is initialized here, once, since its events are static.
-        /// </summary>
+        /// <summary>One IAPManager lives across scenes; a later one is destroyed.</summary>
         private void Awake()
         {
             if (instance != null && instance != this)
@@ -78,8 +75,6 @@ namespace SIS
             }
             instance = this;
             DontDestroyOnLoad(gameObject);
-            IAPListener listener = GetComponent<IAPListener>();
-            if (listener != null) listener.Init();
         }
 
         public static IAPObject GetIAPObject(string id)

@@ -1,6 +1,7 @@
 // Stand-in for Simple IAP System's ShopManager and IAPItem (namespace SIS): the shop items placed
-// in the scene are found by product id, Init writes the price of each gem-priced item on its label,
-// and ShowMessage opens the shop's message popup (errorWindow). No item is built from a prefab.
+// in the scene are found by product id, Init writes the price of each gem-priced item on its label
+// and builds the cards on sale from the prefab cardItem, and ShowMessage opens the shop's message
+// popup (errorWindow).
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -31,6 +32,9 @@ namespace SIS
         public Button Xbutton;
         public AudioClip clip;
         public float volume = 1f;
+        /// <summary>A card on sale (with a CardButtonController and a Button) and the container it goes in.</summary>
+        public IAPItem cardItem;
+        public Transform cardContainer;
 
         static ShopManager()
         {
@@ -66,6 +70,25 @@ namespace SIS
                 IAPObject product = item == null ? null : IAPManager.GetIAPObject(item.productId);
                 if (product != null && product.virtualCurrency != null && item.price != null && item.price.Length > 0 && item.price[0] != null)
                     item.price[0].text = product.virtualPrice.ToString();
+            }
+            // The card offer (CardInShopController): one item a slot, its product id led by the
+            // card's rarity ("rare_card_1"), its price in gems; a tap opens the shop's confirm.
+            CardInShopController cards = Gamemanager.Instance.CardShopData;
+            foreach (var slot in cards.DataSellCard.IdCostDictionary)
+            {
+                int id = slot.Value.idCard;
+                IAPItem item = Instantiate(cardItem, cardContainer, false);
+                item.name = item.productId = cards.ReverseConvert(slot.Value.kindCard) + "_card_" + slot.Key;
+                item.price[0].text = slot.Value.currentCost.ToString();
+                string title = Gamemanager.Instance.NameEnemydata[id].nameEnemy;
+                Sprite icon = Gamemanager.Instance.IconEnemy[id - 1];
+                var card = item.GetComponent<CardButtonController>();
+                card.EnemyIcon.sprite = icon;
+                bool owned = Gamemanager.Instance.UserData.EnemyUserData.ContainsKey(id);
+                card.UpdateInfomationCardInShop(owned ? Gamemanager.Instance.UserData.EnemyUserData[id].EnemyCard : 0,
+                    (int)Gamemanager.Instance.DatalevelEnemy[id][owned ? Gamemanager.Instance.Level[id - 1] : 1].cardUpgrade);
+                item.GetComponent<Button>().onClick.AddListener(() => GuiMenuController.Instance.Shop.CallPurchase(1, item.productId,
+                    item.price[0].text, title, title, ConfirmController.TypeCard.CARD, icon, id, item));
             }
         }
 
