@@ -233,7 +233,7 @@ public class ConfirmController : MonoBehaviour
                 int.TryParse(CostClaim.text, out gemCost);
                 // Example: a label of "150" with 200 gems passes, and 150 is then passed as -150
                 // to IncreaseFunds.
-                if (gemCost != 0 && Gamemanager.Instance.UserData.Gem >= gemCost)
+                if (gemCost != 0 && DBManager.GetFunds(StaticDatagame.Gem) >= gemCost)
                 {
                     Gamemanager.Instance.PlayAudio(this.AudioClaim, this.VolumeClaim, transform.position, false);
                     FirebaseAnalytics.LogEvent("PurchaseCard", "purcharsecard", (float)cardId);

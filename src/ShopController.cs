@@ -85,12 +85,12 @@ public class ShopController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Runs every time the shop is shown, so the coin and gem texts are refreshed from user data
+	/// Runs every time the shop is shown, so the coin and gem texts are refreshed from the funds
 	/// here.
 	/// </summary>
 	private void OnEnable() {
-		CoinAmount.text = Gamemanager.Instance.UserData.Coin + string.Empty;
-		GemAmount.text = Gamemanager.Instance.UserData.Gem + string.Empty;
+		CoinAmount.text = DBManager.GetFunds(StaticDatagame.Coin) + string.Empty;
+		GemAmount.text = DBManager.GetFunds(StaticDatagame.Gem) + string.Empty;
 
 		// Invoking onClick runs every listener wired to the gem tab, not just TaskOnGem, so it
 		// matches a real tap.
