@@ -145,7 +145,10 @@ public class ShopTests : GameTest
         ChestInShopData table = game.DataChestInShop[1];
         int[] before = Enumerable.Range(1, StaticDatagame.MaxEnemyCount).Select(Copies).ToArray();
 
-        Play("click Canvas/Shop/ChestPage/Content/Items/rare_chest_1", "click Canvas/Shop/Confirm/Claim");
+        string contents = Play("click Canvas/Shop/ChestPage/Content/Items/rare_chest_1", "show Canvas/Shop/Confirm");
+        Assert.DoesNotContain("!", contents);
+        Assert.Contains("ChestInfo/Rare/Amount: " + table.NumberCardRareChestRare[0], contents);
+        Play("click Canvas/Shop/Confirm/Claim");
         Assert.Equal(300 - 210 + game.DataCoinGemInChestShop[1].RareChestGem, Gems);
         Assert.True(menu.ShopBuyChestObject.activeSelf);
         var drawn = game.IdNumberCardEnemyChestInShop;
