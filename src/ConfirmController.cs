@@ -210,7 +210,7 @@ public class ConfirmController : MonoBehaviour
             {
                 // Level is indexed by cardId - 1, while EnemyUserData and DatalevelEnemy are keyed
                 // by cardId itself. A card not yet owned shows 0 against the level 1 requirement.
-                UpdateInfomationCardInShop(Gamemanager.Instance.UserData.EnemyUserData[cardId].EnemyCard, (int)Gamemanager.Instance.DatalevelEnemy[cardId][Gamemanager.Instance.Level[cardId - 1]].cardUpgrade);
+                UpdateInfomationCardInShop(Gamemanager.Instance.UserData.EnemyUserData[cardId].EnemyCard, (int)Gamemanager.Instance.DatalevelEnemy[cardId][Mathf.Min(Gamemanager.Instance.Level[cardId - 1], Gamemanager.Instance.DatalevelEnemy[cardId].Count - 1)].cardUpgrade);
             }
             else
             {
@@ -305,7 +305,7 @@ public class ConfirmController : MonoBehaviour
                         }
                     }
                     //change infomation once purchase
-                    UpdateInfomationCardInShop(Gamemanager.Instance.UserData.EnemyUserData[cardId].EnemyCard, (int)Gamemanager.Instance.DatalevelEnemy[cardId][Gamemanager.Instance.Level[cardId - 1]].cardUpgrade);
+                    UpdateInfomationCardInShop(Gamemanager.Instance.UserData.EnemyUserData[cardId].EnemyCard, (int)Gamemanager.Instance.DatalevelEnemy[cardId][Mathf.Min(Gamemanager.Instance.Level[cardId - 1], Gamemanager.Instance.DatalevelEnemy[cardId].Count - 1)].cardUpgrade);
                 }
                 else
                 {

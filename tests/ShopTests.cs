@@ -84,12 +84,17 @@ public class ShopTests : GameTest
         Assert.Equal(copies + 5, Copies(id));
         Assert.Equal(0, Gems);
 
-        // The offer and its raised price come back from persistentDataPath after a restart.
+        // The offer and its raised price come back from persistentDataPath after a restart; the
+        // card, now at its last level, is still sold.
+        PlayerPrefs.SetInt(StaticDatagame.EnemyLevel + id, Gamemanager.Instance.DatalevelEnemy[id].Count);
+        DBManager.IncreaseFunds(StaticDatagame.Gem, 50);
         Restart();
         menu = GuiMenuController.Instance;
         Play("wait 1", "click Canvas/BottomBar/Shop", "wait 0.2", "click Canvas/Shop/Tabs/Cards");
         Assert.Contains(item + "/Price: 50", Play("show " + item));
         Assert.Equal(id, Gamemanager.Instance.CardShopData.DataSellCard.IdCostDictionary[0].idCard);
+        Assert.DoesNotContain("!", Play("click " + item, "click Canvas/Shop/Confirm/Claim", "click Canvas/Shop/Confirm/Close"));
+        Assert.Equal((copies + 6, 0), (Copies(id), Gems));
 
         // A renewal asked for (the daily refresh) deals a new offer the next time the shop opens.
         PlayerPrefs.SetInt(StaticDatagame.HasResetCardInShop, 1);

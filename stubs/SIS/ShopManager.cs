@@ -86,7 +86,7 @@ namespace SIS
                 card.EnemyIcon.sprite = icon;
                 bool owned = Gamemanager.Instance.UserData.EnemyUserData.ContainsKey(id);
                 card.UpdateInfomationCardInShop(owned ? Gamemanager.Instance.UserData.EnemyUserData[id].EnemyCard : 0,
-                    (int)Gamemanager.Instance.DatalevelEnemy[id][owned ? Gamemanager.Instance.Level[id - 1] : 1].cardUpgrade);
+                    (int)Gamemanager.Instance.DatalevelEnemy[id][owned ? Mathf.Min(Gamemanager.Instance.Level[id - 1], Gamemanager.Instance.DatalevelEnemy[id].Count - 1) : 1].cardUpgrade);
                 item.GetComponent<Button>().onClick.AddListener(() => GuiMenuController.Instance.Shop.CallPurchase(1, item.productId,
                     item.price[0].text, title, title, ConfirmController.TypeCard.CARD, icon, id, item));
             }
