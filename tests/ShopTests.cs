@@ -166,6 +166,9 @@ public class ShopTests : GameTest
         Assert.Single(menu.ShopBuyChestObject.GetComponentsInChildren<ChestCardata>());
         Assert.Equal(before[drawn.Keys.First() - 1] + drawn.Values.First(), Copies(drawn.Keys.First()));
         Assert.Contains("ChestCard(Clone)/Bonus: X" + drawn.Values.First(), first);
+        var images = menu.ShopBuyChestObject.GetComponentInChildren<ChestImageAnimationController>();
+        Assert.Equal(new[] { images.ListChestAnimations[2] }, images.ListChestAnimations.Where(c => c.gameObject.activeSelf));
+        Assert.Equal("animation2", images.ListChestAnimations[2].GetComponent<Spine.Unity.SkeletonAnimation>().AnimationName);
         OpenChest(menu);
         Assert.All(drawn, c => Assert.Equal(before[c.Key - 1] + c.Value, Copies(c.Key)));
         Assert.Equal(500 + game.DataCoinGemInChestShop[1].RareChestCoin, Coins);
