@@ -210,7 +210,7 @@ public class ConfirmController : MonoBehaviour
             {
                 // Level is indexed by cardId - 1, while EnemyUserData and DatalevelEnemy are keyed
                 // by cardId itself. A card not yet owned shows 0 against the level 1 requirement.
-                UpdateInfomationCardInShop(Gamemanager.Instance.UserData.EnemyUserData[cardId].EnemyCard, (int)Gamemanager.Instance.DatalevelEnemy[cardId][Gamemanager.Instance.Level[cardId - 1]].cardUpgrade);
+                UpdateInfomationCardInShop(Gamemanager.Instance.UserData.EnemyUserData[cardId].EnemyCard, (int)Gamemanager.Instance.DatalevelEnemy[cardId][Mathf.Min(Gamemanager.Instance.Level[cardId - 1], Gamemanager.Instance.DatalevelEnemy[cardId].Count - 1)].cardUpgrade);
             }
             else
             {
@@ -233,7 +233,7 @@ public class ConfirmController : MonoBehaviour
                 int.TryParse(CostClaim.text, out gemCost);
                 // Example: a label of "150" with 200 gems passes, and 150 is then passed as -150
                 // to IncreaseFunds.
-                if (gemCost != 0 && Gamemanager.Instance.UserData.Gem >= gemCost)
+                if (gemCost != 0 && DBManager.GetFunds(StaticDatagame.Gem) >= gemCost)
                 {
                     Gamemanager.Instance.PlayAudio(this.AudioClaim, this.VolumeClaim, transform.position, false);
                     FirebaseAnalytics.LogEvent("PurchaseCard", "purcharsecard", (float)cardId);
@@ -305,7 +305,7 @@ public class ConfirmController : MonoBehaviour
                         }
                     }
                     //change infomation once purchase
-                    UpdateInfomationCardInShop(Gamemanager.Instance.UserData.EnemyUserData[cardId].EnemyCard, (int)Gamemanager.Instance.DatalevelEnemy[cardId][Gamemanager.Instance.Level[cardId - 1]].cardUpgrade);
+                    UpdateInfomationCardInShop(Gamemanager.Instance.UserData.EnemyUserData[cardId].EnemyCard, (int)Gamemanager.Instance.DatalevelEnemy[cardId][Mathf.Min(Gamemanager.Instance.Level[cardId - 1], Gamemanager.Instance.DatalevelEnemy[cardId].Count - 1)].cardUpgrade);
                 }
                 else
                 {
@@ -427,7 +427,7 @@ public class ConfirmController : MonoBehaviour
         Title.gameObject.SetActive(true);
         // The shop chest prefab is given the same kind and image index as this popup, so both show
         // the same chest.
-        var ShopBuyPrefabObject = GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>();
+        var ShopBuyPrefabObject = GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>(true);
         // The chest type comes from the product id. An id that matches none of these cases leaves
         // the sprite, kindChest and prefab as the previous call set them.
         switch (UltiGenerics.TypeItem(idProduct).ToLower())
@@ -565,7 +565,7 @@ public class ConfirmController : MonoBehaviour
 
         Chest.gameObject.SetActive(true);
 
-        var ShopBuyPrefabObject = GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>();
+        var ShopBuyPrefabObject = GuiMenuController.Instance.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>(true);
         switch (UltiGenerics.TypeItem(idProduct).ToLower())
         {
             case "rare":
