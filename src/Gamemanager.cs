@@ -722,6 +722,27 @@ public class Gamemanager : Singleton<Gamemanager>
     }
 
     /// <summary>
+    /// A card the player plays at x on the field, at the card's level: its unit comes onto the
+    /// ground there, or its spell is cast there.
+    /// </summary>
+    public void CreateCardPlayer(float x, int idEnemy)
+    {
+        Vector3 position = new Vector3(x, StartPointPlayer.y, StartPointPlayer.z);
+        int level = UserData.EnemyUserData[idEnemy].EnemyLevel;
+        if (Enemydata[idEnemy].KindOfEnemy != "Spell")
+        {
+            CreateCharacter(position, idEnemy, level, CharacterData.MovingDirection.Left, CharacterData.KindOfEnemy.Player);
+            return;
+        }
+        GameObject spell = Instantiate(CharacterPrefabs[idEnemy - 1], position, Quaternion.identity);
+        spell.GetComponent<Character>().Data = GetCharacterData(idEnemy, level, CharacterData.MovingDirection.Left, CharacterData.KindOfEnemy.Player);
+        foreach (BaseSpell baseSpell in spell.GetComponents<BaseSpell>())
+        {
+            baseSpell.Active(Vector2.zero, CharacterData.KindOfEnemy.Player);
+        }
+    }
+
+    /// <summary>
     /// A shadow copy or summon: the card's unit with the given damage and health.
     /// </summary>
     public Transform CreatGameObjectKageBushin(Vector3 position, int idEnemy, int level, int damage, int health, CharacterData.MovingDirection direction, CharacterData.KindOfEnemy kindOfEnemy)

@@ -14,16 +14,19 @@ namespace Host
     /// "Wall") and the battle canvas run by GuiLevelController: tower bars and levels, the six unit
     /// buttons and the energy bar, the win, defeat and pause panels, the tutorial's card introduction.
     /// Paths a player types: Canvas/Top/PauseButton, Canvas/PausePanel/ResumeButton,
-    /// Canvas/DefeatPanel/HomeButton, Canvas/IntroduceCard/Close, Canvas/MainGamePlay/Cards/Card0..5.
+    /// Canvas/DefeatPanel/HomeButton, Canvas/IntroduceCard/Close; `drag Canvas/MainGamePlay/Cards/Card0..5 X Y`
+    /// plays a card at the screen point X Y (1920 x 1080 pixels), `drag Background X Y` pans the camera.
     /// </summary>
     public static class GameplayScene
     {
         public static void Build(bool tutorial)
         {
-            GameObject cam = Obj("Main Camera", null, typeof(Camera), typeof(CameraShake));
+            GameObject cam = Obj("Main Camera", null, typeof(Camera), typeof(CameraShake), typeof(CameraController));
             cam.tag = "MainCamera";
             cam.transform.position = new Vector3(0f, 0f, -10f);
-            var background = Obj("Background", null, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            var background = Obj("Background", null, typeof(SpriteRenderer), typeof(BattleTouchController)).GetComponent<SpriteRenderer>();
+            cam.GetComponent<CameraController>().MinX = -4f;
+            cam.GetComponent<CameraController>().MaxX = 4f;
             Prefabs.Tower("TowerPlayer", CharacterData.KindOfEnemy.Player, -10f);
             Prefabs.Tower("TowerEnemy", CharacterData.KindOfEnemy.Enemy, 10f);
             GameObject wall = Obj("Wall", null, typeof(BoxCollider2D));
@@ -32,6 +35,9 @@ namespace Host
             wall.GetComponent<BoxCollider2D>().size = new Vector2(60f, 2f);
 
             GameObject canvas = Ui("Canvas", null, typeof(Canvas));
+            // A Screen Space - Overlay canvas covers the screen: its units are pixels.
+            canvas.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
+            canvas.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
             var gui = canvas.AddComponent<GuiLevelController>();
             gui.BackGround = background;
             gui.ListBackGrounds = Enumerable.Range(1, 3).Select(i => new GuiLevelController.BackgroundMap { ListBackgroundMaps = LoadingScene.Sprites("Map" + i + "_", 2) }).ToList();
@@ -56,10 +62,13 @@ namespace Host
             // In the tutorial's battles the guide arrows follow the energy instead of the full-bar glow.
             gui.EnergyBarController.AllowFloating = !tutorial;
 
-            gui.ChooseArea = Ui("ChooseArea", canvas.transform).GetComponent<RectTransform>();
-            gui.SpellArea = Ui("SpellArea", canvas.transform).GetComponent<RectTransform>();
+            // Units are dropped on the player's half of the field above the cards, spells anywhere on it.
+            gui.ChooseArea = Area("ChooseArea", canvas.transform, -480f, 960f);
+            gui.SpellArea = Area("SpellArea", canvas.transform, 0f, 1920f);
+            gui.SpellArea.gameObject.SetActive(false);
             Ui("Guide", gui.SpellArea).SetActive(false);
             gui.CardToMove = Ui("CardToMove", canvas.transform).transform;
+            gui.CardToMove.gameObject.SetActive(false);
             gui.CanvasBG = Ui("CanvasBG", canvas.transform);
             gui.PausePanel = Panel<PauseController>("PausePanel", canvas, "Paused");
             gui.DefeatPanel = Panel<DefeatController>("DefeatPanel", canvas, "Defeat");
@@ -96,6 +105,14 @@ namespace Host
             return frame;
         }
 
+        private static RectTransform Area(string name, Transform canvas, float x, float width)
+        {
+            var area = Ui(name, canvas).GetComponent<RectTransform>();
+            area.sizeDelta = new Vector2(width, 780f);
+            area.anchoredPosition = new Vector2(x, 150f);
+            return area;
+        }
+
         /// <summary>A panel shown later (its OnEnable belongs to that moment): made inactive.</summary>
         private static T Panel<T>(string name, GameObject parent, string title = null) where T : Component
         {
@@ -130,8 +147,7 @@ namespace Host
             c.EffectSelect = Ui("EffectSelect", t);
             c.EffectSelect.SetActive(false);
             Ui("Ready", t);
-            var button = c.gameObject.AddComponent<Button>();
-            button.onClick.AddListener(() => c.TaskOnClick());
+            c.gameObject.AddComponent<BattleTouchController>();
             return c;
         }
 

@@ -101,7 +101,7 @@ namespace Host
             return u;
         }
 
-        /// <summary>A melee unit's hit box: shown by its attack at half the swing, gone again 0.2 s later.</summary>
+        /// <summary>A melee unit's hit box: shown by its attack at half the swing (1 s), gone just after the swing ends (the end re-arms the box it finds active).</summary>
         private static GameObject Hitbox(GameObject u, Type hit)
         {
             GameObject h = Child(u, "AttackBox", 1.2f, 1f, false);
@@ -113,7 +113,7 @@ namespace Host
                 c.TimeBetweenAttackContinuous = 0.1f;
                 c.QuantityDecreases = 50f;
             }
-            Add<ActiveEffect>(h, e => e.TimeEffectActive = 0.2f);
+            Add<ActiveEffect>(h, e => e.TimeEffectActive = 0.6f);
             return h;
         }
 

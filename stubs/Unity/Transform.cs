@@ -1,6 +1,7 @@
 // Stand-in for Unity's Transform and RectTransform: the hierarchy (parent, children in sibling order,
 // GetChild, Find, SetParent) and local/world position, rotation and scale. RectTransform keeps its
-// size and anchored position; there is no layout.
+// size and anchored position; there is no layout. RectTransformUtility tells whether a screen point
+// falls in a rect of a Screen Space - Overlay canvas, whose world units are screen pixels.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -184,6 +185,14 @@ namespace UnityEngine
         }
 
         public enum Axis { Horizontal, Vertical }
+    }
+
+    public static class RectTransformUtility
+    {
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
+        {
+            return rect.rect.Contains(rect.InverseTransformPoint(screenPoint));
+        }
     }
 
     public class UnityException : Exception
