@@ -72,9 +72,10 @@ namespace Host
             gui.CanvasBG = Ui("CanvasBG", canvas.transform);
             gui.PausePanel = Panel<PauseController>("PausePanel", canvas, "Paused");
             gui.DefeatPanel = Panel<DefeatController>("DefeatPanel", canvas, "Defeat");
-            gui.WinPanel = WinPanel(canvas);
+            gui.WinPanel = WinPanel(canvas, tutorial);
             gui.ViewUserController = Panel<ViewUserInfoController>("ViewUser", canvas);
             gui.ViewLevelUpController = Panel<LevelUpController>("LevelUp", canvas);
+            MenuPrefabs.OnClick(MenuPrefabs.Btn(gui.ViewLevelUpController.transform, "Close", "OK"), gui.ViewLevelUpController.CloseView);
             gui.ChestCard = Panel<ChestCardata>("ChestCard", canvas);
             gui.PopupController = Add<MyPopupController>("Popup", canvas.transform);
             gui.PopupController.PopupImagniation = Panel<PopupImagniationController>("PopupImagniation", gui.PopupController.gameObject);
@@ -93,6 +94,8 @@ namespace Host
                 Prefabs.Serialize(root);
             }
             Fill();
+            // Nothing is on show before the chest opens.
+            gui.WinPanel.GetComponent<RewardChest>().PreviousCardShow = null;
         }
 
         /// <summary>A tower's health bar: the frame and the bar that slides inside it.</summary>
@@ -170,12 +173,26 @@ namespace Host
             return bar;
         }
 
-        /// <summary>The win panel: its chest (three chest skeletons) and its rewards, on the level's data.</summary>
-        private static WinController WinPanel(GameObject canvas)
+        /// <summary>
+        /// The win panel: its chest (three chest skeletons) and its rewards, on the level's data. Its
+        /// win animation calls GetChestReward at its end; in "Gameplay" a tap on the panel (its
+        /// Button; the tutorial's panel has none) then plays the chest's "OpenChest" tween, at whose
+        /// end the first reward comes out. A tap on the chest or on Next shows the next one (or takes
+        /// the last one away); the "Shown" tween lets them be tapped again 0.3 s later and asks
+        /// whether all are out. Then the summary rows come one by one ("RowShown"), and NextMenu,
+        /// X2Coins. Paths: Canvas/WinPanel, Canvas/WinPanel/Next, Canvas/WinPanel/X2Coins, Canvas/WinPanel/NextMenu.
+        /// </summary>
+        private static WinController WinPanel(GameObject canvas, bool tutorial)
         {
             var win = Panel<WinController>("WinPanel", canvas, "Victory");
             GameObject go = win.gameObject;
-            go.AddComponent<DotweenController>();
+            var dotween = go.AddComponent<DotweenController>();
+            if (!tutorial) go.AddComponent<Button>();
+            go.AddComponent<Animation>().clip = new AnimationClip
+            {
+                name = "Win",
+                events = new[] { new AnimationEvent { functionName = "GetChestReward", stringParameter = "OpenChest", time = 1f } },
+            };
             win.skeletonWin = Add<SkeletonAnimation>("SkeletonWin", go.transform);
             win.skeletonWin.skeletonDataAsset = Skeleton("Open", "Idle");
             win.AnimationNameFirstOpen = "Open";
@@ -191,7 +208,55 @@ namespace Host
                 c.TimeScale = c.TimeScaleIdle = 1f;
                 return c;
             }).ToList();
+            chest.chest = Ui("Chest", go.transform);
+            OnComplete(MenuPrefabs.Tween(chest.chest, "OpenChest"), chest.LoadDataRewards, () => dotween.RestartAnimation("Shown"));
+            chest.ChestAnimation = MenuPrefabs.Btn(go.transform, "ChestButton");
+            chest.ChestAnimation.gameObject.AddComponent<SfxButtonController>().IsRemoveListener = true;
+            chest.btn = MenuPrefabs.Btn(go.transform, "Next", "Tap");
+            chest.btn.interactable = false;
+            foreach (Button b in new[] { chest.ChestAnimation, chest.btn }) MenuPrefabs.OnClick(b, () => dotween.RestartAnimation("Shown"));
+            OnComplete(MenuPrefabs.Tween(chest.ChestImage.gameObject, "Shown"), () => chest.btn.interactable = chest.ChestAnimation.interactable = true, () => chest.CheckDoneOpenChest());
+            chest.CardPrefab = MenuPrefabs.ChestCard();
+            chest.CoinNumber1 = MenuPrefabs.Group(go.transform, "Coins", false);
+            chest.CoinNumber1.AddComponent<CoinCardData>().CoinText = MenuPrefabs.Label(chest.CoinNumber1.transform, "Amount");
+            chest.ExpNumber1 = MenuPrefabs.Group(go.transform, "Exp", false);
+            chest.ExpNumber1.AddComponent<ExpCardData>().ExText = MenuPrefabs.Label(chest.ExpNumber1.transform, "Amount");
+            chest.Content = MenuPrefabs.Group(go.transform, "Summary", false);
+            chest.contentTransform = Ui("Rows", chest.Content.transform).transform;
+            OnComplete(MenuPrefabs.Tween(chest.Content, "RowShown"), chest.NextPlay2);
+            chest.CardPrefabShow = cardRow = cardRow ?? Row(MenuPrefabs.ChestCardShow());
+            chest.CoinCardPrefabShow = coinRow = coinRow ?? Row(MenuPrefabs.CoinCardShow());
+            chest.ExPCardPrefabShow = expRow = expRow ?? Row(MenuPrefabs.ExpCardShow());
+            chest.HasUsingButtonX2Coin = true;
+            chest.BtnX2Coins = MenuPrefabs.Btn(go.transform, "X2Coins", "+");
+            chest.BtnX2Coins.gameObject.SetActive(false);
+            chest.BtnNextMenu = MenuPrefabs.Btn(go.transform, "NextMenu", "OK");
+            chest.BtnNextMenu.gameObject.SetActive(false);
             return win;
+        }
+
+        private static GameObject cardRow, coinRow, expRow;
+
+        private static void OnComplete(DOTweenAnimation tween, params UnityEngine.Events.UnityAction[] calls)
+        {
+            foreach (var call in calls) UnityEditor.Events.UnityEventTools.AddPersistentListener(tween.onComplete, call);
+        }
+
+        /// <summary>A summary row: it comes in (0.3 s), then restarts the panel's "RowShown" through its DotweenController.</summary>
+        private static GameObject Row(GameObject prefab)
+        {
+            return Scenes.Asset(() =>
+            {
+                GameObject row = Object.Instantiate(prefab);
+                row.name = prefab.name;
+                var dotween = row.GetComponent<DotweenController>() ?? row.AddComponent<DotweenController>();
+                var tween = row.AddComponent<DOTweenAnimation>();
+                tween.animationType = DG.Tweening.Core.DOTweenAnimationType.Scale;
+                tween.endValueV3 = Vector3.one;
+                tween.duration = 0.3f;
+                OnComplete(tween, () => dotween.RestartAnimation("RowShown"));
+                return row;
+            });
         }
 
         /// <summary>

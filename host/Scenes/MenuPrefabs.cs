@@ -288,7 +288,7 @@ namespace Host
                 card.Boder = Picture(go.transform, "Border");
                 card.ImageIcon = Picture(go.transform, "Icon");
                 card.Name = Label(go.transform, "Name");
-                card.Type = Label(go.transform, "Type");
+                card.Type = Term(go.transform, "Type", "");
                 card.Level = Label(go.transform, "Level");
                 card.InfomationCardCollection = Label(go.transform, "Copies");
                 card.BonusText = Label(go.transform, "Bonus");

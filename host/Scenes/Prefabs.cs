@@ -186,7 +186,7 @@ namespace Host
             switch (id)
             {
                 case 11:
-                    Add<WindSpell>(s, w => { w._direction = Vector3.left; w.TimeBettwenTwiceAttack = 0.5f; });
+                    Add<WindSpell>(s, w => { w._direction = Vector3.left; w.TimeBettwenTwiceAttack = 0.5f; w.OffsetX = 1f; });
                     break;
                 case 17:
                     Add<MetoerSpell>(s, m => { m.TimeStartAttack = 0.5f; m.BoxSizeOverload = 1f; m.CircleMagicLockThunder = Effect; m.DelayTimeShakeCamera = 0.3f; m.CoefficientTimeEndAttack = 1.5f; });
@@ -206,6 +206,7 @@ namespace Host
                     });
                     break;
             }
+            foreach (BaseSpell spell in s.GetComponents<BaseSpell>()) spell.sound = AudioClip.Create("Spell" + id, 1f);
             Serialize(s);
             return s;
         }

@@ -6,7 +6,8 @@
 // Fade (alpha of an Image, text or TMP text, or a SpriteRenderer), and PunchPosition/PunchScale/
 // PunchRotation, which swing around the start value with a shrinking swing and end on it; the other
 // types build nothing. DOPlay, DOPause and DORestart act on every tween of this GameObject (those of
-// its other DOTweenAnimations too), DORestartById on those of them with that id.
+// its other DOTweenAnimations too), DORestartById on those of them with that id. onComplete (the calls
+// set in the inspector) runs each time the tween completes.
 using System;
 using DG.Tweening.Core;
 using UnityEngine;
@@ -51,6 +52,7 @@ namespace DG.Tweening
         public int optionalInt0;
         /// <summary>Punch: elasticity (0..1), how far a swing goes back past the start.</summary>
         public float optionalFloat0;
+        public UnityEngine.Events.UnityEvent onComplete = new UnityEngine.Events.UnityEvent();
 
         private Tween tween;
         private bool created;
@@ -181,6 +183,7 @@ namespace DG.Tweening
                 loops = loops,
                 autoKill = autoKill
             };
+            tween.OnComplete(onComplete.Invoke);
             if (!autoPlay)
             {
                 tween.Pause();

@@ -1,7 +1,8 @@
 // Stand-in for Unity's Instantiate: a deep clone of an object, its children and components. Each
 // component's serialized fields (public ones and [SerializeField] private ones, as Unity's serializer
 // takes them) are copied; references to parts of the original are pointed at the clone's own parts;
-// lists, arrays and [Serializable] classes are copied, other fields keep their initial values.
+// lists, arrays and [Serializable] classes are copied, other fields keep their initial values. A
+// UnityEvent keeps the calls set in the editor.
 // The clone wakes (Awake, OnEnable) once it is whole.
 using System;
 using System.Collections;
@@ -145,6 +146,7 @@ namespace UnityEngine
                 ? Activator.CreateInstance(t, true)
                 : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
             CopyFields(value, copy, map, depth + 1);
+            if (value is Events.UnityEvent e) ((Events.UnityEvent)copy).persistent.AddRange(e.persistent);
             return copy;
         }
     }

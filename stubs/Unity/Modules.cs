@@ -1,6 +1,7 @@
 // Stand-in for Unity's modules the scripts touch: ScriptableObject, Sprite, Material, audio
 // (AudioClip has a length; AudioSource plays for that long, nothing is heard), Animator and Animation
-// (clips with lengths; no pose is computed), renderers (nothing is drawn), Camera (Camera.main is the
+// (clips with lengths; no pose is computed; an Animation plays its clip when enabled and calls the
+// clip's events, each at its time, on the object's scripts), renderers (nothing is drawn), Camera (Camera.main is the
 // active camera tagged "MainCamera"), Canvas, Rigidbody2D (keeps its values; nothing moves by
 // physics), Screen and Input (the host sets the pointer).
 using System;
@@ -99,6 +100,15 @@ namespace UnityEngine
     {
         public float length = 1f;
         public bool legacy = true;
+        public AnimationEvent[] events = new AnimationEvent[0];
+    }
+
+    /// <summary>A call set on a clip: at time, functionName(stringParameter) on the animated object's scripts.</summary>
+    public class AnimationEvent
+    {
+        public string functionName;
+        public string stringParameter;
+        public float time;
     }
 
     public class AnimationState
@@ -124,12 +134,14 @@ namespace UnityEngine
             return clips.FirstOrDefault(c => c != null && c.name == n) ?? (clip != null && clip.name == n ? clip : null);
         }
 
+        private void OnEnable()
+        {
+            if (playAutomatically) Play();
+        }
+
         public bool Play()
         {
-            if (clip == null) return false;
-            current = clip;
-            startedAt = Time.time;
-            return true;
+            return clip != null && Play(clip.name);
         }
 
         public bool Play(string animation)
@@ -137,7 +149,13 @@ namespace UnityEngine
             AnimationClip c = Find(animation);
             if (c == null) return false;
             current = c;
-            startedAt = Time.time;
+            float at = startedAt = Time.time;
+            foreach (AnimationEvent e in c.events)
+                EngineLoop.Schedule(at + e.time, () =>
+                {
+                    if (current != c || startedAt != at || !isActiveAndEnabled) return;
+                    foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>()) EngineLoop.Send(mb, e.functionName, e.stringParameter);
+                }, this);
             return true;
         }
 
