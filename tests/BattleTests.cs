@@ -1,0 +1,304 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The battle, played as a player types it: from the map through the preparation screen into
+/// "Gameplay" (level 1: the player's deck holds cards 1-6, the enemy plays 39, 1, 3) and back.
+/// Screen points are pixels of 1920 x 1080; with the camera at 0, x 300 is the field's x -6.1.
+/// </summary>
+public class BattleTests : GameTest
+{
+    private static Gamemanager Battle(params int[] deck)
+    {
+        StartInMenu();
+        Gamemanager gm = Gamemanager.Instance;
+        for (int i = 0; i < deck.Length; i++)
+        {
+            if (gm.UserData.IsNewcard(deck[i])) gm.UserData.AddNewCard(deck[i], 0);
+            gm.UserData.BattleDeck[gm.UserData.CurrentBattleDeck][i] = deck[i];
+        }
+        Play("click Canvas/WorldMap/Content/Island1", "wait 0.2", "click Canvas/RegionMap/Content/Region1/Levels/Level1", "wait 0.5");
+        Assert.Contains("-- scene Gameplay", Play("click Canvas/Preparation/Bottom/Fight", "wait 1"));
+        return gm;
+    }
+
+    private static EnemySixModeButtonClickController Card(int i)
+    {
+        return GuiLevelController.Instance.GetComponentInChildren<EnemySixModeButtonController>()._enemySixModeButtonClickControllerArray[i];
+    }
+
+    private static Transform[] Units(CharacterData.KindOfEnemy side)
+    {
+        var positions = side == CharacterData.KindOfEnemy.Player ? Gamemanager.Instance.PlayerDataPosition : Gamemanager.Instance.EnemyDataPosition;
+        return positions.Values.SelectMany(u => u).Where(u => u && u.tag != StaticDatagame.TowerTag).ToArray();
+    }
+
+    private static CharacterData Data(Transform unit)
+    {
+        return unit.GetComponent<Character>().Data;
+    }
+
+    [Fact]
+    public void ALevelShowsItsEnemyPlanAndXGoesBackToTheRegionMap()
+    {
+        GuiMenuController menu = StartInMenu();
+        string preparation = Play("click Canvas/WorldMap/Content/Island1", "wait 0.2", "click Canvas/RegionMap/Content/Region1/Levels/Level1", "wait 0.5", "show Canvas/Preparation/Top");
+        // The plan of level 1: cards 39, 1 and 3, costing 2, 3 and 2.
+        Assert.Contains("Enemies/Slot1/Card/Energy: 2", preparation);
+        Assert.Contains("Enemies/Slot2/Card/Energy: 3", preparation);
+        Assert.Contains("Enemies/Slot3/Card/Energy: 2", preparation);
+        Assert.Equal(8, Gamemanager.Instance.EnergyPlayer.CurrentEnergy);
+
+        Play("click Canvas/Preparation/Close", "wait 0.2");
+        Assert.False(menu.PreparationPlaySceneController.gameObject.activeSelf);
+        Assert.True(menu.RegionControllers.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void TheBattleStartsWithTheLevelsTowersAndTheEnemyPlaysItsPlan()
+    {
+        Gamemanager gm = Battle();
+        string top = Play("show Canvas/Top");
+        Assert.Contains("PlayerUI/Health: 1000", top);
+        Assert.Contains("EnemyUI/Level: LEVEL 1", top);
+        Assert.StartsWith("Map1_", GuiLevelController.Instance.BackGround.sprite.name);
+
+        Play("wait 1.5");
+        // The plan's first card, 2 s in, comes out of the enemy's start point.
+        Transform first = Units(CharacterData.KindOfEnemy.Enemy).Single();
+        Assert.Equal(39, Data(first).IdEnemy);
+        Assert.Equal(CharacterData.KindOfEnemy.Enemy, Data(first).KindofEnemy);
+        Assert.True(first.position.x < gm.StartPointEnemy.x);
+    }
+
+    [Fact]
+    public void EnergyRefillsAndTheCardsShowTheirReloadAndWhatIsAffordable()
+    {
+        Gamemanager gm = Battle();
+        Play("wait 2");
+        Assert.Equal(10, gm.EnergyPlayer.CurrentEnergy);
+        Assert.Contains("EnergyBar/Number: 10", Play("show Canvas/MainGamePlay/EnergyBar"));
+        Assert.All(Enumerable.Range(0, 6), i => Assert.False(Card(i).EnemyIcon.gameObject.activeSelf));
+
+        Play("drag Canvas/MainGamePlay/Cards/Card5 300 500", "drag Canvas/MainGamePlay/Cards/Card4 300 500", "wait 0.5");
+        int energy = gm.EnergyPlayer.CurrentEnergy;
+        Assert.InRange(energy, 1, 2);
+        Assert.Contains("EnergyBar/Number: " + energy, Play("show Canvas/MainGamePlay/EnergyBar"));
+        // Cards 5 and 4 reload; the others cost more than is left.
+        Assert.All(Enumerable.Range(0, 6), i => Assert.True(Card(i).EnemyIcon.gameObject.activeSelf));
+        Assert.InRange(Card(5).GetCountdownTime()._rect.localScale.y, 0.01f, 0.99f);
+
+        Play("wait 2");
+        Assert.Equal(energy + 2, gm.EnergyPlayer.CurrentEnergy);
+        Assert.False(Card(2).EnemyIcon.gameObject.activeSelf);
+        Assert.True(Card(3).EnemyIcon.gameObject.activeSelf);
+        Play("wait 8");
+        Assert.Equal(10, gm.EnergyPlayer.CurrentEnergy);
+        Assert.All(Enumerable.Range(0, 6), i => Assert.False(Card(i).EnemyIcon.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void ACardDraggedOntoTheFieldPlaysItsUnitThere()
+    {
+        Gamemanager gm = Battle();
+        int energy = gm.EnergyPlayer.CurrentEnergy;
+        Assert.DoesNotContain("!", Play("drag Canvas/MainGamePlay/Cards/Card1 300 500"));
+
+        Transform archer = Units(CharacterData.KindOfEnemy.Player).Single();
+        Assert.Equal(2, Data(archer).IdEnemy);
+        Assert.Equal(-6.1f, archer.position.x, 1);
+        Assert.Equal(gm.StartPointPlayer.y, archer.position.y);
+        Assert.InRange(gm.EnergyPlayer.CurrentEnergy, energy - 3, energy - 2);
+        Assert.True(Card(1).EnemyIcon.gameObject.activeSelf);
+        Assert.False(GuiLevelController.Instance.CardToMove.gameObject.activeSelf);
+        Play("wait 1");
+        Assert.True(archer.position.x > -6f);
+    }
+
+    [Fact]
+    public void ACardDoesNothingOffTheFieldWhileReloadingOrBeyondTheEnergy()
+    {
+        Gamemanager gm = Battle();
+        // Off the player's half, and on the card row.
+        Play("drag Canvas/MainGamePlay/Cards/Card0 1500 500", "drag Canvas/MainGamePlay/Cards/Card0 300 100");
+        Assert.Empty(Units(CharacterData.KindOfEnemy.Player));
+        Assert.True(gm.EnergyPlayer.CurrentEnergy >= 8);
+
+        Play("drag Canvas/MainGamePlay/Cards/Card0 300 500", "drag Canvas/MainGamePlay/Cards/Card0 300 500");
+        Assert.Single(Units(CharacterData.KindOfEnemy.Player));
+
+        Play("drag Canvas/MainGamePlay/Cards/Card1 300 500", "drag Canvas/MainGamePlay/Cards/Card5 300 500");
+        Assert.Equal(2, Units(CharacterData.KindOfEnemy.Player).Length);
+        Assert.True(gm.EnergyPlayer.CurrentEnergy < 5);
+    }
+
+    [Fact]
+    public void ASpellCardCastsItsSpellWhereItIsDroppedAndEachDoesItsEffect()
+    {
+        // Wind, meteor, freeze, healing, sunflower and a barbarian.
+        Gamemanager gm = Battle(11, 17, 25, 26, 27, 1);
+        Play("drag Canvas/MainGamePlay/Cards/Card5 300 500", "wait 0.1");
+        Transform mine = Units(CharacterData.KindOfEnemy.Player).Single();
+        Data(mine).CurrentHealth -= 50;
+        float health = Data(mine).CurrentHealth;
+        gm.EnergyPlayer.CurrentEnergy = 10;
+        int screenX = (int)Camera.main.WorldToScreenPoint(mine.position).x;
+        Assert.DoesNotContain("!", Play("wait 0.1", "drag Canvas/MainGamePlay/Cards/Card3 " + screenX + " 500", "drag Canvas/MainGamePlay/Cards/Card4 " + screenX + " 500", "wait 1.5"));
+        Assert.True(Data(mine).CurrentHealth > health);
+        Assert.True(gm.CheckStatus(EnemyStates.CharacterStatus.POWERFUL, mine.GetComponent<Character>()));
+
+        // A touched spell card puts the others out of play until it is let go; let go off the field it does nothing.
+        Play("wait 3");
+        int energy = gm.EnergyPlayer.CurrentEnergy;
+        EngineLoop.Send(Card(2).GetComponent<BattleTouchController>(), "OnMouseDown");
+        Assert.True(GuiLevelController.Instance.SpellArea.gameObject.activeSelf);
+        Assert.True(Card(0).EnemyIcon.gameObject.activeSelf);
+        Input.SetPointer(new Vector3(960f, 100f, 0f), false);
+        EngineLoop.Send(Card(2).GetComponent<BattleTouchController>(), "OnMouseUp");
+        Play("wait 0.1");
+        Assert.False(GuiLevelController.Instance.SpellArea.gameObject.activeSelf);
+        Assert.False(Card(0).EnemyIcon.gameObject.activeSelf);
+        Assert.True(gm.EnergyPlayer.CurrentEnergy >= energy);
+
+        // The freeze, then the meteor, on the enemy's barbarian.
+        Transform barbarian = Units(CharacterData.KindOfEnemy.Enemy).Single(u => Data(u).IdEnemy == 1);
+        screenX = (int)Camera.main.WorldToScreenPoint(barbarian.position).x;
+        Assert.DoesNotContain("!", Play("drag Canvas/MainGamePlay/Cards/Card2 " + screenX + " 500", "wait 0.6"));
+        Assert.Equal(EnemyStates.CharacterConditions.Frozen, Data(barbarian).State.CurrentState);
+        gm.EnergyPlayer.CurrentEnergy = 10;
+        health = Data(barbarian).CurrentHealth;
+        Assert.DoesNotContain("!", Play("wait 0.1", "drag Canvas/MainGamePlay/Cards/Card1 " + screenX + " 500", "wait 1.2"));
+        Assert.True(Data(barbarian).CurrentHealth < health);
+
+        // The wind blows what it meets toward the enemy's tower.
+        Transform balloon = Units(CharacterData.KindOfEnemy.Enemy).Single(u => Data(u).IdEnemy == 39);
+        float x = balloon.position.x;
+        screenX = (int)Camera.main.WorldToScreenPoint(new Vector3(x - 2f, 0f, 0f)).x;
+        Assert.DoesNotContain("!", Play("drag Canvas/MainGamePlay/Cards/Card0 " + screenX + " 500", "wait 3"));
+        Assert.True(balloon.position.x > x, x + " -> " + balloon.position.x);
+    }
+
+    [Fact]
+    public void UnitsFightOnTheirCooldownAndFallAndTheTowerBarFollows()
+    {
+        Battle();
+        // Barbarian against barbarian, 8 s in: blow for blow on their cooldown, until one falls.
+        Play("drag Canvas/MainGamePlay/Cards/Card0 300 500");
+        Transform mine = Units(CharacterData.KindOfEnemy.Player).Single();
+        Play("wait 12");
+        Transform foe = Units(CharacterData.KindOfEnemy.Enemy).Single(u => Data(u).IdEnemy == 1);
+        Assert.True(Data(foe).CurrentHealth <= 420 - 3 * 60, "hits landed: " + (420 - Data(foe).CurrentHealth));
+        Assert.Equal(Data(foe).CurrentHealth / 420f, foe.GetComponent<HealthBar>().Bar.ForegroundBar.fillAmount, 3);
+        Assert.True(Data(mine).CurrentHealth < 420);
+
+        // Meanwhile the enemy's balloon has reached the player's tower.
+        for (int i = 0; i < 10 && mine; i++) Play("wait 0.5");
+        Assert.False(mine);
+        CharacterData tower = GameObject.Find("TowerPlayer").GetComponent<Character>().Data;
+        Assert.True(tower.CurrentHealth < 1000);
+        Assert.Contains("PlayerUI/Health: " + tower.CurrentHealth, Play("show Canvas/Top"));
+        Assert.Equal(-(1000 - tower.CurrentHealth) / 1000f * 200f, GuiLevelController.Instance.HealthPlayerBG.localPosition.x, 2);
+    }
+
+    [Fact]
+    public void PauseStopsTheBattleUntilResumedAndTheFieldPansAndShakes()
+    {
+        Gamemanager gm = Battle();
+        Play("drag Canvas/MainGamePlay/Cards/Card0 300 500", "click Canvas/Top/PauseButton");
+        Transform mine = Units(CharacterData.KindOfEnemy.Player).Single();
+        float x = mine.position.x;
+        int energy = gm.EnergyPlayer.CurrentEnergy;
+        Assert.Contains("PausePanel/Title: Paused", Play("wait 2", "show Canvas/PausePanel"));
+        Assert.Equal(x, mine.position.x);
+        Assert.Equal(energy, gm.EnergyPlayer.CurrentEnergy);
+
+        Play("click Canvas/PausePanel/ResumeButton", "wait 2");
+        Assert.False(GuiLevelController.Instance.PausePanel.gameObject.activeSelf);
+        Assert.True(mine.position.x > x);
+        Assert.True(gm.EnergyPlayer.CurrentEnergy > energy);
+
+        // The field follows the finger (the camera eases a little way each frame): a drag to the left shows more of the enemy's side.
+        Transform camera = Camera.main.transform;
+        Play("drag Background 0 540");
+        float panned = camera.position.x;
+        Assert.True(panned > 0f);
+        Play("drag Background 1900 540");
+        Assert.True(camera.position.x < panned);
+
+        // A fallen tower shakes the camera, which then comes back.
+        Vector3 at = camera.position;
+        GameObject.Find("TowerPlayer").GetComponent<Health>().Damage(5000, CharacterData.KindOfEnemy.Enemy);
+        Play("wait 0.1");
+        Assert.NotEqual(at, camera.position);
+        Play("wait 0.5");
+        Assert.Equal(at, camera.position);
+    }
+
+    [Fact]
+    public void AWonBattleRevealsTheChestSavesTheProgressAndOpensTheMapOnTheNextLevel()
+    {
+        Gamemanager gm = Battle();
+        GameObject.Find("TowerEnemy").GetComponent<Health>().Damage(1000, CharacterData.KindOfEnemy.Player);
+        Assert.Contains("WinPanel/Title: Victory", Play("wait 3", "show Canvas/WinPanel"));
+
+        string revealed = Play("click Canvas/WinPanel", "wait 1", "show Canvas/WinPanel");
+        for (int i = 0; i < 8; i++) revealed += Play("click Canvas/WinPanel/Next", "wait 0.5", "show Canvas/WinPanel");
+        InitialDataCreate.DataChestReward chest = GuiLevelController.Instance.WinPanel.GetComponent<RewardChest>().DataChest;
+        Assert.Equal(3, chest.EnemyIds.Count);
+        foreach (int id in chest.EnemyIds) Assert.Contains("ChestCard(Clone)/Name: " + gm.NameEnemydata[id].nameEnemy, revealed);
+        Assert.Contains("Coins/Amount: 25", revealed);
+        Assert.Contains("Exp/Amount: 12", revealed);
+
+        string summary = Play("wait 3.5", "show Canvas/WinPanel/Summary", "show Canvas/WinPanel/X2Coins");
+        Assert.Equal(5, GuiLevelController.Instance.WinPanel.GetComponent<RewardChest>().contentTransform.childCount);
+        Assert.Contains("X2Coins/Label: + 25", summary);
+        Assert.Contains("Description: TxtVideoNotAvaiable", Play("click Canvas/WinPanel/X2Coins", "wait 0.5", "show Canvas/Popup"));
+
+        Assert.Equal(525, PlayerPrefs.GetInt(StaticDatagame.Coin));
+        Assert.Equal(12, PlayerPrefs.GetInt(StaticDatagame.UserCurrentExp));
+        Assert.Equal(chest.NumberEnemies[0], PlayerPrefs.GetInt(StaticDatagame.Enemycard + chest.EnemyIds[0]));
+        Assert.Equal(2, PlayerPrefs.GetInt(StaticDatagame.CurrentLevel));
+        Assert.Equal(2, PlayerPrefs.GetInt(StaticDatagame.MaxLevelMap));
+        Assert.Equal(1, PlayerPrefs.GetInt(StaticDatagame.CurrentLevel + 0));
+
+        Assert.Contains("-- scene Menu", Play("click Canvas/WinPanel/NextMenu", "wait 1"));
+        Assert.True(GuiMenuController.Instance.RegionControllers.gameObject.activeInHierarchy);
+        MapLevel next = Host.Commands.Find("Canvas/RegionMap/Content/Region1/Levels/Level2").GetComponent<MapLevel>();
+        Assert.Equal(MapLevel.StateMapCamplain.Battle, next.StateMap);
+    }
+
+    [Fact]
+    public void ALevelUpShowsItsGemsAndAClearedLevelGivesNoCardsAgain()
+    {
+        Gamemanager gm = Battle();
+        gm.StateMaps[0] = 1;
+        gm.UserData.CurrentExp = 95;
+        GameObject.Find("TowerEnemy").GetComponent<Health>().Damage(1000, CharacterData.KindOfEnemy.Player);
+        string shown = Play("wait 3", "click Canvas/WinPanel", "wait 1", "show Canvas/WinPanel");
+        for (int i = 0; i < 3; i++) shown += Play("click Canvas/WinPanel/Next", "wait 0.5", "show Canvas/WinPanel");
+        Assert.DoesNotContain("ChestCard", shown);
+        Assert.Contains("Coins/Amount: 25", shown);
+
+        string levelUp = Play("wait 2", "show Canvas/LevelUp");
+        Assert.Contains("HP +150", levelUp);
+        Assert.Contains("+10", levelUp);
+        Assert.Equal(2, PlayerPrefs.GetInt(StaticDatagame.UserLevel));
+        Assert.Equal(60, PlayerPrefs.GetInt(StaticDatagame.Gem));
+        Assert.Contains("-- scene Menu", Play("click Canvas/LevelUp/Close", "wait 1"));
+    }
+
+    [Fact]
+    public void ALostBattleShowsTheDefeatGrantsNothingAndGoesBackToTheMenu()
+    {
+        Battle();
+        var before = PlayerPrefs.All.Where(kv => kv.Key != "LastRefreshCardInShop").ToDictionary(kv => kv.Key, kv => kv.Value);
+        GameObject.Find("TowerPlayer").GetComponent<Health>().Damage(1000, CharacterData.KindOfEnemy.Enemy);
+        Assert.Contains("DefeatPanel/Title: Defeat", Play("wait 2", "show Canvas/DefeatPanel"));
+        Assert.False(GuiLevelController.Instance.WinPanel.gameObject.activeSelf);
+
+        Assert.Contains("-- scene Menu", Play("click Canvas/DefeatPanel/HomeButton", "wait 1"));
+        Assert.Equal(before, PlayerPrefs.All.Where(kv => kv.Key != "LastRefreshCardInShop" && kv.Key != StaticDatagame.CallbackBackMenu).ToDictionary(kv => kv.Key, kv => kv.Value));
+        Assert.Equal(1, Gamemanager.Instance.UserData.CurrentLevel);
+    }
+}
