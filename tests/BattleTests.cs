@@ -73,6 +73,24 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void ALaterLevelHasItsBackgroundGroupAndItsStrongerTower()
+    {
+        StartGame();
+        PlayerPrefs.SetInt(StaticDatagame.MaxLevelMap, 21);
+        for (int i = 0; i < 20; i++) PlayerPrefs.SetInt(StaticDatagame.CurrentLevel + i, 1);
+        EngineLoop.Reset();
+        StartInMenu();
+        Play("click Canvas/WorldMap/Content/Island2", "wait 0.2", "click Canvas/RegionMap/Content/Region2/Levels/Level21", "wait 0.5", "click Canvas/Preparation/Bottom/Fight", "wait 1");
+
+        // Level 21 opens the second group of backgrounds and faces a tower of level 7.
+        Assert.StartsWith("Map2_", GuiLevelController.Instance.BackGround.sprite.name);
+        string top = Play("show Canvas/Top");
+        Assert.Contains("EnemyUI/Level: LEVEL 7", top);
+        Assert.Contains("EnemyUI/Health: 1900", top);
+        Assert.Equal(1900, GameObject.Find("TowerEnemy").GetComponent<Character>().Data.CurrentHealth);
+    }
+
+    [Fact]
     public void EnergyRefillsAndTheCardsShowTheirReloadAndWhatIsAffordable()
     {
         Gamemanager gm = Battle();
@@ -85,6 +103,7 @@ public class BattleTests : GameTest
         int energy = gm.EnergyPlayer.CurrentEnergy;
         Assert.InRange(energy, 1, 2);
         Assert.Contains("EnergyBar/Number: " + energy, Play("show Canvas/MainGamePlay/EnergyBar"));
+        Assert.Equal(energy, GuiLevelController.Instance.EnergyBarController.EnergyArray.Count(point => point.activeSelf));
         // Cards 5 and 4 reload; the others cost more than is left.
         Assert.All(Enumerable.Range(0, 6), i => Assert.True(Card(i).EnemyIcon.gameObject.activeSelf));
         Assert.InRange(Card(5).GetCountdownTime()._rect.localScale.y, 0.01f, 0.99f);
@@ -114,6 +133,11 @@ public class BattleTests : GameTest
         Assert.False(GuiLevelController.Instance.CardToMove.gameObject.activeSelf);
         Play("wait 1");
         Assert.True(archer.position.x > -6f);
+
+        // It shoots down the enemy's first balloon with its arrows.
+        Transform balloon = Units(CharacterData.KindOfEnemy.Enemy).Single();
+        Play("wait 7");
+        Assert.False(balloon);
     }
 
     [Fact]
@@ -131,6 +155,50 @@ public class BattleTests : GameTest
         Play("drag Canvas/MainGamePlay/Cards/Card1 300 500", "drag Canvas/MainGamePlay/Cards/Card5 300 500");
         Assert.Equal(2, Units(CharacterData.KindOfEnemy.Player).Length);
         Assert.True(gm.EnergyPlayer.CurrentEnergy < 5);
+    }
+
+    [Fact]
+    public void TheFourSlotRowHandsThePlayedSlotTheNextCardAndDrawsANewOne()
+    {
+        Gamemanager gm = Battle();
+        // A row of four slots and the next card (the last child), as a scene would hold it.
+        GameObject row = new GameObject("Row", typeof(RectTransform), typeof(EnemyButtonController));
+        row.transform.SetParent(GuiLevelController.Instance.MainGamePlay.transform, false);
+        row.SetActive(false);
+        for (int i = 0; i < 5; i++)
+        {
+            GameObject slot = new GameObject("Slot" + i, typeof(RectTransform));
+            slot.transform.SetParent(row.transform, false);
+            var countDown = Part<CountDownTimeController>(slot, "CountDown");
+            countDown._rect = countDown.GetComponent<RectTransform>();
+            countDown.Anim = countDown.gameObject.AddComponent<DG.Tweening.DOTweenAnimation>();
+            var button = slot.AddComponent<EnemyButtonClickController>();
+            button._countDownTimeController = countDown;
+            button.IdButton = i;
+            button.EnergyToSpawnText = Part<TMPro.TextMeshProUGUI>(slot, "Energy");
+            button.Level = Part<TMPro.TextMeshProUGUI>(slot, "Level");
+            button.EnemyIcon = Part<UnityEngine.UI.Image>(slot, "Icon");
+            Part<RectTransform>(button.EnemyIcon.gameObject, "Shade");
+            button.EnemyIconColor = Part<UnityEngine.UI.Image>(slot, "IconColor");
+            button.Boder = Part<UnityEngine.UI.Image>(slot, "Boder");
+            slot.AddComponent<BattleTouchController>();
+        }
+        row.SetActive(true);
+        Assert.DoesNotContain("!", Play("wait 0.1"));
+        var slots = row.GetComponentsInChildren<EnemyButtonClickController>();
+        Assert.Equal(new[] { 1, 2, 3, 4, 5 }, slots.Select(b => b.IdEnemy));
+
+        Play("drag Canvas/MainGamePlay/Row/Slot0 300 500");
+        Assert.Equal(1, Data(Units(CharacterData.KindOfEnemy.Player).Single()).IdEnemy);
+        Assert.Equal(new[] { 5, 2, 3, 4, 6 }, slots.Select(b => b.IdEnemy));
+        Assert.InRange(gm.EnergyPlayer.CurrentEnergy, 5, 6);
+    }
+
+    private static T Part<T>(GameObject parent, string name) where T : Component
+    {
+        GameObject go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent.transform, false);
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
 
     [Fact]
