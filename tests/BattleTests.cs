@@ -310,16 +310,19 @@ public class BattleTests : GameTest
         GameObject.Find("TowerEnemy").GetComponent<Health>().Damage(1000, CharacterData.KindOfEnemy.Player);
         Assert.Contains("WinPanel/Title: Victory", Play("wait 3", "show Canvas/WinPanel"));
 
+        // Three cards, the coins and the experience, one per tap.
         string revealed = Play("click Canvas/WinPanel", "wait 1", "show Canvas/WinPanel");
-        for (int i = 0; i < 8; i++) revealed += Play("click Canvas/WinPanel/Next", "wait 0.5", "show Canvas/WinPanel");
+        for (int i = 0; i < 4; i++) revealed += Play("click Canvas/WinPanel/Next", "wait 0.6", "show Canvas/WinPanel");
+        Assert.DoesNotContain("!", revealed);
         InitialDataCreate.DataChestReward chest = GuiLevelController.Instance.WinPanel.GetComponent<RewardChest>().DataChest;
         Assert.Equal(3, chest.EnemyIds.Count);
         foreach (int id in chest.EnemyIds) Assert.Contains("ChestCard(Clone)/Name: " + gm.NameEnemydata[id].nameEnemy, revealed);
         Assert.Contains("Coins/Amount: 25", revealed);
-        Assert.Contains("Exp/Amount: 12", revealed);
 
-        string summary = Play("wait 3.5", "show Canvas/WinPanel/Summary", "show Canvas/WinPanel/X2Coins");
+        string summary = Play("wait 3", "show Canvas/WinPanel/Summary", "show Canvas/WinPanel/X2Coins");
         Assert.Equal(5, GuiLevelController.Instance.WinPanel.GetComponent<RewardChest>().contentTransform.childCount);
+        Assert.Contains("CoinRow(Clone)/Amount: 25", summary);
+        Assert.Contains("ExpRow(Clone)/Amount: 12", summary);
         Assert.Contains("X2Coins/Label: + 25", summary);
         Assert.Contains("Description: TxtVideoNotAvaiable", Play("click Canvas/WinPanel/X2Coins", "wait 0.5", "show Canvas/Popup"));
 
@@ -344,7 +347,7 @@ public class BattleTests : GameTest
         gm.UserData.CurrentExp = 95;
         GameObject.Find("TowerEnemy").GetComponent<Health>().Damage(1000, CharacterData.KindOfEnemy.Player);
         string shown = Play("wait 3", "click Canvas/WinPanel", "wait 1", "show Canvas/WinPanel");
-        for (int i = 0; i < 3; i++) shown += Play("click Canvas/WinPanel/Next", "wait 0.5", "show Canvas/WinPanel");
+        shown += Play("click Canvas/WinPanel/Next", "wait 0.6", "show Canvas/WinPanel");
         Assert.DoesNotContain("ChestCard", shown);
         Assert.Contains("Coins/Amount: 25", shown);
 

@@ -177,16 +177,16 @@ namespace Host
         /// The win panel: its chest (three chest skeletons) and its rewards, on the level's data. Its
         /// win animation calls GetChestReward at its end; in "Gameplay" a tap on the panel (its
         /// Button; the tutorial's panel has none) then plays the chest's "OpenChest" tween, at whose
-        /// end the first reward comes out. A tap on the chest or on Next shows the next one (or takes
-        /// the last one away); the "Shown" tween lets them be tapped again 0.3 s later and asks
-        /// whether all are out. Then the summary rows come one by one ("RowShown"), and NextMenu,
-        /// X2Coins. Paths: Canvas/WinPanel, Canvas/WinPanel/Next, Canvas/WinPanel/X2Coins, Canvas/WinPanel/NextMenu.
+        /// end the first reward comes out. Each reward and summary row carries a
+        /// ChestCardShowController: a tap on the chest or on Next takes the reward away and the next
+        /// comes out; then the summary rows, NextMenu and X2Coins. Paths: Canvas/WinPanel,
+        /// Canvas/WinPanel/Next, Canvas/WinPanel/X2Coins, Canvas/WinPanel/NextMenu.
         /// </summary>
         private static WinController WinPanel(GameObject canvas, bool tutorial)
         {
             var win = Panel<WinController>("WinPanel", canvas, "Victory");
             GameObject go = win.gameObject;
-            var dotween = go.AddComponent<DotweenController>();
+            go.AddComponent<DotweenController>();
             if (!tutorial) go.AddComponent<Button>();
             go.AddComponent<Animation>().clip = new AnimationClip
             {
@@ -209,24 +209,21 @@ namespace Host
                 return c;
             }).ToList();
             chest.chest = Ui("Chest", go.transform);
-            OnComplete(MenuPrefabs.Tween(chest.chest, "OpenChest"), chest.LoadDataRewards, () => dotween.RestartAnimation("Shown"));
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(MenuPrefabs.Tween(chest.chest, "OpenChest").onComplete, chest.LoadDataRewards);
             chest.ChestAnimation = MenuPrefabs.Btn(go.transform, "ChestButton");
             chest.ChestAnimation.gameObject.AddComponent<SfxButtonController>().IsRemoveListener = true;
             chest.btn = MenuPrefabs.Btn(go.transform, "Next", "Tap");
             chest.btn.interactable = false;
-            foreach (Button b in new[] { chest.ChestAnimation, chest.btn }) MenuPrefabs.OnClick(b, () => dotween.RestartAnimation("Shown"));
-            OnComplete(MenuPrefabs.Tween(chest.ChestImage.gameObject, "Shown"), () => chest.btn.interactable = chest.ChestAnimation.interactable = true, () => chest.CheckDoneOpenChest());
             chest.CardPrefab = MenuPrefabs.ChestCard();
-            chest.CoinNumber1 = MenuPrefabs.Group(go.transform, "Coins", false);
+            chest.CoinNumber1 = Shown(go, "Coins");
             chest.CoinNumber1.AddComponent<CoinCardData>().CoinText = MenuPrefabs.Label(chest.CoinNumber1.transform, "Amount");
-            chest.ExpNumber1 = MenuPrefabs.Group(go.transform, "Exp", false);
+            chest.ExpNumber1 = Shown(go, "Exp");
             chest.ExpNumber1.AddComponent<ExpCardData>().ExText = MenuPrefabs.Label(chest.ExpNumber1.transform, "Amount");
             chest.Content = MenuPrefabs.Group(go.transform, "Summary", false);
             chest.contentTransform = Ui("Rows", chest.Content.transform).transform;
-            OnComplete(MenuPrefabs.Tween(chest.Content, "RowShown"), chest.NextPlay2);
-            chest.CardPrefabShow = cardRow = cardRow ?? Row(MenuPrefabs.ChestCardShow());
-            chest.CoinCardPrefabShow = coinRow = coinRow ?? Row(MenuPrefabs.CoinCardShow());
-            chest.ExPCardPrefabShow = expRow = expRow ?? Row(MenuPrefabs.ExpCardShow());
+            chest.CardPrefabShow = MenuPrefabs.ChestCardShow();
+            chest.CoinCardPrefabShow = MenuPrefabs.CoinCardShow();
+            chest.ExPCardPrefabShow = MenuPrefabs.ExpCardShow();
             chest.HasUsingButtonX2Coin = true;
             chest.BtnX2Coins = MenuPrefabs.Btn(go.transform, "X2Coins", "+");
             chest.BtnX2Coins.gameObject.SetActive(false);
@@ -235,28 +232,13 @@ namespace Host
             return win;
         }
 
-        private static GameObject cardRow, coinRow, expRow;
-
-        private static void OnComplete(DOTweenAnimation tween, params UnityEngine.Events.UnityAction[] calls)
+        /// <summary>The coins or the experience the panel shows (once) while they are revealed, then takes away.</summary>
+        private static GameObject Shown(GameObject panel, string name)
         {
-            foreach (var call in calls) UnityEditor.Events.UnityEventTools.AddPersistentListener(tween.onComplete, call);
-        }
-
-        /// <summary>A summary row: it comes in (0.3 s), then restarts the panel's "RowShown" through its DotweenController.</summary>
-        private static GameObject Row(GameObject prefab)
-        {
-            return Scenes.Asset(() =>
-            {
-                GameObject row = Object.Instantiate(prefab);
-                row.name = prefab.name;
-                var dotween = row.GetComponent<DotweenController>() ?? row.AddComponent<DotweenController>();
-                var tween = row.AddComponent<DOTweenAnimation>();
-                tween.animationType = DG.Tweening.Core.DOTweenAnimationType.Scale;
-                tween.endValueV3 = Vector3.one;
-                tween.duration = 0.3f;
-                OnComplete(tween, () => dotween.RestartAnimation("RowShown"));
-                return row;
-            });
+            GameObject go = MenuPrefabs.Group(panel.transform, name, false);
+            go.AddComponent<DotweenController>();
+            go.AddComponent<ChestCardShowController>();
+            return go;
         }
 
         /// <summary>

@@ -6,8 +6,8 @@
 // Fade (alpha of an Image, text or TMP text, or a SpriteRenderer), and PunchPosition/PunchScale/
 // PunchRotation, which swing around the start value with a shrinking swing and end on it; the other
 // types build nothing. DOPlay, DOPause and DORestart act on every tween of this GameObject (those of
-// its other DOTweenAnimations too), DORestartById on those of them with that id. onComplete (the calls
-// set in the inspector) runs each time the tween completes.
+// its other DOTweenAnimations too), DORestartById on those of them with that id. onComplete (the
+// event the inspector sets) runs each time the tween ends.
 using System;
 using DG.Tweening.Core;
 using UnityEngine;
