@@ -14,16 +14,19 @@ namespace Host
     /// "Wall") and the battle canvas run by GuiLevelController: tower bars and levels, the six unit
     /// buttons and the energy bar, the win, defeat and pause panels, the tutorial's card introduction.
     /// Paths a player types: Canvas/Top/PauseButton, Canvas/PausePanel/ResumeButton,
-    /// Canvas/DefeatPanel/HomeButton, Canvas/IntroduceCard/Close, Canvas/MainGamePlay/Cards/Card0..5.
+    /// Canvas/DefeatPanel/HomeButton, Canvas/IntroduceCard/Close; `drag Canvas/MainGamePlay/Cards/Card0..5 X Y`
+    /// plays a card at the screen point X Y (1920 x 1080 pixels), `drag Background X Y` pans the camera.
     /// </summary>
     public static class GameplayScene
     {
         public static void Build(bool tutorial)
         {
-            GameObject cam = Obj("Main Camera", null, typeof(Camera), typeof(CameraShake));
+            GameObject cam = Obj("Main Camera", null, typeof(Camera), typeof(CameraShake), typeof(CameraController));
             cam.tag = "MainCamera";
             cam.transform.position = new Vector3(0f, 0f, -10f);
-            var background = Obj("Background", null, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            var background = Obj("Background", null, typeof(SpriteRenderer), typeof(BattleTouchController)).GetComponent<SpriteRenderer>();
+            cam.GetComponent<CameraController>().MinX = -4f;
+            cam.GetComponent<CameraController>().MaxX = 4f;
             Prefabs.Tower("TowerPlayer", CharacterData.KindOfEnemy.Player, -10f);
             Prefabs.Tower("TowerEnemy", CharacterData.KindOfEnemy.Enemy, 10f);
             GameObject wall = Obj("Wall", null, typeof(BoxCollider2D));
@@ -32,6 +35,9 @@ namespace Host
             wall.GetComponent<BoxCollider2D>().size = new Vector2(60f, 2f);
 
             GameObject canvas = Ui("Canvas", null, typeof(Canvas));
+            // A Screen Space - Overlay canvas covers the screen: its units are pixels.
+            canvas.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
+            canvas.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
             var gui = canvas.AddComponent<GuiLevelController>();
             gui.BackGround = background;
             gui.ListBackGrounds = Enumerable.Range(1, 3).Select(i => new GuiLevelController.BackgroundMap { ListBackgroundMaps = LoadingScene.Sprites("Map" + i + "_", 2) }).ToList();
@@ -56,16 +62,20 @@ namespace Host
             // In the tutorial's battles the guide arrows follow the energy instead of the full-bar glow.
             gui.EnergyBarController.AllowFloating = !tutorial;
 
-            gui.ChooseArea = Ui("ChooseArea", canvas.transform).GetComponent<RectTransform>();
-            gui.SpellArea = Ui("SpellArea", canvas.transform).GetComponent<RectTransform>();
+            // Units are dropped on the player's half of the field above the cards, spells anywhere on it.
+            gui.ChooseArea = Area("ChooseArea", canvas.transform, -480f, 960f);
+            gui.SpellArea = Area("SpellArea", canvas.transform, 0f, 1920f);
+            gui.SpellArea.gameObject.SetActive(false);
             Ui("Guide", gui.SpellArea).SetActive(false);
             gui.CardToMove = Ui("CardToMove", canvas.transform).transform;
+            gui.CardToMove.gameObject.SetActive(false);
             gui.CanvasBG = Ui("CanvasBG", canvas.transform);
             gui.PausePanel = Panel<PauseController>("PausePanel", canvas, "Paused");
             gui.DefeatPanel = Panel<DefeatController>("DefeatPanel", canvas, "Defeat");
-            gui.WinPanel = WinPanel(canvas);
+            gui.WinPanel = WinPanel(canvas, tutorial);
             gui.ViewUserController = Panel<ViewUserInfoController>("ViewUser", canvas);
             gui.ViewLevelUpController = Panel<LevelUpController>("LevelUp", canvas);
+            MenuPrefabs.OnClick(MenuPrefabs.Btn(gui.ViewLevelUpController.transform, "Close", "OK"), gui.ViewLevelUpController.CloseView);
             gui.ChestCard = Panel<ChestCardata>("ChestCard", canvas);
             gui.PopupController = Add<MyPopupController>("Popup", canvas.transform);
             gui.PopupController.PopupImagniation = Panel<PopupImagniationController>("PopupImagniation", gui.PopupController.gameObject);
@@ -84,6 +94,8 @@ namespace Host
                 Prefabs.Serialize(root);
             }
             Fill();
+            // Nothing is on show before the chest opens.
+            gui.WinPanel.GetComponent<RewardChest>().PreviousCardShow = null;
         }
 
         /// <summary>A tower's health bar: the frame and the bar that slides inside it.</summary>
@@ -94,6 +106,14 @@ namespace Host
             bar = Ui("Bar", frame).GetComponent<RectTransform>();
             bar.sizeDelta = frame.sizeDelta;
             return frame;
+        }
+
+        private static RectTransform Area(string name, Transform canvas, float x, float width)
+        {
+            var area = Ui(name, canvas).GetComponent<RectTransform>();
+            area.sizeDelta = new Vector2(width, 780f);
+            area.anchoredPosition = new Vector2(x, 150f);
+            return area;
         }
 
         /// <summary>A panel shown later (its OnEnable belongs to that moment): made inactive.</summary>
@@ -130,8 +150,7 @@ namespace Host
             c.EffectSelect = Ui("EffectSelect", t);
             c.EffectSelect.SetActive(false);
             Ui("Ready", t);
-            var button = c.gameObject.AddComponent<Button>();
-            button.onClick.AddListener(() => c.TaskOnClick());
+            c.gameObject.AddComponent<BattleTouchController>();
             return c;
         }
 
@@ -154,12 +173,26 @@ namespace Host
             return bar;
         }
 
-        /// <summary>The win panel: its chest (three chest skeletons) and its rewards, on the level's data.</summary>
-        private static WinController WinPanel(GameObject canvas)
+        /// <summary>
+        /// The win panel: its chest (three chest skeletons) and its rewards, on the level's data. Its
+        /// win animation calls GetChestReward at its end; in "Gameplay" a tap on the panel (its
+        /// Button; the tutorial's panel has none) then plays the chest's "OpenChest" tween, at whose
+        /// end the first reward comes out. Each reward and summary row carries a
+        /// ChestCardShowController: a tap on the chest or on Next takes the reward away and the next
+        /// comes out; then the summary rows, NextMenu and X2Coins. Paths: Canvas/WinPanel,
+        /// Canvas/WinPanel/Next, Canvas/WinPanel/X2Coins, Canvas/WinPanel/NextMenu.
+        /// </summary>
+        private static WinController WinPanel(GameObject canvas, bool tutorial)
         {
             var win = Panel<WinController>("WinPanel", canvas, "Victory");
             GameObject go = win.gameObject;
             go.AddComponent<DotweenController>();
+            if (!tutorial) go.AddComponent<Button>();
+            go.AddComponent<Animation>().clip = new AnimationClip
+            {
+                name = "Win",
+                events = new[] { new AnimationEvent { functionName = "GetChestReward", stringParameter = "OpenChest", time = 1f } },
+            };
             win.skeletonWin = Add<SkeletonAnimation>("SkeletonWin", go.transform);
             win.skeletonWin.skeletonDataAsset = Skeleton("Open", "Idle");
             win.AnimationNameFirstOpen = "Open";
@@ -175,7 +208,37 @@ namespace Host
                 c.TimeScale = c.TimeScaleIdle = 1f;
                 return c;
             }).ToList();
+            chest.chest = Ui("Chest", go.transform);
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(MenuPrefabs.Tween(chest.chest, "OpenChest").onComplete, chest.LoadDataRewards);
+            chest.ChestAnimation = MenuPrefabs.Btn(go.transform, "ChestButton");
+            chest.ChestAnimation.gameObject.AddComponent<SfxButtonController>().IsRemoveListener = true;
+            chest.btn = MenuPrefabs.Btn(go.transform, "Next", "Tap");
+            chest.btn.interactable = false;
+            chest.CardPrefab = MenuPrefabs.ChestCard();
+            chest.CoinNumber1 = Shown(go, "Coins");
+            chest.CoinNumber1.AddComponent<CoinCardData>().CoinText = MenuPrefabs.Label(chest.CoinNumber1.transform, "Amount");
+            chest.ExpNumber1 = Shown(go, "Exp");
+            chest.ExpNumber1.AddComponent<ExpCardData>().ExText = MenuPrefabs.Label(chest.ExpNumber1.transform, "Amount");
+            chest.Content = MenuPrefabs.Group(go.transform, "Summary", false);
+            chest.contentTransform = Ui("Rows", chest.Content.transform).transform;
+            chest.CardPrefabShow = MenuPrefabs.ChestCardShow();
+            chest.CoinCardPrefabShow = MenuPrefabs.CoinCardShow();
+            chest.ExPCardPrefabShow = MenuPrefabs.ExpCardShow();
+            chest.HasUsingButtonX2Coin = true;
+            chest.BtnX2Coins = MenuPrefabs.Btn(go.transform, "X2Coins", "+");
+            chest.BtnX2Coins.gameObject.SetActive(false);
+            chest.BtnNextMenu = MenuPrefabs.Btn(go.transform, "NextMenu", "OK");
+            chest.BtnNextMenu.gameObject.SetActive(false);
             return win;
+        }
+
+        /// <summary>The coins or the experience the panel shows (once) while they are revealed, then takes away.</summary>
+        private static GameObject Shown(GameObject panel, string name)
+        {
+            GameObject go = MenuPrefabs.Group(panel.transform, name, false);
+            go.AddComponent<DotweenController>();
+            go.AddComponent<ChestCardShowController>();
+            return go;
         }
 
         /// <summary>
