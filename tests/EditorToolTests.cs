@@ -56,4 +56,21 @@ public class EditorToolTests : GameTest
         Play("wait 2");
         Assert.Equal(4, Object.FindObjectsOfType<MovingTest>().Length);
     }
+
+    [Fact]
+    public void ChangeTintsTheUnitsSkeletonWithItsColor()
+    {
+        StartInMenu();
+        UserData user = Gamemanager.Instance.UserData;
+        user.AddNewCard(7, 0);
+        user.BattleDeck[user.CurrentBattleDeck][0] = 7;
+        Play("click Canvas/WorldMap/Content/Island1", "wait 0.2", "click Canvas/RegionMap/Content/Region1/Levels/Level1", "wait 0.5",
+            "click Canvas/Preparation/Bottom/Fight", "wait 1", "drag Canvas/MainGamePlay/Cards/Card0 300 500");
+        var tint = Object.FindObjectOfType<ChangeColorSpineRuntime>();
+        tint.color = new Color(1f, 0.2f, 0.2f, 1f);
+
+        Assert.DoesNotContain("!", Play("menu " + Host.Commands.PathOf(tint.transform) + " Change"));
+        Spine.Skeleton skeleton = tint.GetComponent<Spine.Unity.SkeletonAnimation>().skeleton;
+        Assert.Equal(new[] { 1f, 0.2f, 0.2f, 1f }, new[] { skeleton.R, skeleton.G, skeleton.B, skeleton.A });
+    }
 }

@@ -1,6 +1,10 @@
 using UnityEngine;
 using Xunit;
 
+/// <summary>
+/// The tutorial played from a new player's start: its battles in "GameplayTutorial", the map, card
+/// and shop steps in "MenuTutorial", until the menu opens.
+/// </summary>
 public class TutorialFlowTests : GameTest
 {
     private static TutorialController.StepProgress Step
@@ -8,47 +12,72 @@ public class TutorialFlowTests : GameTest
         get { return TutorialController.Instance.Step; }
     }
 
+    private static string Fight(int level)
+    {
+        return Play("click Canvas/RegionMap/Content/Region1/Levels/Level" + level, "wait 0.5", "click Canvas/Preparation/Bottom/Fight", "wait 1");
+    }
+
+    /// <summary>Plays the cards in turn until the enemy tower falls.</summary>
+    private static void Win()
+    {
+        Health tower = GameObject.Find("TowerEnemy").GetComponent<Health>();
+        for (int i = 0; tower.CurrentHealth > 0; i++)
+        {
+            Assert.True(i < 40, "the battle goes on");
+            Assert.DoesNotContain("!", Play("drag Canvas/MainGamePlay/Cards/Card" + i % 6 + " 300 500", "wait 2"));
+        }
+    }
+
+    /// <summary>Opens the win panel's chest, takes its five rewards and goes back to the map.</summary>
+    private static string TakeTheChest()
+    {
+        Play("wait 2");
+        for (int i = 0; i < 6; i++) Play("click Canvas/WinPanel/Next", "wait 0.6");
+        return Play("wait 3", "click Canvas/WinPanel/NextMenu", "wait 1");
+    }
+
     private static string GiveUp()
     {
         return Play("click Canvas/Top/PauseButton", "click Canvas/PausePanel/HomeButton", "wait 1");
     }
 
-    private static string Fight(string level = "click Canvas/RegionMap/Content/Region1/Levels/Level1")
-    {
-        return Play(level, "wait 0.5", "click Canvas/Preparation/Bottom/Fight", "wait 1");
-    }
-
     [Fact]
-    public void ANewPlayerIsLedThroughTheStepsInTheirOrder()
+    public void ANewPlayerIsLedThroughTheStepsToTheMenu()
     {
         StartGame();
         Assert.Equal("GameplayTutorial", Scene);
         var intro = Object.FindObjectOfType<IntroBattleController>();
-        Assert.True(intro.Background.activeSelf);
-        Assert.False(intro.Root.activeSelf);
+        Assert.True(intro.Background.activeSelf && !intro.Root.activeSelf);
         Assert.Contains("IntroduceCard/Name: TxtIntroEnemy1Name", Play("show Canvas/IntroduceCard"));
         Assert.Equal(0f, Time.timeScale);
         Play("click Canvas/IntroduceCard/Close");
-        Assert.Equal(1f, Time.timeScale);
-
-        Assert.Contains("-- scene MenuTutorial", GiveUp());
+        Win();
+        Assert.Contains("IntroduceCard/Name: TxtIntroEnemy2Name", Play("wait 2", "show Canvas/IntroduceCard"));
+        Assert.False(GuiLevelController.Instance.WinPanel.gameObject.activeSelf);
+        Assert.Contains("-- scene MenuTutorial", Play("click Canvas/IntroduceCard/Close", "wait 1"));
         Assert.Equal(TutorialController.StepProgress.Map1, Step);
-        Assert.Contains("-- scene GameplayTutorial", Play("click Canvas/WorldMap/Content/Island1", "wait 0.5") + Fight());
+
+        Assert.Contains("-- scene GameplayTutorial", Play("click Canvas/WorldMap/Content/Island1", "wait 0.5") + Fight(1));
         Assert.Equal(TutorialController.StepProgress.Battle2, Step);
         Assert.Equal(TutorialController.TutorialState.SixMode, TutorialController.Instance.StateTutorial);
-        Assert.All(GuiLevelController.Instance.tutorial.ListArrowGuide, arrow => Assert.True(arrow.activeSelf));
         intro = Object.FindObjectOfType<IntroBattleController>();
-        Assert.False(intro.Background.activeSelf);
-        Assert.True(intro.Root.activeSelf);
-
-        Assert.Contains("-- scene MenuTutorial", GiveUp());
+        Assert.True(!intro.Background.activeSelf && intro.Root.activeSelf);
+        BattleTutorialController guide = GuiLevelController.Instance.tutorial;
+        Assert.All(guide.ListArrowGuide, arrow => Assert.True(arrow.activeSelf));
+        // Spending energy hides the arrow of a button that cannot be used (Card5 reloads).
+        Play("drag Canvas/MainGamePlay/Cards/Card5 300 500", "drag Canvas/MainGamePlay/Cards/Card0 300 500");
+        Assert.False(guide.ListArrowGuide[5].activeSelf);
+        Assert.True(guide.ListArrowGuide[0].activeSelf);
+        Win();
+        Assert.Contains("-- scene MenuTutorial", TakeTheChest());
         Assert.Equal(TutorialController.StepProgress.Map2, Step);
         Assert.Equal(TutorialController.TutorialState.Begining, TutorialController.Instance.StateTutorial);
         Assert.True(Object.FindObjectOfType<MenuTutorialController>().ArrowGuideSelectMap2.activeSelf);
-        Assert.Contains("-- scene GameplayTutorial", Fight());
-        Assert.Equal(TutorialController.StepProgress.Battle3, Step);
 
-        Assert.Contains("-- scene MenuTutorial", GiveUp());
+        Assert.Contains("-- scene GameplayTutorial", Fight(2));
+        Assert.Equal(TutorialController.StepProgress.Battle3, Step);
+        Win();
+        Assert.Contains("-- scene MenuTutorial", TakeTheChest());
         Assert.Equal(TutorialController.StepProgress.Card, Step);
         Play("click Canvas/WorldMap/Content/Island1", "wait 0.5");
         Assert.False(GuiMenuController.Instance.RegionControllers.gameObject.activeSelf);
@@ -59,8 +88,34 @@ public class TutorialFlowTests : GameTest
         Play("click MenuTutorialController/GuideSwipeCard", "wait 1");
         Assert.Equal(TutorialController.StepProgress.Shop, Step);
 
-        Assert.Contains("-- scene GameplayTutorial", Fight());
-        Assert.Equal(TutorialController.StepProgress.Shop, Step);
+        // The shop step's battle moves on to the chest, whose opening sets the levels back to 1.
+        Assert.Contains("-- scene GameplayTutorial", Fight(3));
+        Win();
+        Assert.Equal(TutorialController.StepProgress.OpenChest, Step);
+        Assert.Contains("-- scene MenuTutorial", TakeTheChest());
+        Assert.Equal(1, PlayerPrefs.GetInt(StaticDatagame.MaxLevelMap));
+
+        Assert.Contains("-- scene GameplayTutorial", Fight(1));
+        Win();
+        Assert.Equal(TutorialController.StepProgress.Complete, Step);
+        Assert.Equal(TutorialController.TutorialState.DONE, TutorialController.Instance.StateTutorial);
+        TakeTheChest();
+        Assert.Equal("Menu", Scene);
+        Restart();
+        Assert.Equal("Menu", Scene);
+    }
+
+    [Fact]
+    public void AGivenUpBattleMovesTheTutorialOnButTheShopStepWaitsForAWin()
+    {
+        StartGame();
+        Play("click Canvas/IntroduceCard/Close");
+        Assert.Contains("-- scene MenuTutorial", GiveUp());
+        Assert.Equal(TutorialController.StepProgress.Map1, Step);
+
+        TutorialController.Instance.SaveStep(TutorialController.StepProgress.Shop);
+        Restart();
+        Assert.Contains("-- scene GameplayTutorial", Fight(1));
         Assert.Contains("-- scene MenuTutorial", GiveUp());
         Assert.Equal(TutorialController.StepProgress.Shop, Step);
     }
