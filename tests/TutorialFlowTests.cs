@@ -28,12 +28,16 @@ public class TutorialFlowTests : GameTest
         }
     }
 
-    /// <summary>Opens the win panel's chest, takes its five rewards and goes back to the map.</summary>
+    /// <summary>Opens the win panel's chest, takes its rewards one tap at a time and goes back to the map.</summary>
     private static string TakeTheChest()
     {
-        Play("wait 2");
-        for (int i = 0; i < 6; i++) Play("click Canvas/WinPanel/Next", "wait 0.6");
-        return Play("wait 3", "click Canvas/WinPanel/NextMenu", "wait 1");
+        GameObject ok = GuiLevelController.Instance.WinPanel.GetComponent<RewardChest>().BtnNextMenu.gameObject;
+        for (int i = 0; !ok.activeInHierarchy; i++)
+        {
+            Assert.True(i < 30, "the chest stays shut");
+            Play("wait 0.5", "click Canvas/WinPanel/Next");
+        }
+        return Play("click Canvas/WinPanel/NextMenu", "wait 1");
     }
 
     private static string GiveUp()
