@@ -15,13 +15,13 @@ public class TomatoBulletController : BulletController
         // The arc comes from the force added below, so isFlyFire and transformTarget are not
         // passed on.
         base.Fire(direction, kindOfEnemy, root, target, false, null);
-        if (direction == CharacterData.MovingDirection.Right)
+        if (direction == CharacterData.MovingDirection.Left)
         {
             _rid.AddForce(Force);
         }
         else
         {
-            // Left mirrors only the horizontal push, so the arc keeps the same height.
+            // Right (toward -x) mirrors only the horizontal push, so the arc keeps the same height.
             _rid.AddForce(new Vector2(-Force.x, Force.y));
         }
     }

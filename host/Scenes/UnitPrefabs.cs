@@ -101,19 +101,19 @@ namespace Host
             return u;
         }
 
-        /// <summary>A melee unit's hit box: shown by its attack at half the swing, gone again 0.2 s later.</summary>
+        /// <summary>A melee unit's hit box: from its front to its reach, shown by its attack at half the swing, gone again just after the swing ends (its attack re-arms it while it is still shown).</summary>
         private static GameObject Hitbox(GameObject u, Type hit)
         {
             GameObject h = Child(u, "AttackBox", 1.2f, 1f, false);
             h.tag = StaticDatagame.BoxAttackTag;
-            Box(h, 1.2f, 1.5f);
+            Box(h, 1.5f, 1.5f);
             var d = (DamageOnTouch)h.AddComponent(hit);
             if (d is DamageOnTouchContinuous c)
             {
                 c.TimeBetweenAttackContinuous = 0.1f;
                 c.QuantityDecreases = 50f;
             }
-            Add<ActiveEffect>(h, e => e.TimeEffectActive = 0.2f);
+            Add<ActiveEffect>(h, e => e.TimeEffectActive = 0.6f);
             return h;
         }
 

@@ -1,8 +1,8 @@
 // Stand-in for Unity's modules the scripts touch: ScriptableObject, Sprite, Material, audio
 // (AudioClip has a length; AudioSource plays for that long, nothing is heard), Animator and Animation
 // (clips with lengths; no pose is computed), renderers (nothing is drawn), Camera (Camera.main is the
-// active camera tagged "MainCamera"), Canvas, Rigidbody2D (keeps its values; nothing moves by
-// physics), Screen and Input (the host sets the pointer).
+// active camera tagged "MainCamera"), Canvas, Rigidbody2D (AddForce changes its velocity at
+// once; Physics2D moves it), Screen and Input (the host sets the pointer).
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,7 @@
-// Stand-in for Unity's 2D physics, triggers only: at each fixed step, enabled Collider2Ds (box or
-// circle) of active objects that overlap, one of them a trigger, get OnTriggerEnter2D, then
-// OnTriggerStay2D while they overlap and OnTriggerExit2D when they part or one is disabled. Nothing
-// moves by physics.
+// Stand-in for Unity's 2D physics, triggers only: at each fixed step, a simulated dynamic Rigidbody2D
+// falls by gravity and moves by its velocity (no collision pushes it), then enabled Collider2Ds (box
+// or circle) of active objects that overlap, one of them a trigger, get OnTriggerEnter2D, then
+// OnTriggerStay2D while they overlap and OnTriggerExit2D when they part or one is disabled.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -105,8 +105,16 @@ namespace UnityEngine
 
         private static bool Live(Collider2D c) { return c && c.enabled && c.gameObject.activeInHierarchy; }
 
+        public static Vector2 gravity = new Vector2(0f, -9.81f);
+
         internal static void Step()
         {
+            foreach (Rigidbody2D body in UnityEngine.Object.FindObjectsOfType<Rigidbody2D>())
+                if (body.simulated && !body.isKinematic && body.bodyType == RigidbodyType2D.Dynamic)
+                {
+                    body.velocity += gravity * body.gravityScale * Time.fixedDeltaTime;
+                    body.transform.position += (Vector3)(body.velocity * Time.fixedDeltaTime);
+                }
             Collider2D[] all = UnityEngine.Object.FindObjectsOfType<Collider2D>().Where(Live).ToArray();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < all.Length; i++)
