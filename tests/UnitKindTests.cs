@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -23,12 +24,192 @@ public abstract class BattleTest : GameTest
         return new GamePlan(new[] { "1", id.ToString(), "1", delay.ToString(), "1" });
     }
 
+    /// <summary>A player unit, brought on as the game's own spawns do.</summary>
     protected static Character Spawn(int id, float x, int level = 1)
     {
         return Gamemanager.Instance.CreateGameObjectNecromancer(new Vector3(x, Host.Prefabs.Ground, 0f), id, level, CharacterData.MovingDirection.Left, CharacterData.KindOfEnemy.Player).GetComponent<Character>();
+    }
+
+    protected static Character Unit(int id, CharacterData.KindOfEnemy side = CharacterData.KindOfEnemy.Enemy)
+    {
+        return UnityEngine.Object.FindObjectsOfType<Character>().FirstOrDefault(c => c.Data.IdEnemy == id && c.Data.KindofEnemy == side);
+    }
+
+    protected static Character Tower(CharacterData.KindOfEnemy side)
+    {
+        return Gamemanager.Instance.GetTowerTranform(side == CharacterData.KindOfEnemy.Player ? CharacterData.KindOfEnemy.Enemy : CharacterData.KindOfEnemy.Player).GetComponent<Character>();
+    }
+
+    protected static bool Hurt(Character c)
+    {
+        return c.Data.CurrentHealth < c.Data.Health;
+    }
+
+    /// <summary>Lets the battle run a tenth of a second at a time until done holds; no fault may show meanwhile.</summary>
+    protected static void Until(Func<bool> done, float seconds = 10f)
+    {
+        for (float t = 0f; !done(); t += 0.1f)
+        {
+            Assert.True(t < seconds, "not within " + seconds + " s");
+            Assert.DoesNotContain("!", Play("wait 0.1"));
+        }
     }
 }
 
 public class UnitKindTests : BattleTest
 {
+    private const CharacterData.KindOfEnemy Player = CharacterData.KindOfEnemy.Player;
+
+    [Fact]
+    public void PlainUnitsWalkUpFightAndTheWinnerMarchesOnTheTower()
+    {
+        Battle(28);
+        Character foe = Unit(28), unit = Spawn(34, -6f);
+
+        Until(() => !foe);
+        Assert.True(Hurt(unit));
+        Assert.True(unit.transform.position.x > -2f);
+        Until(() => Hurt(Tower(CharacterData.KindOfEnemy.Enemy)));
+    }
+
+    [Fact]
+    public void JumperLeapsAtAFoeStillOutOfReachAndLandsARangeFurther()
+    {
+        Battle(28);
+        Character foe = Unit(28), jumper = Spawn(20, -6f);
+
+        Until(() => Hurt(foe));
+        Assert.True(foe.transform.position.x - jumper.transform.position.x > jumper.Data.AttackRange);
+        float x = jumper.transform.position.x;
+        Until(() => jumper.transform.position.x >= x + jumper.Data.AttackRange, 1f);
+    }
+
+    [Fact]
+    public void MinerTravelsBuriedAndSurfacesBesideItsFoe()
+    {
+        Battle(28);
+        Character foe = Unit(28), miner = Spawn(32, -6f);
+        Play("wait 0.5");
+
+        Assert.DoesNotContain(miner.transform, Gamemanager.Instance.PlayerDataPosition[StaticDatagame.GroundName]);
+        Assert.False(miner.GetComponent<Collider2D>().enabled);
+        Assert.True(miner.transform.position.x > -6f + miner.Data.Speed * 0.5f * 1.2f);
+        Until(() => miner.GetComponent<Collider2D>().enabled);
+        Assert.Contains(miner.transform, Gamemanager.Instance.PlayerDataPosition[StaticDatagame.GroundName]);
+        Assert.InRange(foe.transform.position.x - miner.transform.position.x, miner.Data.AttackRange, miner.Data.AttackRange * 3f);
+        Until(() => !foe);
+    }
+
+    [Fact]
+    public void BarrelRollsUpAndBeatsItsFoe()
+    {
+        Battle(28);
+        Character foe = Unit(28), barrel = Spawn(19, -6f);
+
+        Until(() => !foe);
+        Assert.True(barrel.Data.CurrentHealth > 0);
+    }
+
+    [Fact]
+    public void SummonerKeepsOneElementalThatSpendsItselfOnItsFirstBlow()
+    {
+        Battle(35);
+        Character foe = Unit(35), summoner = Spawn(38, -6f);
+        Play("wait 0.5");
+
+        Character elemental = Unit(12, Player);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<Character>(), c => c.Data.IdEnemy == 12);
+        Until(() => !elemental);
+        Assert.True(Hurt(foe));
+        Until(() => Unit(12, Player), 6f);
+    }
+
+    [Fact]
+    public void GenieTeleportsBeforeTheFoesTowerAndStrikesIt()
+    {
+        Battle();
+        Character genie = Spawn(4, -6f), tower = Tower(CharacterData.KindOfEnemy.Enemy);
+        Play("wait 0.5");
+
+        Assert.False(genie.GetComponent<Collider2D>().enabled);
+        Until(() => genie.GetComponent<Collider2D>().enabled, 1f);
+        Assert.True(genie.transform.position.x > 7f);
+        Until(() => Hurt(tower), 3f);
+    }
+
+    [Fact]
+    public void InvisibleDasherSlipsPastUntargetableAndFightsOn()
+    {
+        Battle(28);
+        Character foe = Unit(28), dasher = Spawn(14, -6f);
+
+        Until(() => !dasher.GetComponent<Collider2D>().enabled);
+        Assert.DoesNotContain(dasher.transform, Gamemanager.Instance.PlayerDataPosition[StaticDatagame.GroundName]);
+        float x = dasher.transform.position.x;
+        Until(() => dasher.GetComponent<Collider2D>().enabled, 2f);
+        Assert.True(dasher.transform.position.x >= x + 3f);
+        Until(() => !foe);
+    }
+
+    [Fact]
+    public void SandManWalksUnseenToTheFoesTowerAndCrumbles()
+    {
+        Battle(28);
+        Character sand = Spawn(10, -6f);
+        Play("wait 0.1");
+
+        Assert.DoesNotContain(sand.transform, Gamemanager.Instance.PlayerDataPosition[StaticDatagame.GroundName]);
+        Until(() => !sand, 15f);
+        Assert.False(Hurt(Unit(28)));
+        Assert.Equal(0, Gamemanager.Instance.IdBattlePlayer.Count);
+    }
+
+    [Fact]
+    public void WrathfulUnitRagesFasterAndHarderThenCalmsDown()
+    {
+        Battle(28);
+        Character foe = Unit(28), wrath = Spawn(24, -6f);
+        float speed = wrath.Data.Speed, damage = wrath.Data.AttackDamge;
+
+        Until(() => wrath.Data.Speed > speed);
+        Assert.True(wrath.Data.AttackDamge > damage);
+        Until(() => !foe, 3f);
+        Until(() => wrath.Data.Speed == speed, 3f);
+        Assert.Equal(damage, wrath.Data.AttackDamge);
+    }
+
+    [Fact]
+    public void SuicideBomberBlowsItselfUpAmongItsFoes()
+    {
+        Battle(28, 28);
+        Character bomber = Spawn(8, -6f);
+
+        Until(() => !bomber.gameObject.activeSelf);
+        Play("wait 1");
+        Assert.Null(Unit(28));
+        Assert.DoesNotContain(bomber.transform, Gamemanager.Instance.PlayerDataPosition[StaticDatagame.GroundName]);
+    }
+
+    [Fact]
+    public void BalloonFliesOverGroundFightersItCanStrikeAndTheyCannot()
+    {
+        Battle(28);
+        Character foe = Unit(28), balloon = Spawn(39, -6f);
+
+        Until(() => Hurt(Tower(CharacterData.KindOfEnemy.Enemy)));
+        Assert.True(Hurt(foe));
+        Assert.True(foe.transform.position.x < balloon.transform.position.x);
+        Assert.False(Hurt(balloon));
+    }
+
+    [Fact]
+    public void TempFixUnitMarchesOnWithoutFighting()
+    {
+        Battle(28);
+        Character foe = Unit(28), marcher = Spawn(35, -6f);
+
+        Until(() => marcher.transform.position.x > foe.transform.position.x + 2f);
+        Assert.False(Hurt(foe));
+        Assert.Null(marcher.GetComponent<AiEnemyController>());
+    }
 }

@@ -18,7 +18,11 @@ namespace UnityEngine
             set { _name = value; }
         }
 
-        public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
+        private static int lastId;
+        private readonly int id = System.Threading.Interlocked.Increment(ref lastId);
+
+        /// <summary>Unique and in the order the objects were made, so trigger messages go out in the same order each run.</summary>
+        public int GetInstanceID() { return id; }
 
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
