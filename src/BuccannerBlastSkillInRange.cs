@@ -29,7 +29,7 @@ public class BuccannerBlastSkillInRange : SkillBaseController
             return;
         }
         TimetoActiveSkill = (int)(100 / ActiveSkillPercent);
-        if (++t == TimetoActiveSkill)
+        if ((t = t % TimetoActiveSkill + 1) == TimetoActiveSkill)
         {
             if (UltiGenerics.RandomMinTwice(RateActiveSkill))
             {

@@ -73,7 +73,7 @@ public class KageBushinNoJutsuSkillInTarget : SkillBaseController
             return;
         }
         TimetoActiveSkill = (int)(100f / ActiveSkillPercent);
-        t++;
+        t = t % TimetoActiveSkill + 1;
         if (t == TimetoActiveSkill)
         {
             if (UltiGenerics.RandomMinTwice(RateActiveKageBushin))

@@ -36,9 +36,9 @@ public class MultiArrowSkillInTarget : SkillBaseController
         }
         RealyTarget = root.GetComponent<AiEnemyController>()._target;
         // The cast truncates, so an ActiveSkillPercent of 25 gives 4 and one of 30 gives 3. t
-        // counts calls, and only the call where t equals this number can fire.
+        // counts calls from 1 to this number and round again, and only the call where t equals it can fire.
         TimetoActiveSkill = (int)(100 / ActiveSkillPercent);
-        t++;
+        t = t % TimetoActiveSkill + 1;
         if (t == TimetoActiveSkill && UltiGenerics.RandomMinTwice(RateActiveSkill))
         {
             t = 0;
@@ -141,6 +141,7 @@ public class MultiArrowSkillInTarget : SkillBaseController
         try
         {
             GameObject arrow;
+            _vec = _target.position;
             if (root.Data.Direction == CharacterData.MovingDirection.Right)
             {
                 arrow = Instantiate(SoulArrow, BulletPosition.position, Quaternion.identity);

@@ -45,7 +45,7 @@ public class NecromancerSkillInTarget : SkillBaseController
         // The cast truncates, so an ActiveSkillPercent of 25 means the 4th call. The zero check
         // above keeps this from dividing by zero.
         TimetoActiveSkill = (int)(100 / ActiveSkillPercent);
-        t++;
+        t = t % TimetoActiveSkill + 1;
         if (t == TimetoActiveSkill && UltiGenerics.RandomMinTwice(RateActiveSkill))
         {
             t = 0;

@@ -30,7 +30,7 @@ public class PoisonSkillInRange : SkillBaseController
         // Fires on every TimetoActiveSkill-th call. For example, ActiveSkillPercent 30 gives 100 /
         // 30 = 3.33, truncated to 3.
         TimetoActiveSkill = (int)((100.0f / ActiveSkillPercent));
-        t++;
+        t = t % TimetoActiveSkill + 1;
         if (t == TimetoActiveSkill && UltiGenerics.RandomMinTwice(PoisonRateActive))
         {
             t = 0;

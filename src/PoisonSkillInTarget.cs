@@ -29,7 +29,7 @@ public class PoisonSkillInTarget : SkillBaseController
         }
         // For example, ActiveSkillPercent 25 gives 100 / 25 = 4, so every fourth call can fire.
         TimetoActiveSkill = (int)((100.0f / ActiveSkillPercent));
-        t++;
+        t = t % TimetoActiveSkill + 1;
         if (t == TimetoActiveSkill && UltiGenerics.RandomMinTwice(PoisonRateActive))
         {
             t = 0;

@@ -37,7 +37,7 @@ public class PowerfulSkillInRange : SkillBaseController
         }
         // For example, ActiveSkillPercent 50 gives 100 / 50 = 2, so every second call can fire.
         TimetoActiveSkill = (int)((100.0f / ActiveSkillPercent));
-        t++;
+        t = t % TimetoActiveSkill + 1;
         if (t == TimetoActiveSkill && UltiGenerics.RandomMinTwice(RateActiveSkill))
         {
 

@@ -35,7 +35,7 @@ public class PowerfulSkillInTarget : SkillBaseController
             return;
         }
         TimetoActiveSkill = (int)((100.0f / ActiveSkillPercent));
-        t++;
+        t = t % TimetoActiveSkill + 1;
         if (t == TimetoActiveSkill && UltiGenerics.RandomMinTwice(RateActiveSkill))
         {
             t = 0;

@@ -33,7 +33,7 @@ public class TeleportSkillInTarget : SkillBaseController
         }
         // The quotient is truncated: 30 percent gives 3.33, so the check passes on the 3rd call.
         TimetoActiveSkill = (int)(100 / ActiveSkillPercent);
-        t++;
+        t = t % TimetoActiveSkill + 1;
         if (t == TimetoActiveSkill)
         {
             if (UltiGenerics.RandomMinTwice(TeleportRateActive))

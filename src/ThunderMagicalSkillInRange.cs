@@ -32,7 +32,7 @@ public class ThunderMagicalSkillInRange : SkillBaseController
         }
         // Integer truncation: 25 gives 4 (every fourth call), 30 gives 3 (100 / 30 = 3.33).
         TimetoActiveSkill = (int)(100 / ActiveSkillPercent);
-        t++;
+        t = t % TimetoActiveSkill + 1;
         if (t == TimetoActiveSkill && UltiGenerics.RandomMinTwice(RateActiveSkill))
         {
             t = 0;

@@ -40,7 +40,7 @@ public class TimeGateSkillInTarget : SkillBaseController
         }
         // Same cadence as the thunder skill: a percent of 25 gives every fourth call.
         TimetoActiveSkill = (int)(100 / ActiveSkillPercent);
-        t++;
+        t = t % TimetoActiveSkill + 1;
         if (t == TimetoActiveSkill && UltiGenerics.RandomMinTwice(RateActiveSkill))
         {
             t = 0;

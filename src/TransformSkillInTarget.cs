@@ -29,10 +29,10 @@ public class TransformSkillInTarget : SkillBaseController
         // N = 100 / ActiveSkillPercent, truncated. For example, 30 gives 3 and 40 gives 2. Zero
         // returns above, before the division.
         TimetoActiveSkill = (int)(100f / ActiveSkillPercent);
-        t++;
+        t = t % TimetoActiveSkill + 1;
         if (t == TimetoActiveSkill)
         {
-            // RateActiveSkill is a chance from 0 to 100. t is reset only when the roll succeeds.
+            // RateActiveSkill is a chance from 0 to 100. t counts 1 to N again whether or not it succeeds.
             if (UltiGenerics.RandomMinTwice(RateActiveSkill))
             {
                 t = 0;

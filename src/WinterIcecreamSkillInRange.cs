@@ -43,7 +43,7 @@ public class WinterIcecreamSkillInRange : SkillBaseController
         }
         // Integer truncation: 25 gives 4, and 30 gives 3 (100 / 30 = 3.33).
         TimetoActiveSkill = (int)(100f / ActiveSkillPercent);
-        t++;
+        t = t % TimetoActiveSkill + 1;
         if (t == TimetoActiveSkill)
         {
             if (UltiGenerics.RandomMinTwice(RateActiveSkill))

@@ -38,7 +38,7 @@ public class WinterIcecreamSkillInTarget : SkillBaseController
             return;
         }
         TimetoActiveSkill = (int)(100f / ActiveSkillPercent);
-        t++;
+        t = t % TimetoActiveSkill + 1;
         if (t == TimetoActiveSkill)
         {
             if (UltiGenerics.RandomMinTwice(RateActiveSkill))
