@@ -1,0 +1,89 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BulletTests : BattleTest
+{
+    /// <summary>Each shooter's bullet kind flies to a foe walking up and hurts it from afar.</summary>
+    [Theory]
+    [InlineData(2)]  // arrow (ArrowBulletController)
+    [InlineData(6)]  // cannonball (BallisticsBulletController)
+    [InlineData(16)] // ice burst (IceBrustBulletController)
+    [InlineData(9)]  // magic ball (MagicButtletController)
+    [InlineData(21)] // tomato (TomatoBulletController)
+    [InlineData(18)] // stone (ProjectileMotionController)
+    [InlineData(15)] // homing (FinalTargetBulletController, DamageOnTouchFinalBullet)
+    public void ShotsFlyToTheFoeAndHurtIt(int shooter)
+    {
+        Battle(28);
+        Character foe = Unit(28), unit = Spawn(shooter, -6f);
+
+        Until(() => Hurt(foe));
+        Assert.True(foe.transform.position.x - unit.transform.position.x > 3f);
+        Assert.True(foe.Data.Health - foe.Data.CurrentHealth >= unit.Data.AttackDamge);
+    }
+
+    [Fact]
+    public void FrostStoneSlowsPoisonsAndFreezesForAWhile()
+    {
+        Battle(28, 28, 28);
+        Spawn(37, -6f);
+        var foes = Object.FindObjectsOfType<Character>().Where(c => c.Data.IdEnemy == 28).ToList();
+        bool slowed = false, poisoned = false;
+        Character frozen = null;
+
+        Until(() =>
+        {
+            slowed |= foes.Any(f => f && f.Data.Speed < 1.5f);
+            poisoned |= foes.Any(f => f && Gamemanager.Instance.CheckStatus(EnemyStates.CharacterStatus.POISON, f));
+            frozen = foes.FirstOrDefault(f => f && Gamemanager.Instance.CheckStatus(EnemyStates.CharacterStatus.FROZEN, f));
+            return slowed && poisoned && frozen;
+        }, 20f);
+        float x = frozen.transform.position.x;
+        Play("wait 0.3");
+        Assert.Equal(x, frozen.transform.position.x);
+        Until(() => !frozen || frozen.Data.State.CurrentState != EnemyStates.CharacterConditions.Frozen, 2f);
+        Until(() => foes.All(f => !f || f.Data.Speed == 1.5f), 2f);
+    }
+
+    [Fact]
+    public void ContinuousZoneKeepsBurningWhatStandsInIt()
+    {
+        Battle(35);
+        Character foe = Unit(35), wrath = Spawn(24, -6f);
+        var drops = new System.Collections.Generic.List<float>();
+        float last = foe.Data.CurrentHealth;
+
+        Until(() =>
+        {
+            if (foe.Data.CurrentHealth < last) drops.Add(last - foe.Data.CurrentHealth);
+            last = foe.Data.CurrentHealth;
+            return drops.Count >= 4;
+        });
+        Assert.True(drops.Skip(1).Count(d => d < wrath.Data.AttackDamge) >= 2);
+    }
+
+    [Fact]
+    public void SecondHitZoneStrikesAgainEverySwing()
+    {
+        Battle(28);
+        Character foe = Unit(28), unit = Spawn(3, -6f);
+
+        Until(() => !foe);
+        Assert.True(unit.Data.CurrentHealth > 0);
+    }
+
+    [Fact]
+    public void MutantArrowTurnsAFoeToItsSideForAWhile()
+    {
+        Battle(28, 28, 28);
+        Spawn(33, -6f);
+        var foes = Object.FindObjectsOfType<Character>().Where(c => c.Data.IdEnemy == 28).ToList();
+
+        Until(() => foes.Any(f => f && f.Data.KindofEnemy == CharacterData.KindOfEnemy.Player));
+        Character turned = foes.First(f => f && f.Data.KindofEnemy == CharacterData.KindOfEnemy.Player);
+        Assert.Contains(turned.transform, Gamemanager.Instance.PlayerDataPosition[StaticDatagame.GroundName]);
+        Assert.True(turned.Data.AttackDamge < 30f);
+        Until(() => !turned || turned.Data.KindofEnemy == CharacterData.KindOfEnemy.Enemy, 4f);
+    }
+}
