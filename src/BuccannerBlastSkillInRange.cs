@@ -1,8 +1,8 @@
 using MEC;
 using UnityEngine;
 /// <summary>
-/// On every TimetoActiveSkill-th call, with chance RateActiveSkill and only while target is set, it
-/// plays the sound and spawns the skill effect.
+/// On every TimetoActiveSkill-th call, with chance RateActiveSkill and only while a foe is within
+/// GetTargetListRange, it plays the sound and spawns the skill effect.
 /// </summary>
 public class BuccannerBlastSkillInRange : SkillBaseController
 {
@@ -34,6 +34,7 @@ public class BuccannerBlastSkillInRange : SkillBaseController
             if (UltiGenerics.RandomMinTwice(RateActiveSkill))
             {
                 t = 0;
+                target = GetTarget(Target, kindOfEnemy);
                 if (target != null)
                 {
                     if (audioClip != null)

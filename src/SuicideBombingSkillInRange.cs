@@ -3,8 +3,9 @@ using MEC;
 using UnityEngine;
 
 /// <summary>
-/// On every TimetoActiveSkill-th call, the bomber drops a bomb aimed at the first opponent in
-/// range, then removes itself from its ground lane.
+/// On every TimetoActiveSkill-th call, the bomber hits each opponent in range with DamageCaused
+/// (through its SuicideBombingSkillController), drops a bomb aimed at the first of them, then
+/// removes itself from its ground lane.
 /// </summary>
 public class SuicideBombingSkillInRange : SkillBaseController
 {
@@ -47,6 +48,10 @@ public class SuicideBombingSkillInRange : SkillBaseController
             List<Transform> targetList = new List<Transform>(GetListTarGet(Target, kindOfEnemy));
             if (targetList.Count > 0)
             {
+                Timing.CallDelayed(TimeDelayActiveDamage, () =>
+                {
+                    foreach (Transform target in targetList) if (target) GetComponent<SuicideBombingSkillController>().Active(ActiveTime, DamageCaused, DamageCaused, TimeBettweenTwoCaused, kindOfEnemy, target, IsCauseDamage);
+                });
 
                 if (audioClip != null)
                 {

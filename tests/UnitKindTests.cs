@@ -67,6 +67,7 @@ public class UnitKindTests : BattleTest
         Character foe = Unit(28), unit = Spawn(34, -6f);
 
         Until(() => !foe);
+        Assert.IsType<NoneSkillOrSkillNotActive>(unit.EnemySkillController);
         Assert.True(Hurt(unit));
         Assert.True(unit.transform.position.x > -2f);
         Until(() => Hurt(Tower(CharacterData.KindOfEnemy.Enemy)));
@@ -181,12 +182,12 @@ public class UnitKindTests : BattleTest
     [Fact]
     public void SuicideBomberBlowsItselfUpAmongItsFoes()
     {
-        Battle(28, 28);
-        Character bomber = Spawn(8, -6f);
+        Battle(35);
+        Character foe = Unit(35), bomber = Spawn(8, -6f);
 
         Until(() => !bomber.gameObject.activeSelf);
         Play("wait 1");
-        Assert.Null(Unit(28));
+        Assert.True(foe.Data.Health - foe.Data.CurrentHealth >= bomber.GetComponent<SuicideBombingSkillInRange>().DamageCaused + bomber.Data.AttackDamge);
         Assert.DoesNotContain(bomber.transform, Gamemanager.Instance.PlayerDataPosition[StaticDatagame.GroundName]);
     }
 
