@@ -58,11 +58,10 @@ public class PoisonSkillInRange : SkillBaseController
 
                 foreach (var target in listTarget)
                 {
-                    // This is return, not continue, so targets after a Tower in the list get no
-                    // poison either.
+                    // A Tower takes no poison; the targets after it in the list still do.
                     if (target.gameObject.tag == "Tower")
                     {
-                        return;
+                        continue;
                     }
                     // The controller receives the opposing side's kind, which it hands to
                     // Health.Damage on every tick.

@@ -45,6 +45,19 @@ public abstract class BattleTest : GameTest
         return c.Data.CurrentHealth < c.Data.Health;
     }
 
+    /// <summary>Runs the battle frame by frame until c loses exactly amount of health in one frame; no fault may show meanwhile.</summary>
+    protected static void UntilDrop(Character c, int amount, float seconds = 10f)
+    {
+        var seen = new System.Collections.Generic.List<int>();
+        for (float t = 0f, last = c.Data.CurrentHealth; !seen.Contains(amount); t += 0.02f)
+        {
+            Assert.True(t < seconds && c, "no drop of " + amount + " within " + seconds + " s, only " + string.Join(",", seen));
+            Assert.DoesNotContain("!", Play("wait 0.02"));
+            if (c.Data.CurrentHealth < last) seen.Add((int)(last - c.Data.CurrentHealth));
+            last = c.Data.CurrentHealth;
+        }
+    }
+
     /// <summary>Lets the battle run a tenth of a second at a time until done holds; no fault may show meanwhile.</summary>
     protected static void Until(Func<bool> done, float seconds = 10f)
     {

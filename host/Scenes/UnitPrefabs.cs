@@ -288,7 +288,7 @@ namespace Host
                     break;
                 case 31: case 36: // Transform (31), Healing
                     Add<HealingHealSkillPassiveController>(u, h => { h.RateSkillPassive = 50f; h.MinLengthtoActive = 5f; h.AnimationPassive = "BootHeart"; });
-                    if (id == 31) Skill<TransformSkillInTarget>(u, s => { s.RateActiveSkill = 60f; s.ActiveTime = 2f; s.DelayTimeActiveEffect = 0.2f; }, 50f, 3f);
+                    if (id == 31) Skill<TransformSkillInTarget>(u, s => { s.RateActiveSkill = 60f; s.ActiveTime = 2f; s.DelayTimeActiveEffect = 0.2f; });
                     break;
                 case 32: // digs in, surfaces by its foe; Critical
                     var miner = u.GetComponent<AiEnemyControllerExtenMiner>();

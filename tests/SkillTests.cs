@@ -1,0 +1,250 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class SkillTests : BattleTest
+{
+    private const CharacterData.KindOfEnemy Player = CharacterData.KindOfEnemy.Player;
+
+    private static bool Has(Character c, EnemyStates.CharacterStatus status)
+    {
+        return c && Gamemanager.Instance.CheckStatus(status, c);
+    }
+
+    private static Character[] Foes(int id)
+    {
+        return Object.FindObjectsOfType<Character>().Where(c => c.Data.IdEnemy == id).ToArray();
+    }
+
+    [Fact]
+    public void AntiDamageHitsBackPartOfAMeleeBlow()
+    {
+        Battle(13);
+        Character attacker = Spawn(34, -2f);
+
+        UntilDrop(attacker, (int)(attacker.Data.AttackDamge * 0.3f));
+    }
+
+    [Fact]
+    public void PowerfulInTargetSpursANearbyAllyForAWhile()
+    {
+        Battle(35);
+        Spawn(5, -6f);
+        Character ally = Spawn(28, -7f);
+        float speed = ally.Data.Speed, damage = ally.Data.AttackDamge;
+
+        Until(() => Has(ally, EnemyStates.CharacterStatus.POWERFUL), 15f);
+        Assert.True(ally.Data.Speed > speed && ally.Data.AttackDamge > damage);
+        Until(() => ally.Data.Speed == speed && ally.Data.AttackDamge == damage, 3.5f);
+    }
+
+    [Fact]
+    public void PowerfulInRangeSpursEveryAllyAround()
+    {
+        Battle(35);
+        Character caster = Spawn(23, -6f), ally = Spawn(28, -7f);
+
+        Until(() => Has(ally, EnemyStates.CharacterStatus.POWERFUL) && Has(caster, EnemyStates.CharacterStatus.POWERFUL), 15f);
+        Assert.True(ally.GetComponent<Spine.Unity.SkeletonAnimation>().timeScale > 1f);
+        Until(() => !Has(ally, EnemyStates.CharacterStatus.POWERFUL), 3.5f);
+        Assert.Equal(1f, ally.GetComponent<Spine.Unity.SkeletonAnimation>().timeScale);
+    }
+
+    [Fact]
+    public void PoisonInTargetWearsTheFoeDownEverySecondAndPoisonedFoesTakeHarderShots()
+    {
+        Battle();
+        Character tower = Tower(CharacterData.KindOfEnemy.Enemy), poisoner = Spawn(15, 4f);
+
+        Until(() => Has(tower, EnemyStates.CharacterStatus.POISON));
+        UntilDrop(tower, (int)poisoner.GetComponent<PoisonSkillInTarget>().ValuePoison, 1.1f);
+        UntilDrop(tower, (int)(poisoner.Data.AttackDamge * 1.5f), 15f);
+    }
+
+    [Fact]
+    public void PoisonInRangePoisonsTheFoesAround()
+    {
+        Battle(35);
+        Spawn(33, 4f);
+
+        Until(() => Has(Unit(35), EnemyStates.CharacterStatus.POISON));
+        Assert.False(Has(Tower(CharacterData.KindOfEnemy.Enemy), EnemyStates.CharacterStatus.POISON));
+    }
+
+    [Fact]
+    public void PoisonOnDeadPoisonsTheKillersAround()
+    {
+        Battle(24);
+        Character foe = Unit(24), victim = Spawn(15, 3f);
+
+        Until(() => !victim || victim.Data.CurrentHealth <= 0);
+        Assert.True(Has(foe, EnemyStates.CharacterStatus.POISON));
+    }
+
+    [Fact]
+    public void ThunderLightningChainsFromOneFoeToTheNextAndFreezesThem()
+    {
+        Battle(35);
+        Spawn(9, 4f);
+
+        Until(() => Has(Unit(35), EnemyStates.CharacterStatus.FROZEN) && Has(Tower(CharacterData.KindOfEnemy.Enemy), EnemyStates.CharacterStatus.FROZEN));
+    }
+
+    [Fact]
+    public void ThunderMagicalDropsAnOrbThatStrikesTheFoe()
+    {
+        Battle(35);
+        Character foe = Unit(35);
+        Spawn(16, -6f);
+
+        Until(() => GameObject.Find("orb"), 15f);
+        Assert.Equal(foe.transform.position.x, GameObject.Find("orb").transform.position.x, 1);
+        float health = foe.Data.CurrentHealth;
+        Until(() => foe.Data.CurrentHealth < health, 0.6f);
+    }
+
+    [Fact]
+    public void TimeGateSendsTheFoeBackUnseenThenReleasesIt()
+    {
+        Battle(35, 35);
+        Spawn(30, -6f);
+
+        Until(() => Foes(35).Any(f => Has(f, EnemyStates.CharacterStatus.TIMEGATE)), 15f);
+        Character foe = Foes(35).First(f => Has(f, EnemyStates.CharacterStatus.TIMEGATE));
+        Assert.False(foe.GetComponent<MeshRenderer>().enabled);
+        Assert.DoesNotContain(foe.transform, Gamemanager.Instance.EnemyDataPosition[StaticDatagame.GroundName]);
+        float x = foe.transform.position.x;
+        Play("wait 0.5");
+        Assert.True(foe.transform.position.x > x);
+        Until(() => !Has(foe, EnemyStates.CharacterStatus.TIMEGATE), 2f);
+        Assert.Contains(foe.transform, Gamemanager.Instance.EnemyDataPosition[StaticDatagame.GroundName]);
+    }
+
+    [Fact]
+    public void TransformTurnsTheFoeIntoAHarmlessShapeForAWhile()
+    {
+        Battle(35);
+        Character foe = Unit(35);
+        Spawn(31, -6f);
+        Spawn(34, -7f);
+
+        Until(() => Has(foe, EnemyStates.CharacterStatus.TRANSFORMSHAPE), 15f);
+        Assert.True(foe.transform.Find("Shape").gameObject.activeSelf);
+        Assert.Equal(EnemyStates.CharacterConditions.Frozen, foe.Data.State.CurrentState);
+        Until(() => !Has(foe, EnemyStates.CharacterStatus.TRANSFORMSHAPE), 2.5f);
+        Assert.False(foe.transform.Find("Shape").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void SideSwitchCopyTakesTheShapeOfAFoesCardAtItsOwnLevel()
+    {
+        Battle(1, 3);
+        Character original = Spawn(40, -6f, 12);
+
+        Until(() => original.GetComponent<CharacterCoppyController>().GetIDCharacterActive(), 5f);
+        Character copy = original.GetComponent<CharacterCoppyController>().GetIDCharacterActive().GetComponent<Character>();
+        Assert.Equal(Player, copy.Data.KindofEnemy);
+        Assert.Equal(12, copy.Data.EnemyLevel);
+        Assert.Equal(Gamemanager.Instance.DatalevelEnemy[copy.Data.IdEnemy][11].health, copy.Data.Health);
+        Assert.Contains(copy.transform, Gamemanager.Instance.PlayerDataPosition[StaticDatagame.GroundName]);
+        Assert.DoesNotContain(original.transform, Gamemanager.Instance.PlayerDataPosition[StaticDatagame.GroundName]);
+        Assert.False(original.GetComponent<AiEnemyController>().enabled);
+    }
+
+    [Fact]
+    public void ShadowCloneCallsAWeakerCopyOfItself()
+    {
+        Battle();
+        Character caster = Spawn(7, -6f);
+
+        Until(() => Foes(7).Length == 2, 3f);
+        Character clone = Foes(7).First(c => c != caster);
+        Assert.Equal(caster.Data.Health / 2, clone.Data.Health);
+        Assert.Equal(caster.Data.AttackDamge / 2, clone.Data.AttackDamge);
+        Assert.Contains(clone.transform, Gamemanager.Instance.PlayerDataPosition[StaticDatagame.GroundName]);
+    }
+
+    [Fact]
+    public void MultiArrowLooseSoulArrowsThatLandOnTheTarget()
+    {
+        Battle();
+        Spawn(2, 4f);
+
+        Until(() => GameObject.Find("SoulArrow"), 15f);
+        GameObject soul = GameObject.Find("SoulArrow");
+        Until(() => !soul, 3f);
+    }
+
+    [Fact]
+    public void NecromancerRaisesSandMenBesideItself()
+    {
+        Battle(35);
+        Character necromancer = Spawn(21, -6f);
+
+        Until(() => Foes(10).Length == 2, 15f);
+        Assert.All(Foes(10), c => Assert.Equal(Player, c.Data.KindofEnemy));
+    }
+
+    [Fact]
+    public void OverRangerDrawsTheFoesShootersOntoItself()
+    {
+        Battle(2);
+        Character archer = Unit(2), overRanger = Spawn(16, -7f);
+        Spawn(34, -5f);
+
+        Until(() => Has(archer, EnemyStates.CharacterStatus.OVERRANGE), 15f);
+        Play("wait 0.1");
+        Assert.Equal(overRanger.transform, archer.GetComponent<AiEnemyController>()._target);
+    }
+
+    [Fact]
+    public void SuperPaybackHitsAMeleeAttackerBackWithHalfItsBlow()
+    {
+        Battle(13);
+        Character attacker = Unit(13);
+        Spawn(38, 2f);
+
+        UntilDrop(attacker, (int)(attacker.Data.AttackDamge / 2));
+    }
+
+    [Theory]
+    [InlineData(22)] // WinterIcecreamSkillInRange
+    [InlineData(37)] // WinterIcecreamSkillInTarget
+    public void WinterIceCreamPutsACrystalBeforeItThatStrikesTheFoe(int card)
+    {
+        Battle(18);
+        Character caster = Spawn(card, -6f);
+
+        Until(() => GameObject.Find("crystal"), 15f);
+        GameObject crystal = GameObject.Find("crystal");
+        Assert.True(crystal.transform.position.x > caster.transform.position.x + 3f);
+        Until(() => !crystal, 1f);
+    }
+
+    [Fact]
+    public void BuccaneerBlastGoesOffWithAFoeInRange()
+    {
+        Battle(28);
+        Character unit = Spawn(6, -6f);
+
+        Until(() => Object.FindObjectsOfType<ActiveEffect>().Any(e => e.name == "Effect(Clone)" && (e.transform.position - unit.transform.position - Vector3.up).magnitude < 0.01f), 15f);
+    }
+
+    [Fact]
+    public void CriticalHitsHalfAgainAsHard()
+    {
+        Battle();
+        Character unit = Spawn(3, 7f);
+
+        UntilDrop(Tower(CharacterData.KindOfEnemy.Enemy), (int)(unit.Data.AttackDamge * 1.5f));
+    }
+
+    [Fact]
+    public void MagicDefenceTakesLessFromBullets()
+    {
+        Battle(2);
+        Character guard = Spawn(13, -2f);
+
+        UntilDrop(guard, (int)(Unit(2).Data.AttackDamge * 0.7f));
+    }
+}
