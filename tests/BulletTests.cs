@@ -26,24 +26,18 @@ public class BulletTests : BattleTest
     [Fact]
     public void FrostStoneSlowsPoisonsAndFreezesForAWhile()
     {
-        Battle(28, 28, 28);
+        Battle(28);
+        Character foe = Unit(28);
         Spawn(37, -6f);
-        var foes = Object.FindObjectsOfType<Character>().Where(c => c.Data.IdEnemy == 28).ToList();
-        bool slowed = false, poisoned = false;
-        Character frozen = null;
 
-        Until(() =>
-        {
-            slowed |= foes.Any(f => f && f.Data.Speed < 1.5f);
-            poisoned |= foes.Any(f => f && Gamemanager.Instance.CheckStatus(EnemyStates.CharacterStatus.POISON, f));
-            frozen = foes.FirstOrDefault(f => f && Gamemanager.Instance.CheckStatus(EnemyStates.CharacterStatus.FROZEN, f));
-            return slowed && poisoned && frozen;
-        }, 20f);
-        float x = frozen.transform.position.x;
+        Until(() => Hurt(foe));
+        Assert.True(foe.Data.Speed < 1.5f);
+        Assert.True(Gamemanager.Instance.CheckStatus(EnemyStates.CharacterStatus.POISON, foe));
+        Assert.Equal(EnemyStates.CharacterConditions.Frozen, foe.Data.State.CurrentState);
+        float x = foe.transform.position.x;
         Play("wait 0.3");
-        Assert.Equal(x, frozen.transform.position.x);
-        Until(() => !frozen || frozen.Data.State.CurrentState != EnemyStates.CharacterConditions.Frozen, 2f);
-        Until(() => foes.All(f => !f || f.Data.Speed == 1.5f), 2f);
+        Assert.Equal(x, foe.transform.position.x);
+        Until(() => foe.Data.State.CurrentState != EnemyStates.CharacterConditions.Frozen && foe.Data.Speed == 1.5f, 0.5f);
     }
 
     [Fact]

@@ -128,7 +128,7 @@ namespace Host
                 ["FrostArrow"] = Bullet<ArrowBulletController, DamageOnTouchBadEffectBullet>("FrostArrow", null, bad),
                 ["MutantArrow"] = Bullet<ArrowBulletController, MutaneOnTouch>("MutantArrow", null, m => { m.RateMutane = 30f; m.ActiveTime = 3f; m.DamageReduction = 30f; m.SkillEffect = Effect; }, "Arrow"),
                 ["Stone"] = Bullet<ProjectileMotionController, DamageOnTouch>("Stone"),
-                ["FrostStone"] = Bullet<ProjectileMotionController, DamageOnTouchBadEffectBullet>("FrostStone", null, bad),
+                ["FrostStone"] = Bullet<ProjectileMotionController, DamageOnTouchBadEffectBullet>("FrostStone", null, d => { bad(d); d.RateActiveSkillSlow = d.RateActiveSkillPoison = d.RateActiveSkillFrozen = 100f; d.TimeActiveSkill = 0.5f; }),
                 ["Cannonball"] = Bullet<BallisticsBulletController, DamageOnTouch>("Cannonball", c =>
                     { c.Speed = 0.5f; c.TimeActive = 2f; c.coeffictionHeight = new Vector2(2f, 4f); c.EffectAttack = Effect; c.isLookAt = true; }),
                 ["IceBurst"] = Bullet<IceBrustBulletController, DamageOnTouch>("IceBurst", c =>

@@ -317,7 +317,7 @@ namespace Host
                         Add<ActionCallbackOnDestroy>(g);
                         return new CharacterCoppy { id = i, characterPrefab = g.GetComponent<Character>() };
                     }).ToList());
-                    Add<TransformSideCoppyController>(u, t => { t.Effect = Effect; t.RateActive = 30f; t.ActiveTime = 1f; t.DelayActiveTime = 3f; t.CharacterCoppy = copies; });
+                    Add<TransformSideCoppyController>(u, t => { t.Effect = Effect; t.RateActive = 100f; t.ActiveTime = 1f; t.DelayActiveTime = 3f; t.CharacterCoppy = copies; });
                     Payback(u);
                     break;
             }
