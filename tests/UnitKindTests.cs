@@ -226,4 +226,17 @@ public class UnitKindTests : BattleTest
         Assert.False(Hurt(foe));
         Assert.Null(marcher.GetComponent<AiEnemyController>());
     }
+
+    [Fact]
+    public void SupporterUsesItsSkillOnlyWhileAnAllyStandsNearIt()
+    {
+        Battle();
+        Character tower = Tower(CharacterData.KindOfEnemy.Enemy), supporter = Spawn(31, 4f);
+
+        Until(() => Hurt(tower));
+        Play("wait 4");
+        Assert.False(Gamemanager.Instance.CheckStatus(EnemyStates.CharacterStatus.TRANSFORMSHAPE, tower));
+        Spawn(34, 3f);
+        Until(() => Gamemanager.Instance.CheckStatus(EnemyStates.CharacterStatus.TRANSFORMSHAPE, tower), 15f);
+    }
 }
