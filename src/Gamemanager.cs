@@ -164,6 +164,8 @@ public class Gamemanager : Singleton<Gamemanager>
         SceneManager.sceneLoaded += OnSceneLoaded;
         Clear();
         LoadData();
+        // The shop's purchases are answered by the IAP listener; its events are static, so once.
+        FindObjectOfType<SIS.IAPListener>().Init();
     }
 
     private void OnDestroy()
@@ -241,7 +243,7 @@ public class Gamemanager : Singleton<Gamemanager>
             {
                 enemyUserData.Add(id, new EnemyUserData(id, Level[id - 1], PlayerPrefs.GetInt(StaticDatagame.Enemycard + id), Enemydata[id].Type, Enemydata[id].TypeHero));
             }
-            else if (!StaticDatagame.EnemyHide.Contains(id))
+            else
             {
                 cardNotBeFound.Add(id);
             }
@@ -719,6 +721,27 @@ public class Gamemanager : Singleton<Gamemanager>
         DataPosition(kindOfEnemy)[character.Data.CharacterLand].Add(unit.transform);
         (kindOfEnemy == CharacterData.KindOfEnemy.Player ? IdBattlePlayer : IdBattleEnemy).Add(idEnemy);
         return unit.transform;
+    }
+
+    /// <summary>
+    /// A card the player plays at x on the field, at the card's level: its unit comes onto the
+    /// ground there, or its spell is cast there.
+    /// </summary>
+    public void CreateCardPlayer(float x, int idEnemy)
+    {
+        Vector3 position = new Vector3(x, StartPointPlayer.y, StartPointPlayer.z);
+        int level = UserData.EnemyUserData[idEnemy].EnemyLevel;
+        if (Enemydata[idEnemy].KindOfEnemy != "Spell")
+        {
+            CreateCharacter(position, idEnemy, level, CharacterData.MovingDirection.Left, CharacterData.KindOfEnemy.Player);
+            return;
+        }
+        GameObject spell = Instantiate(CharacterPrefabs[idEnemy - 1], position, Quaternion.identity);
+        spell.GetComponent<Character>().Data = GetCharacterData(idEnemy, level, CharacterData.MovingDirection.Left, CharacterData.KindOfEnemy.Player);
+        foreach (BaseSpell baseSpell in spell.GetComponents<BaseSpell>())
+        {
+            baseSpell.Active(Vector2.zero, CharacterData.KindOfEnemy.Player);
+        }
     }
 
     /// <summary>

@@ -52,6 +52,8 @@ namespace Host
             var menu = menuObject.GetComponent<GuiMenuController>();
 
             GameObject canvasObject = Ui("Canvas", null, typeof(Canvas), typeof(CanvasScaler));
+            // Screen Space - Camera: one canvas unit is a screen pixel, the canvas's centre the screen's.
+            canvasObject.transform.localScale = Vector3.one * (2f * Camera.main.orthographicSize / Screen.height);
             Transform canvas = canvasObject.transform;
 
             menu.CanvasMainBackground = Picture(canvas, "Background").gameObject;
@@ -77,9 +79,13 @@ namespace Host
             shopManager.errorWindow = popup;
             shopManager.clip = AudioClip.Create("OpenChest", 1f);
             shopManager.Xbutton = popup.CloseButton;
+            shopManager.cardItem = ShopCard().GetComponent<IAPItem>();
+            shopManager.cardContainer = menu.Shop.contentCardInShop.transform;
+            // The Facebook sign-in the settings and the profile call.
+            Obj("FBManager", null, typeof(FeatureFB.FBManager)).GetComponent<FeatureFB.FBManager>().defaultProfiles = new Sprite { name = "DefaultProfile" };
 
             menu.CardButtonMove = Group(canvas, "CardButtonMove", false);
-            menu.CardToMove = Ui("CardToMove", canvas).transform;
+            menu.CardToMove = Picture(menu.CardButtonMove.transform, "CardToMove").transform;
             menu.BattleArrangement = Ui("BattleArrangement", canvas).GetComponent<RectTransform>();
             menu.IconSkills = Sprites("Skill", 30);
             menu.IconSkillLocks = Sprites("SkillLocked", 30);
@@ -99,6 +105,10 @@ namespace Host
             // Fill gives every empty field a value; these start empty in the scene (the code checks
             // them for null, or sets them itself).
             menu.LastSelectedCard = null;
+            // No upgrade effect: with one the upgrade disables X, and only the effect's animation (not
+            // made here) would turn it on again.
+            var upgrade = menu.ViewCardController.Upgrade_Button.GetComponent<UpgradeEnemyButton>();
+            upgrade.Effectupgrade = Drop(upgrade.Effectupgrade);
             var shopChest = menu.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>(true);
             shopChest.PreviousCardShow = Drop(shopChest.PreviousCardShow);
             shopChest.BtnX2Coins = Drop(shopChest.BtnX2Coins);
@@ -338,7 +348,7 @@ namespace Host
             return page;
         }
 
-        private static void ShopItem(ShopController shop, Transform parent, string productId, string title, string price, ConfirmController.TypeCard type)
+        private static void ShopItem(ShopController shop, Transform parent, string productId, string title, string price, ConfirmController.TypeCard type, string description = null)
         {
             Button button = Btn(parent, productId);
             var item = button.gameObject.AddComponent<IAPItem>();
@@ -349,7 +359,7 @@ namespace Host
             item.price = new[] { priceText };
             Sprite sprite = new Sprite { name = productId };
             // SIS's item button opens the first confirm dialog with the product.
-            OnClick(button, () => shop.CallPurchase(1, productId, item.price[0].text, title, title, type, sprite, 0, item));
+            OnClick(button, () => shop.CallPurchase(1, productId, item.price[0].text, title, description ?? title, type, sprite, 0, item));
         }
 
         private static ConfirmController Confirm(Transform parent, string name, bool free)
@@ -384,6 +394,8 @@ namespace Host
             confirm.FulLArrow = Picture(confirm.CardObject.transform, "FullArrow", false).gameObject;
             confirm.DetailNumberCard = Label(confirm.CardObject.transform, "Copies");
             confirm.DescriptionCard = Label(confirm.CardObject.transform, "Description");
+            confirm.DescriptionCard.gameObject.AddComponent<LocalizationParamsManager>();
+            confirm.DescriptionCard.gameObject.AddComponent<Localize>();
             confirm.Claim = Btn(go.transform, "Claim");
             confirm.CostClaim = Label(confirm.Claim.transform, "Price");
             confirm.AudioClaim = AudioClip.Create("Claim", 0.5f);
@@ -444,8 +456,9 @@ namespace Host
             Transform items;
             shop.ItemCardGem = ShopPage(go.transform, "GemPage", out shop.contentCardGemInShop, out items);
             string[] gemPrices = { "$0.99", "$4.99", "$9.99", "$19.99", "$49.99", "$99.99" };
+            string[] gemAmounts = { "210 ", "420 ", "1,025 ", "2,500 ", "7,800 ", "19,500 " };
             for (int i = 0; i < 6; i++)
-                ShopItem(shop, items, "gem_pack_" + (i + 1), "Gem pack " + (i + 1), gemPrices[i], ConfirmController.TypeCard.GEM);
+                ShopItem(shop, items, "gem_pack_" + (i + 1), "Gem pack " + (i + 1), gemPrices[i], ConfirmController.TypeCard.GEM, gemAmounts[i]);
 
             shop.ItemCardCoin = ShopPage(go.transform, "CoinPage", out shop.contentCardCoinInShop, out items);
             for (int i = 0; i < 3; i++)
@@ -559,7 +572,6 @@ namespace Host
             view.CoinUpgrade = upgradeButton.CoinUpgrade = Number(cost.transform, "Coins", "0");
             upgradeButton.MaxLevel = Label(upgrade.transform, "MaxLevel", "Max level");
             upgradeButton.MaxLevel.gameObject.SetActive(false);
-            upgradeButton.Effectupgrade = Group(view.Bottom.transform, "UpgradeEffect", false);
             upgradeButton.Effectupgrade2 = Group(view.Bottom.transform, "UpgradeEffect2", false);
             upgradeButton.ClipNotEnoughCoin = AudioClip.Create("NotEnoughCoin", 0.5f);
             view.Upgrade_Button = upgrade.gameObject;
@@ -754,7 +766,9 @@ namespace Host
             chest.dataChestShop = new RewardChestInShop.DataChestShop();
             GameObject stage = Ui("Stage", opening.transform);
             GameObject drop = Ui("Drop", stage.transform);
-            Tween(drop, "Scale001");
+            // The chest drops in each time the view opens; then its first reward shows.
+            DOTweenAnimation dropTween = Tween(drop, "Scale001", DOTweenAnimationType.Scale);
+            dropTween.autoPlay = true;
             chest.BackgroundMapOpenChest = Picture(stage.transform, "Background");
             chest.ListSpriteMapOpenChests = Sprites("OpenChestBackground", 5);
             chest.chest = Picture(stage.transform, "Chest").gameObject;
@@ -791,6 +805,7 @@ namespace Host
             chest.BtnNextMenu = Btn(opening.transform, "NextMenu", "OK");
             chest.ConfirmController1 = menu.Shop.ConfirmBuyStep1;
             chest.ConfirmController2 = menu.Shop.ConfirmBuyStep2;
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(dropTween.onComplete, chest.LoadDataRewards);
         }
 
         private static PopupImagniationController.Panel PopupPanel(Transform parent, string name, bool yesNo)

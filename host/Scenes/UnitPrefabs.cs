@@ -101,7 +101,7 @@ namespace Host
             return u;
         }
 
-        /// <summary>A melee unit's hit box: from its front to its reach, shown by its attack at half the swing, gone again just after the swing ends (its attack re-arms it while it is still shown).</summary>
+        /// <summary>A melee unit's hit box: from its front to its reach, shown by its attack at half the swing (1 s), gone just after the swing ends (the end re-arms the box it finds active).</summary>
         private static GameObject Hitbox(GameObject u, Type hit)
         {
             GameObject h = Child(u, "AttackBox", 1.2f, 1f, false);
