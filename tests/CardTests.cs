@@ -134,7 +134,7 @@ public class CardTests : GameTest
     [Fact]
     public void UpgradeIsLockedWithTooFewCardsAndAtTheLastLevel()
     {
-        GuiMenuController menu = CardsOf(("EnemyLevel8", 2), ("EnemyCard8", 3), ("EnemyLevel7", 5), ("EnemyCard7", 40));
+        GuiMenuController menu = CardsOf(("EnemyLevel8", 2), ("EnemyCard8", 3), ("EnemyLevel7", 12), ("EnemyCard7", 40));
         var upgrade = menu.ViewCardController.Upgrade_Button.GetComponent<UnityEngine.UI.Button>();
 
         Play("click " + Collection + "Card8", "wait 0.5", "click Canvas/CardView/View/Bottom/Upgrade", "wait 0.5");
@@ -143,7 +143,7 @@ public class CardTests : GameTest
         Assert.Equal(500, PlayerPrefs.GetInt("coins"));
 
         string max = Play("click Canvas/CardView/View/Close", "wait 0.5", "click " + Collection + "Card7", "wait 0.5", "show Canvas/CardView");
-        Assert.Contains("Panel/MaxLevel: 5/5", max);
+        Assert.Contains("Panel/MaxLevel: 12/12", max);
         Assert.Contains("Upgrade/MaxLevel: Max level", max);
         Assert.DoesNotContain("Cost/Coins", max);
         Assert.False(upgrade.interactable);
