@@ -143,10 +143,9 @@ public class UnitKindTests : BattleTest
     {
         Battle();
         Character genie = Spawn(4, -6f), tower = Tower(CharacterData.KindOfEnemy.Enemy);
-        Play("wait 0.5");
 
-        Assert.False(genie.GetComponent<Collider2D>().enabled);
-        Until(() => genie.GetComponent<Collider2D>().enabled, 1f);
+        Until(() => !genie.GetComponent<Collider2D>().enabled, 2f);
+        Until(() => genie.GetComponent<Collider2D>().enabled, 1.2f);
         Assert.True(genie.transform.position.x > 7f);
         Until(() => Hurt(tower), 3f);
     }

@@ -169,10 +169,10 @@ namespace Host
                     Critical(u);
                     if (id == 18) Skill<ThunderLightningSkillInTarget>(u);
                     break;
-                case 4: // Teleport: straight in front of the foes' tower, then it fights
+                case 4: // Teleport (a 1 in 10 chance each time it tries): straight in front of the foes' tower, then it fights
                     Skill<TeleportSkillInTarget>(u, s =>
                     {
-                        s.TeleportRateActive = 100f; s.SupperTeleport = true; s.DistanceAvableTeleportTower = new Vector3(2.5f, 0f, 0f);
+                        s.TeleportRateActive = 10f; s.SupperTeleport = true; s.DistanceAvableTeleportTower = new Vector3(2.5f, 0f, 0f);
                         s.DistanceTeleport = 1f; s.ActiveTime = 1f; s.DelayTimeActiveEffect = 0.2f;
                     }, 100f);
                     Add<TeleportSkillController>(u, t => { t.ShadowObject = shadow; t.HealthBarObject = bar; t.ListBoxAttack = new List<GameObject> { box }; });
