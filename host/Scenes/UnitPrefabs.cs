@@ -101,12 +101,12 @@ namespace Host
             return u;
         }
 
-        /// <summary>A melee unit's hit box: shown by its attack at half the swing (1 s), gone just after the swing ends (the end re-arms the box it finds active).</summary>
+        /// <summary>A melee unit's hit box: from its front to its reach, shown by its attack at half the swing (1 s), gone just after the swing ends (the end re-arms the box it finds active).</summary>
         private static GameObject Hitbox(GameObject u, Type hit)
         {
             GameObject h = Child(u, "AttackBox", 1.2f, 1f, false);
             h.tag = StaticDatagame.BoxAttackTag;
-            Box(h, 1.2f, 1.5f);
+            Box(h, 1.5f, 1.5f);
             var d = (DamageOnTouch)h.AddComponent(hit);
             if (d is DamageOnTouchContinuous c)
             {
@@ -169,10 +169,10 @@ namespace Host
                     Critical(u);
                     if (id == 18) Skill<ThunderLightningSkillInTarget>(u);
                     break;
-                case 4: // Teleport: straight in front of the foes' tower, then it fights
+                case 4: // Teleport (a 1 in 10 chance each time it tries): straight in front of the foes' tower, then it fights
                     Skill<TeleportSkillInTarget>(u, s =>
                     {
-                        s.TeleportRateActive = 100f; s.SupperTeleport = true; s.DistanceAvableTeleportTower = new Vector3(2.5f, 0f, 0f);
+                        s.TeleportRateActive = 10f; s.SupperTeleport = true; s.DistanceAvableTeleportTower = new Vector3(2.5f, 0f, 0f);
                         s.DistanceTeleport = 1f; s.ActiveTime = 1f; s.DelayTimeActiveEffect = 0.2f;
                     }, 100f);
                     Add<TeleportSkillController>(u, t => { t.ShadowObject = shadow; t.HealthBarObject = bar; t.ListBoxAttack = new List<GameObject> { box }; });
@@ -288,7 +288,7 @@ namespace Host
                     break;
                 case 31: case 36: // Transform (31), Healing
                     Add<HealingHealSkillPassiveController>(u, h => { h.RateSkillPassive = 50f; h.MinLengthtoActive = 5f; h.AnimationPassive = "BootHeart"; });
-                    if (id == 31) Skill<TransformSkillInTarget>(u, s => { s.RateActiveSkill = 60f; s.ActiveTime = 2f; s.DelayTimeActiveEffect = 0.2f; }, 50f, 3f);
+                    if (id == 31) Skill<TransformSkillInTarget>(u, s => { s.RateActiveSkill = 60f; s.ActiveTime = 2f; s.DelayTimeActiveEffect = 0.2f; });
                     break;
                 case 32: // digs in, surfaces by its foe; Critical
                     var miner = u.GetComponent<AiEnemyControllerExtenMiner>();
@@ -317,7 +317,7 @@ namespace Host
                         Add<ActionCallbackOnDestroy>(g);
                         return new CharacterCoppy { id = i, characterPrefab = g.GetComponent<Character>() };
                     }).ToList());
-                    Add<TransformSideCoppyController>(u, t => { t.Effect = Effect; t.RateActive = 30f; t.ActiveTime = 1f; t.DelayActiveTime = 3f; t.CharacterCoppy = copies; });
+                    Add<TransformSideCoppyController>(u, t => { t.Effect = Effect; t.RateActive = 100f; t.ActiveTime = 1f; t.DelayActiveTime = 3f; t.CharacterCoppy = copies; });
                     Payback(u);
                     break;
             }

@@ -2,8 +2,8 @@
 // (AudioClip has a length; AudioSource plays for that long, nothing is heard), Animator and Animation
 // (clips with lengths; no pose is computed; an Animation plays its clip when enabled and calls the
 // clip's events, each at its time, on the object's scripts), renderers (nothing is drawn), Camera (Camera.main is the
-// active camera tagged "MainCamera"), Canvas, Rigidbody2D (keeps its values; nothing moves by
-// physics), Screen and Input (the host sets the pointer).
+// active camera tagged "MainCamera"), Canvas, Rigidbody2D (AddForce changes its velocity at
+// once; Physics2D moves it), Screen and Input (the host sets the pointer).
 using System;
 using System.Collections.Generic;
 using System.Linq;
