@@ -15,11 +15,7 @@ public class CardTests : GameTest
     /// <summary>A saved player (the new player's six cards in every deck) with these changes, in the cards panel.</summary>
     private static GuiMenuController CardsOf(params (string key, int value)[] prefs)
     {
-        PlayerPrefs.SetString(StaticDatagame.Tutorial, TutorialController.TutorialState.DONE.ToString());
-        StartGame();
-        foreach (var p in prefs) PlayerPrefs.SetInt(p.key, p.value);
-        EngineLoop.Reset();
-        GuiMenuController menu = StartInMenu();
+        GuiMenuController menu = MenuAfter(prefs);
         Assert.DoesNotContain("!", Play("click Canvas/BottomBar/Cards", "wait 0.5"));
         return menu;
     }

@@ -59,6 +59,15 @@ public abstract class GameTest : IDisposable
         return GuiMenuController.Instance;
     }
 
+    /// <summary>The menu of a player whose saved progress holds these values.</summary>
+    protected static GuiMenuController MenuAfter(params (string key, int value)[] saved)
+    {
+        StartInMenu();
+        foreach (var (key, value) in saved) PlayerPrefs.SetInt(key, value);
+        EngineLoop.Reset();
+        return StartInMenu();
+    }
+
     public virtual void Dispose()
     {
         EngineLoop.Reset();

@@ -6,15 +6,6 @@ using State = MapLevel.StateMapCamplain;
 
 public class MenuTests : GameTest
 {
-    /// <summary>The menu of a player whose saved progress holds these values.</summary>
-    private static GuiMenuController MenuAfter(params (string key, int value)[] saved)
-    {
-        StartInMenu();
-        foreach (var (key, value) in saved) PlayerPrefs.SetInt(key, value);
-        EngineLoop.Reset();
-        return StartInMenu();
-    }
-
     private static bool Active(string path)
     {
         GameObject go = Host.Commands.Find(path);
