@@ -166,6 +166,7 @@ public class AttackControllerCharacter : CharaterAbility
                     }
                 }
                 Character.EnemySkillController.ActiveSkill(Character.Data.KindofEnemy);
+                GetComponent<HealingHealSkillPassiveController>().Active(Character.Data.KindofEnemy);
             }
             else
             {

@@ -2,7 +2,8 @@ using MEC;
 using UnityEngine;
 /// <summary>
 /// On every TimetoActiveSkill-th call, with chance RateActiveSkill and only while a foe is within
-/// GetTargetListRange, it plays the sound and spawns the skill effect.
+/// GetTargetListRange, it plays the sound, spawns the skill effect and knocks that foe back, away
+/// from the caster's side, at SpeedKnockback for ActiveTime.
 /// </summary>
 public class BuccannerBlastSkillInRange : SkillBaseController
 {
@@ -20,6 +21,7 @@ public class BuccannerBlastSkillInRange : SkillBaseController
     public GameObject LazeBeam;
     public float TimeDelayCreateLazeBeam;
     public Vector3 offsetCreateLazeBeam;
+    public float SpeedKnockback;
     private Transform target;    
     public override void Active(CharacterData.KindOfEnemy kindOfEnemy)
     {
@@ -55,6 +57,7 @@ public class BuccannerBlastSkillInRange : SkillBaseController
                             
                         }
                     }
+                    target.GetComponent<KnockbackSkillController>().Active(ActiveTime, SpeedKnockback, kindOfEnemy == CharacterData.KindOfEnemy.Player ? Vector2.right : Vector2.left, SpeedKnockback * ActiveTime, root, TimeDelayCreateLazeBeam);
 
                 }
             }

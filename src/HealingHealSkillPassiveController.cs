@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Active does nothing here. GetTarget is what finds an ally within MinLengthtoActive.
+/// Active heals the ally GetTarget finds within MinLengthtoActive by the unit's attack damage.
 /// </summary>
 public class HealingHealSkillPassiveController : SkillPassiveBaseController
 {
@@ -13,6 +13,11 @@ public class HealingHealSkillPassiveController : SkillPassiveBaseController
 
     public override void Active(CharacterData.KindOfEnemy kindOfEnemy)
     {
+        Transform target = GetTarget(StaticDatagame.Target, kindOfEnemy);
+        if (target != null)
+        {
+            target.GetComponent<Health>().Revive(GetComponent<Character>().Data.AttackDamge, kindOfEnemy);
+        }
     }
 
     /// <summary>

@@ -222,12 +222,15 @@ public class SkillTests : BattleTest
     }
 
     [Fact]
-    public void BuccaneerBlastGoesOffWithAFoeInRange()
+    public void BuccaneerBlastGoesOffWithAFoeInRangeAndKnocksItBack()
     {
         Battle(28);
         Character unit = Spawn(6, -6f);
 
         Until(() => Object.FindObjectsOfType<ActiveEffect>().Any(e => e.name == "Effect(Clone)" && (e.transform.position - unit.transform.position - Vector3.up).magnitude < 0.01f), 15f);
+        Character foe = Unit(28);
+        float x = foe.transform.position.x;
+        Until(() => foe.transform.position.x > x + 0.3f, 1.2f);
     }
 
     [Fact]

@@ -227,7 +227,7 @@ public class UnitKindTests : BattleTest
     }
 
     [Fact]
-    public void SupporterUsesItsSkillOnlyWhileAnAllyStandsNearIt()
+    public void SupporterHealsAndUsesItsSkillOnlyWhileAnAllyStandsNearIt()
     {
         Battle();
         Character tower = Tower(CharacterData.KindOfEnemy.Enemy), supporter = Spawn(31, 4f);
@@ -235,7 +235,10 @@ public class UnitKindTests : BattleTest
         Until(() => Hurt(tower));
         Play("wait 4");
         Assert.False(Gamemanager.Instance.CheckStatus(EnemyStates.CharacterStatus.TRANSFORMSHAPE, tower));
-        Spawn(34, 3f);
+        Character ally = Spawn(34, 3f);
+        float half = ally.Data.CurrentHealth /= 2;
+        Until(() => ally.Data.CurrentHealth > half, 15f);
+        Assert.Equal(half + supporter.Data.AttackDamge, ally.Data.CurrentHealth);
         Until(() => Gamemanager.Instance.CheckStatus(EnemyStates.CharacterStatus.TRANSFORMSHAPE, tower), 15f);
     }
 }

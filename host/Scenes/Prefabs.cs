@@ -239,6 +239,7 @@ namespace Host
             Add<TransformSkillController>(u, t => t.ObjectShapeTransform = shape);
             Add<ThunderLightningSkillController>(u, t => t.EndLightning = end);
             Add<WinterIcreCreamSkillController>(u);
+            Add<KnockbackSkillController>(u);
             return ch;
         }
 

@@ -134,7 +134,13 @@ namespace Host
             Add<CriticalSkillController>(u, c => { c.RateActive = 30f; c.DamageIncrease = 150f; c.Effect = Effect; c.ActiveTime = 0.5f; });
         }
 
-        private static void Payback(GameObject u)
+        /// <summary>Knockback: the blast throws the foe in range back 4 units over a second.</summary>
+        private static void Blast(GameObject u)
+        {
+            Skill<BuccannerBlastSkillInRange>(u, s => { s.ActiveTime = 1f; s.RateActiveSkill = 50f; s.LazeBeam = Effect; s.TimeDelayCreateLazeBeam = 0.2f; s.SpeedKnockback = 4f; });
+        }
+
+                private static void Payback(GameObject u)
         {
             Add<SuperPaybackSkillController>(u, p =>
             {
@@ -148,15 +154,13 @@ namespace Host
         {
             switch (id)
             {
-                case 1: // Knockback, Critical
+                case 1: // Critical
+                    Critical(u);
+                    break;
                 case 20: // Knockback, with a leaping first strike
-                    Add<KnockbackSkillController>(u);
-                    if (id == 1) Critical(u);
-                    else
-                    {
-                        Add<SkeletonGhost>(u);
-                        u.GetComponent<AiEnemyControllerExtenJump>().CoefficientDistanceAttack = 3f;
-                    }
+                    Blast(u);
+                    Add<SkeletonGhost>(u);
+                    u.GetComponent<AiEnemyControllerExtenJump>().CoefficientDistanceAttack = 3f;
                     break;
                 case 2: // Multi Arrow
                     Skill<MultiArrowSkillInTarget>(u, s =>
@@ -186,8 +190,7 @@ namespace Host
                     Critical(u);
                     break;
                 case 6: // Knockback, with a cannon
-                    Skill<BuccannerBlastSkillInRange>(u, s => { s.ActiveTime = 1f; s.RateActiveSkill = 50f; s.LazeBeam = Effect; s.TimeDelayCreateLazeBeam = 0.2f; });
-                    Add<KnockbackSkillController>(u);
+                    Blast(u);
                     break;
                 case 7: // Shadow Clone (each unit calls one copy at most once), Critical
                     Skill<KageBushinNoJutsuSkillInTarget>(u, s =>
@@ -248,10 +251,9 @@ namespace Host
                     Add<OverRangerSkillController>(u, o => { o.RateActiveSkill = 50f; o.RangeActiveSkill = 6f; o.timeCheckOverRanger = 0.5f; o.EffectSkill = Effect; o.TimeDelayShowEffectSkill = 0.2f; });
                     Add<CloundThunderSkillController>(u);
                     break;
-                case 19: // Knockback, from a barrel
+                case 19: // a barrel
                     u.GetComponent<AiEnemyControllerExtendBarrel>().RangeCanMove = 1f;
                     Skill<BarrelAlmightySkillInTarget>(u);
-                    Add<KnockbackSkillController>(u);
                     break;
                 case 21: // Necromancer: raises card 10 beside itself
                     Skill<NecromancerSkillInTarget>(u, s =>
