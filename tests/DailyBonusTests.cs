@@ -4,6 +4,8 @@ using Xunit;
 
 public class DailyBonusTests : GameTest
 {
+    private const string Deals = "Canvas/Shop/CardPage/Content/Items/";
+
     [Fact]
     public void TheDailyBonusShowsItsDaysAndAnotherTabClosesIt()
     {
@@ -43,5 +45,28 @@ public class DailyBonusTests : GameTest
         Assert.NotSame(offer, dealt);
         Play("click Canvas/BottomBar/Map", "wait 0.2", "click Canvas/BottomBar/Shop", "wait 0.5");
         Assert.Same(dealt, Gamemanager.Instance.CardShopData.DataSellCard.IdCostDictionary);
+    }
+
+    [Fact]
+    public void AClaimedDailyDealStaysLockedOverARestartUntilItsCooldownHasPassed()
+    {
+        StartInMenu();
+        Play("click Canvas/BottomBar/Shop", "wait 0.2", "click Canvas/Shop/Tabs/Cards", "wait 0.2", "click " + Deals + "FreeCoins", "wait 0.2");
+        string claim = Play("click Canvas/Shop/ConfirmFree/Claim", "wait 0.5", "show " + Deals + "FreeCoins");
+        Assert.DoesNotContain("!", claim);
+        Assert.Contains("FreeCoins/Cooldown: 23:59:", claim);
+        Assert.Equal(600, PlayerPrefs.GetInt(StaticDatagame.Coin));
+
+        Restart();
+        Play("wait 1", "click Canvas/BottomBar/Shop", "wait 0.2", "click Canvas/Shop/Tabs/Cards", "wait 0.2");
+        Assert.Contains("not clickable", Play("click " + Deals + "FreeCoins"));
+
+        // A claim a day and a second old stands for the day gone by.
+        PlayerPrefs.SetString("DailyRewardCOIN", (DateTime.Now.AddSeconds(-86401)).Ticks.ToString());
+        string offered = Play("wait 0.2", "show " + Deals + "FreeCoins", "click " + Deals + "FreeCoins", "wait 0.2", "show Canvas/Shop/ConfirmFree");
+        Assert.DoesNotContain("!", offered);
+        Assert.DoesNotContain("Cooldown", offered);
+        Assert.Contains("ConfirmFree/Title: 100 coins", offered);
+        Assert.False(PlayerPrefs.HasKey("DailyRewardCOIN"));
     }
 }
