@@ -153,14 +153,11 @@ public class Gamemanager : Singleton<Gamemanager>
     /// </summary>
     protected override void Awake()
     {
-        base.Awake();
-        if (Instance != this)
+        if (!KeepAcrossScenes())
         {
             Instance.LoadData();
-            Destroy(gameObject);
             return;
         }
-        DontDestroyOnLoad(gameObject);
         SceneManager.sceneLoaded += OnSceneLoaded;
         Clear();
         LoadData();

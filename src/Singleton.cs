@@ -27,4 +27,23 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
             instance = this as T;
         }
     }
+
+    /// <summary>
+    /// For a manager that lives across scenes: a second one, brought by a scene loaded again, is
+    /// destroyed and false is returned, leaving the first in charge; the first is kept over loads.
+    /// </summary>
+    protected bool KeepAcrossScenes()
+    {
+        if (instance == null)
+        {
+            instance = this as T;
+        }
+        if (instance != this)
+        {
+            Destroy(gameObject);
+            return false;
+        }
+        DontDestroyOnLoad(gameObject);
+        return true;
+    }
 }

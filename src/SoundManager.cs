@@ -31,14 +31,10 @@ public class SoundManager : Singleton<SoundManager>
 
     protected override void Awake()
     {
-        // A second manager, brought by a scene loaded again, leaves the first one in charge.
-        if (Instance != this)
+        if (!KeepAcrossScenes())
         {
-            Destroy(gameObject);
             return;
         }
-        base.Awake();
-        DontDestroyOnLoad(gameObject);
         AudioResources.loop = true;
         AudioResources.volume = MusicVolume;
         SceneManager.sceneLoaded += OnSceneLoaded;

@@ -42,13 +42,10 @@ public class TutorialController : Singleton<TutorialController>
 
     protected override void Awake()
     {
-        if (Instance != this)
+        if (!KeepAcrossScenes())
         {
-            Destroy(gameObject);
             return;
         }
-        base.Awake();
-        DontDestroyOnLoad(gameObject);
         Step = (StepProgress)Enum.Parse(typeof(StepProgress), PlayerPrefs.GetString(StaticDatagame.Tutorials + "Step", StepProgress.Battle.ToString()));
         StateTutorial = (TutorialState)Enum.Parse(typeof(TutorialState), PlayerPrefs.GetString(StaticDatagame.Tutorial, TutorialState.Begining.ToString()));
     }
