@@ -23,5 +23,6 @@ public class BattleSelectButton : MonoBehaviour
         Gamemanager.Instance.UserData.CurrentBattleDeck = ButtonId;
         PlayerPrefs.SetInt(StaticDatagame.BattleDeck, ButtonId);
         GetComponentInParent<BattleDeckController>().SetUpButton(ButtonId);
+        GuiMenuController.Instance.Card.CardCollectionController.Initialization();
     }
 }

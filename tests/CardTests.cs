@@ -180,10 +180,16 @@ public class CardTests : GameTest
         Assert.False(At<CardButtonController>(Collection + "Card1").BlackBG.gameObject.activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt("EnemyCardStatus7"));
 
+        // Back on Deck 1 the markers are its own: its Knight can't go in again (slot 4), the Ninja can (slot 2).
+        Assert.DoesNotContain("!", Play("click Canvas/Cards/BattleDeck/SelectDeck1"));
+        Assert.False(At<CardButtonController>(Collection + "Card7").BlackBG.gameObject.activeSelf);
+        Assert.True(At<CardButtonController>(Collection + "Card1").BlackBG.gameObject.activeSelf);
+        Assert.DoesNotContain("!", Play("drag " + Collection + "Card1 850 400", "drag " + Collection + "Card7 960 540"));
+
         Restart();
-        Assert.Equal(2, Gamemanager.Instance.UserData.CurrentBattleDeck);
+        Assert.Equal(0, Gamemanager.Instance.UserData.CurrentBattleDeck);
         Assert.Equal(new[] { 7, 2, 3, 4, 5, 6 }, Gamemanager.Instance.UserData.BattleDeck[2]);
-        Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, Gamemanager.Instance.UserData.BattleDeck[0]);
+        Assert.Equal(new[] { 1, 7, 3, 4, 5, 6 }, Gamemanager.Instance.UserData.BattleDeck[0]);
     }
 
     [Fact]
