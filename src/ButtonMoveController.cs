@@ -12,7 +12,8 @@ using UnityEngine.UI;
 public class ButtonMoveController : MonoBehaviour
 {
     /// <summary>
-    /// Called by CardButtonController with whether the card is in the current battle deck.
+    /// Called by CardButtonController with whether the card is in the current battle deck; the press
+    /// asks the user data instead.
     /// </summary>
     public void SetActive(bool isActive)
     {
