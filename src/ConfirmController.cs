@@ -251,6 +251,8 @@ public class ConfirmController : MonoBehaviour
                         Gamemanager.Instance.UserData.AddNewCard(cardId, 1);
                     }
                     DBManager.IncreaseFunds(StaticDatagame.Gem, -gemCost, true);
+                    GuiMenuController.Instance.InfomationUserController.SetData();
+                    GuiMenuController.Instance.Shop.GemAmount.text = DBManager.GetFunds(StaticDatagame.Gem) + string.Empty;
 
 
                     //change Data with idcard in current

@@ -48,6 +48,8 @@ public class DailyDealController : MonoBehaviour
         coinReward *= 2;
         
         DBManager.IncreaseFunds(StaticDatagame.Coin, coinReward);
+        Singleton<GuiMenuController>.Instance.InfomationUserController.SetData();
+        Shop_Controller.CoinAmount.text = DBManager.GetFunds(StaticDatagame.Coin) + string.Empty;
     }
     /// <summary>
     /// Works the same way as IncreaseCoin: with isX2 a gemReward of 10 becomes 20 and is then
@@ -58,6 +60,8 @@ public class DailyDealController : MonoBehaviour
         if(isX2)
         gemReward *= 2;
         DBManager.IncreaseFunds(StaticDatagame.Gem, gemReward);
+        Singleton<GuiMenuController>.Instance.InfomationUserController.SetData();
+        Shop_Controller.GemAmount.text = DBManager.GetFunds(StaticDatagame.Gem) + string.Empty;
     }
 
     public void IncreaseCard()

@@ -86,6 +86,7 @@ public class UpgradeEnemyButton : MonoBehaviour
         // PlayerPrefs, so the three stay in step.
         Gamemanager.Instance.UserData.Coin = SIS.DBManager.GetFunds("coins");
         PlayerPrefs.SetInt(StaticDatagame.Coin, Gamemanager.Instance.UserData.Coin);
+        GuiMenuController.Instance.InfomationUserController.UpdateInfo(2);
         Firebase.Analytics.FirebaseAnalytics.LogEvent("UpgradeCard", "upgradecard", _viewCard.EnemyId);
         _viewCard.Level += 1;
         // Extra cards carry over to the next level. A negative remainder is clamped to 0.

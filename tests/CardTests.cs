@@ -128,6 +128,23 @@ public class CardTests : GameTest
     }
 
     [Fact]
+    public void TheShopsFreeCoinsShowInTheHeaderAtOnceAndPayForAnUpgrade()
+    {
+        // Bomber (8) at level 3 costs 400: the 300 coins and the shop's free 100.
+        MenuAfter(("EnemyLevel8", 3), ("EnemyCard8", 10), ("coins", 300));
+        string claimed = Play("click Canvas/BottomBar/Shop", "wait 0.2", "click Canvas/Shop/Tabs/Cards", "click Canvas/Shop/CardPage/Content/Items/FreeCoins",
+            "click Canvas/Shop/ConfirmFree/Claim", "wait 1", "show Canvas/Header/Coin", "show Canvas/Shop/Coin");
+        Assert.Contains("Header/Coin/Amount: 400", claimed);
+        Assert.Contains("Shop/Coin/Amount: 400", claimed);
+
+        string after = Play("click Canvas/Popup/OkPopup/Ok", "click Canvas/BottomBar/Cards", "wait 0.5", "click " + Collection + "Card7", "wait 0.5",
+            "click Canvas/CardView/View/Bottom/Upgrade", "wait 1", "show Canvas/CardView", "show Canvas/Header/Coin");
+        Assert.Contains("Panel/Level: 4", after);
+        Assert.Contains("Header/Coin/Amount: 0", after);
+        Assert.Equal(0, PlayerPrefs.GetInt("coins"));
+    }
+
+    [Fact]
     public void UpgradeIsLockedWithTooFewCardsAndAtTheLastLevel()
     {
         GuiMenuController menu = CardsOf(("EnemyLevel8", 2), ("EnemyCard8", 3), ("EnemyLevel7", 12), ("EnemyCard7", 40));

@@ -221,6 +221,9 @@ public class IAPListener : MonoBehaviour {
 					ShowMessage ("TxtShopGemPurchaseSuccessTitle", "TxtShopCoinPurchaseSuccessDescription1", "100,000");
 					break;
 		}
+		GuiMenuController.Instance.InfomationUserController.SetData ();
+		GuiMenuController.Instance.Shop.CoinAmount.text = DBManager.GetFunds (StaticDatagame.Coin) + string.Empty;
+		GuiMenuController.Instance.Shop.GemAmount.text = DBManager.GetFunds (StaticDatagame.Gem) + string.Empty;
 		}
 
 		/// <summary>
