@@ -201,6 +201,8 @@ public class RewardChestInShop : RewardChest
         
         _coinCardCollectionData.Add(value);
         SIS.DBManager.IncreaseFunds(StaticDatagame.Coin, value);
+        GuiMenuController.Instance.InfomationUserController.SetData();
+        GuiMenuController.Instance.Shop.CoinAmount.text = SIS.DBManager.GetFunds(StaticDatagame.Coin) + string.Empty;
         index++;
         PreviousCardShow = newCard;
     }

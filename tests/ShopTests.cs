@@ -201,6 +201,7 @@ public class ShopTests : GameTest
         Assert.NotEmpty(Gamemanager.Instance.IdNumberCardEnemyChestInShop);
         OpenChest(menu);
         Assert.Equal(600 + Gamemanager.Instance.DataCoinGemInChestShop[1].FreeChestCoin, Coins);
+        Assert.Contains("Header/Coin/Amount: " + Coins, Play("wait 1", "show Canvas/Header/Coin"));
         Assert.All(new[] { "COIN", "GEM", "CARD", "CHEST" }, reward => Assert.True(PlayerPrefs.HasKey("DailyReward" + reward)));
     }
 
