@@ -287,6 +287,8 @@ public class RewardChestInShop : RewardChest
         Content.SetActive(false);
         ChestAnimation.transform.localPosition = new Vector3(ChestAnimation.transform.localPosition.x, 681f, 0f);
         GuiMenuController.Instance.Shop.gameObject.SetActive(true);
+        GuiMenuController.Instance.PayBackInfomationTopBar(0f);
+        GuiMenuController.Instance.PayBackButtonControllerBottomBar(0f);
         ChestAnimation.gameObject.SetActive(false);
         ConfirmController3.gameObject.SetActive(false);
         ConfirmController1.gameObject.SetActive(false);

@@ -174,6 +174,12 @@ public class ShopTests : GameTest
         Assert.Equal(500 + game.DataCoinGemInChestShop[1].RareChestCoin, Coins);
         Assert.False(menu.ShopBuyChestObject.activeSelf);
         Assert.Empty(menu.ShopBuyChestObject.GetComponentsInChildren<LastCardata>(true));
+
+        // Back in the shop, the header shows the gems left and the bottom bar leads out.
+        Assert.Contains("Header/Gem/Amount: " + Gems, Play("wait 0.5", "show Canvas/Header/Gem"));
+        Assert.DoesNotContain("!", Play("click Canvas/BottomBar/Map", "wait 0.5"));
+        Assert.False(menu.Shop.gameObject.activeSelf);
+        Assert.True(menu.WorldMapScrollview.activeSelf);
     }
 
     [Fact]

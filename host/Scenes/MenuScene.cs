@@ -114,6 +114,7 @@ namespace Host
             var shopChest = menu.ShopBuyChestObject.GetComponentInChildren<RewardChestInShop>(true);
             shopChest.PreviousCardShow = Drop(shopChest.PreviousCardShow);
             shopChest.BtnX2Coins = Drop(shopChest.BtnX2Coins);
+            shopChest.BtnNextMenu = Drop(shopChest.BtnNextMenu);
             menu.Shop.ConfirmBuyStep1.Video = Drop(menu.Shop.ConfirmBuyStep1.Video);
             popup.TypePopup1.NoButton = Drop(popup.TypePopup1.NoButton);
             popup.TypePopup1.NoText = Drop(popup.TypePopup1.NoText);
@@ -807,7 +808,6 @@ namespace Host
             chest.ExpNumber1.AddComponent<ExpCardData>().ExText = Label(chest.ExpNumber1.transform, "Amount");
             chest.ChestWoodMap = Group(opening.transform, "ChestWoodMap", false);
             chest.ChestGoldMap = Group(opening.transform, "ChestGoldMap", false);
-            chest.BtnNextMenu = Btn(opening.transform, "NextMenu", "OK");
             chest.ConfirmController1 = menu.Shop.ConfirmBuyStep1;
             chest.ConfirmController2 = menu.Shop.ConfirmBuyStep2;
             UnityEditor.Events.UnityEventTools.AddPersistentListener(dropTween.onComplete, chest.LoadDataRewards);
