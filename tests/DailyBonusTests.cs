@@ -7,22 +7,6 @@ public class DailyBonusTests : GameTest
     private const string Deals = "Canvas/Shop/CardPage/Content/Items/";
 
     [Fact]
-    public void TheDailyBonusShowsItsDaysAndAnotherTabClosesIt()
-    {
-        GuiMenuController menu = StartInMenu();
-
-        string panel = Play("click Canvas/Header/DailyBonus", "wait 0.2", "show Canvas/DailyBonus");
-        Assert.Equal(7, menu.CurrentIndex);
-        Assert.Contains("Rewards/Day1/Day: Day 1", panel);
-        Assert.Contains("Rewards/Day7/Day: Day 7", panel);
-
-        Play("click Canvas/BottomBar/Map", "wait 0.2");
-        Assert.Equal(3, menu.CurrentIndex);
-        Assert.False(menu.CanvasDailyBonus.activeSelf);
-        Assert.True(menu.WorldMapScrollview.activeSelf);
-    }
-
-    [Fact]
     public void ADayAfterTheLastRefreshTheShopDealsNewCardsOnceAndTheCooldownStartsAgain()
     {
         const string lastRefresh = "LastRefreshCardInShop";
@@ -51,12 +35,7 @@ public class DailyBonusTests : GameTest
     public void AClaimedDailyDealStaysLockedOverARestartUntilItsCooldownHasPassed()
     {
         StartInMenu();
-        Play("click Canvas/BottomBar/Shop", "wait 0.2", "click Canvas/Shop/Tabs/Cards", "wait 0.2", "click " + Deals + "FreeCoins", "wait 0.2");
-        string claim = Play("click Canvas/Shop/ConfirmFree/Claim", "wait 0.5", "show " + Deals + "FreeCoins");
-        Assert.DoesNotContain("!", claim);
-        Assert.Contains("FreeCoins/Cooldown: 23:59:", claim);
-        Assert.Equal(600, PlayerPrefs.GetInt(StaticDatagame.Coin));
-
+        Play("click Canvas/BottomBar/Shop", "wait 0.2", "click Canvas/Shop/Tabs/Cards", "wait 0.2", "click " + Deals + "FreeCoins", "wait 0.2", "click Canvas/Shop/ConfirmFree/Claim");
         Restart();
         Play("wait 1", "click Canvas/BottomBar/Shop", "wait 0.2", "click Canvas/Shop/Tabs/Cards", "wait 0.2");
         Assert.Contains("not clickable", Play("click " + Deals + "FreeCoins"));

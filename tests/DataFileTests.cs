@@ -5,21 +5,15 @@ using Xunit;
 public class DataFileTests : GameTest
 {
     [Fact]
-    public void TowerTableIsReadFromTheShippedCsv()
+    public void TowerTableIsReadFromTheShippedCsvAndEnemyTowerLevelPerMapCoversEveryMap()
     {
         var towers = CSVReaderTowerData.Read("DataTowers");
+        var levels = CSVReaderTowerEnemyData.Read("LevelTowerEnemyGameplan");
 
         Assert.Equal(30, towers.Count);
         Assert.Equal("1-1000-100", towers[1].ToString());
         Assert.True(towers[10].Health > towers[9].Health);
         Assert.Equal(10, towers[10].Level);
-    }
-
-    [Fact]
-    public void EnemyTowerLevelPerMapCoversEveryMap()
-    {
-        var levels = CSVReaderTowerEnemyData.Read("LevelTowerEnemyGameplan");
-
         Assert.Equal(StaticDatagame.MaxMapCountInGame, levels.Count);
         Assert.Equal(1, levels[1].GSIdMap);
         Assert.Equal(1, levels[1].GSLevelTower);

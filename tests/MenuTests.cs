@@ -222,7 +222,9 @@ public class MenuTests : GameTest
     {
         GuiMenuController menu = StartInMenu();
 
-        Play("click Canvas/BottomBar/Setting", "wait 0.1", "click Canvas/Settings/Language", "click Canvas/ChooseLanguage/German");
+        Play("click Canvas/BottomBar/Setting", "wait 0.1", "click Canvas/Settings/Language", "wait 0.1");
+        Assert.Equal((int)SelectLanguageController.ELanguageSupport.English, PlayerPrefs.GetInt(StaticDatagame.CurrentIndexLanguage));
+        Play("click Canvas/ChooseLanguage/German");
         Assert.Equal((int)SelectLanguageController.ELanguageSupport.German, PlayerPrefs.GetInt(StaticDatagame.CurrentIndexLanguage));
         Assert.True(Active("Canvas/ChooseLanguage/German/Selected"));
         Assert.False(Active("Canvas/ChooseLanguage/English/Selected"));
@@ -236,6 +238,12 @@ public class MenuTests : GameTest
             Play("click Canvas/Popup/OkPopup/Ok", "wait 0.5");
             Assert.False(Active("Canvas/Popup"), button);
         }
+
+        // The choice is shown again on the next start.
+        Restart();
+        Play("wait 1", "click Canvas/BottomBar/Setting", "wait 0.1", "click Canvas/Settings/Language", "wait 0.1");
+        Assert.True(Active("Canvas/ChooseLanguage/German/Selected") && Active("Canvas/ChooseLanguage/German/Focus"));
+        Assert.False(Active("Canvas/ChooseLanguage/English/Selected"));
     }
 
     [Fact]

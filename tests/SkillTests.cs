@@ -168,11 +168,18 @@ public class SkillTests : BattleTest
     public void MultiArrowLooseSoulArrowsThatLandOnTheTarget()
     {
         Battle();
-        Spawn(2, 4f);
+        Character tower = Tower(CharacterData.KindOfEnemy.Enemy), archer = Spawn(2, 4f);
 
         Until(() => GameObject.Find("SoulArrow"), 15f);
         GameObject soul = GameObject.Find("SoulArrow");
-        Until(() => !soul, 3f);
+        float health = tower.Data.CurrentHealth;
+        for (int i = 0; soul; i++)
+        {
+            Assert.True(i < 150, "the soul arrow flies on");
+            health = tower.Data.CurrentHealth;
+            Play("wait 0.02");
+        }
+        Assert.Equal(health - archer.Data.AttackDamge, tower.Data.CurrentHealth);
     }
 
     [Fact]

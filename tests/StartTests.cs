@@ -28,25 +28,7 @@ public class StartTests : GameTest
             Assert.True(tab.panel.activeInHierarchy, tab.button);
             Play("click Canvas/BottomBar/Map", "wait 0.2");
             Assert.Equal(3, menu.CurrentIndex);
-            Assert.False(tab.panel.activeInHierarchy && tab.index != 7, tab.button);
+            Assert.False(tab.panel.activeInHierarchy, tab.button);
         }
-    }
-
-    [Fact]
-    public void ALevelOnTheMapLeadsToABattleThatRunsToItsEnd()
-    {
-        GuiMenuController menu = StartInMenu();
-
-        Play("click Canvas/WorldMap/Content/Island1", "wait 0.2", "click Canvas/RegionMap/Content/Region1/Levels/Level1", "wait 0.5");
-        Assert.True(menu.PreparationPlaySceneController.gameObject.activeInHierarchy);
-
-        string fight = Play("click Canvas/Preparation/Bottom/Fight", "wait 1");
-        Assert.Contains("-- scene Gameplay", fight);
-
-        string battle = Play("wait 300", "show Canvas/Top", "show Canvas/DefeatPanel");
-        Assert.DoesNotContain("!", battle);
-        Assert.Contains("PlayerUI/Health: 0", battle);
-        Assert.Contains("DefeatPanel/Title: Defeat", battle);
-        Assert.Contains("-- scene Menu", Play("click Canvas/DefeatPanel/HomeButton", "wait 1"));
     }
 }

@@ -117,8 +117,13 @@ public class TutorialFlowTests : GameTest
         Assert.Contains("-- scene MenuTutorial", GiveUp());
         Assert.Equal(TutorialController.StepProgress.Map1, Step);
 
+        // The saved step decides the scene the game opens: a battle step its battle, the shop step the map.
+        TutorialController.Instance.SaveStep(TutorialController.StepProgress.Battle3);
+        Restart();
+        Assert.Equal("GameplayTutorial", Scene);
         TutorialController.Instance.SaveStep(TutorialController.StepProgress.Shop);
         Restart();
+        Assert.Equal("MenuTutorial", Scene);
         Assert.Contains("-- scene GameplayTutorial", Fight(1));
         Assert.Contains("-- scene MenuTutorial", GiveUp());
         Assert.Equal(TutorialController.StepProgress.Shop, Step);

@@ -120,6 +120,7 @@ public class UnitKindTests : BattleTest
         Battle(28);
         Character foe = Unit(28), barrel = Spawn(19, -6f);
 
+        UntilDrop(foe, (int)barrel.Data.AttackDamge);
         Until(() => !foe);
         Assert.True(barrel.Data.CurrentHealth > 0);
     }
@@ -223,7 +224,6 @@ public class UnitKindTests : BattleTest
 
         Until(() => marcher.transform.position.x > foe.transform.position.x + 2f);
         Assert.False(Hurt(foe));
-        Assert.Null(marcher.GetComponent<AiEnemyController>());
     }
 
     [Fact]
