@@ -110,31 +110,26 @@ public class TutorialFlowTests : GameTest
     }
 
     [Fact]
-    public void AGivenUpBattleMovesTheTutorialOnButTheShopStepWaitsForAWin()
+    public void AGivenUpBattleMovesTheTutorialOnButTheShopStepWaitsForAWinAndASkippedTutorialOpensTheMenu()
     {
         StartGame();
         Play("click Canvas/IntroduceCard/Close");
         Assert.Contains("-- scene MenuTutorial", GiveUp());
         Assert.Equal(TutorialController.StepProgress.Map1, Step);
 
-        // The saved step decides the scene the game opens: a battle step its battle, the shop step the map.
-        TutorialController.Instance.SaveStep(TutorialController.StepProgress.Battle3);
-        Restart();
-        Assert.Equal("GameplayTutorial", Scene);
+        Play("click Canvas/WorldMap/Content/Island1", "wait 0.5");
         TutorialController.Instance.SaveStep(TutorialController.StepProgress.Shop);
         Restart();
         Assert.Equal("MenuTutorial", Scene);
         Assert.Contains("-- scene GameplayTutorial", Fight(1));
         Assert.Contains("-- scene MenuTutorial", GiveUp());
         Assert.Equal(TutorialController.StepProgress.Shop, Step);
-    }
 
-    [Fact]
-    public void ASkippedTutorialOpensTheMenu()
-    {
-        StartGame().InitialData.IsSkipTutorial = true;
-
-        Play("click Canvas/IntroduceCard/Close");
+        // The saved step decides the scene the game opens (the shop step's map above, a battle step its battle); a skipped tutorial opens the menu.
+        TutorialController.Instance.SaveStep(TutorialController.StepProgress.Battle3);
+        Restart();
+        Assert.Equal("GameplayTutorial", Scene);
+        Gamemanager.Instance.InitialData.IsSkipTutorial = true;
         GiveUp();
         Assert.Equal("Menu", Scene);
     }
