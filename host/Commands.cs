@@ -113,11 +113,13 @@ namespace Host
             EngineLoop.RunFrame();
         }
 
-        /// <summary>A finger pressed on the object, moved over a few frames to the screen point X Y, and lifted.</summary>
+        /// <summary>A finger pressed on the object (where it is on the screen), moved over a few frames to the screen point X Y, and lifted.</summary>
         private void Drag(GameObject go, float x, float y)
         {
             Camera cam = Camera.main;
-            Vector3 start = cam != null ? cam.WorldToScreenPoint(go.transform.position) : go.transform.position;
+            // A UI object's position is already in screen pixels (overlay canvas).
+            Vector3 start = cam != null && go.GetComponent<RectTransform>() == null ? cam.WorldToScreenPoint(go.transform.position) : go.transform.position;
+            if (start.x < 0f || start.x > Screen.width || start.y < 0f || start.y > Screen.height) throw new ArgumentException(PathOf(go.transform) + " is off the screen");
             Input.SetPointer(start, true);
             foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>()) EngineLoop.Send(mb, "OnMouseDown");
             EngineLoop.RunFrame();

@@ -31,8 +31,18 @@ public class BattleTouchController : MonoBehaviour
         }
         else
         {
-            // The field follows the finger, so the camera goes the other way.
-            Camera.main.GetComponent<CameraController>().Move(Camera.main.ScreenToWorldPoint(_lastPosition).x - Camera.main.ScreenToWorldPoint(Input.mousePosition).x);
+            // The field follows the finger, so the camera goes the other way, as far as the finger
+            // went. Move eases only a small part of the way it is handed (under 1% a frame), so it
+            // is handed the rest until the camera gets there or stops at MinX/MaxX.
+            CameraController controller = Camera.main.GetComponent<CameraController>();
+            float to = controller.transform.position.x + Camera.main.ScreenToWorldPoint(_lastPosition).x - Camera.main.ScreenToWorldPoint(Input.mousePosition).x;
+            float from;
+            do
+            {
+                from = controller.transform.position.x;
+                controller.Move(to - from);
+            }
+            while (Mathf.Abs(controller.transform.position.x - from) > 0.00001f);
         }
         _lastPosition = Input.mousePosition;
     }

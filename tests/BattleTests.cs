@@ -229,15 +229,19 @@ public class BattleTests : GameTest
         Assert.False(Card(0).EnemyIcon.gameObject.activeSelf);
         Assert.True(gm.EnergyPlayer.CurrentEnergy >= energy);
 
-        // The freeze, then the meteor, on the enemy's barbarian.
+        // The freeze, then the meteor, on the enemy's barbarian (near the enemy's tower).
         Transform barbarian = Units(CharacterData.KindOfEnemy.Enemy).Single(u => Data(u).IdEnemy == 1);
         screenX = (int)Camera.main.WorldToScreenPoint(barbarian.position).x;
         Assert.DoesNotContain("!", Play("drag Canvas/MainGamePlay/Cards/Card2 " + screenX + " 500", "wait 0.6"));
         Assert.Equal(EnemyStates.CharacterConditions.Frozen, Data(barbarian).State.CurrentState);
         gm.EnergyPlayer.CurrentEnergy = 10;
         health = Data(barbarian).CurrentHealth;
+        CharacterData tower = GameObject.Find("TowerEnemy").GetComponent<Character>().Data;
+        float towerHealth = tower.CurrentHealth;
         Assert.DoesNotContain("!", Play("wait 0.1", "drag Canvas/MainGamePlay/Cards/Card1 " + screenX + " 500", "wait 1.2"));
-        Assert.True(Data(barbarian).CurrentHealth < health);
+        // One strike of 300, and none on the tower.
+        Assert.Equal(health - 300, Data(barbarian).CurrentHealth);
+        Assert.Equal(towerHealth, tower.CurrentHealth);
 
         // The wind blows what it meets toward the enemy's tower.
         Transform balloon = Units(CharacterData.KindOfEnemy.Enemy).Single(u => Data(u).IdEnemy == 39);

@@ -1,5 +1,6 @@
 using System.Linq;
 using DG.Tweening;
+using DG.Tweening.Core;
 using I2.Loc;
 using Spine.Unity;
 using TMPro;
@@ -53,9 +54,12 @@ namespace Host
             gui.HealthEnemyForce = Bar("HealthEnemy", top, out gui.HealthEnemyBG);
             gui.PauseButton = Add<Button>("PauseButton", top);
             gui.PauseButton.onClick.AddListener(gui.ShowPausePanel);
+            // At the end of the battle the top bar goes up off the screen and the card row down.
+            MenuPrefabs.Tween(top.gameObject, "HideTop", DOTweenAnimationType.LocalMove).endValueV3 = new Vector3(0f, Screen.height, 0f);
 
             Transform main = Ui("MainGamePlay", canvas.transform, typeof(DotweenController)).transform;
             gui.MainGamePlay = main.GetComponent<DotweenController>();
+            MenuPrefabs.Tween(main.gameObject, "HideGameplay", DOTweenAnimationType.LocalMove).endValueV3 = new Vector3(0f, -Screen.height, 0f);
             var cards = Add<EnemySixModeButtonController>("Cards", main);
             cards._enemySixModeButtonClickControllerArray = Enumerable.Range(0, 6).Select(i => Card(cards.transform, i)).ToArray();
             gui.EnergyBarController = EnergyBar(main);

@@ -190,7 +190,6 @@ namespace Host
                     break;
                 case 17:
                     Add<MetoerSpell>(s, m => { m.TimeStartAttack = 0.5f; m.BoxSizeOverload = 1f; m.CircleMagicLockThunder = Effect; m.DelayTimeShakeCamera = 0.3f; m.CoefficientTimeEndAttack = 1.5f; });
-                    Add<FireSpell>(s);
                     break;
                 case 25:
                     Add<FrozenSpell>(s, f => { f.TimeStartAttack = 0.5f; f.BoxSizeOverload = 1f; f.EffectSkillFrozen = Effect; f.CircleMagicLockThunder = Effect; f.CoefficientTimeEndAttack = 1.5f; });
