@@ -290,13 +290,16 @@ public class BattleTests : GameTest
         Assert.True(mine.position.x > x);
         Assert.True(gm.EnergyPlayer.CurrentEnergy > energy);
 
-        // The field follows the finger (the camera eases a little way each frame): a drag to the left shows more of the enemy's side.
+        // The field follows the finger: a drag to the left shows more of the enemy's side, here
+        // half a view (8.9) that stops at MaxX 4; 432 pixels (4) back to the right come back to the
+        // middle, and a long drag to the right stops at MinX.
         Transform camera = Camera.main.transform;
         Play("drag Background 0 540");
-        float panned = camera.position.x;
-        Assert.True(panned > 0f);
+        Assert.InRange(camera.position.x, 3.95f, 4f);
+        Play("drag Background 960 540");
+        Assert.InRange(camera.position.x, -0.05f, 0.05f);
         Play("drag Background 1900 540");
-        Assert.True(camera.position.x < panned);
+        Assert.InRange(camera.position.x, -4f, -3.95f);
 
         // A fallen tower shakes the camera, which then comes back.
         Vector3 at = camera.position;
@@ -313,6 +316,10 @@ public class BattleTests : GameTest
         Gamemanager gm = Battle();
         GameObject.Find("TowerEnemy").GetComponent<Health>().Damage(1000, CharacterData.KindOfEnemy.Player);
         Assert.Contains("WinPanel/Title: Victory", Play("wait 3", "show Canvas/WinPanel"));
+        // The card row and the top bar have gone off the screen: no card is played after the end.
+        Assert.True(GuiLevelController.Instance.Top.transform.position.y > Screen.height);
+        Assert.Contains("Card0 is off the screen", Play("drag Canvas/MainGamePlay/Cards/Card0 300 500"));
+        Assert.Empty(Units(CharacterData.KindOfEnemy.Player));
 
         // Three cards, the coins and the experience, one per tap.
         string revealed = Play("click Canvas/WinPanel", "wait 1", "show Canvas/WinPanel");
@@ -337,6 +344,7 @@ public class BattleTests : GameTest
         Assert.Equal(2, PlayerPrefs.GetInt(StaticDatagame.MaxLevelMap));
         Assert.Equal(1, PlayerPrefs.GetInt(StaticDatagame.CurrentLevel + 0));
 
+        Assert.False(GuiLevelController.Instance.DefeatPanel.gameObject.activeSelf);
         Assert.Contains("-- scene Menu", Play("click Canvas/WinPanel/NextMenu", "wait 1"));
         Assert.True(GuiMenuController.Instance.RegionControllers.gameObject.activeInHierarchy);
         MapLevel next = Host.Commands.Find("Canvas/RegionMap/Content/Region1/Levels/Level2").GetComponent<MapLevel>();
@@ -370,6 +378,8 @@ public class BattleTests : GameTest
         var before = PlayerPrefs.All.Where(kv => kv.Key != "LastRefreshCardInShop").ToDictionary(kv => kv.Key, kv => kv.Value);
         GameObject.Find("TowerPlayer").GetComponent<Health>().Damage(1000, CharacterData.KindOfEnemy.Enemy);
         Assert.Contains("DefeatPanel/Title: Defeat", Play("wait 2", "show Canvas/DefeatPanel"));
+        Assert.Contains("Card0 is off the screen", Play("drag Canvas/MainGamePlay/Cards/Card0 300 500", "wait 2"));
+        Assert.Empty(Units(CharacterData.KindOfEnemy.Player));
         Assert.False(GuiLevelController.Instance.WinPanel.gameObject.activeSelf);
 
         Assert.Contains("-- scene Menu", Play("click Canvas/DefeatPanel/HomeButton", "wait 1"));
