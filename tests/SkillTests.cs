@@ -138,7 +138,8 @@ public class SkillTests : BattleTest
     [Fact]
     public void SideSwitchCopyTakesTheShapeOfAFoesCardAtItsOwnLevel()
     {
-        Battle(1, 3);
+        // Against the bombers (card 8).
+        Battle(8, 8);
         Character original = Spawn(40, -6f, 12);
 
         Until(() => original.GetComponent<CharacterCoppyController>().GetIDCharacterActive(), 5f);
@@ -149,6 +150,9 @@ public class SkillTests : BattleTest
         Assert.Contains(copy.transform, Gamemanager.Instance.PlayerDataPosition[StaticDatagame.GroundName]);
         Assert.DoesNotContain(original.transform, Gamemanager.Instance.PlayerDataPosition[StaticDatagame.GroundName]);
         Assert.False(original.GetComponent<AiEnemyController>().enabled);
+        Assert.Equal(8, copy.Data.IdEnemy);
+        // The bombers blow themselves up among the player's units, the copy among them.
+        Until(() => !Unit(8), 15f);
     }
 
     [Fact]

@@ -309,8 +309,8 @@ namespace Host
                     Add<SummonElementalSkillController>(u, s => { s.IdEnemyElemental = 12; s.TimeEachSummon = 6f; s.UsingDataYourSide = s.IsOnlyElementalLife = true; s.OffsetSummon = new Vector3(-1f, 0f, 0f); });
                     Payback(u);
                     break;
-                case 40: // Transform side: takes the shape of a foe's card (copies of cards 1 and 3 ride inside), Super Payback
-                    var copies = Add<CharacterCoppyController>(u, c => c.ListCoppies = new[] { 1, 3 }.Select(i =>
+                case 40: // Transform side: takes the shape of a foe's ground card (a copy of each but its own rides inside), Super Payback
+                    var copies = Add<CharacterCoppyController>(u, c => c.ListCoppies = data.Values.Where(e => e.KindOfEnemy == StaticDatagame.GroundName && e.Id != id).Select(e => e.Id).Select(i =>
                     {
                         GameObject g = Card(i);
                         g.name = "Copy" + i;
