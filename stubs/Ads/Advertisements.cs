@@ -13,8 +13,6 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static bool IsReady(string placementId) { return false; }
-
         public static void Show(string placementId, ShowOptions showOptions)
         {
             showOptions?.resultCallback?.Invoke(ShowResult.Failed);

@@ -7,9 +7,7 @@ namespace BezierCurves
 {
     public enum BEZIER_DEGREE
     {
-        LINEAR = 1,
-        QUADRATIC = 2,
-        CUBIC = 3
+        QUADRATIC = 2
     }
 
     public class ParametricBezier2

@@ -2,16 +2,14 @@
 // wakes (Awake, or Start if the type was still None then, as for one added and set up at runtime by
 // AnimationTemplateController.Generate) it builds one tween of this GameObject from its fields:
 // type, end value, duration, delay, ease, loops, id, autoPlay (else it waits paused), autoKill (off:
-// a finished tween stays to be restarted). Kinds that really run: Move/LocalMove, Rotate, Scale,
-// Fade (alpha of an Image, text or TMP text, or a SpriteRenderer), and PunchPosition/PunchScale/
-// PunchRotation, which swing around the start value with a shrinking swing and end on it; the other
-// types build nothing. DOPlay, DOPause and DORestart act on every tween of this GameObject (those of
-// its other DOTweenAnimations too), DORestartById on those of them with that id. onComplete (the
+// a finished tween stays to be restarted). Kinds that run: Move/LocalMove, Scale, and
+// PunchPosition/PunchScale/PunchRotation, which swing around the start value with a shrinking swing
+// and end on it. DOPlay, DOPause and DORestart act on every tween of this GameObject (those of its
+// other DOTweenAnimations too), DORestartById on those of them with that id. onComplete (the
 // event the inspector sets) runs each time the tween ends.
 using System;
 using DG.Tweening.Core;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace DG.Tweening.Core
 {
@@ -20,14 +18,8 @@ namespace DG.Tweening.Core
     {
         None,
         Move, LocalMove,
-        Rotate, LocalRotate,
         Scale,
-        Color, Fade,
-        Text,
-        PunchPosition, PunchRotation, PunchScale,
-        ShakePosition, ShakeRotation, ShakeScale,
-        CameraAspect, CameraBackgroundColor, CameraFieldOfView, CameraOrthoSize, CameraPixelRect, CameraRect,
-        UIWidthHeight
+        PunchPosition, PunchRotation, PunchScale
     }
 }
 
@@ -44,8 +36,6 @@ namespace DG.Tweening
         public bool autoPlay = true;
         public bool autoKill = true;
         public Vector3 endValueV3;
-        /// <summary>Fade: the end alpha.</summary>
-        public float endValueFloat;
         /// <summary>Move, LocalMove, PunchPosition: snap positions to whole numbers.</summary>
         public bool optionalBool0;
         /// <summary>Punch: vibrato, about how many half swings a second (at least 2 in all).</summary>
@@ -127,36 +117,9 @@ namespace DG.Tweening
                     begin = () => from = tr.localPosition;
                     apply = e => tr.localPosition = Snap(Vector3.LerpUnclamped(from, to, e));
                     break;
-                case DOTweenAnimationType.Rotate:
-                    // The short way round on each axis.
-                    begin = () => from = tr.eulerAngles;
-                    apply = e => tr.rotation = Quaternion.Euler(from + new Vector3(Turn(from.x, to.x), Turn(from.y, to.y), Turn(from.z, to.z)) * e);
-                    break;
                 case DOTweenAnimationType.Scale:
                     begin = () => from = tr.localScale;
                     apply = e => tr.localScale = Vector3.LerpUnclamped(from, to, e);
-                    break;
-                case DOTweenAnimationType.Fade:
-                    Graphic graphic = GetComponent<Graphic>();
-                    SpriteRenderer sprite = GetComponent<SpriteRenderer>();
-                    if (graphic == null && sprite == null)
-                    {
-                        return;
-                    }
-                    float alpha = 0f, endAlpha = endValueFloat;
-                    begin = () => alpha = graphic != null ? graphic.color.a : sprite.color.a;
-                    apply = e =>
-                    {
-                        float a = alpha + (endAlpha - alpha) * e;
-                        if (graphic != null)
-                        {
-                            graphic.color.a = a;
-                        }
-                        else
-                        {
-                            sprite.color.a = a;
-                        }
-                    };
                     break;
                 case DOTweenAnimationType.PunchPosition:
                     begin = () => from = tr.localPosition;
@@ -204,13 +167,6 @@ namespace DG.Tweening
         private Vector3 Snap(Vector3 v)
         {
             return optionalBool0 ? new Vector3(MathF.Round(v.x), MathF.Round(v.y), MathF.Round(v.z)) : v;
-        }
-
-        /// <summary>The signed angle (-180..180) from a to b.</summary>
-        private static float Turn(float a, float b)
-        {
-            float d = (b - a) % 360f;
-            return d > 180f ? d - 360f : d < -180f ? d + 360f : d;
         }
     }
 }

@@ -18,27 +18,11 @@ namespace DG.Tweening.Plugins.Options
 
 namespace DG.Tweening
 {
-    /// <summary>
-    /// DOTween's ease names in its order (each family as In, Out, InOut). Unset, the Flash ones and
-    /// the INTERNAL ones run OutQuad, DOTween's default.
-    /// </summary>
+    /// <summary>The eases the game and its scenes use; DOTween's default is OutQuad.</summary>
     public enum Ease
     {
-        Unset,
-        Linear,
-        InSine, OutSine, InOutSine,
-        InQuad, OutQuad, InOutQuad,
-        InCubic, OutCubic, InOutCubic,
-        InQuart, OutQuart, InOutQuart,
-        InQuint, OutQuint, InOutQuint,
-        InExpo, OutExpo, InOutExpo,
-        InCirc, OutCirc, InOutCirc,
-        InElastic, OutElastic, InOutElastic,
-        InBack, OutBack, InOutBack,
-        InBounce, OutBounce, InOutBounce,
-        Flash, InFlash, OutFlash, InOutFlash,
-        INTERNAL_Zero,
-        INTERNAL_Custom
+        InQuad,
+        OutQuad
     }
 
     public class Tween
@@ -130,72 +114,10 @@ namespace DG.Tweening
             apply(Evaluate(ease, time % duration / duration));
         }
 
-        /// <summary>The eased value of t (0..1); Out and InOut are built from each family's In curve.</summary>
+        /// <summary>The eased value of t (0..1).</summary>
         internal static float Evaluate(Ease ease, float t)
         {
-            if (ease == Ease.Linear)
-            {
-                return t;
-            }
-            int index = ease - Ease.InSine;
-            if (index < 0 || index >= 30)
-            {
-                index = Ease.OutQuad - Ease.InSine;
-            }
-            int family = index / 3;
-            switch (index % 3)
-            {
-                case 0:
-                    return In(family, t);
-                case 1:
-                    return 1f - In(family, 1f - t);
-                default:
-                    return t < 0.5f ? In(family, 2f * t) / 2f : 1f - In(family, 2f - 2f * t) / 2f;
-            }
-        }
-
-        private static float In(int family, float t)
-        {
-            switch (family)
-            {
-                case 0:
-                    return 1f - MathF.Cos(t * MathF.PI / 2f);
-                case 5:
-                    return t <= 0f ? 0f : MathF.Pow(2f, 10f * (t - 1f));
-                case 6:
-                    return 1f - MathF.Sqrt(Math.Max(0f, 1f - t * t));
-                case 7:
-                    // Elastic: period 0.3, ending on its peak at t = 1.
-                    return t <= 0f ? 0f : -MathF.Pow(2f, 10f * (t - 1f)) * MathF.Sin((t - 1.075f) * 2f * MathF.PI / 0.3f);
-                case 8:
-                    // Back: dips below 0 by about 10% before rising.
-                    return t * t * (2.70158f * t - 1.70158f);
-                case 9:
-                    return 1f - OutBounce(1f - t);
-                default:
-                    // Quad, Cubic, Quart, Quint: t to the power 2 to 5.
-                    return MathF.Pow(t, family + 1);
-            }
-        }
-
-        private static float OutBounce(float t)
-        {
-            if (t < 1f / 2.75f)
-            {
-                return 7.5625f * t * t;
-            }
-            if (t < 2f / 2.75f)
-            {
-                t -= 1.5f / 2.75f;
-                return 7.5625f * t * t + 0.75f;
-            }
-            if (t < 2.5f / 2.75f)
-            {
-                t -= 2.25f / 2.75f;
-                return 7.5625f * t * t + 0.9375f;
-            }
-            t -= 2.625f / 2.75f;
-            return 7.5625f * t * t + 0.984375f;
+            return ease == Ease.InQuad ? t * t : 1f - (1f - t) * (1f - t);
         }
     }
 

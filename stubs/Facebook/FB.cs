@@ -1,6 +1,6 @@
 // Stand-in for the Facebook SDK (Facebook.Unity): Init completes at once, but sign-in is never
-// granted: a login answers with a cancelled result, IsLoggedIn stays false, and a Graph API request
-// answers with an error. Nothing goes over the network.
+// granted: a login answers with IsLoggedIn still false, and a Graph API request answers with an
+// error. Nothing goes over the network.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,18 +11,16 @@ namespace Facebook.Unity
     public delegate void HideUnityDelegate(bool isUnityShown);
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { GET }
 
     public interface IResult
     {
         string Error { get; }
-        bool Cancelled { get; }
         string RawResult { get; }
     }
 
     public interface ILoginResult : IResult
     {
-        AccessToken AccessToken { get; }
     }
 
     public interface IGraphResult : IResult
@@ -30,51 +28,26 @@ namespace Facebook.Unity
         Texture2D Texture { get; }
     }
 
-    public class AccessToken
-    {
-        public string UserId;
-        public static AccessToken CurrentAccessToken { get { return null; } }
-    }
-
-    /// <summary>The answer to every request: no token, no texture, an error or a cancel.</summary>
+    /// <summary>The answer to every request: no texture; a Graph request's has an error.</summary>
     internal class RefusedResult : ILoginResult, IGraphResult
     {
         public string Error { get; set; }
-        public bool Cancelled { get; set; }
         public string RawResult { get { return ""; } }
-        public AccessToken AccessToken { get { return null; } }
         public Texture2D Texture { get { return null; } }
     }
 
     public static class FB
     {
-        private static bool initialized;
-
-        static FB()
-        {
-            EngineLoop.Resetting += () => initialized = false;
-        }
-
-        public static bool IsInitialized { get { return initialized; } }
-
         public static bool IsLoggedIn { get { return false; } }
 
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
         {
-            initialized = true;
             onInitComplete?.Invoke();
         }
 
-        public static void ActivateApp() { }
-
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
-            callback?.Invoke(new RefusedResult { Cancelled = true });
-        }
-
-        public static void LogInWithPublishPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
-        {
-            callback?.Invoke(new RefusedResult { Cancelled = true });
+            callback?.Invoke(new RefusedResult());
         }
 
         public static void LogOut() { }

@@ -2,5 +2,5 @@
 // uses. No store is reached.
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable }
+    public enum ProductType { Consumable }
 }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's Social API (UnityEngine.Social, UnityEngine.SocialPlatforms and its .Impl
 // and .GameCenter namespaces): no platform is there, so sign-in is never granted
-// (Authenticate answers false) and the local user is never authenticated; reporting a score or
-// progress answers false; the leaderboard and achievement screens do not open.
+// (Authenticate answers false) and the local user is never authenticated; the achievement screen
+// does not open.
 using System;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.SocialPlatforms.Impl;
@@ -10,11 +10,8 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface ILocalUser
     {
-        string id { get; }
-        string userName { get; }
         bool authenticated { get; }
         void Authenticate(Action<bool> callback);
-        void Authenticate(Action<bool, string> callback);
     }
 }
 
@@ -22,18 +19,14 @@ namespace UnityEngine.SocialPlatforms.Impl
 {
     public class LocalUser : ILocalUser
     {
-        public string id { get { return "0"; } }
-        public string userName { get { return ""; } }
         public bool authenticated { get { return false; } }
         public void Authenticate(Action<bool> callback) { callback?.Invoke(false); }
-        public void Authenticate(Action<bool, string> callback) { callback?.Invoke(false, "No social platform"); }
     }
 }
 
 namespace UnityEngine.SocialPlatforms.GameCenter
 {
-    /// <summary>Apple's Game Center: not there (only imported by the game).</summary>
-    public static class GameCenterPlatform { }
+    // Imported by SettingController; nothing in it is used.
 }
 
 namespace UnityEngine
@@ -43,12 +36,6 @@ namespace UnityEngine
         private static readonly ILocalUser user = new LocalUser();
 
         public static ILocalUser localUser { get { return user; } }
-
-        public static void ReportScore(long score, string board, Action<bool> callback) { callback?.Invoke(false); }
-
-        public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { callback?.Invoke(false); }
-
-        public static void ShowLeaderboardUI() { }
 
         public static void ShowAchievementsUI() { }
     }

@@ -11,7 +11,6 @@ namespace TMPro
         public float fontSize = 36f;
         public bool enableVertexGradient;
         public TMP_ColorGradient colorGradientPreset;
-        public int maxVisibleCharacters = 99999;
         public Vector4 margin;
 
         public virtual string text
@@ -19,10 +18,6 @@ namespace TMPro
             get { return m_text; }
             set { m_text = value ?? ""; }
         }
-
-        public void SetText(string value) { text = value; }
-
-        public void ForceMeshUpdate() { }
     }
 
     public class TextMeshProUGUI : TMP_Text { }
@@ -31,6 +26,5 @@ namespace TMPro
 
     public class TMP_ColorGradient : ScriptableObject
     {
-        public Color topLeft = Color.white, topRight = Color.white, bottomLeft = Color.white, bottomRight = Color.white;
     }
 }

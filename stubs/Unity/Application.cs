@@ -19,26 +19,10 @@ namespace UnityEngine
             }
         }
 
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-
-        public static bool isPlaying { get { return true; } }
-
-        public static bool isEditor { get { return false; } }
-
         public static string version = "1.0";
 
         public static string identifier = "com.cardtower.battle";
 
-        public static int targetFrameRate = 60;
-
-        public static bool runInBackground;
-
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-
-        public static void Quit() { EngineLoop.QuitRequested = true; }
     }
-
-    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer, WindowsEditor, OSXEditor }
 }

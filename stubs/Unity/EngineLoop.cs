@@ -86,8 +86,7 @@ namespace UnityEngine
             if (m == null) return;
             try
             {
-                object r = m.Invoke(c, args);
-                if (r is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e);
+                m.Invoke(c, args);
             }
             catch (TargetInvocationException e)
             {
@@ -95,8 +94,6 @@ namespace UnityEngine
                 Debug.LogException(e.InnerException);
             }
         }
-
-        public static bool HasMessage(Component c, string name, int args) { return Method(c.GetType(), name, args) != null; }
 
         private static bool IsEnabled(Component c) { return !(c is Behaviour b) || b.enabled; }
 
@@ -129,7 +126,7 @@ namespace UnityEngine
                 else
                 {
                     Sleep(c);
-                    StopCoroutines(c as MonoBehaviour, null);
+                    StopCoroutines(c as MonoBehaviour);
                 }
             }
         }
@@ -208,7 +205,7 @@ namespace UnityEngine
             started.Remove(c);
             behaviours.Remove(c);
             scheduled.RemoveAll(s => ReferenceEquals(s.owner, c));
-            StopCoroutines(c as MonoBehaviour, null);
+            StopCoroutines(c as MonoBehaviour);
             Physics2D.Forget(c);
         }
 
@@ -230,11 +227,6 @@ namespace UnityEngine
             scheduled.RemoveAll(s => ReferenceEquals(s.owner, owner) && s.name != null && (name == null || s.name == name));
         }
 
-        internal static bool IsScheduled(Object owner, string name)
-        {
-            return scheduled.Any(s => ReferenceEquals(s.owner, owner) && s.name == name);
-        }
-
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             var co = new Coroutine { owner = owner, routine = routine };
@@ -243,11 +235,11 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             if (owner == null) return;
             foreach (Coroutine co in coroutines)
-                if (ReferenceEquals(co.owner, owner) && (routine == null || co.routine == routine)) co.stopped = true;
+                if (ReferenceEquals(co.owner, owner)) co.stopped = true;
         }
 
         private static void Advance(Coroutine co)
@@ -261,18 +253,14 @@ namespace UnityEngine
                 co.done = true;
                 Exceptions.Add(e);
                 Debug.LogException(e);
-                return;
             }
-            object y = co.routine.Current;
-            co.waitUntil = y is WaitForSeconds w ? Time.time + w.seconds : 0f;
-            co.waitFor = y as Coroutine;
         }
 
         private static void RunCoroutines()
         {
             foreach (Coroutine co in coroutines.ToArray())
             {
-                if (co.stopped || co.done || (co.waitFor != null && !co.waitFor.done && !co.waitFor.stopped) || Time.time < co.waitUntil) continue;
+                if (co.stopped || co.done) continue;
                 Advance(co);
             }
             coroutines.RemoveAll(co => co.stopped || co.done);

@@ -15,7 +15,6 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        public abstract int ListenerCount { get; }
     }
 
     [Serializable]
@@ -24,21 +23,15 @@ namespace UnityEngine.Events
         internal readonly List<UnityAction> persistent = new List<UnityAction>();
         private readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
-        public override int ListenerCount { get { return listeners.Count; } }
         public void Invoke() { foreach (UnityAction a in persistent.Concat(listeners).ToArray()) a(); }
     }
 
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
-        public override int ListenerCount { get { return listeners.Count; } }
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
+        /// <summary>Nothing listens to these events in the game.</summary>
+        public void Invoke(T0 arg0) { }
     }
 }
 

@@ -57,8 +57,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isStatic { get; set; }
-
         public void SetActive(bool value)
         {
             if (value == _active || destroyed) return;
@@ -67,8 +65,6 @@ namespace UnityEngine
             bool nowActive = activeInHierarchy;
             if (wasActive != nowActive) EngineLoop.ActiveChanged(this, nowActive);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         internal void ReplaceTransform(Transform t)
         {
@@ -108,20 +104,7 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
-
-        public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
@@ -163,15 +146,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            var list = new List<T>();
-            for (Transform t = transform; t != null; t = t.parent) list.AddRange(t.gameObject.GetComponents<T>());
-            return list.ToArray();
-        }
-
-        public void SendMessage(string methodName) { foreach (Component c in components.ToArray()) EngineLoop.Send(c, methodName); }
-
         /// <summary>An active object by name, or by a path "a/b/c" from a root.</summary>
         public static GameObject Find(string name)
         {
@@ -190,8 +164,6 @@ namespace UnityEngine
             }
             return EngineLoop.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
         public static GameObject FindGameObjectWithTag(string tag)
         {

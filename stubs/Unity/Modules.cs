@@ -1,4 +1,4 @@
-// Stand-in for Unity's modules the scripts touch: ScriptableObject, Sprite, Material, audio
+// Stand-in for Unity's modules the scripts touch: ScriptableObject, Sprite, audio
 // (AudioClip has a length; AudioSource plays for that long, nothing is heard), Animator and Animation
 // (clips with lengths; no pose is computed; an Animation plays its clip when enabled and calls the
 // clip's events, each at its time, on the object's scripts), renderers (nothing is drawn), Camera (Camera.main is the
@@ -26,15 +26,7 @@ namespace UnityEngine
     {
         public Rect rect = new Rect(0, 0, 100, 100);
         public Texture2D texture;
-        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0f)); } }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
-    }
-
-    public class Material : Object
-    {
-        public Color color = Color.white;
-        public Material() { }
-        public Material(Material source) { if (source != null) color = source.color; }
     }
 
     public class AudioClip : Object
@@ -51,14 +43,10 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
         private bool playing;
         private bool paused;
         private float startedAt;
-        private float pausedAt;
 
         /// <summary>Plays the clip for its length (or until stopped, when looping).</summary>
         public void Play()
@@ -68,27 +56,13 @@ namespace UnityEngine
             startedAt = Time.unscaledTime;
         }
 
-        public void PlayOneShot(AudioClip oneShot) { }
-
-        public void PlayOneShot(AudioClip oneShot, float volumeScale) { }
-
         public void Stop() { playing = false; paused = false; }
 
         public void Pause()
         {
             if (!isPlaying) return;
             paused = true;
-            pausedAt = Time.unscaledTime;
         }
-
-        public void UnPause()
-        {
-            if (!paused) return;
-            paused = false;
-            startedAt += Time.unscaledTime - pausedAt;
-        }
-
-        public float time { get { return playing ? (paused ? pausedAt : Time.unscaledTime) - startedAt : 0f; } }
 
         public bool isPlaying
         {
@@ -99,7 +73,6 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length = 1f;
-        public bool legacy = true;
         public AnimationEvent[] events = new AnimationEvent[0];
     }
 
@@ -109,15 +82,6 @@ namespace UnityEngine
         public string functionName;
         public string stringParameter;
         public float time;
-    }
-
-    public class AnimationState
-    {
-        public AnimationClip clip;
-        public string name;
-        public float speed = 1f;
-        public float time;
-        public float length { get { return clip == null ? 0f : clip.length; } }
     }
 
     /// <summary>Legacy animation: clips by name, playing for their length.</summary>
@@ -161,91 +125,40 @@ namespace UnityEngine
 
         public void Stop() { current = null; }
 
-        public void AddClip(AnimationClip c, string newName)
-        {
-            c.name = newName;
-            clips.Add(c);
-        }
-
-        public void RemoveClip(string n) { clips.RemoveAll(c => c != null && c.name == n); }
-
-        public int GetClipCount() { return clips.Count; }
-
-        public AnimationState this[string n]
-        {
-            get
-            {
-                AnimationClip c = Find(n);
-                return c == null ? null : new AnimationState { clip = c, name = n };
-            }
-        }
-
         public bool isPlaying { get { return current != null && Time.time - startedAt < current.length; } }
-
-        public bool IsPlaying(string n) { return isPlaying && current.name == n; }
     }
 
-    /// <summary>Animator: keeps its parameters and the state last asked for.</summary>
     public class Animator : Behaviour
     {
-        public float speed = 1f;
-        private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        public string CurrentState { get; private set; }
-
-        public void Play(string stateName) { CurrentState = stateName; }
-        public void Play(string stateName, int layer) { CurrentState = stateName; }
-        public void SetTrigger(string n) { parameters[n] = true; }
-        public void ResetTrigger(string n) { parameters.Remove(n); }
-        public void SetBool(string n, bool value) { parameters[n] = value; }
-        public bool GetBool(string n) { return parameters.TryGetValue(n, out object v) && v is bool b && b; }
-        public void SetInteger(string n, int value) { parameters[n] = value; }
-        public void SetFloat(string n, float value) { parameters[n] = value; }
     }
 
     public class Renderer : Component
     {
         [SerializeField] private bool m_Enabled = true;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public Material material = new Material();
-        public Material sharedMaterial;
 
         public bool enabled
         {
             get { return m_Enabled; }
             set { m_Enabled = value; }
         }
-
-        public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public class MeshRenderer : Renderer { }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode;
-        public Camera worldCamera;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public bool overrideSorting;
-        public float planeDistance = 100f;
     }
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
-        public Color backgroundColor = Color.black;
 
         public static Camera main
         {
@@ -274,7 +187,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+    public enum RigidbodyType2D { Dynamic }
 
     public class Rigidbody2D : Component
     {
@@ -292,12 +205,6 @@ namespace UnityEngine
     {
         public static int width = 1920;
         public static int height = 1080;
-        public static int sleepTimeout;
-    }
-
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
     }
 
     /// <summary>Pointer state; the host's `drag` sets it frame by frame as a finger would.</summary>
@@ -312,10 +219,5 @@ namespace UnityEngine
             wasDown = down;
             down = pressed;
         }
-
-        public static bool GetMouseButton(int button) { return button == 0 && down; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && down && !wasDown; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && !down && wasDown; }
-        public static int touchCount { get { return down ? 1 : 0; } }
     }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
         public Vector3 extents { get { return size * 0.5f; } }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
-        public bool Contains(Vector3 p) { return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y; }
         public bool Intersects(Bounds b) { return min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y; }
     }
 
@@ -42,10 +41,6 @@ namespace UnityEngine
         }
 
         public virtual Bounds bounds { get { return new Bounds(WorldCenter, Vector3.zero); } }
-
-        public bool OverlapPoint(Vector2 point) { return Physics2D.Overlaps(this, point); }
-
-        public bool IsTouching(Collider2D other) { return Physics2D.Overlap(this, other); }
     }
 
     public class BoxCollider2D : Collider2D
@@ -81,12 +76,6 @@ namespace UnityEngine
     public static class Physics2D
     {
         private static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
-
-        internal static bool Overlaps(Collider2D c, Vector2 p)
-        {
-            if (c is CircleCollider2D circle) return (p - circle.WorldCenter).magnitude <= circle.WorldRadius;
-            return c.bounds.Contains(p);
-        }
 
         internal static bool Overlap(Collider2D a, Collider2D b)
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's PlayerPrefs: ints, floats and strings by key, kept in PlayerPrefs.json in
+// Stand-in for Unity's PlayerPrefs: ints and strings by key, kept in PlayerPrefs.json in
 // Application.persistentDataPath and written at every change.
 using System;
 using System.Collections.Generic;
@@ -28,9 +28,7 @@ namespace UnityEngine
                         foreach (var kv in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(path)))
                         {
                             JsonElement e = kv.Value;
-                            if (e.ValueKind == JsonValueKind.String) values[kv.Key] = e.GetString();
-                            else if (e.TryGetInt32(out int i) && !e.GetRawText().Contains(".")) values[kv.Key] = i;
-                            else values[kv.Key] = e.GetSingle();
+                            values[kv.Key] = e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetInt32();
                         }
                     }
                 }
@@ -54,19 +52,12 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
 
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue)
         {
             return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        }
-
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue)
-        {
-            return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         }
 
         public static string GetString(string key) { return GetString(key, ""); }
@@ -80,12 +71,6 @@ namespace UnityEngine
         public static void DeleteKey(string key)
         {
             if (Values.Remove(key)) Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
         }
     }
 }

@@ -11,15 +11,13 @@ namespace UnityEngine.SceneManagement
         private readonly string _name;
         internal Scene(string name) { _name = name; }
         public string name { get { return _name; } }
-        public bool IsValid() { return _name != null; }
-        public int buildIndex { get { return SceneManager.BuildIndex(_name); } }
         public static bool operator ==(Scene a, Scene b) { return a._name == b._name; }
         public static bool operator !=(Scene a, Scene b) { return a._name != b._name; }
         public override bool Equals(object o) { return o is Scene s && s._name == _name; }
         public override int GetHashCode() { return _name == null ? 0 : _name.GetHashCode(); }
     }
 
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public static class SceneManager
     {
@@ -44,15 +42,11 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() { return active; }
 
-        public static int sceneCountInBuildSettings { get { return builders.Count; } }
-
         public static void LoadScene(string sceneName)
         {
             if (BuildIndex(sceneName) < 0) throw new ArgumentException("Scene '" + sceneName + "' couldn't be loaded because it has not been registered");
             pending = sceneName;
         }
-
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(builders[sceneBuildIndex].Key); }
 
         /// <summary>Run by EngineLoop at the end of the frame in which a scene was asked for.</summary>
         internal static void LoadPending()

@@ -9,52 +9,29 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
-        public Material material;
 
         public RectTransform rectTransform { get { return transform as RectTransform; } }
-
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color.a = alpha; }
-
-        public void SetAllDirty() { }
     }
 
     public class MaskableGraphic : Graphic
     {
-        public bool maskable = true;
     }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-
         public Sprite sprite;
-        public Sprite overrideSprite;
-        public Type type;
-        public FillMethod fillMethod = FillMethod.Radial360;
         public float fillAmount = 1f;
-        public bool preserveAspect;
-        public bool fillClockwise = true;
-        public int fillOrigin;
-
-        public void SetNativeSize()
-        {
-            if (sprite != null && rectTransform != null) rectTransform.sizeDelta = sprite.rect.size;
-        }
     }
 
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Selectable : Behaviour
     {
         public bool interactable = true;
         public Graphic targetGraphic;
-        public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
     }
 
     public class Button : Selectable
@@ -86,11 +63,6 @@ namespace UnityEngine.UI
         public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         public RectTransform content;
-        public RectTransform viewport;
-        public bool horizontal = true;
-        public bool vertical = true;
-        public bool inertia = true;
-        public Vector2 velocity;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         [SerializeField] private Vector2 m_NormalizedPosition;
 
@@ -109,30 +81,10 @@ namespace UnityEngine.UI
             get { return m_NormalizedPosition.x; }
             set { normalizedPosition = new Vector2(value, m_NormalizedPosition.y); }
         }
-
-        public float verticalNormalizedPosition
-        {
-            get { return m_NormalizedPosition.y; }
-            set { normalizedPosition = new Vector2(m_NormalizedPosition.x, value); }
-        }
-
-        public void StopMovement() { velocity = Vector2.zero; }
     }
-
-    public class Shadow : Behaviour
-    {
-        public Color effectColor = new Color(0f, 0f, 0f, 0.5f);
-        public Vector2 effectDistance = new Vector2(1f, -1f);
-    }
-
-    public class Outline : Shadow { }
 
     public class CanvasScaler : Behaviour
     {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-        public ScaleMode uiScaleMode;
         public Vector2 referenceResolution = new Vector2(800f, 600f);
-        public float matchWidthOrHeight;
-        public float scaleFactor = 1f;
     }
 }
