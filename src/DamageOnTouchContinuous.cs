@@ -49,6 +49,11 @@ public class DamageOnTouchContinuous : DamageOnTouch
     /// </summary>
     public override void OnTriggerStay2D(Collider2D collider)
     {
+        // As in Colliding, a teammate staying in the box takes no repeat hits.
+        if (Character != null && collider.GetComponent<Character>() != null && collider.GetComponent<Character>().Data.KindofEnemy == Character.Data.KindofEnemy)
+        {
+            return;
+        }
         if (!IsEndContinuous)
         {
             IsEndContinuous = true;

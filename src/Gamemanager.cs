@@ -751,6 +751,12 @@ public class Gamemanager : Singleton<Gamemanager>
         data.AttackDamge = damage;
         data.Health = health;
         data.CurrentHealth = health;
+        // A copy calls no copies of its own (the skill does nothing at 0 percent).
+        KageBushinNoJutsuSkillInTarget kageBushin = unit.GetComponent<KageBushinNoJutsuSkillInTarget>();
+        if (kageBushin != null)
+        {
+            kageBushin.ActiveSkillPercent = 0f;
+        }
         return unit;
     }
 

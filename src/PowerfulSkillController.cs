@@ -93,7 +93,8 @@ public class PowerfulSkillController : MonoBehaviour
             {
                 Destroy(t.gameObject);
             }
-
+            // The buff running ends here: its raised stats go back before the new one's flags replace its own.
+            ResetDataEndPowerful();
         }
         _isRunning = true;
         _activeTime = activeTime;

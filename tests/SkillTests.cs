@@ -39,6 +39,23 @@ public class SkillTests : BattleTest
     }
 
     [Fact]
+    public void OverlappingPowerfulBuffsLeaveNothingRaisedOnceTheyEnd()
+    {
+        Battle(35);
+        Spawn(5, -6f);
+        Spawn(23, -6f);
+        Character ally = Spawn(2, -7f);
+        Spine.Unity.SkeletonAnimation skeleton = ally.GetComponent<Spine.Unity.SkeletonAnimation>();
+        float speed = ally.Data.Speed, damage = ally.Data.AttackDamge, scale = skeleton.timeScale;
+
+        for (float t = 0f; t < 25f; t += 0.1f)
+        {
+            Play("wait 0.1");
+            Assert.True(Has(ally, EnemyStates.CharacterStatus.POWERFUL) || (ally.Data.Speed == speed && ally.Data.AttackDamge == damage && skeleton.timeScale == scale), "raised with no buff at " + t);
+        }
+    }
+
+    [Fact]
     public void PowerfulInRangeSpursEveryAllyAround()
     {
         Battle(35);
@@ -162,6 +179,8 @@ public class SkillTests : BattleTest
         Assert.Equal(caster.Data.Health / 2, clone.Data.Health);
         Assert.Equal(caster.Data.AttackDamge / 2, clone.Data.AttackDamge);
         Assert.Contains(clone.transform, Gamemanager.Instance.PlayerDataPosition[StaticDatagame.GroundName]);
+        UntilDrop(Tower(CharacterData.KindOfEnemy.Enemy), (int)clone.Data.AttackDamge, 15f);
+        Assert.Equal(2, Foes(7).Length);
     }
 
     [Fact]

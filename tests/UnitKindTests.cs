@@ -192,6 +192,18 @@ public class UnitKindTests : BattleTest
     }
 
     [Fact]
+    public void WrathfulUnitsLingeringBlowsSpareATeammateInItsReach()
+    {
+        Battle();
+        Character tower = Tower(CharacterData.KindOfEnemy.Enemy), mate = Spawn(13, -5f);
+        Spawn(24, -6f);
+
+        Until(() => Hurt(tower), 15f);
+        Play("wait 3");
+        Assert.False(Hurt(mate));
+    }
+
+    [Fact]
     public void SuicideBomberBlowsItselfUpAmongItsFoes()
     {
         Battle(35);
