@@ -30,9 +30,9 @@ public class WinterIcecreamSkillInRange : SkillBaseController
     List<Transform> targets;
 
     /// <summary>
-    /// Called once per tick. t counts calls, and the skill can fire only on the call where t equals
-    /// TimetoActiveSkill, and then only if the rate roll passes. t is reset only when the roll
-    /// passes.
+    /// Called once per tick. t counts calls from 1 to TimetoActiveSkill and round again, and the
+    /// skill can fire only on the call where t equals TimetoActiveSkill, and then only if the rate
+    /// roll passes.
     /// </summary>
     public override void Active(CharacterData.KindOfEnemy kindOfEnemy)
     {

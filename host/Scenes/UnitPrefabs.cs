@@ -192,7 +192,7 @@ namespace Host
                 case 6: // Knockback, with a cannon
                     Blast(u);
                     break;
-                case 7: // Shadow Clone (each unit calls one copy at most once), Critical
+                case 7: // Shadow Clone (the caster calls one copy at most once; a copy calls none), Critical
                     Skill<KageBushinNoJutsuSkillInTarget>(u, s =>
                     {
                         s.RateActiveKageBushin = 50f; s.NumberKageBushin = 1f; s.TimeLifeKageBushin = 1000f; s.DamageReduction = s.HealthReduction = 50f;
