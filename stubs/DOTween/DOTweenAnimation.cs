@@ -2,7 +2,7 @@
 // wakes (Awake, or Start if the type was still None then, as for one added and set up at runtime by
 // AnimationTemplateController.Generate) it builds one tween of this GameObject from its fields:
 // type, end value, duration, delay, ease, loops, id, autoPlay (else it waits paused), autoKill (off:
-// a finished tween stays to be restarted). Kinds that run: Move/LocalMove, Scale, and
+// a finished tween stays to be restarted). Kinds that run: LocalMove, Scale, and
 // PunchPosition/PunchScale/PunchRotation, which swing around the start value with a shrinking swing
 // and end on it. DOPlay, DOPause and DORestart act on every tween of this GameObject (those of its
 // other DOTweenAnimations too), DORestartById on those of them with that id. onComplete (the
@@ -17,7 +17,7 @@ namespace DG.Tweening.Core
     public enum DOTweenAnimationType
     {
         None,
-        Move, LocalMove,
+        LocalMove,
         Scale,
         PunchPosition, PunchRotation, PunchScale
     }
@@ -36,7 +36,7 @@ namespace DG.Tweening
         public bool autoPlay = true;
         public bool autoKill = true;
         public Vector3 endValueV3;
-        /// <summary>Move, LocalMove, PunchPosition: snap positions to whole numbers.</summary>
+        /// <summary>LocalMove, PunchPosition: snap positions to whole numbers.</summary>
         public bool optionalBool0;
         /// <summary>Punch: vibrato, about how many half swings a second (at least 2 in all).</summary>
         public int optionalInt0;
@@ -109,10 +109,6 @@ namespace DG.Tweening
             Action<float> apply;
             switch (animationType)
             {
-                case DOTweenAnimationType.Move:
-                    begin = () => from = tr.position;
-                    apply = e => tr.position = Snap(Vector3.LerpUnclamped(from, to, e));
-                    break;
                 case DOTweenAnimationType.LocalMove:
                     begin = () => from = tr.localPosition;
                     apply = e => tr.localPosition = Snap(Vector3.LerpUnclamped(from, to, e));
