@@ -64,7 +64,7 @@ namespace Host
                         break;
                 }
             }
-            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is InvalidCastException)
             {
                 output.WriteLine("! " + e.Message);
             }
@@ -179,13 +179,20 @@ namespace Host
             {
                 FieldInfo f = edit.Length == 2 ? mb.GetType().GetField(edit[0]) : null;
                 if (f == null) continue;
-                f.SetValue(mb, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, edit[1]) : Convert.ChangeType(edit[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                f.SetValue(mb, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, edit[1]) : f.FieldType == typeof(Color) ? ColorOf(edit[1]) : Convert.ChangeType(edit[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
                 var changed = f.GetCustomAttribute<NaughtyAttributes.OnValueChangedAttribute>();
                 if (changed != null) mb.GetType().GetMethod(changed.CallbackName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(mb, null);
                 EngineLoop.RunFrame();
                 return;
             }
             throw new ArgumentException("no menu item " + name + " on " + PathOf(go.transform));
+        }
+
+        /// <summary>A colour written r,g,b,a (each 0 to 1), as the inspector takes one.</summary>
+        private static Color ColorOf(string value)
+        {
+            float[] c = value.Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            return new Color(c[0], c[1], c[2], c[3]);
         }
 
         private void ReportExceptions()

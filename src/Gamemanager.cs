@@ -221,7 +221,7 @@ public class Gamemanager : Singleton<Gamemanager>
     /// <summary>
     /// Guest progress lives in PlayerPrefs under the StaticDatagame keys: cards under a prefix plus
     /// the card id, deck slots under BattleDeck plus the deck (0-2) and the slot (1-6), map level
-    /// states under CurrentLevel plus level - 1.
+    /// states under CurrentLevel plus level - 1; the region last opened under CurrentRegion.
     /// </summary>
     private void LoadUserData()
     {
@@ -267,6 +267,7 @@ public class Gamemanager : Singleton<Gamemanager>
             PlayerPrefs.GetInt(StaticDatagame.MaxLevelMap), PlayerPrefs.GetInt(StaticDatagame.Stamina),
             PlayerPrefs.GetInt(StaticDatagame.Coin), PlayerPrefs.GetInt(StaticDatagame.Gem), enemyUserData,
             PlayerPrefs.GetInt(StaticDatagame.BattleDeck), PlayerPrefs.GetInt(StaticDatagame.LastMapIndex), battleDeck, cardNotBeFound);
+        StaticDatagame.CurrentRegionIndex = PlayerPrefs.GetInt(StaticDatagame.CurrentRegion, StaticDatagame.CurrentRegionIndex);
     }
 
     /// <summary>

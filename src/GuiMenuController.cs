@@ -246,7 +246,7 @@ public class GuiMenuController : Singleton<GuiMenuController>
     /// <summary>
     /// Index 1 hides the world map, background and bottom bar and opens the region view for
     /// StaticDatagame.CurrentRegionIndex. Indexes 2 and 3 show the world map and, after 0.1 s,
-    /// scroll it to element index - 1. Any other value does nothing.
+    /// scroll it to element index - 1, whose island then plays its unlock. Any other value does nothing.
     /// </summary>
     private void CallBackFormGamePlay(int index = 1)
     {
@@ -272,6 +272,7 @@ public class GuiMenuController : Singleton<GuiMenuController>
                     Singleton<GuiMenuController>.Instance.WorldMapScrollview.transform.GetChild(0).GetComponent<WorldMapScrollView>().UpdateSelection(1, () =>
                     {
                         var components = Singleton<GuiMenuController>.Instance.WorldMapScrollview.transform.GetChild(0).GetChild(1).GetComponent<WorldMapScrollViewElement>();
+                        Unlock(components.SkeletonWorldmap, components.SkeletonHero, components.IdleNameAnim);
                     });
                 });
                 break;
@@ -284,6 +285,7 @@ public class GuiMenuController : Singleton<GuiMenuController>
                     Singleton<GuiMenuController>.Instance.WorldMapScrollview.transform.GetChild(0).GetComponent<WorldMapScrollView>().UpdateSelection(2, () =>
                     {
                         var components = Singleton<GuiMenuController>.Instance.WorldMapScrollview.transform.GetChild(0).GetChild(2).GetComponent<WorldMapScrollViewElement>();
+                        Unlock(components.SkeletonWorldmap, components.SkeletonHero, components.IdleNameAnim);
                     });
                 });
                 break;

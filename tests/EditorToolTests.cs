@@ -67,9 +67,10 @@ public class EditorToolTests : GameTest
         Play("click Canvas/WorldMap/Content/Island1", "wait 0.2", "click Canvas/RegionMap/Content/Region1/Levels/Level1", "wait 0.5",
             "click Canvas/Preparation/Bottom/Fight", "wait 1", "drag Canvas/MainGamePlay/Cards/Card0 300 500");
         var tint = Object.FindObjectOfType<ChangeColorSpineRuntime>();
-        tint.color = new Color(1f, 0.2f, 0.2f, 1f);
+        string path = Host.Commands.PathOf(tint.transform);
+        Assert.StartsWith("! ", Play("menu " + path + " color red"));
 
-        Assert.DoesNotContain("!", Play("menu " + Host.Commands.PathOf(tint.transform) + " Change"));
+        Assert.DoesNotContain("!", Play("menu " + path + " color 1,0.2,0.2,1", "menu " + path + " Change"));
         Spine.Skeleton skeleton = tint.GetComponent<Spine.Unity.SkeletonAnimation>().skeleton;
         Assert.Equal(new[] { 1f, 0.2f, 0.2f, 1f }, new[] { skeleton.R, skeleton.G, skeleton.B, skeleton.A });
     }

@@ -160,6 +160,13 @@ public class MenuTests : GameTest
                 Assert.True(menu.WorldMapScrollview.activeInHierarchy);
                 Assert.False(menu.RegionControllers.gameObject.activeSelf);
                 Assert.Equal(-800f, menu.WorldMapScrollview.transform.GetChild(0).localPosition.x, 1);
+                // The new island plays its reveal, then shows its hero.
+                var island2 = menu.WorldMapScrollview.transform.GetChild(0).GetChild(1).GetComponent<WorldMapScrollViewElement>();
+                Assert.Equal("Reveal", island2.SkeletonWorldmap.AnimationName);
+                Assert.False(island2.SkeletonHero.activeSelf);
+                Play("wait 1");
+                Assert.True(island2.SkeletonHero.activeSelf);
+                Assert.Equal("Idle", island2.SkeletonWorldmap.AnimationName);
             }
             else
             {

@@ -77,6 +77,10 @@ public class TutorialFlowTests : GameTest
         Assert.Equal(TutorialController.StepProgress.Map2, Step);
         Assert.Equal(TutorialController.TutorialState.Begining, TutorialController.Instance.StateTutorial);
         Assert.True(Object.FindObjectOfType<MenuTutorialController>().ArrowGuideSelectMap2.activeSelf);
+        // A restart (whose static region index starts anew) opens the region saved, with level 2.
+        StaticDatagame.CurrentRegionIndex = 1;
+        Restart();
+        Assert.True(Host.Commands.Find("Canvas/RegionMap/Content/Region1").activeSelf);
 
         Assert.Contains("-- scene GameplayTutorial", Fight(2));
         Assert.Equal(TutorialController.StepProgress.Battle3, Step);

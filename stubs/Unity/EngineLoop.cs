@@ -182,6 +182,8 @@ namespace UnityEngine
             if (obj.destroyed) return;
             if (obj is GameObject go)
             {
+                // As in Unity, the whole hierarchy is disabled (OnDisable) before any of it is destroyed.
+                foreach (Component c in Subtree(go).SelectMany(g => g.components.ToArray()).ToArray()) Sleep(c);
                 foreach (GameObject g in Subtree(go).Reverse().ToArray())
                 {
                     foreach (Component c in g.components.ToArray()) DestroyComponent(c);
