@@ -147,9 +147,11 @@ namespace Host
                 Button island = Btn(content.transform, "Island" + (i + 1), "Island " + (i + 1));
                 island.transform.localPosition = new Vector3(i * 800f, 0f, 0f);
                 var element = island.gameObject.AddComponent<WorldMapScrollViewElement>();
-                // The island's skeleton and its hero, shown from the start on the first island only.
+                // The island's skeleton and its hero (named, so `show` tells when it is shown), shown
+                // from the start on the first island only.
                 element.SkeletonWorldmap = SpineOn(Ui("Skeleton", island.transform), "Idle", true, "Idle", "Reveal");
                 element.SkeletonHero = SpineOn(Group(island.transform, "Hero", i == 0), "Idle", true, "Idle").gameObject;
+                Label(element.SkeletonHero.transform, "Name", "Hero " + (i + 1));
                 element.IdleNameAnim = "Idle";
             }
         }
