@@ -156,14 +156,6 @@ public class BallisticsBulletController : BulletController
 
         }
     }
-    /// <summary>
-    /// Stops the curve coroutine so it does not keep writing to a destroyed transform (a bullet in
-    /// flight when the battle is left).
-    /// </summary>
-    private void OnDestroy()
-    {
-        Timing.KillCoroutines(handle);
-    }
     public Vector2 Value(Vector2 target, Vector2 position)
     {
         return new Vector2( (target.x + position.x) /coeffictionHeight.x, (target.y + position.y)/coeffictionHeight.y );
