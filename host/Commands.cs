@@ -50,7 +50,7 @@ namespace Host
                         Drag(Need(words, 1), Num(words, 2), Num(words, 3));
                         break;
                     case "show":
-                        Show(words.Length > 1 ? Find(words[1]) : null);
+                        Show(words.Length > 1 ? Need(words, 1) : null);
                         break;
                     case "prefs":
                         foreach (var kv in PlayerPrefs.All.OrderBy(kv => kv.Key, StringComparer.Ordinal))

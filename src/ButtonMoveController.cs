@@ -7,21 +7,23 @@ using UnityEngine.UI;
 /// on GuiMenuController.CardButtonMove, whose CardToMove follows the pointer; let go over a slot
 /// (CardController.GetButtonIdInBattleDeck), the card takes that slot (BattleDeckController.SetData
 /// shows and saves it) and the card it replaces leaves the deck. A card already in the deck stays
-/// put: the press asks the user data, as the current deck may have been switched since set-up.
+/// put.
 /// </summary>
 public class ButtonMoveController : MonoBehaviour
 {
+    private bool isInBattleDeck;
+
     /// <summary>
-    /// Called by CardButtonController with whether the card is in the current battle deck; the press
-    /// asks the user data instead.
+    /// Called by CardButtonController with whether the card is in the current battle deck.
     /// </summary>
     public void SetActive(bool isActive)
     {
+        isInBattleDeck = isActive;
     }
 
     private void OnMouseDown()
     {
-        if (Gamemanager.Instance.UserData.IsInBattleDeck(GetComponent<EnemyCardInfomation>().EnemyId)) return;
+        if (isInBattleDeck) return;
         GuiMenuController.Instance.CardToMove.GetComponent<Image>().sprite = GetComponent<CardButtonController>().EnemyIcon.sprite;
         GuiMenuController.Instance.CardButtonMove.SetActive(true);
         OnMouseDrag();

@@ -49,8 +49,9 @@ public class DamageOnTouchContinuous : DamageOnTouch
     /// </summary>
     public override void OnTriggerStay2D(Collider2D collider)
     {
-        // As in Colliding, a teammate staying in the box takes no repeat hits.
-        if (Character != null && collider.GetComponent<Character>() != null && collider.GetComponent<Character>().Data.KindofEnemy == Character.Data.KindofEnemy)
+        // As in OnTriggerEnter2D and Colliding, a hit box or bullet and a teammate staying in the
+        // box take no repeat hits.
+        if (collider.gameObject.GetComponent<DamageOnTouch>() || Character != null && collider.GetComponent<Character>() != null && collider.GetComponent<Character>().Data.KindofEnemy == Character.Data.KindofEnemy)
         {
             return;
         }

@@ -727,6 +727,11 @@ public class Gamemanager : Singleton<Gamemanager>
     /// </summary>
     public void CreateCardPlayer(float x, int idEnemy)
     {
+        // Once a tower has fallen the battle is over and a card plays nothing.
+        if (_towerPlayer.GetComponent<Character>().Data.CurrentHealth <= 0 || _towerEnemy.GetComponent<Character>().Data.CurrentHealth <= 0)
+        {
+            return;
+        }
         Vector3 position = new Vector3(x, StartPointPlayer.y, StartPointPlayer.z);
         int level = UserData.EnemyUserData[idEnemy].EnemyLevel;
         if (Enemydata[idEnemy].KindOfEnemy != "Spell")

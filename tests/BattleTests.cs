@@ -377,6 +377,7 @@ public class BattleTests : GameTest
         Battle();
         var before = PlayerPrefs.All.Where(kv => kv.Key != "LastRefreshCardInShop").ToDictionary(kv => kv.Key, kv => kv.Value);
         GameObject.Find("TowerPlayer").GetComponent<Health>().Damage(1000, CharacterData.KindOfEnemy.Enemy);
+        Play("wait 0.02", "drag Canvas/MainGamePlay/Cards/Card0 300 500");
         Assert.Contains("DefeatPanel/Title: Defeat", Play("wait 2", "show Canvas/DefeatPanel"));
         Assert.Contains("Card0 is off the screen", Play("drag Canvas/MainGamePlay/Cards/Card0 300 500", "wait 2"));
         Assert.Empty(Units(CharacterData.KindOfEnemy.Player));

@@ -87,15 +87,18 @@ public class UnitKindTests : BattleTest
     }
 
     [Fact]
-    public void JumperLeapsAtAFoeStillOutOfReachAndLandsARangeFurther()
+    public void JumperLeapsAtAFoeStillOutOfReachKnocksItBackAndLandsARangeFurther()
     {
         Battle(28);
         Character foe = Unit(28), jumper = Spawn(20, -6f);
+        jumper.GetComponent<BuccannerBlastSkillInRange>().RateActiveSkill = 100f;
 
-        Until(() => Hurt(foe));
+        Until(() => jumper.Data.State.CurrentState == EnemyStates.CharacterConditions.Attack);
         Assert.True(foe.transform.position.x - jumper.transform.position.x > jumper.Data.AttackRange);
-        float x = jumper.transform.position.x;
-        Until(() => jumper.transform.position.x >= x + jumper.Data.AttackRange, 1f);
+        float x = jumper.transform.position.x, pushed = foe.transform.position.x;
+        // The leap's skill call knocks the foe back as the leap starts.
+        Until(() => foe.transform.position.x > pushed + 0.3f, 1.2f);
+        Until(() => jumper.transform.position.x >= x + jumper.Data.AttackRange, 2f);
     }
 
     [Fact]
@@ -196,11 +199,13 @@ public class UnitKindTests : BattleTest
     public void WrathfulUnitsLingeringBlowsSpareATeammateInItsReach()
     {
         Battle();
-        Character tower = Tower(CharacterData.KindOfEnemy.Enemy), mate = Spawn(13, -5f);
+        Character mate = Spawn(13, -5f);
         Spawn(24, -6f);
+        // A foe that deals nothing; met after the teammate's own hit box, which swings inside the wrathful's box.
+        Character foe = Gamemanager.Instance.CreateGameObjectNecromancer(new Vector3(0f, Host.Prefabs.Ground, 0f), 13, 1, CharacterData.MovingDirection.Right, CharacterData.KindOfEnemy.Enemy).GetComponent<Character>();
+        foe.Data.AttackDamge = 0;
 
-        Until(() => Hurt(tower), 15f);
-        Play("wait 3");
+        Until(() => foe.Data.CurrentHealth <= 0);
         Assert.False(Hurt(mate));
     }
 

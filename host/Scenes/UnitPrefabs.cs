@@ -135,9 +135,9 @@ namespace Host
         }
 
         /// <summary>Knockback: the blast throws the foe in range back 4 units over a second.</summary>
-        private static void Blast(GameObject u)
+        private static void Blast(GameObject u, float percent = 50f)
         {
-            Skill<BuccannerBlastSkillInRange>(u, s => { s.ActiveTime = 1f; s.RateActiveSkill = 50f; s.LazeBeam = Effect; s.TimeDelayCreateLazeBeam = 0.2f; s.SpeedKnockback = 4f; });
+            Skill<BuccannerBlastSkillInRange>(u, s => { s.ActiveTime = 1f; s.RateActiveSkill = 50f; s.LazeBeam = Effect; s.TimeDelayCreateLazeBeam = 0.2f; s.SpeedKnockback = 4f; }, percent);
         }
 
                 private static void Payback(GameObject u)
@@ -157,8 +157,8 @@ namespace Host
                 case 1: // Critical
                     Critical(u);
                     break;
-                case 20: // Knockback, with a leaping first strike
-                    Blast(u);
+                case 20: // Knockback, with a leaping first strike (its only skill call, so at every call)
+                    Blast(u, 100f);
                     Add<SkeletonGhost>(u);
                     u.GetComponent<AiEnemyControllerExtenJump>().CoefficientDistanceAttack = 3f;
                     break;
