@@ -24,10 +24,11 @@ public abstract class BattleTest : GameTest
         return new GamePlan(new[] { "1", id.ToString(), "1", delay.ToString(), "1" });
     }
 
-    /// <summary>A player unit, brought on as the game's own spawns do.</summary>
-    protected static Character Spawn(int id, float x, int level = 1)
+    /// <summary>A unit of the given side (the player's unless told), brought on as the game's own spawns do.</summary>
+    protected static Character Spawn(int id, float x, int level = 1, CharacterData.KindOfEnemy side = CharacterData.KindOfEnemy.Player)
     {
-        return Gamemanager.Instance.CreateGameObjectNecromancer(new Vector3(x, Host.Prefabs.Ground, 0f), id, level, CharacterData.MovingDirection.Left, CharacterData.KindOfEnemy.Player).GetComponent<Character>();
+        var direction = side == CharacterData.KindOfEnemy.Player ? CharacterData.MovingDirection.Left : CharacterData.MovingDirection.Right;
+        return Gamemanager.Instance.CreateGameObjectNecromancer(new Vector3(x, Host.Prefabs.Ground, 0f), id, level, direction, side).GetComponent<Character>();
     }
 
     protected static Character Unit(int id, CharacterData.KindOfEnemy side = CharacterData.KindOfEnemy.Enemy)
@@ -202,7 +203,7 @@ public class UnitKindTests : BattleTest
         Character mate = Spawn(13, -5f);
         Spawn(24, -6f);
         // A foe that deals nothing; met after the teammate's own hit box, which swings inside the wrathful's box.
-        Character foe = Gamemanager.Instance.CreateGameObjectNecromancer(new Vector3(0f, Host.Prefabs.Ground, 0f), 13, 1, CharacterData.MovingDirection.Right, CharacterData.KindOfEnemy.Enemy).GetComponent<Character>();
+        Character foe = Spawn(13, 0f, side: CharacterData.KindOfEnemy.Enemy);
         foe.Data.AttackDamge = 0;
 
         Until(() => foe.Data.CurrentHealth <= 0);
