@@ -59,7 +59,9 @@ public class AiEnemyControllerExtendBarrel : AiEnemyController
         {
             return;
         }
-        if (Distance(_target.localPosition, _tranform.localPosition) < _attackControllerCharacter.Character.Data.AttackRange) 
+        // The roll band reaches RangeCanMove ranges out while the one-time roll is unused; after
+        // it, the barrel walks up as from out of range.
+        if (Distance(_target.localPosition, _tranform.localPosition) < _attackControllerCharacter.Character.Data.AttackRange * (IsCanActiveKill ? RangeCanMove : 1)) 
         {
             if (Distance(_target.localPosition, _tranform.localPosition) < _attackControllerCharacter.Character.Data.AttackRange)
             {

@@ -123,9 +123,9 @@ public class AttackControllerCharacter : CharaterAbility
 
     public virtual void Attack(float x = 0, float y = 0, float speed = 0)
     {
-        // Calls while already attacking are ignored. The state stays Attack until the update sets
+        // Calls while an attack runs are ignored, also once the effect at half the clip has set
         // Idle.
-        if (Character.Data.State.CurrentState == EnemyStates.CharacterConditions.Attack)
+        if (Character.Data.State.CurrentState == EnemyStates.CharacterConditions.Attack || _isRun)
         {
             return;
         }

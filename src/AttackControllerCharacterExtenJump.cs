@@ -8,10 +8,12 @@ using MEC;
 public class AttackControllerCharacterExtenJump : AttackControllerCharacter
 {
     /// <summary>
-    /// Written by the AI right before each Attack call and read again when the attack ends.
+    /// Written by the AI right before each Attack call. The attack that starts keeps it in _isJump
+    /// until it ends, whatever the AI writes meanwhile.
     /// </summary>
     [HideInInspector]
     public bool IsAvaiableJumpAttack;
+    private bool _isJump;
     public AudioClip audioJumpAttack;
     /// <summary>
     /// Seconds to wait before the jump sound plays.
@@ -69,7 +71,7 @@ public class AttackControllerCharacterExtenJump : AttackControllerCharacter
 
                 // After a jump strike, the unit moves AttackRange forward 0.05 s later: +x for
                 // Player, -x for Enemy. For example, an Enemy at x 10 with range 3 ends at 7.
-                if (IsAvaiableJumpAttack)
+                if (_isJump)
                     Timing.CallDelayed(0.05f, delegate {
                         if (GetComponent<Character>().Data.KindofEnemy == CharacterData.KindOfEnemy.Player)
                         {
@@ -147,15 +149,16 @@ public class AttackControllerCharacterExtenJump : AttackControllerCharacter
 
     
     /// <summary>
-    /// Ignored while already attacking. The aim point leads the target by (1 + AttackTime) * speed.
-    /// For example, x 10, AttackTime 0.5 and speed 2 aim at 7.
+    /// Ignored while an attack runs, also after its effect has set Idle. The aim point leads the
+    /// target by (1 + AttackTime) * speed. For example, x 10, AttackTime 0.5 and speed 2 aim at 7.
     /// </summary>
     public override void Attack(float x = 0, float y = 0, float speed = 0)
     {
-        if (Character.Data.State.CurrentState == EnemyStates.CharacterConditions.Attack)
+        if (Character.Data.State.CurrentState == EnemyStates.CharacterConditions.Attack || _isRun)
         {
             return;
         }
+        _isJump = IsAvaiableJumpAttack;
 
         if (!IsAvaiableJumpAttack)
         {
@@ -193,11 +196,11 @@ public class AttackControllerCharacterExtenJump : AttackControllerCharacter
             _animation.PlayAnimationWithName("Skill");
             PlayAbilityStartSfx(audioJumpAttack);
 
-            // Even in the Skill branch, the timer length is taken from the AttackName clip.
+            // The timer length is the Skill clip's.
             for (int i = 0; i < sumAnimation; i++)
             {
 
-                if (_animation.AttackName.Equals(_animation.AnimationName[i]))
+                if ("Skill".Equals(_animation.AnimationName[i]))
                 {
 
                     _countdownTime = _animation.AnimationDuration[i];

@@ -138,7 +138,8 @@ public class AttackControllerCharacterExtendInvisiable : AttackControllerCharact
 
     public override void Attack(float x = 0, float y = 0, float speed = 0)
     {
-        if (Character.Data.State.CurrentState == EnemyStates.CharacterConditions.Attack)
+        // Ignored while an attack runs, also once the effect at half the clip has set Idle.
+        if (Character.Data.State.CurrentState == EnemyStates.CharacterConditions.Attack || _isRun)
         {
             return;
         }
@@ -253,7 +254,8 @@ public class AttackControllerCharacterExtendInvisiable : AttackControllerCharact
         }
 
         // Runs each frame for up to TimeInvisible seconds, bound to this transform. Each frame it
-        // moves the unit and ends the dash early once the stop point's x is reached.
+        // moves the unit and ends the dash early once the stop point's x is reached; else the dash
+        // ends when the time is up.
         handle = Timing.CallContinuously(transform, TimeInvisible, (Transform transform) => {
             this.GetComponent<MovingControllerCharacter>().Move();
             _animation.PlayAnimationWithName("Teleport", true);
@@ -272,6 +274,7 @@ public class AttackControllerCharacterExtendInvisiable : AttackControllerCharact
                 }
             }
         });
+        Timing.CallDelayed(TimeInvisible, () => { if (GetComponent<AiEnemyControllerExtendInvisiable>().isStopAi) StopInvisible(); }, gameObject);
     }
     private void StopInvisible()
     {

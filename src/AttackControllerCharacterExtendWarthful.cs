@@ -137,8 +137,9 @@ public class AttackControllerCharacterExtendWarthful : AttackControllerCharacter
 
     public override void Attack(float x = 0, float y = 0, float speed = 0)
     {
-        // A call during an attack is ignored and does not restart the timer.
-        if (Character.Data.State.CurrentState == EnemyStates.CharacterConditions.Attack) return;
+        // A call during an attack, also after its effect has set Idle, is ignored and does not
+        // restart the timer.
+        if (Character.Data.State.CurrentState == EnemyStates.CharacterConditions.Attack || _isRun) return;
         if (!IsAvaiableSpellAttack)
         {
             // Aim point moved back by (1 + AttackTime) * speed, e.g. x 5, AttackTime 0.5, speed 2

@@ -146,9 +146,9 @@ public class BallisticsBulletController : BulletController
         {
             GameObject go = Instantiate(EffectAttack, new Vector3(transform.position.x, transform.position.y + 2, 0), Quaternion.identity);
             go.GetComponent<SkeletonAnimation>().AnimationName = "animation";
-            // The effect lasts as long as this bullet's own first Spine animation divided by its
-            // timeScale, e.g. 1.2/2 = 0.6 s. This object needs a SkeletonAnimation.
-            Timing.CallDelayed(GetComponent<SkeletonAnimation>().skeletonDataAsset.GetSkeletonData(true).Animations.Items[0].Duration / GetComponent<SkeletonAnimation>().timeScale, delegate ()
+            // The effect lasts as long as its own first Spine animation divided by its timeScale,
+            // e.g. 1.2/2 = 0.6 s.
+            Timing.CallDelayed(go.GetComponent<SkeletonAnimation>().skeletonDataAsset.GetSkeletonData(true).Animations.Items[0].Duration / go.GetComponent<SkeletonAnimation>().timeScale, delegate ()
             {
                 Destroy(go);
             });

@@ -111,13 +111,15 @@ public class BoommController : MonoBehaviour
             if (clip != null)
             {
                 Singleton<SoundManager>.Instance.PlaySound(clip, transform.position);
+                // One bang per landing, however often the pass below retries.
+                clip = null;
             }
             
             // Targets come from the lane position registers, not physics overlap, tested against
             // the widened Box.size.
             List<Transform> targetList = GetListTarGet(kindOfEnemy, Box.size);
-            // With no target the pass stays armed. It retries, and replays the clip, every frame
-            // until something is in reach or the bomb is destroyed 0.4 s after landing.
+            // With no target the pass stays armed. It retries every frame until something is in
+            // reach or the bomb is destroyed 0.4 s after landing.
             if (targetList.Count == 0)
             {
                 return;

@@ -210,14 +210,14 @@ public class DamageOnTouchBadEffectBullet : DamageOnTouch
             {
                 if (collider.GetComponent<FrozenControllerCharacter>())
                 {
-                    if (EffectFrozenInTarget != null && !transform.Find("frozen"))
+                    if (EffectFrozenInTarget != null && !collider.transform.Find("frozen"))
                     {
                         if (GetComponent<BulletController>().KindOfEnemy.Equals(CharacterData.KindOfEnemy.Player))
                         {
                             Timing.CallDelayed(DelayTimeShowEffectOnTarget, () =>
                             {
                                 GameObject _instanEffect =
-                                    Instantiate(EffectFrozenInTarget, collider.transform.localPosition + OffsetShowFrozenEffect,
+                                    Instantiate(EffectFrozenInTarget, collider.transform.position + OffsetShowFrozenEffect,
                                         Quaternion.identity);
                                 _instanEffect.transform.SetParent(collider.transform, true);
                                 _instanEffect.name = "frozen";
@@ -232,7 +232,7 @@ public class DamageOnTouchBadEffectBullet : DamageOnTouch
                             Timing.CallDelayed(DelayTimeShowEffectOnTarget, () =>
                             {
                                 GameObject _instanEffect =
-                                    Instantiate(EffectFrozenInTarget, collider.transform.localPosition + OffsetShowFrozenEffect,
+                                    Instantiate(EffectFrozenInTarget, collider.transform.position + OffsetShowFrozenEffect,
                                         Quaternion.Euler(0f, 180f, 0f));
                                 _instanEffect.transform.SetParent(collider.transform, true);
                                 _instanEffect.name = "frozen";

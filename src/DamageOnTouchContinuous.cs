@@ -194,12 +194,17 @@ public class DamageOnTouchContinuous : DamageOnTouch
             EnemySixModeButtonController enemySixMode =
                 Singleton<GuiLevelController>.Instance.MainGamePlay.transform.GetChild(0)
                     .GetComponent<EnemySixModeButtonController>();
+            // The buttons are the player's cards: a foe, or a unit with no card there, cuts none.
             foreach (var item in enemySixMode._enemySixModeButtonClickControllerArray)
             {
-                if (item.IdEnemy == idEnemy)
+                if (item.IdEnemy == idEnemy && Character.Data.KindofEnemy == CharacterData.KindOfEnemy.Player)
                 {
                     countDown = item._countDownTimeController;
                 }
+            }
+            if (countDown == null)
+            {
+                return;
             }
 
             // With Count 8, CountDownTime 10 and a reduce of 1.5, Count becomes 9.5. A reduce of 3

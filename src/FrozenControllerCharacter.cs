@@ -51,7 +51,7 @@ public class FrozenControllerCharacter : MonoBehaviour
                     GetComponent<DeathControllerCharacter>().Death();
                 }
                 // If the status is removed elsewhere, the freeze ends early.
-                if (!Singleton<Gamemanager>.Instance.CheckStatus(EnemyStates.CharacterStatus.FROZEN, GetComponent<Character>()))
+                else if (!Singleton<Gamemanager>.Instance.CheckStatus(EnemyStates.CharacterStatus.FROZEN, GetComponent<Character>()))
                 {
                     IsRunning = false;
                     T = 0;

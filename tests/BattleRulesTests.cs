@@ -91,12 +91,47 @@ public class BattleRulesTests : GameTest
     }
 
     [Fact]
+    public void AUnitKilledWhileFrozenStaysStill()
+    {
+        Battle();
+        Character unit = Spawn(3, 4f, Side.Enemy);
+        unit.GetComponent<FrozenControllerCharacter>().Active(1f);
+        Play("wait 0.1");
+
+        unit.GetComponent<Health>().Damage(unit.Data.Health, Side.Player);
+        Play("wait 0.1");
+        Assert.Equal(EnemyStates.CharacterConditions.Dead, unit.Data.State.CurrentState);
+        Assert.Equal(0f, unit.GetComponent<Spine.Unity.SkeletonAnimation>().timeScale);
+    }
+
+    [Fact]
     public void ASkillFiresOnEveryTimetoActiveSkillThAttack()
     {
         // Card 13's Anti Damage (ActiveSkillPercent 50) fires on every 2nd attack; each firing puts
         // ANTIDAMAGE on the unit, taken off here after each blow so that the next one shows anew.
         Gamemanager game = Battle();
         Character unit = Spawn(13, 7f, Side.Player);
+        Character tower = game.GetTowerTranform(Side.Player).GetComponent<Character>();
+        var fired = new List<bool>();
+        float health = tower.Data.CurrentHealth;
+        for (int frame = 0; frame < 1000 && fired.Count < 4; frame++)
+        {
+            EngineLoop.RunFrame();
+            if (tower.Data.CurrentHealth == health) continue;
+            health = tower.Data.CurrentHealth;
+            fired.Add(game.CheckStatus(EnemyStates.CharacterStatus.ANTIDAMAGE, unit));
+            game.RemoveStatus(EnemyStates.CharacterStatus.ANTIDAMAGE, unit);
+        }
+        Assert.Equal(new[] { false, true, false, true }, fired);
+    }
+
+    [Fact]
+    public void AnAttackCalledForMidSwingIsIgnoredTillTheSwingEnds()
+    {
+        // Ready again after 0.6 s of a 1 s swing: each blow is still one attack toward Anti Damage's every 2nd.
+        Gamemanager game = Battle();
+        Character unit = Spawn(13, 7f, Side.Player);
+        unit.Data.CountDowntime = 0.6f;
         Character tower = game.GetTowerTranform(Side.Player).GetComponent<Character>();
         var fired = new List<bool>();
         float health = tower.Data.CurrentHealth;

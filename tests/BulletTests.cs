@@ -58,6 +58,18 @@ public class BulletTests : BattleTest
     }
 
     [Fact]
+    public void AFoesCooldownCuttingZoneBurnsWithNoCardOfItsOwn()
+    {
+        Battle(24);
+        var zone = Unit(24).GetComponentInChildren<DamageOnTouchContinuous>(true);
+        zone.IsHasEffectReduceCooldown = true;
+        zone.TimeReduceCooldownPerAtacckCoutinous = 1f;
+        Character unit = Spawn(13, -4f);
+
+        UntilDrop(unit, (int)(Unit(24).Data.AttackDamge * (1 - zone.QuantityDecreases / 100f)));
+    }
+
+    [Fact]
     public void SecondHitZoneStrikesAgainEverySwing()
     {
         Battle(28);

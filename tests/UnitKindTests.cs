@@ -103,6 +103,45 @@ public class UnitKindTests : BattleTest
     }
 
     [Fact]
+    public void JumpersLeapLastsItsOwnClip()
+    {
+        Battle();
+        Character jumper = Spawn(20, 0f);
+        Play("wait 0.02");
+        var clips = jumper.GetComponent<AnimationController>();
+        clips.AnimationDuration[Array.IndexOf(clips.AnimationName, "Skill")] = 2f;
+
+        Until(() => jumper.Data.State.CurrentState == EnemyStates.CharacterConditions.Attack);
+        float t = 0f, x = jumper.transform.position.x;
+        // The leap ends with its step forward of a whole range in one frame.
+        for (; jumper.transform.position.x - x < 1f; t += 0.02f)
+        {
+            Assert.True(t < 3f);
+            x = jumper.transform.position.x;
+            Play("wait 0.02");
+        }
+        Assert.InRange(t, 1.9f, 2.2f);
+    }
+
+    [Fact]
+    public void JumperSwingingAtAFoeInReachNeitherLeapsNorSkipsAheadMidSwing()
+    {
+        Battle();
+        Character jumper = Spawn(20, 6.5f), foe = Spawn(28, 7.5f, side: CharacterData.KindOfEnemy.Enemy);
+        // Ready again halfway through its swing, when the foe has fallen and the tower stands in its leap band.
+        jumper.Data.CountDowntime = 0.6f;
+
+        Until(() => jumper.Data.State.CurrentState == EnemyStates.CharacterConditions.Attack);
+        foe.GetComponent<Health>().Damage(foe.Data.Health, Player);
+        for (float t = 0f, x = jumper.transform.position.x; t < 1.5f; t += 0.02f, x = jumper.transform.position.x)
+        {
+            Play("wait 0.02");
+            Assert.True(jumper.transform.position.x - x < 0.5f);
+        }
+        Until(() => Hurt(Tower(CharacterData.KindOfEnemy.Enemy)), 3f);
+    }
+
+    [Fact]
     public void MinerTravelsBuriedAndSurfacesBesideItsFoe()
     {
         Battle(28);
@@ -127,6 +166,18 @@ public class UnitKindTests : BattleTest
         UntilDrop(foe, (int)barrel.Data.AttackDamge);
         Until(() => !foe);
         Assert.True(barrel.Data.CurrentHealth > 0);
+    }
+
+    [Fact]
+    public void BarrelWithALeapBandRollsInOnceThenFightsOn()
+    {
+        Battle();
+        Character barrel = Spawn(19, 0f), tower = Tower(CharacterData.KindOfEnemy.Enemy);
+        barrel.GetComponent<AiEnemyControllerExtendBarrel>().RangeCanMove = 3f;
+
+        Until(() => barrel.Data.State.CurrentState == EnemyStates.CharacterConditions.Attack);
+        Assert.True(tower.transform.position.x - barrel.transform.position.x > barrel.Data.AttackRange * 2f);
+        Until(() => Hurt(tower), 5f);
     }
 
     [Fact]
@@ -167,6 +218,20 @@ public class UnitKindTests : BattleTest
         Until(() => dasher.GetComponent<Collider2D>().enabled, 2f);
         Assert.True(dasher.transform.position.x >= x + 3f);
         Until(() => !foe);
+    }
+
+    [Fact]
+    public void InvisibleDashEndsWhenItsTimeIsUpShortOfItsStopPoint()
+    {
+        Battle(28);
+        Character dasher = Spawn(14, -6f);
+        dasher.GetComponent<AttackControllerCharacterExtendInvisiable>().DistanceMoveWhileInvisible = 20f;
+        float speed = dasher.Data.Speed;
+
+        Until(() => !dasher.GetComponent<Collider2D>().enabled);
+        Until(() => dasher.GetComponent<Collider2D>().enabled, 2.2f);
+        Assert.Contains(dasher.transform, Gamemanager.Instance.PlayerDataPosition[StaticDatagame.GroundName]);
+        Assert.Equal(speed, dasher.Data.Speed);
     }
 
     [Fact]
@@ -220,6 +285,22 @@ public class UnitKindTests : BattleTest
         Play("wait 1");
         Assert.True(foe.Data.Health - foe.Data.CurrentHealth >= bomber.GetComponent<SuicideBombingSkillInRange>().DamageCaused + bomber.Data.AttackDamge);
         Assert.DoesNotContain(bomber.transform, Gamemanager.Instance.PlayerDataPosition[StaticDatagame.GroundName]);
+    }
+
+    [Fact]
+    public void SuicideBombLandingWithNoFoeInReachBangsOnce()
+    {
+        Battle(35);
+        Spawn(8, -6f);
+        // The bomber's own blast fells the foe before the bomb lands.
+        Unit(35).Data.CurrentHealth = 50;
+        BoommController bomb = null;
+        AudioClip bang = AudioClip.Create("Bang", 1f);
+
+        Until(() => bomb = UnityEngine.Object.FindObjectOfType<BoommController>());
+        bomb.clip = bang;
+        Until(() => !bomb, 1f);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => a.clip == bang);
     }
 
     [Fact]
