@@ -157,7 +157,7 @@ public class MultiArrowSkillInTarget : SkillBaseController
             // Every other tag uses DamageOnTouch.
             if (arrow.tag == "Arrow")
             {
-                arrow.GetComponent<MutaneOnTouch>().Character = GetComponent<Character>();
+                arrow.GetComponent<MutaneOnTouch>().Character = root.GetComponent<Character>();
                 // IncreaseAttackDamgePercent is a fraction. With AttackDamge 100 and a bonus of
                 // 0.5 the arrow carries 150.
                 arrow.GetComponent<MutaneOnTouch>().DamageCaused = (int)(root.Data.AttackDamge * (1 + root.IncreaseAttackDamgePercent));

@@ -57,7 +57,7 @@ public class NecromancerSkillInTarget : SkillBaseController
                 case PositionSpawnNecromancer.CurentPosition:
                     SpawnNecromacer(this.offsetCreateNecromancer);
                     break;
-                // SpawnNecromacer adds vec to this unit's position.
+                // SpawnNecromacer spawns at the start point itself, vec, not beside this unit.
                 case PositionSpawnNecromancer.Tower:
                     Vector3 vec;
                     if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
@@ -114,8 +114,9 @@ public class NecromancerSkillInTarget : SkillBaseController
         // seconds. A period of 0.5 with a CountSpawn of 3 runs for 1.5 s.
         Timing.CallPeriodically(_offset, TimeDelayBetweenTwiceSpawn * CountSpawn, TimeDelayBetweenTwiceSpawn, (state) =>
         {
-            // Helpers take the root's level, direction and side.
-            Transform go = Singleton<Gamemanager>.Instance.CreateGameObjectNecromancer(transform.position + _offset, idEnemyToloadData, root.Data.EnemyLevel, root.Data.Direction, root.Data.KindofEnemy);
+            // Helpers take the root's level, direction and side. Beside this unit, _offset is added
+            // to its position; at the start point, _offset is that point.
+            Transform go = Singleton<Gamemanager>.Instance.CreateGameObjectNecromancer((positionSpawn == PositionSpawnNecromancer.Tower ? Vector3.zero : transform.position) + _offset, idEnemyToloadData, root.Data.EnemyLevel, root.Data.Direction, root.Data.KindofEnemy);
             go.GetComponent<NecromancerSkillController>().InitData(typeAttack);
             ListNecromancer.Add(go.transform);
         });

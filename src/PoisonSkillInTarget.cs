@@ -151,8 +151,8 @@ public class PoisonSkillInTarget : SkillBaseController
             return null;
         }
         // Sorting in descending order and taking Last yields the smallest distance. The ordering
-        // uses localPosition, while the range test uses world position.
-        listTransform = listTransform.OrderByDescending(foo => Value(foo.localPosition,_tranform.localPosition)).ToList();
+        // uses world position, as the range test does.
+        listTransform = listTransform.OrderByDescending(foo => Value(foo.position, _tranform.position)).ToList();
 		return listTransform.Last<Transform>();
     }
 }

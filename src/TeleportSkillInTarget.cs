@@ -138,12 +138,10 @@ public class TeleportSkillInTarget : SkillBaseController
                         }
                     }
 
-
+                    // Setting this to zero makes the early return fire on every later call, so the
+                    // skill acts once, on the roll that finds a target.
+                    ActiveSkillPercent = 0;
                 }
-
-                // Setting this to zero makes the early return fire on every later call, so the
-                // skill acts once per successful roll.
-                ActiveSkillPercent = 0;
             }
         }
     }
@@ -198,7 +196,7 @@ public class TeleportSkillInTarget : SkillBaseController
         {
 
             // Sorting descending and taking Last yields the entry with the smallest Value.
-            ListObject = ListObject.OrderByDescending(foo => Value(foo.localPosition, _tranform.localPosition)).ToList();
+            ListObject = ListObject.OrderByDescending(foo => Value(foo.position, _tranform.position)).ToList();
             return ListObject.Last();
         }
     }

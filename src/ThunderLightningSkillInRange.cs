@@ -110,6 +110,8 @@ public class ThunderLightningSkillInRange : SkillBaseController
                     {
                         MEC.Timing.CallDelayed(DelayTimeActiveEffect, () =>
                         {
+                            // The target may be destroyed during the delay; then no effect.
+                            if (!target) return;
                             GameObject go1 = Instantiate(SkillEffectOnTarget,
                                 target.GetComponent<HealthBar>().HealthBarOffset + target.position + OffSetVectorOnTarget,
                                 Quaternion.identity);
@@ -125,6 +127,8 @@ public class ThunderLightningSkillInRange : SkillBaseController
                     {
                         MEC.Timing.CallDelayed(DelayTimeActiveEffect, () =>
                         {
+                            // The target may be destroyed during the delay; then no effect.
+                            if (!target) return;
                             GameObject go1 = Instantiate(SkillEffectOnTarget,
                                 target.position + target.GetComponent<HealthBar>().HealthBarOffset+ OffSetVectorOnTarget,
                                 Quaternion.Euler(0, 180, 0));
@@ -186,7 +190,7 @@ public class ThunderLightningSkillInRange : SkillBaseController
         else
         {
 
-            ListObject = ListObject.OrderByDescending(foo => Value(foo.localPosition, _tranform.localPosition)).ToList();
+            ListObject = ListObject.OrderByDescending(foo => Value(foo.position, _tranform.position)).ToList();
             // target2 is recomputed on every search from the nearest unit and the same list.
             target2 = UltiGenerics.GetTransformDiffirent(ListObject.Last(),ListObject);
             return ListObject.Last();

@@ -86,13 +86,13 @@ public class ThunderMagicalSkillInRange : SkillBaseController
             return null;
         }
         // Sorted farthest first, so Last() is the nearest candidate.
-        _PlayerDataTemp = _PlayerDataTemp.OrderByDescending(foo => Value(foo.localPosition, _tranform.localPosition)).ToList();
+        _PlayerDataTemp = _PlayerDataTemp.OrderByDescending(foo => Value(foo.position, _tranform.position)).ToList();
         return _PlayerDataTemp.Last();
     }
     protected IEnumerator<float> CreateThunderLight()
     {
         yield return Timing.WaitForSeconds(TimeDelayCreateThunderMagical);
-        GameObject thunderLight = Instantiate(ThunderMagical, target.localPosition + OffsetCreateThunder, Quaternion.identity);
+        GameObject thunderLight = Instantiate(ThunderMagical, target.position + OffsetCreateThunder, Quaternion.identity);
         thunderLight.name = "orb";
         thunderLight.GetComponent<ThunderMagicLight>().SetingDamage(root.Data.AttackDamge, root.Data.KindofEnemy);
         thunderLight.GetComponent<ThunderMagicLight>().Active(new Vector2(0, 0), root.Data.KindofEnemy);

@@ -189,7 +189,7 @@ public class TimeGateSkillInTarget : SkillBaseController
             return null;
         }
         // Sorted farthest first, so Last() is the nearest.
-        _PlayerDataTemp = _PlayerDataTemp.OrderByDescending(foo => Value(foo.localPosition, _tranform.localPosition)).ToList();
+        _PlayerDataTemp = _PlayerDataTemp.OrderByDescending(foo => Value(foo.position, _tranform.position)).ToList();
         return _PlayerDataTemp.Last();
     }
 }

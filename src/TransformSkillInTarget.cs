@@ -72,13 +72,14 @@ public class TransformSkillInTarget : SkillBaseController
                     {
                         if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
                         {
-                            // The effect spawns after DelayTimeActiveEffect, is named
-                            // "transformshape", and is destroyed ActiveTime - 0.1 s after it
+                            // The effect spawns after DelayTimeActiveEffect on the target, is named
+                            // "transformshape" (the target's TransformSkillController removes it if
+                            // the shape ends early), and is destroyed ActiveTime - 0.1 s after it
                             // spawns.
                             Timing.CallDelayed(DelayTimeActiveEffect, () =>
                             {
                                 GameObject go = Instantiate(SkillEffectOnTarget, target.position + OffSetVectorOnTarget, Quaternion.identity);
-                                go.transform.SetParent(root.transform, true);
+                                go.transform.SetParent(target, true);
                                 go.name = "transformshape";
                                 Timing.CallDelayed(ActiveTime - 0.1f, () =>
                                 {
@@ -91,7 +92,7 @@ public class TransformSkillInTarget : SkillBaseController
                             Timing.CallDelayed(DelayTimeActiveEffect, () =>
                             {
                                 GameObject go = Instantiate(SkillEffectOnTarget, target.position + OffSetVectorOnTarget, Quaternion.Euler(0, 180, 0));
-                                go.transform.SetParent(root.transform, true);
+                                go.transform.SetParent(target, true);
                                 go.name = "transformshape";
                                 Timing.CallDelayed(ActiveTime - 0.1f, () =>
                                 {
@@ -144,9 +145,9 @@ public class TransformSkillInTarget : SkillBaseController
         {
             return null;
         }
-        // Sorted farthest first, so Last() is the nearest. The sort uses localPosition, while the
-        // range check above uses world position.
-        datas = datas.OrderByDescending((Transform foo) => Value(foo.localPosition, _tranform.localPosition)).ToList();
+        // Sorted farthest first, so Last() is the nearest. The sort uses world position, as the
+        // range check above does.
+        datas = datas.OrderByDescending((Transform foo) => Value(foo.position, _tranform.position)).ToList();
         return datas.Last();
 
     }

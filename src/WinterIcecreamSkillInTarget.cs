@@ -71,20 +71,24 @@ public class WinterIcecreamSkillInTarget : SkillBaseController
                     // Local health estimate, read once. Only root's attack damage per tick lowers
                     // it, not what the crystals actually deal.
                     var _tempHealth = target.GetComponent<Character>().Data.CurrentHealth;
+                    // This run keeps its own target and handle, so a newer activation neither
+                    // retargets it nor is stopped by it.
+                    var _target = target;
+                    CoroutineHandle _handle = default(CoroutineHandle);
                     // Every TimeBettweenTwiceAttack for ActiveTime, IceCrystal is passed to the
                     // callback. For example, with health 250 and damage 100 the ticks leave 150,
                     // then 50, and the third tick fires and stops, so three crystals.
-                    handle = Timing.CallPeriodically(IceCrystal, ActiveTime, TimeBettweenTwiceAttack, (GameObject iceCrystal) =>
+                    handle = _handle = Timing.CallPeriodically(IceCrystal, ActiveTime, TimeBettweenTwiceAttack, (GameObject iceCrystal) =>
                     {
                         // Unity's null check is false once the target is destroyed, which ends the
                         // run.
-                        if (target)
+                        if (_target)
                         {
-                            target.gameObject.GetComponent<WinterIcreCreamSkillController>().Active(ActiveTime, kindOfEnemy, iceCrystal, TimeDelayCreateCrystal, offsetCreateCrystal, root);
+                            _target.gameObject.GetComponent<WinterIcreCreamSkillController>().Active(ActiveTime, kindOfEnemy, iceCrystal, TimeDelayCreateCrystal, offsetCreateCrystal, root);
 
                             if (_tempHealth <= root.Data.AttackDamge)
                             {
-                                Timing.KillCoroutines(handle);
+                                Timing.KillCoroutines(_handle);
                             }
                             else
                             {
@@ -93,7 +97,7 @@ public class WinterIcecreamSkillInTarget : SkillBaseController
                         }
                         else
                         {
-                            Timing.KillCoroutines(handle);
+                            Timing.KillCoroutines(_handle);
                         }
 
                     });
@@ -142,7 +146,7 @@ public class WinterIcecreamSkillInTarget : SkillBaseController
     }
     /// <summary>
     /// Returns the nearest foe in range: candidates are sorted by distance descending, and Last is
-    /// the closest. Filtering uses world position, while sorting uses localPosition.
+    /// the closest. Filtering and sorting both use world position.
     /// </summary>
     protected override Transform GetTarget(List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
     {
@@ -184,7 +188,7 @@ public class WinterIcecreamSkillInTarget : SkillBaseController
         else
         {
             // OrderByDescending is stable, so among equal distances the one found last wins.
-            _listFoo = _list.OrderByDescending(foo => Value(foo.localPosition, _tranform.localPosition)).ToList();
+            _listFoo = _list.OrderByDescending(foo => Value(foo.position, _tranform.position)).ToList();
             return _listFoo.Last();
         }
     }
