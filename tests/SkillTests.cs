@@ -25,6 +25,39 @@ public class SkillTests : BattleTest
         UntilDrop(attacker, (int)(attacker.Data.AttackDamge * 0.3f));
     }
 
+    [Theory]
+    [InlineData(6, "RateActiveSkill", "Effect(Clone)", true)] // BuccannerBlastSkillInRange (its cannonballs' hits show the same effect on the foe)
+    [InlineData(2, "RateActiveSkill", "SoulArrow")] // MultiArrowSkillInTarget
+    [InlineData(21, "RateActiveSkill", "Necromancer")] // NecromancerSkillInTarget
+    [InlineData(33, "PoisonRateActive", "Poison")] // PoisonSkillInRange
+    [InlineData(15, "PoisonRateActive", "Poison")] // PoisonSkillInTarget
+    [InlineData(23, "RateActiveSkill", "powerful")] // PowerfulSkillInRange
+    [InlineData(4, "TeleportRateActive", "Effect(Clone)", true)] // TeleportSkillInTarget
+    [InlineData(5, "RateActiveSkill", "powerful")] // PowerfulSkillInTarget
+    [InlineData(16, "RateActiveSkill", "orb")] // ThunderMagicalSkillInRange
+    [InlineData(30, "RateActiveSkill", "TimeGate")] // TimeGateSkillInTarget
+    [InlineData(31, "RateActiveSkill", "transformshape")] // TransformSkillInTarget
+    [InlineData(22, "RateActiveSkill", "winterCream")] // WinterIcecreamSkillInRange
+    [InlineData(37, "RateActiveSkill", "winterCream")] // WinterIcecreamSkillInTarget
+    public void ASkillWhoseRollFailedFiresOnALaterTurn(int card, string rate, string effect, bool aboveCaster = false)
+    {
+        Battle();
+        // Two foes that stand where they are.
+        Spawn(35, -3f, 10, CharacterData.KindOfEnemy.Enemy).Data.Speed = 0f;
+        Spawn(35, -2f, 10, CharacterData.KindOfEnemy.Enemy).Data.Speed = 0f;
+        Spawn(34, -7f);
+        Character caster = Spawn(card, -6f);
+        SkillBaseController skill = caster.GetComponent<SkillBaseController>();
+        System.Reflection.FieldInfo field = skill.GetType().GetField(rate);
+        System.Func<bool> fired = () => Object.FindObjectsOfType<Transform>().Any(e => e.name == effect && (!aboveCaster || (e.position - caster.transform.position - Vector3.up).magnitude < 0.01f));
+
+        field.SetValue(skill, 0f);
+        Play("wait 5");
+        Assert.False(fired());
+        field.SetValue(skill, 100f);
+        Until(fired, 5f);
+    }
+
     [Fact]
     public void PowerfulInTargetSpursANearbyAllyForAWhile()
     {
@@ -107,6 +140,27 @@ public class SkillTests : BattleTest
         Until(() => Has(Unit(35), EnemyStates.CharacterStatus.FROZEN) && Has(Tower(CharacterData.KindOfEnemy.Enemy), EnemyStates.CharacterStatus.FROZEN));
     }
 
+    [Theory]
+    [InlineData(9, "Thunder")] // ThunderLightningSkillInRange
+    [InlineData(37, "winterCream")] // WinterIcecreamSkillInTarget
+    [InlineData(15, "Poison")] // PoisonSkillInTarget
+    [InlineData(16, "orb")] // ThunderMagicalSkillInRange
+    [InlineData(31, "transformshape")] // TransformSkillInTarget
+    public void SkillsAimAtTheNearestFoeOnTheFieldWhateverTheCastersParent(int card, string effect)
+    {
+        Battle();
+        var units = new GameObject("Units");
+        units.transform.position = new Vector3(-5f, 0f, 0f);
+        Spawn(card, -6f).transform.SetParent(units.transform, true);
+        Spawn(34, -7f);
+        Character near = Spawn(35, -4f, 10, CharacterData.KindOfEnemy.Enemy), far = Spawn(35, -2f, 10, CharacterData.KindOfEnemy.Enemy);
+        near.Data.Speed = far.Data.Speed = 0f;
+
+        Until(() => GameObject.Find(effect), 15f);
+        float x = GameObject.Find(effect).transform.position.x;
+        Assert.True(System.Math.Abs(x - near.transform.position.x) < System.Math.Abs(x - far.transform.position.x));
+    }
+
     [Fact]
     public void ThunderMagicalDropsAnOrbThatStrikesTheFoe()
     {
@@ -135,6 +189,21 @@ public class SkillTests : BattleTest
         Assert.True(foe.transform.position.x > x);
         Until(() => !Has(foe, EnemyStates.CharacterStatus.TIMEGATE), 2f);
         Assert.Contains(foe.transform, Gamemanager.Instance.EnemyDataPosition[StaticDatagame.GroundName]);
+    }
+
+    [Fact]
+    public void TeleportToAFoeWaitsForOneInRange()
+    {
+        Battle();
+        Character genie = Spawn(4, -6f);
+        genie.GetComponent<TeleportSkillInTarget>().SupperTeleport = false;
+
+        Play("wait 1");
+        Assert.True(genie.GetComponent<Collider2D>().enabled);
+        Character foe = Spawn(35, -2f, 1, CharacterData.KindOfEnemy.Enemy);
+        Until(() => !genie.GetComponent<Collider2D>().enabled, 2f);
+        Until(() => genie.GetComponent<Collider2D>().enabled, 1.2f);
+        Assert.True(genie.transform.position.x > foe.transform.position.x);
     }
 
     [Fact]
@@ -216,6 +285,16 @@ public class SkillTests : BattleTest
     }
 
     [Fact]
+    public void NecromancerSetToTheTowerRaisesSandMenAtItsSidesStartPoint()
+    {
+        Battle(35);
+        Spawn(21, -6f).GetComponent<NecromancerSkillInTarget>().positionSpawn = NecromancerSkillInTarget.PositionSpawnNecromancer.Tower;
+
+        Until(() => Foes(10).Length == 1, 15f);
+        Assert.True((Foes(10)[0].transform.position - Gamemanager.Instance.StartPointPlayer).magnitude < 0.5f);
+    }
+
+    [Fact]
     public void OverRangerDrawsTheFoesShootersOntoItself()
     {
         Battle(2);
@@ -249,6 +328,30 @@ public class SkillTests : BattleTest
         GameObject crystal = GameObject.Find("crystal");
         Assert.True(crystal.transform.position.x > caster.transform.position.x + 3f);
         Until(() => !crystal, 1f);
+    }
+
+    [Fact]
+    public void WinterIceCreamInTargetRunsOnForItsTimeThoughAnEarlierRunEnds()
+    {
+        Battle();
+        WinterIcecreamSkillInTarget skill = Spawn(37, -6f).GetComponent<WinterIcecreamSkillInTarget>();
+        skill.RateActiveSkill = 100f;
+        skill.ActiveTime = 3f;
+        // Its own attacks set nothing off here; the two runs start as an attack starts them.
+        skill.ActiveSkillPercent = 0f;
+        System.Action fire = () => { skill.ActiveSkillPercent = 100f; skill.ActiveSkill(Player); skill.ActiveSkillPercent = 0f; };
+        System.Func<GameObject[]> crystals = () => Object.FindObjectsOfType<Transform>().Where(c => c.name == "crystal").Select(c => c.gameObject).ToArray();
+
+        // A foe with 200 health: its run ends after five strikes, 2.5 s on.
+        Spawn(34, -3f, 1, CharacterData.KindOfEnemy.Enemy).Data.Speed = 0f;
+        fire();
+        Play("wait 1");
+        // A nearer foe: the second run strikes it every 0.5 s for 3 s.
+        Spawn(35, -5f, 10, CharacterData.KindOfEnemy.Enemy).Data.Speed = 0f;
+        fire();
+        Play("wait 2.3");
+        GameObject[] seen = crystals();
+        Until(() => crystals().Except(seen).Any(), 1.5f);
     }
 
     [Fact]
