@@ -48,30 +48,34 @@ public class MultiArrowSkillInTarget : SkillBaseController
                 // per arrow. With 250 health and 100 damage, arrows fire at 250 and 150, then 50
                 // <= 100 ends the volley after two arrows.
                 float _tempHealth = RealyTarget.GetComponent<Character>().Data.CurrentHealth;
+                // This volley keeps its own target and handle, so a newer one neither retargets it
+                // nor is stopped by it.
+                var _target = RealyTarget;
+                CoroutineHandle _handle = default(CoroutineHandle);
                 handle = Timing.CallDelayed(DelayCreateSoulArrow, () =>
                 {
                     // Ticks every DelayBetweenTwiceArrow for DelayBetweenTwiceArrow *
                     // CountSoulArrow + 0.089 seconds. A period of 0.2 with 5 arrows runs for 1.089
                     // s, just past five periods.
-                    handleCreateSoulArrow = Timing.CallPeriodically(this.SoulArrow, DelayBetweenTwiceArrow * CountSoulArrow + 0.089f, DelayBetweenTwiceArrow, (SoulArrow) =>
+                    handleCreateSoulArrow = _handle = Timing.CallPeriodically(this.SoulArrow, DelayBetweenTwiceArrow * CountSoulArrow + 0.089f, DelayBetweenTwiceArrow, (SoulArrow) =>
                     {
                         // Unity's null check is also true for a destroyed target, which ends the
                         // volley.
-                        if (RealyTarget)
+                        if (_target)
                         {
                             if (_tempHealth <= root.Data.AttackDamge)
                             {
-                                Timing.KillCoroutines(handleCreateSoulArrow);
+                                Timing.KillCoroutines(_handle);
                             }
                             else
                             {
-                                CreateSoulArrow(RealyTarget);
+                                CreateSoulArrow(_target);
                                 _tempHealth -= root.Data.AttackDamge;
                             }
                         }
                         else
                         {
-                            Timing.KillCoroutines(handleCreateSoulArrow);
+                            Timing.KillCoroutines(_handle);
                         }
                     });
                 });

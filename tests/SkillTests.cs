@@ -275,6 +275,32 @@ public class SkillTests : BattleTest
     }
 
     [Fact]
+    public void MultiArrowVolleyRunsOnThoughAnEarlierVolleyEnds()
+    {
+        Battle();
+        MultiArrowSkillInTarget skill = Spawn(2, -6f).GetComponent<MultiArrowSkillInTarget>();
+        skill.RateActiveSkill = 100f;
+        skill.CountSoulArrow = 10;
+        // Its own attacks set nothing off here; the two volleys start as an attack starts them.
+        skill.ActiveSkillPercent = 0f;
+        System.Action fire = () => { skill.ActiveSkillPercent = 100f; skill.ActiveSkill(Player); skill.ActiveSkillPercent = 0f; };
+        System.Func<GameObject[]> arrows = () => Object.FindObjectsOfType<Transform>().Where(c => c.name == "SoulArrow").Select(c => c.gameObject).ToArray();
+
+        // A foe with 200 health: its volley ends after four arrows, 1.2 s on.
+        Spawn(34, -2f, 1, CharacterData.KindOfEnemy.Enemy).Data.Speed = 0f;
+        Play("wait 0.1");
+        fire();
+        Play("wait 0.3");
+        // A nearer foe: the second volley shoots at it every 0.2 s for 2 s.
+        Spawn(35, -4f, 10, CharacterData.KindOfEnemy.Enemy).Data.Speed = 0f;
+        Play("wait 0.1");
+        fire();
+        Play("wait 1.2");
+        GameObject[] seen = arrows();
+        Until(() => arrows().Except(seen).Any(), 1f);
+    }
+
+    [Fact]
     public void NecromancerRaisesSandMenBesideItself()
     {
         Battle(35);
