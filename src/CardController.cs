@@ -63,8 +63,9 @@ public class CardController : MonoBehaviour
             {
                 targetCard = (int)(Gamemanager.Instance.DatalevelEnemy[enemyData.EnemyId][enemyData.EnemyLevel].cardUpgrade);
             }
-            // Unlike Initialization, this neither refreshes the dimming nor activates the button.
+            // Unlike Initialization, this does not refresh the dimming.
             _cardButtonControllerArray[index].SetUpDataCardInfomation(enemyData.EnemyLevel, enemyData.EnemyId, enemyData.EnemyCard, targetCard, (int)Gamemanager.Instance.Enemydata[enemyId].Mana, enemyData.Type, enemyData.TypeHero);
+            _cardButtonControllerArray[index].gameObject.SetActive(true);
             
         }
     }

@@ -53,12 +53,14 @@ public class CountDownTimeController : MonoBehaviour {
 		if (StaticDatagame.IsPause) return;
 
 		// While running, this check repeats every fixed step for as long as energy covers
-		// CurrentMana.
+		// CurrentMana; the ready animation restarts only when the icon is still showing.
 		if (_isRunning) {
 			if (Gamemanager.Instance.EnergyPlayer.CurrentEnergy >= CurrentMana) {
 				if (!_isSpellMode) {
-					GetComponentInParent<EnemyButtonClickController>().EnemyIcon.gameObject.SetActive(false);
-					Anim.DORestartById(IdAnimation);
+					if (GetComponentInParent<EnemyButtonClickController>().EnemyIcon.gameObject.activeSelf) {
+						GetComponentInParent<EnemyButtonClickController>().EnemyIcon.gameObject.SetActive(false);
+						Anim.DORestartById(IdAnimation);
+					}
 				}
 				else {
 					GetComponentInParent<EnemyButtonClickController>().EnemyIcon.gameObject.SetActive(true);
@@ -70,9 +72,9 @@ public class CountDownTimeController : MonoBehaviour {
 				// Inside FixedUpdate, Time.deltaTime gives the fixed step, scaled here by the game
 				// speed.
 				_count += Time.deltaTime * StaticDatagame.ScaleTime;
-				// Y reaches 0 at half of CountDownTime; for example, with CountDownTime 4 the bar
-				// is empty once _count reaches 2.
-				_rect.localScale = new Vector3(1, 1, 1) - new Vector3(0, (2 * _count) / CountDownTime, 0);
+				// Y reaches 0 at CountDownTime; for example, with CountDownTime 4 the bar is empty
+				// once _count reaches 4.
+				_rect.localScale = new Vector3(1, 1, 1) - new Vector3(0, _count / CountDownTime, 0);
 				if (_rect.localScale.y <= 0) {
 					_rect.localScale = new Vector3(1, 0, 1);
 					if (Gamemanager.Instance.EnergyPlayer.CurrentEnergy >= CurrentMana &&

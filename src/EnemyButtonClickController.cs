@@ -100,7 +100,7 @@ public class EnemyButtonClickController : MonoBehaviour
         Level.text = _level.Trim();
         Type = type.Trim();
         // An unrecognised rarity leaves the previous border sprite in place.
-        switch (type)
+        switch (Type)
         {
             case "Common":
                 Boder.sprite = Gamemanager.Instance.TypeBoderCardTall[0];

@@ -34,9 +34,10 @@ public class EnergybarController : MonoBehaviour {
 		_rect = GetComponent<RectTransform>();
 		_maxValue = EnergyBackground.localPosition.x;
 		_minvalue = (EnergyBackground.localPosition.x - EnergyBackground.rect.width);
-		// Bar offset per scaled second: width / MaxEnergy. For example, a width of 500 and a
-		// MaxEnergy of 10 give 50 units per second.
-		_increase = new Vector3(EnergyBackground.rect.width / Gamemanager.Instance.EnergyPlayer.MaxEnergy, 0, 0);
+		// Bar offset per scaled second: width / MaxEnergy / TimeChargeOneEnergy, one slot per
+		// energy. For example, a width of 500, a MaxEnergy of 10 and 1 s per energy give 50 units
+		// per second.
+		_increase = new Vector3(EnergyBackground.rect.width / Gamemanager.Instance.EnergyPlayer.MaxEnergy / Gamemanager.Instance.EnergyPlayer.TimeChargeOneEnergy, 0, 0);
 	}
 
 	private void FixedUpdate() {

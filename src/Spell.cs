@@ -94,10 +94,10 @@ public class FireSpell : BaseSpell
                 Singleton<SoundManager>.Instance.PlaySound(sound, transform.position);
 
                 List<Transform> listtarget = GetListTarGet(_character.Data.KindofEnemy, _box.size);
-                // With no target the spell is kept, and the check and its sound repeat on the next
-                // frame.
+                // With no target the spell strikes nothing and is removed all the same.
                 if (listtarget.Count == 0)
                 {
+                    Destroy(gameObject);
                     return;
                 }
                 foreach (var item in listtarget)
@@ -299,7 +299,7 @@ public class HealthSpell : BaseSpell
     const int ID_ENEMY_HEALINGSPELL = 26;
 
     CoroutineHandle CoHandle;
-    CoroutineHandle handle;
+    List<CoroutineHandle> handle = new List<CoroutineHandle>();
 
     private void Awake()
     {
@@ -385,7 +385,7 @@ public class HealthSpell : BaseSpell
                         // Heals each unit every TimeDelayTwiceHealingBuff seconds for
                         // DurationHealing seconds. For example, 5 s and 1 s gives about five
                         // ticks. Towers are skipped.
-                        handle = Timing.CallPeriodically(item, DurationHealing, TimeDelayTwiceHealingBuff, (Transform m) => HealingPeroid(m), Segment.Update);
+                        handle.Add(Timing.CallPeriodically(item, DurationHealing, TimeDelayTwiceHealingBuff, (Transform m) => HealingPeroid(m), Segment.Update));
                     }
 
                 }
@@ -452,7 +452,10 @@ public class HealthSpell : BaseSpell
 
     private void OnDestroy()
     {
-        Timing.KillCoroutines(handle);
+        foreach (var h in handle)
+        {
+            Timing.KillCoroutines(h);
+        }
     }
 
     /// <summary>

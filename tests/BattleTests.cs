@@ -56,6 +56,20 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void AnEmptyDeckSlotShowsItsCardOnceTheSlotHoldsOne()
+    {
+        GuiMenuController menu = StartInMenu();
+        Gamemanager.Instance.UserData.BattleDeck[0][5] = 0;
+        Play("click Canvas/WorldMap/Content/Island1", "wait 0.2", "click Canvas/RegionMap/Content/Region1/Levels/Level1", "wait 0.5");
+        GameObject slot = menu.PreparationPlaySceneController._battleDeckControllerArray[0].CardControllerArray[0]._cardButtonControllerArray[5].gameObject;
+        Assert.False(slot.activeSelf);
+
+        Gamemanager.Instance.UserData.BattleDeck[0][5] = 6;
+        Play("click Canvas/Preparation/Close", "wait 0.2", "click Canvas/RegionMap/Content/Region1/Levels/Level1", "wait 0.5");
+        Assert.True(slot.activeSelf);
+    }
+
+    [Fact]
     public void TheBattleStartsWithTheLevelsTowersAndTheEnemyPlaysItsPlan()
     {
         Gamemanager gm = Battle();
@@ -115,6 +129,47 @@ public class BattleTests : GameTest
         Play("wait 8");
         Assert.Equal(10, gm.EnergyPlayer.CurrentEnergy);
         Assert.All(Enumerable.Range(0, 6), i => Assert.False(Card(i).EnemyIcon.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void ACardReloadsForItsWholeReloadTimeAndThenPlaysItsReadyMarkOnce()
+    {
+        Battle();
+        // The ready mark as a prefab carries it: a tween of the reload overlay under its id.
+        CountDownTimeController countDown = Card(0).GetCountdownTime();
+        var mark = countDown.gameObject.AddComponent<DG.Tweening.DOTweenAnimation>();
+        mark.animationType = DG.Tweening.Core.DOTweenAnimationType.LocalMove;
+        mark.id = countDown.IdAnimation;
+        mark.endValueV3 = new Vector3(0f, 10f, 0f);
+        mark.duration = 0.5f;
+        mark.autoKill = false;
+
+        // The barbarian reloads for 3 s: 2 s in, a third of the overlay is left.
+        Play("drag Canvas/MainGamePlay/Cards/Card0 300 500", "wait 2");
+        Assert.True(Card(0).EnemyIcon.gameObject.activeSelf);
+        Assert.Equal(1f / 3f, countDown._rect.localScale.y, 1);
+        Play("wait 2");
+        Assert.False(Card(0).EnemyIcon.gameObject.activeSelf);
+        Assert.Equal(10f, countDown.transform.localPosition.y, 1);
+    }
+
+    [Fact]
+    public void TheEnergyBarMovesOneSlotPerEnergyWhateverTheTimeToChargeOne()
+    {
+        StartInMenu();
+        Play("click Canvas/WorldMap/Content/Island1", "wait 0.2", "click Canvas/RegionMap/Content/Region1/Levels/Level1", "wait 0.5");
+        Gamemanager.Instance.EnergyPlayer.TimeChargeOneEnergy = 2f;
+        Play("click Canvas/Preparation/Bottom/Fight", "wait 6");
+        Assert.Equal(10, Gamemanager.Instance.EnergyPlayer.CurrentEnergy);
+        Transform bar = GuiLevelController.Instance.EnergyBarController.transform;
+        float full = bar.localPosition.x;
+
+        // Three energies spent move it back three slots of 50; their 6 s of refill bring it back.
+        Play("drag Canvas/MainGamePlay/Cards/Card0 300 500");
+        Assert.InRange(bar.localPosition.x, full - 152f, full - 148f);
+        Play("wait 6.5");
+        Assert.Equal(10, Gamemanager.Instance.EnergyPlayer.CurrentEnergy);
+        Assert.InRange(bar.localPosition.x, full - 2f, full + 2f);
     }
 
     [Fact]
