@@ -47,33 +47,39 @@ public class MutaneController : MonoBehaviour
                 // Restoring waits while health is 0 or below, so a dead unit stays converted.
                 if(GetComponent<Character>().Data.CurrentHealth > 0)
                 {
+                    // A unit struck back to its own side meanwhile is already in that side's list
+                    // and facing its way, so only its data is restored.
+                    bool isAway = _character.Data.KindofEnemy != DefaultKind;
                     _Reset();
-                    // After _Reset, KindofEnemy is the original side, and the unit moves back into
-                    // that side's GroundName list.
-                    if(_character.Data.KindofEnemy == CharacterData.KindOfEnemy.Enemy)
+                    if (isAway)
                     {
-                        Singleton<Gamemanager>.Instance.PlayerDataPosition[StaticDatagame.GroundName].Remove(transform);
-                        Singleton<Gamemanager>.Instance.EnemyDataPosition[StaticDatagame.GroundName].Add(transform);
-                    }
-                    else
-                    {
-                        Singleton<Gamemanager>.Instance.EnemyDataPosition[StaticDatagame.GroundName].Remove(transform);
-                        Singleton<Gamemanager>.Instance.PlayerDataPosition[StaticDatagame.GroundName].Add(transform);
+                        // After _Reset, KindofEnemy is the original side, and the unit moves back into
+                        // that side's GroundName list.
+                        if(_character.Data.KindofEnemy == CharacterData.KindOfEnemy.Enemy)
+                        {
+                            Singleton<Gamemanager>.Instance.PlayerDataPosition[StaticDatagame.GroundName].Remove(transform);
+                            Singleton<Gamemanager>.Instance.EnemyDataPosition[StaticDatagame.GroundName].Add(transform);
+                        }
+                        else
+                        {
+                            Singleton<Gamemanager>.Instance.EnemyDataPosition[StaticDatagame.GroundName].Remove(transform);
+                            Singleton<Gamemanager>.Instance.PlayerDataPosition[StaticDatagame.GroundName].Add(transform);
 
-                    }
-                    // A scale x of exactly 1 becomes -1, and any other value becomes 1. The unit,
-                    // its last child and its bubble are flipped together so they stay in step.
-                    if(transform.localScale.x == 1)
-                    {
-                        transform.localScale = new Vector3(-1, 1, 1);
-                        _character.transform.GetChild(_character.transform.childCount - 1).localScale = new Vector3(-1, 1, 1);
-                        _character.GetComponent<BubbleShowController>().Bubble.transform.localScale = new Vector3(-1, 1, 1);
-                    }
-                    else
-                    {
-                        transform.localScale = new Vector3(1, 1, 1);
-                        _character.transform.GetChild(_character.transform.childCount - 1).localScale = new Vector3(1, 1, 1);
-                        _character.GetComponent<BubbleShowController>().Bubble.transform.localScale = new Vector3(1, 1, 1);
+                        }
+                        // A scale x of exactly 1 becomes -1, and any other value becomes 1. The unit,
+                        // its last child and its bubble are flipped together so they stay in step.
+                        if(transform.localScale.x == 1)
+                        {
+                            transform.localScale = new Vector3(-1, 1, 1);
+                            _character.transform.GetChild(_character.transform.childCount - 1).localScale = new Vector3(-1, 1, 1);
+                            _character.GetComponent<BubbleShowController>().Bubble.transform.localScale = new Vector3(-1, 1, 1);
+                        }
+                        else
+                        {
+                            transform.localScale = new Vector3(1, 1, 1);
+                            _character.transform.GetChild(_character.transform.childCount - 1).localScale = new Vector3(1, 1, 1);
+                            _character.GetComponent<BubbleShowController>().Bubble.transform.localScale = new Vector3(1, 1, 1);
+                        }
                     }
                     _isRunning = false;
                     t = 0;
@@ -106,6 +112,7 @@ public class MutaneController : MonoBehaviour
     public void Active(float activeTime ,float damageReduction,GameObject Effect ,CharacterData.KindOfEnemy _kindOfEnemy, CharacterData.MovingDirection _direction)
     {
         this._isRunning = true;
+        this.t = 0;
         this._activeTime = activeTime;
         this.DameReduction = damageReduction;
         this.Effect = Effect;

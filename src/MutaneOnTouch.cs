@@ -111,7 +111,9 @@ public class MutaneOnTouch : MonoBehaviour
             else if (UltiGenerics.RandomMinTwice(RateMutane))
             {
                 // The struck unit moves into the shooter's GroundName list before it is converted.
-                if (Character.Data.KindofEnemy == CharacterData.KindOfEnemy.Enemy)
+                // With no shooter set, the bullet's side is taken, facing as that side's units do.
+                CharacterData.KindOfEnemy kind = Character != null ? Character.Data.KindofEnemy : GetComponent<BulletController>().KindOfEnemy;
+                if (kind == CharacterData.KindOfEnemy.Enemy)
                 {
                     Singleton<Gamemanager>.Instance.PlayerDataPosition[StaticDatagame.GroundName].Remove(collider.transform);
                     Singleton<Gamemanager>.Instance.EnemyDataPosition[StaticDatagame.GroundName].Add(collider.transform);
@@ -121,7 +123,7 @@ public class MutaneOnTouch : MonoBehaviour
                     Singleton<Gamemanager>.Instance.EnemyDataPosition[StaticDatagame.GroundName].Remove(collider.transform);
                     Singleton<Gamemanager>.Instance.PlayerDataPosition[StaticDatagame.GroundName].Add(collider.transform);
                 }
-                collider.GetComponent<MutaneController>().Active(this.ActiveTime,this.DamageReduction,this.SkillEffect ,Character.Data.KindofEnemy, Character.Data.Direction);
+                collider.GetComponent<MutaneController>().Active(this.ActiveTime,this.DamageReduction,this.SkillEffect ,kind, kind == CharacterData.KindOfEnemy.Player ? CharacterData.MovingDirection.Left : CharacterData.MovingDirection.Right);
             }
             else
             {

@@ -57,6 +57,7 @@ public class PoisonSkillController : MonoBehaviour
             StopInvokeRepeating();
         }
         _isRunning = true;
+        this.t = 0.0f;
         _activeTime = activeTime;
         DamagePoison = damage;
         _kindOfEnemy = kindOfEnemy;

@@ -22,6 +22,8 @@ public class SuicideBombingSkillController : MonoBehaviour {
     CharacterData.KindOfEnemy KinOfEnemy;
 
     private int TimeBetween2Cause;
+
+    private float _timeCause;
     // Use this for initialization
     void Start ()
     {
@@ -38,8 +40,11 @@ public class SuicideBombingSkillController : MonoBehaviour {
             if (t < _activeTime)
             {
                 t += Time.deltaTime;
-                if (IsCaused&&t%TimeBetween2Cause==0)
+                _timeCause += Time.deltaTime;
+                // A hit every TimeBetween2Cause seconds of the window, every frame for 0.
+                if (IsCaused&&_timeCause>=TimeBetween2Cause)
                 {
+                    _timeCause -= TimeBetween2Cause;
                     _target.GetComponent<Health>().Damage(DamageCaused, KinOfEnemy, null, false);
                 }
             }
@@ -49,6 +54,7 @@ public class SuicideBombingSkillController : MonoBehaviour {
                 IsCaused = false;
                 _isRunning = false;
                 t = 0;
+                _timeCause = 0;
             }
         }
     }
@@ -66,6 +72,8 @@ public class SuicideBombingSkillController : MonoBehaviour {
         KinOfEnemy = kindOfEnemy;
 
         TimeBetween2Cause = _timeBetween2Cause;
+
+        IsCaused = _isCausedDamage;
 
         _target = target;
         _target.GetComponent<Health>().Damage((int)_baseDame, kindOfEnemy, null, false);

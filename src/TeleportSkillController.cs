@@ -80,7 +80,7 @@ public class TeleportSkillController : MonoBehaviour
                 ShadowObject.SetActive(true);
                 if (HealthBarObject != null)
                 {
-                    HealthBarObject.SetActive(false);
+                    HealthBarObject.SetActive(true);
                 }
                 if (ListBoxAttack.Count > 0)
                 {

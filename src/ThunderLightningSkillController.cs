@@ -61,7 +61,7 @@ public class ThunderLightningSkillController : MonoBehaviour
     public void Active(float ActiveTime,CharacterData.KindOfEnemy kindEnemy,float rateCastingAttack,float distanceAffect,float countAffect,float dameReductionAffect,
         GameObject thunderLightning,GameObject  Lightning,Transform target,float DelayTimeActive,float TimeFrozen,Transform target2)
     {
-        _isRunning = true;
+        _isRunning = target != null;
         _activeTime = ActiveTime;
         _kindOfEnemy = kindEnemy;
         RateCastingAttack= rateCastingAttack;
@@ -82,7 +82,11 @@ public class ThunderLightningSkillController : MonoBehaviour
                 {
                     MEC.Timing.CallDelayed(DelayTimeActive, () =>
                     {
-                        this.Lightning.SetActive(true);
+                        // A cast that Update has already ended keeps its bolt hidden.
+                        if (_isRunning)
+                        {
+                            this.Lightning.SetActive(true);
+                        }
 
                         MEC.Timing.CallDelayed(.25f, () =>
                         {

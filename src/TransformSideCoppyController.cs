@@ -30,7 +30,7 @@ public class TransformSideCoppyController : MonoBehaviour
     public int LimitLevelCoppyCardCommon = 4;
     public int LimitLevelCoppyCardRare = 2;
     public int LimitLevelCoppyCardEpic = 2;
-    public int LimitLevelCoppyCardLegenady = 11;
+    public int LimitLevelCoppyCardLegenady = 1;
     void Start()
     {
         Timing.CallDelayed(DelayActiveTime, () =>

@@ -43,7 +43,11 @@ public class WinterIcreCreamSkillController : MonoBehaviour
         _iceCrystal = iceCrystal;
         Timing.CallDelayed(timeDelayCreateCrystal, () =>
         {
-
+            // Nothing is fired once this target or the caster is gone.
+            if (this == null || root == null)
+            {
+                return;
+            }
             if (_kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
             {
                 // Enemy casters use the offset as given and face 180°, while player casters mirror

@@ -68,6 +68,22 @@ public class BulletTests : BattleTest
     }
 
     [Fact]
+    public void MutantArrowsOfBothSidesLeaveEachUnitListedOnceAndFacingItsWay()
+    {
+        Battle(33, 33);
+        Spawn(33, -7f);
+        Spawn(33, -8f);
+
+        for (float t = 0f; t < 25f; t += 0.1f)
+        {
+            Play("wait 0.1");
+            var listed = Gamemanager.Instance.PlayerDataPosition[StaticDatagame.GroundName].Concat(Gamemanager.Instance.EnemyDataPosition[StaticDatagame.GroundName]).ToList();
+            Assert.True(listed.Count == listed.Distinct().Count(), "listed twice at " + t);
+            Assert.All(listed.Select(u => u.GetComponent<Character>()).Where(c => c.Data.IdEnemy == 33), c => Assert.Equal(c.Data.Direction == CharacterData.MovingDirection.Left, c.transform.localScale.x > 0));
+        }
+    }
+
+    [Fact]
     public void MutantArrowTurnsAFoeToItsSideForAWhile()
     {
         Battle(28, 28, 28);

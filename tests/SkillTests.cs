@@ -79,6 +79,21 @@ public class SkillTests : BattleTest
     }
 
     [Fact]
+    public void PoisonStruckAgainLastsItsWholeTimeFromTheNewStrike()
+    {
+        Battle();
+        Character tower = Tower(CharacterData.KindOfEnemy.Enemy), poisoner = Spawn(15, 4f);
+        poisoner.GetComponent<PoisonSkillInTarget>().PoisonRateActive = poisoner.GetComponent<PoisonSkillInTarget>().ActiveSkillPercent = 100f;
+
+        Until(() => Has(tower, EnemyStates.CharacterStatus.POISON));
+        for (float t = 0f; t < 6f; t += 0.1f)
+        {
+            Play("wait 0.1");
+            Assert.True(Has(tower, EnemyStates.CharacterStatus.POISON), "lapsed at " + t);
+        }
+    }
+
+    [Fact]
     public void PoisonInRangePoisonsTheFoesAround()
     {
         Battle(35);
@@ -105,6 +120,19 @@ public class SkillTests : BattleTest
         Spawn(9, 4f);
 
         Until(() => Has(Unit(35), EnemyStates.CharacterStatus.FROZEN) && Has(Tower(CharacterData.KindOfEnemy.Enemy), EnemyStates.CharacterStatus.FROZEN));
+    }
+
+    [Fact]
+    public void ThunderLightningOnAFoeThatFallsBeforeTheBoltLeavesNoBoltShowing()
+    {
+        Battle(35);
+        Character foe = Unit(35), caster = Spawn(9, 4f);
+        ThunderLightningSkillController thunder = caster.GetComponent<ThunderLightningSkillController>();
+
+        Until(() => thunder.target1);
+        foe.GetComponent<Health>().Damage((int)foe.Data.CurrentHealth, Player);
+        Play("wait 2");
+        Assert.False(caster.transform.Find("Lightning").gameObject.activeSelf);
     }
 
     [Fact]
@@ -249,6 +277,20 @@ public class SkillTests : BattleTest
         GameObject crystal = GameObject.Find("crystal");
         Assert.True(crystal.transform.position.x > caster.transform.position.x + 3f);
         Until(() => !crystal, 1f);
+    }
+
+    [Fact]
+    public void WinterIceCreamFiresNoCrystalOnceItsCasterIsGone()
+    {
+        Battle(18);
+        Character caster = Spawn(22, -6f);
+        caster.GetComponent<WinterIcecreamSkillInRange>().TimeDelayCreateCrystal = 3f;
+
+        Until(() => GameObject.Find("winterCream"), 15f);
+        caster.GetComponent<Health>().Damage((int)caster.Data.CurrentHealth, CharacterData.KindOfEnemy.Enemy);
+        Until(() => !caster, 3f);
+        Assert.DoesNotContain("!", Play("wait 3"));
+        Assert.Null(GameObject.Find("crystal"));
     }
 
     [Fact]

@@ -156,6 +156,17 @@ public class UnitKindTests : BattleTest
     }
 
     [Fact]
+    public void GenieComesBackFromTheTeleportWithItsHealthBar()
+    {
+        Battle();
+        Character genie = Spawn(4, -6f);
+
+        Until(() => !genie.GetComponent<Collider2D>().enabled, 2f);
+        Until(() => genie.GetComponent<Collider2D>().enabled, 1.2f);
+        Assert.True(genie.GetComponent<TeleportSkillController>().HealthBarObject.activeSelf);
+    }
+
+    [Fact]
     public void InvisibleDasherSlipsPastUntargetableAndFightsOn()
     {
         Battle(28);
@@ -220,6 +231,17 @@ public class UnitKindTests : BattleTest
         Play("wait 1");
         Assert.True(foe.Data.Health - foe.Data.CurrentHealth >= bomber.GetComponent<SuicideBombingSkillInRange>().DamageCaused + bomber.Data.AttackDamge);
         Assert.DoesNotContain(bomber.transform, Gamemanager.Instance.PlayerDataPosition[StaticDatagame.GroundName]);
+    }
+
+    [Fact]
+    public void SuicideBomberWithLingeringDamageBurnsItsFoeDown()
+    {
+        Battle(35);
+        Character foe = Unit(35), bomber = Spawn(8, -6f);
+        bomber.GetComponent<SuicideBombingSkillInRange>().IsCauseDamage = true;
+
+        Until(() => !bomber.gameObject.activeSelf);
+        Assert.True(foe.Data.CurrentHealth <= 0);
     }
 
     [Fact]
