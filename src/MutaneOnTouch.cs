@@ -108,7 +108,8 @@ public class MutaneOnTouch : MonoBehaviour
             {
                 OnCollideWithDamageable(_colliderHealth);
             }
-            else if (UltiGenerics.RandomMinTwice(RateMutane))
+            // A unit already dying is out of the lists and is not converted back into one.
+            else if (_colliderHealth.CurrentHealth > 0 && UltiGenerics.RandomMinTwice(RateMutane))
             {
                 // The struck unit moves into the shooter's GroundName list before it is converted.
                 // With no shooter set, the bullet's side is taken, facing as that side's units do.

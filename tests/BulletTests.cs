@@ -84,6 +84,24 @@ public class BulletTests : BattleTest
     }
 
     [Fact]
+    public void MutantArrowLandingOnAFallingFoeLeavesItOutOfTheLists()
+    {
+        Battle(28);
+        Character foe = Unit(28);
+        Spawn(33, -6f);
+
+        for (float t = 0f; !GameObject.Find("MutantArrow(Clone)"); t += 0.02f)
+        {
+            Assert.True(t < 10f);
+            Play("wait 0.02");
+        }
+        GameObject.Find("MutantArrow(Clone)").GetComponent<MutaneOnTouch>().RateMutane = 100f;
+        foe.GetComponent<Health>().Damage((int)foe.Data.CurrentHealth, CharacterData.KindOfEnemy.Player);
+        Until(() => !foe, 3f);
+        Assert.All(Gamemanager.Instance.PlayerDataPosition[StaticDatagame.GroundName].Concat(Gamemanager.Instance.EnemyDataPosition[StaticDatagame.GroundName]), u => Assert.True(u));
+    }
+
+    [Fact]
     public void MutantArrowTurnsAFoeToItsSideForAWhile()
     {
         Battle(28, 28, 28);
