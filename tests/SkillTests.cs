@@ -112,6 +112,21 @@ public class SkillTests : BattleTest
     }
 
     [Fact]
+    public void PoisonStruckAgainLastsItsWholeTimeFromTheNewStrike()
+    {
+        Battle();
+        Character tower = Tower(CharacterData.KindOfEnemy.Enemy), poisoner = Spawn(15, 4f);
+        poisoner.GetComponent<PoisonSkillInTarget>().PoisonRateActive = poisoner.GetComponent<PoisonSkillInTarget>().ActiveSkillPercent = 100f;
+
+        Until(() => Has(tower, EnemyStates.CharacterStatus.POISON));
+        for (float t = 0f; t < 6f; t += 0.1f)
+        {
+            Play("wait 0.1");
+            Assert.True(Has(tower, EnemyStates.CharacterStatus.POISON), "lapsed at " + t);
+        }
+    }
+
+    [Fact]
     public void PoisonInRangePoisonsTheFoesAround()
     {
         Battle(35);
@@ -159,6 +174,19 @@ public class SkillTests : BattleTest
         Until(() => GameObject.Find(effect), 15f);
         float x = GameObject.Find(effect).transform.position.x;
         Assert.True(System.Math.Abs(x - near.transform.position.x) < System.Math.Abs(x - far.transform.position.x));
+    }
+
+    [Fact]
+    public void ThunderLightningOnAFoeThatFallsBeforeTheBoltLeavesNoBoltShowing()
+    {
+        Battle(35);
+        Character foe = Unit(35), caster = Spawn(9, 4f);
+        ThunderLightningSkillController thunder = caster.GetComponent<ThunderLightningSkillController>();
+
+        Until(() => thunder.target1);
+        foe.GetComponent<Health>().Damage((int)foe.Data.CurrentHealth, Player);
+        Play("wait 2");
+        Assert.False(caster.transform.Find("Lightning").gameObject.activeSelf);
     }
 
     [Fact]
@@ -378,6 +406,20 @@ public class SkillTests : BattleTest
         Play("wait 2.3");
         GameObject[] seen = crystals();
         Until(() => crystals().Except(seen).Any(), 1.5f);
+    }
+
+    [Fact]
+    public void WinterIceCreamFiresNoCrystalOnceItsCasterIsGone()
+    {
+        Battle(18);
+        Character caster = Spawn(22, -6f);
+        caster.GetComponent<WinterIcecreamSkillInRange>().TimeDelayCreateCrystal = 3f;
+
+        Until(() => GameObject.Find("winterCream"), 15f);
+        caster.GetComponent<Health>().Damage((int)caster.Data.CurrentHealth, CharacterData.KindOfEnemy.Enemy);
+        Until(() => !caster, 3f);
+        Assert.DoesNotContain("!", Play("wait 3"));
+        Assert.Null(GameObject.Find("crystal"));
     }
 
     [Fact]

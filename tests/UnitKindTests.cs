@@ -207,6 +207,17 @@ public class UnitKindTests : BattleTest
     }
 
     [Fact]
+    public void GenieComesBackFromTheTeleportWithItsHealthBar()
+    {
+        Battle();
+        Character genie = Spawn(4, -6f);
+
+        Until(() => !genie.GetComponent<Collider2D>().enabled, 2f);
+        Until(() => genie.GetComponent<Collider2D>().enabled, 1.2f);
+        Assert.True(genie.GetComponent<TeleportSkillController>().HealthBarObject.activeSelf);
+    }
+
+    [Fact]
     public void InvisibleDasherSlipsPastUntargetableAndFightsOn()
     {
         Battle(28);
@@ -301,6 +312,17 @@ public class UnitKindTests : BattleTest
         bomb.clip = bang;
         Until(() => !bomb, 1f);
         Assert.Single(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => a.clip == bang);
+    }
+
+    [Fact]
+    public void SuicideBomberWithLingeringDamageBurnsItsFoeDown()
+    {
+        Battle(35);
+        Character foe = Unit(35), bomber = Spawn(8, -6f);
+        bomber.GetComponent<SuicideBombingSkillInRange>().IsCauseDamage = true;
+
+        Until(() => !bomber.gameObject.activeSelf);
+        Assert.True(foe.Data.CurrentHealth <= 0);
     }
 
     [Fact]
