@@ -98,7 +98,7 @@ public class AnimationController : MonoBehaviour
     }
     public void PlayNone()
     {
-        _animation.name = "None";
+        _animation.AnimationName = null;
     }
     public void GetHurt()
     {
@@ -123,7 +123,7 @@ public class AnimationController : MonoBehaviour
     }
     public void PlayAnimationWithName(string _nameAnim, bool _isLoop)
     {
-        _animation.AnimationName = _nameAnim;
         IsLoop(_isLoop);
+        _animation.AnimationName = _nameAnim;
     }
 }

@@ -204,7 +204,7 @@ public class AnimationTemplateController : MonoBehaviour
                 DurationPunchMove = 0.4f;
                 VibratoPunchMove = 8;
                 ElasticityPunchMove = 0.5f;
-                PunchPunchMove = new Vector3(40, default, default);
+                PunchPunchMove = new Vector3(-40, default, default);
                 DelayPunchScale = 0.1f;
                 DurationPunchScale = 0.3f;
                 VibratoPunchScale = 8;
@@ -220,7 +220,7 @@ public class AnimationTemplateController : MonoBehaviour
                 DurationPunchMove = 0.4f;
                 VibratoPunchMove = 8;
                 ElasticityPunchMove = 0.5f;
-                PunchPunchMove = new Vector3(-40, default, default);
+                PunchPunchMove = new Vector3(40, default, default);
                 DelayPunchScale = 0.1f;
                 DurationPunchScale = 0.3f;
                 VibratoPunchScale = 8;
@@ -282,7 +282,7 @@ public class AnimationTemplateController : MonoBehaviour
                 DurationPunchMove = 0.3f;
                 VibratoPunchMove = 12;
                 ElasticityPunchMove = 1f;
-                PunchPunchMove = new Vector3(default, 10, default);
+                PunchPunchMove = new Vector3(default, -10, default);
                 DelayPunchScale = 0.1f;
                 DurationPunchScale = 0.2f;
                 VibratoPunchScale = 8;
@@ -330,7 +330,7 @@ public class AnimationTemplateController : MonoBehaviour
                 DurationPunchMove = 0.3f;
                 VibratoPunchMove = 12;
                 ElasticityPunchMove = 1f;
-                PunchPunchMove = new Vector3(default, -10, default);
+                PunchPunchMove = new Vector3(default, 10, default);
                 DelayPunchScale = 0.1f;
                 DurationPunchScale = 0.2f;
                 VibratoPunchScale = 8;

@@ -34,8 +34,9 @@ public class CardNotFoundController : MonoBehaviour
 
     public void RemoveCard(int enemyId)
     {
-        // Every view with this id is hidden, and t drops once per match.
-        for (int i = 0; i < t; i++)
+        // Every view with this id is hidden, and t drops once per match. Hidden views keep their
+        // slots, so every slot is checked.
+        for (int i = 0; i < _enemyNotFoundViewControllerArray.Length; i++)
         {
             if (_enemyNotFoundViewControllerArray[i].EnemyId == enemyId)
             {

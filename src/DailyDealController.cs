@@ -209,7 +209,7 @@ public class DailyDealController : MonoBehaviour
 
     /// <summary>
     /// Reached only from a finished ad. IncreaseCoin(true) runs first, so the popup shows the
-    /// doubled amount.
+    /// doubled amount; the field then goes back to the base for later claims.
     /// </summary>
     public void HandleRewardBasedVideoRewardedCoin2()
     {
@@ -221,6 +221,7 @@ public class DailyDealController : MonoBehaviour
         Shop_Controller.ConfirmBuyStep2.DonePurchase();
         ShowMessage("TxtFeatureNotificationTitle",
             "TxtShopCoinPurchaseSuccessDescription1", true, coinReward + "");
+        coinReward /= 2;
         GetComponent<DailyReward>().rewardClicked();
     }
 
@@ -234,6 +235,7 @@ public class DailyDealController : MonoBehaviour
         GetComponent<DailyReward>().CooldownTime.margin = new Vector4(0, 10, 0, 0);
         ShowMessage("TxtFeatureNotificationTitle",
             "TxtShopGemDescription1", true, gemReward + "");
+        gemReward /= 2;
         GetComponent<DailyReward>().rewardClicked();
     }
 

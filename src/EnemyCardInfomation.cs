@@ -132,9 +132,10 @@ public class EnemyCardInfomation : MonoBehaviour
     /// </summary>
     protected virtual void TaskOnClick()
     {
-        // The shared selection is overwritten here only when another card already holds it. When
-        // nothing is selected, ActionClick sets it.
-        if(Singleton<GuiMenuController>.Instance.LastSelectedCard != null && Singleton<GuiMenuController>.Instance.LastSelectedCard != this)
+        // The shared selection is overwritten here only when this card opens and another card
+        // already holds it. When nothing is selected, ActionClick sets it; a closing card leaves
+        // the other card's selection alone.
+        if(!_isdrop && Singleton<GuiMenuController>.Instance.LastSelectedCard != null && Singleton<GuiMenuController>.Instance.LastSelectedCard != this)
         {
             Singleton<GuiMenuController>.Instance.LastSelectedCard = this;
         }

@@ -30,7 +30,7 @@ public class EnemyCardLockInfomation : EnemyCardInfomation
 
     protected override void TaskOnClick()
     {
-        if (Singleton<GuiMenuController>.Instance.LastSelectedCard != null &&
+        if (!_isdrop && Singleton<GuiMenuController>.Instance.LastSelectedCard != null &&
             Singleton<GuiMenuController>.Instance.LastSelectedCard != this)
         {
             Singleton<GuiMenuController>.Instance.LastSelectedCard = this;

@@ -1,12 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// Drives a legacy Animation component on the same object, fetched in Start.
+/// Drives a legacy Animation component on the same object, fetched in Awake, so Play can run
+/// as soon as it has activated the object.
 /// </summary>
 public class FloatingImage : MonoBehaviour {
 	private Animation Animators;
 
-	private void Start() {
+	private void Awake() {
 		Animators = GetComponent<Animation>();
 	}
 

@@ -517,11 +517,11 @@ public class RewardChest : MonoBehaviour
     }
 
     /// <summary>
-    /// Every coin slot pays the first entry: with Coins [50, 30], both slots give 50.
+    /// Each coin slot pays its own entry: with Coins [50, 30], the slots give 50, then 30.
     /// </summary>
     protected virtual int ReturnCoinReward()
     {
-        return DataChest.Coins[0];
+        return DataChest.Coins[index - MaxTurnGetcard];
     }
 
     protected virtual void GetExpCard(int exp)
@@ -531,7 +531,7 @@ public class RewardChest : MonoBehaviour
 
     protected virtual int ReturnExP()
     {
-         return DataChest.Exps[0];
+         return DataChest.Exps[index - MaxTurnGetcard - MaxTurnGetCoin];
     }
 
 

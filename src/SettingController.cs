@@ -433,6 +433,7 @@ public class SettingController : MonoBehaviour
         {
             PlayerPrefs.SetInt(StaticDatagame.StillLoginGoogle, 1);
             GoogleButton.onClick.RemoveAllListeners();
+            TextButtonGoogle.SetTerm("BtnSettingDisconnect");
             LogoutGoogle.SetActive(true);
             GoogleButton.onClick.AddListener(delegate
             {

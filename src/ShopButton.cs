@@ -60,7 +60,7 @@ public class ShopButton : MonoBehaviour
 
     public void ResetScale(float scale)
     {
-        transform.localScale = new Vector3(scale, scale, 0);
+        transform.localScale = new Vector3(scale, scale, 1);
     }
 
     public void SetInteracable(bool _interacable)

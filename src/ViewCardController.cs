@@ -136,7 +136,8 @@ public class ViewCardController : MonoBehaviour
             ListProperties[2].BonusValue.text = "+" + healthPreUpgrade;
 
             // Only these spell ids have extra rows. Property1 is area, Property2 is duration, and
-            // for 26 Property3 goes to the healing row. Values show two decimals, e.g. "+0.25".
+            // for 26 Property3 goes to the healing row, for 27 to the boost row. Values show two
+            // decimals, e.g. "+0.25".
             switch (EnemyId)
             {
                 case 17:
@@ -167,7 +168,7 @@ public class ViewCardController : MonoBehaviour
                     float Duration_27 = (Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level].Property2 - Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level - 1].Property2);
                     ListProperties[(int)PropertyItem.Duration].BonusValue.text = "+" + Duration_27.ToString("F2");
                     float Attack_Speed_Change_27 = (Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level].Property3 - Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level - 1].Property3);
-                    ListProperties[(int)PropertyItem.HealingPerSecond].BonusValue.text = "+" + Attack_Speed_Change_27.ToString("F2");
+                    ListProperties[(int)PropertyItem.Boost].BonusValue.text = "+" + Attack_Speed_Change_27.ToString("F2");
                     break;
             }
         }
@@ -426,8 +427,8 @@ public class ViewCardController : MonoBehaviour
         if(isNotViewLock)
            UnLockSkill(level, Singleton<Gamemanager>.Instance.Enemydata[EnemyId].Skill.Count);
 
-        // Example: level text "3" with 10 level rows shows "3/10".
-        InfoMaxLevel.text = string.Empty + LevelText.text + "/" + Singleton<Gamemanager>.Instance.DatalevelEnemy[enemyId].Count;
+        // Example: level 3 with 10 level rows shows "3/10".
+        InfoMaxLevel.text = string.Empty + level + "/" + Singleton<Gamemanager>.Instance.DatalevelEnemy[enemyId].Count;
 
         // Stores 0 under this card's key, then refreshes the upgrade notifications.
         PlayerPrefs.SetInt(StaticDatagame.EnemyCardStatus + EnemyId, 0);

@@ -47,6 +47,12 @@ public class CardTests : GameTest
         Assert.Equal(40 - 8 - StaticDatagame.EnemyHide.Count, notFound.Count);
         Assert.DoesNotContain(notFound, id => id <= 8 || StaticDatagame.EnemyHide.Contains(id));
 
+        // Cards found later leave the list one by one, the last one shown as well.
+        var views = menu.Card.CardNotFoundController.GetComponentsInChildren<EnemyNotFoundViewController>();
+        menu.Card.CardNotFoundController.RemoveCard(views[0].EnemyId);
+        menu.Card.CardNotFoundController.RemoveCard(views[views.Length - 1].EnemyId);
+        Assert.Equal(views.Length - 2, menu.Card.CardNotFoundController.GetComponentsInChildren<EnemyNotFoundViewController>().Length);
+
         Assert.DoesNotContain("!", Play("click " + Collection + "Card7", "wait 0.5", "click Canvas/CardView/View/Close", "wait 0.5"));
         Assert.Equal(0, PlayerPrefs.GetInt("EnemyCardStatus7"));
         Assert.False(ninja.Status.gameObject.activeSelf);
@@ -88,6 +94,20 @@ public class CardTests : GameTest
     }
 
     [Fact]
+    public void ThePreviewUnitStartsAClipWithItsOwnLoopAndPlaysNoneToClear()
+    {
+        CardsOf(("EnemyLevel7", 1));
+        Play("click " + Collection + "Card7", "wait 1");
+        GameObject unit = Host.Commands.Find("EnemyPreview/Unit7");
+        var skeleton = unit.GetComponent<Spine.Unity.SkeletonAnimation>();
+
+        unit.GetComponent<AnimationController>().PlayAnimationWithName("Attack", false);
+        Assert.False(skeleton.state.GetCurrent(0).Loop);
+        unit.GetComponent<AnimationController>().PlayNone();
+        Assert.Null(skeleton.AnimationName);
+    }
+
+    [Fact]
     public void UpgradeSpendsCoinsAndCardsAndIsReadBack()
     {
         // Bomber (8) is the seventh card owned.
@@ -100,6 +120,11 @@ public class CardTests : GameTest
         Assert.Contains("Type/Value: TxtCardTypeDamage", after);
         Assert.Equal(500 - 150, PlayerPrefs.GetInt("coins"));
         Assert.Equal(3, PlayerPrefs.GetInt("EnemyLevel8"));
+        // Shown again in upgrade mode, the level still slides from 3 while the count shows 4.
+        ViewCardController view = GuiMenuController.Instance.ViewCardController;
+        view.SetUpView(8, 4, 200, 200, "Damage", 1f, 1f, 0, 10, "Bomber", true);
+        Assert.Equal("3", view.LevelText.text);
+        Assert.Equal("4/12", view.InfoMaxLevel.text);
         Assert.Equal(5, PlayerPrefs.GetInt("EnemyCard8"));
         Assert.DoesNotContain("!", Play("click Canvas/CardView/View/Close", "wait 0.5"));
         Assert.Contains("Card7/Level: 3", Play("show " + Collection + "Card7"));
@@ -165,13 +190,17 @@ public class CardTests : GameTest
     [Fact]
     public void SpellAndNotFoundCardsShowTheirOwnViews()
     {
-        GuiMenuController menu = CardsOf(("EnemyLevel26", 1), ("EnemyCard26", 0));
+        GuiMenuController menu = CardsOf(("EnemyLevel26", 1), ("EnemyCard26", 0), ("EnemyLevel27", 1), ("EnemyCard27", 10));
 
         string spell = Play("click " + Collection + "Card7", "wait 0.5", "show Canvas/CardView/View/Panel/Properties");
         Assert.Contains("AreaAttack/Value: 6", spell);
         Assert.Contains("Duration/Value: 3", spell);
         Assert.Contains("HealingPerSecond/Value: 5", spell);
         Assert.DoesNotContain("Damage/Value", spell);
+        // Card 27, ready to upgrade, shows each next-level bonus on its own row.
+        string boost = Play("click Canvas/CardView/View/Close", "wait 0.5", "click " + Collection + "Card8", "wait 0.5", "show Canvas/CardView/View/Panel/Properties");
+        Assert.Contains("Boost/Value: 20", boost);
+        Assert.Contains("Boost/Bonus: +", boost);
 
         string locked = Play("click Canvas/CardView/View/Close", "wait 0.5", "click Canvas/Cards/NotFound/Content/Card1", "wait 0.5", "show Canvas/CardView");
         Assert.Contains("Panel/Name: Ninja", locked);

@@ -41,6 +41,19 @@ public class EditorToolTests : GameTest
     }
 
     [Fact]
+    public void EachPunchTemplateMovesTheWayItIsNamed()
+    {
+        StartInMenu();
+        GameObject bonus = Host.Commands.Find("Canvas/Header/DailyBonus");
+        foreach (var (template, move) in new[] { ("PunchSlideGrowLeft", new Vector3(-40f, 0f, 0f)), ("PunchSlideGrowRight", new Vector3(40f, 0f, 0f)),
+            ("PunchOrganicBlowDown", new Vector3(0f, -10f, 0f)), ("PunchOrganicBlowUp", new Vector3(0f, 10f, 0f)) })
+        {
+            Assert.DoesNotContain("!", Play("menu Canvas/Header/DailyBonus Clear", "menu Canvas/Header/DailyBonus template " + template, "menu Canvas/Header/DailyBonus Generate"));
+            Assert.Equal(move, bonus.GetComponents<DOTweenAnimation>()[0].endValueV3);
+        }
+    }
+
+    [Fact]
     public void TheTestScenesSpawnerFiresAnArrowEverySecondThatLandsOnTheTarget()
     {
         Host.Player.Open("Test");
