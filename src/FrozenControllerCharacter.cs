@@ -48,7 +48,9 @@ public class FrozenControllerCharacter : MonoBehaviour
                     GetComponent<SkeletonAnimation>().timeScale = 0;
                     GetComponent<HealthBar>().HideHeathBar();
                     Singleton<Gamemanager>.Instance.RemoveStatus(EnemyStates.CharacterStatus.FROZEN, GetComponent<Character>());
-                    GetComponent<DeathControllerCharacter>().Death();
+                    // A tower has no death of a unit: Health ends the battle when it falls.
+                    if (gameObject.tag != StaticDatagame.TowerTag)
+                        GetComponent<DeathControllerCharacter>().Death();
                 }
                 // If the status is removed elsewhere, the freeze ends early.
                 else if (!Singleton<Gamemanager>.Instance.CheckStatus(EnemyStates.CharacterStatus.FROZEN, GetComponent<Character>()))

@@ -102,6 +102,12 @@ public class BattleRulesTests : GameTest
         Play("wait 0.1");
         Assert.Equal(EnemyStates.CharacterConditions.Dead, unit.Data.State.CurrentState);
         Assert.Equal(0f, unit.GetComponent<Spine.Unity.SkeletonAnimation>().timeScale);
+
+        // A tower falling while frozen falls as a tower, with no unit's death.
+        Character tower = Gamemanager.Instance.GetTowerTranform(Side.Player).GetComponent<Character>();
+        tower.GetComponent<FrozenControllerCharacter>().Active(1f);
+        tower.GetComponent<Health>().Damage(tower.Data.Health, Side.Player);
+        Assert.DoesNotContain("!", Play("wait 0.1"));
     }
 
     [Fact]
