@@ -157,7 +157,7 @@ public class TimeGateSkillInTarget : SkillBaseController
             {
                 foreach (var item1 in Gamemanager.Instance.EnemyDataPosition[item])
                 {
-                    if (Value(item1.position, _tranform.position) <= GetTargetListRange)
+                    if (Value(item1.position, _tranform.position) <= GetTargetListRange && item1.gameObject.tag != StaticDatagame.TowerTag)
                     {
                         _PlayerDataTemp.Add(item1);
                     }
@@ -170,15 +170,16 @@ public class TimeGateSkillInTarget : SkillBaseController
             {
                 foreach (var item1 in Gamemanager.Instance.PlayerDataPosition[item])
                 {
-                    if (Value(item1.position, _tranform.position) <= GetTargetListRange)
+                    if (Value(item1.position, _tranform.position) <= GetTargetListRange && item1.gameObject.tag != StaticDatagame.TowerTag)
                     {
                         _PlayerDataTemp.Add(item1);
                     }
                 }
             }
         }
-        // Excludes the caster's current attack target, so this mode picks a different foe. If that
-        // target was the only one in range, the result is null.
+        // Towers are left out, as they cannot be sent back. Excludes the caster's current attack
+        // target, so this mode picks a different foe. If that target was the only one in range,
+        // the result is null.
         if (UltiGenerics.ExistInList(ref root.GetComponent<AiEnemyController>()._target, ref _PlayerDataTemp))
         {
             _PlayerDataTemp.Remove(root.GetComponent<AiEnemyController>()._target);

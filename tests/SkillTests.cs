@@ -220,6 +220,16 @@ public class SkillTests : BattleTest
     }
 
     [Fact]
+    public void TimeGateBesideTheFoesTowerPicksNoTower()
+    {
+        Battle();
+        Spawn(35, 7.5f, 10, CharacterData.KindOfEnemy.Enemy).Data.Speed = 0f;
+        Spawn(30, 6f).GetComponentInChildren<TimeGateSkillInTarget>().RateActiveSkill = 100f;
+
+        Assert.DoesNotContain("!", Play("wait 8"));
+    }
+
+    [Fact]
     public void TeleportToAFoeWaitsForOneInRange()
     {
         Battle();
