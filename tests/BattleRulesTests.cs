@@ -117,6 +117,12 @@ public class BattleRulesTests : GameTest
         // ANTIDAMAGE on the unit, taken off here after each blow so that the next one shows anew.
         Gamemanager game = Battle();
         Character unit = Spawn(13, 7f, Side.Player);
+        AssertAntiDamageOnEverySecondBlow(game, unit);
+    }
+
+    /// <summary>ANTIDAMAGE comes with the 2nd and 4th of the unit's first four blows on the enemy tower.</summary>
+    private static void AssertAntiDamageOnEverySecondBlow(Gamemanager game, Character unit)
+    {
         Character tower = game.GetTowerTranform(Side.Player).GetComponent<Character>();
         var fired = new List<bool>();
         float health = tower.Data.CurrentHealth;
@@ -138,18 +144,7 @@ public class BattleRulesTests : GameTest
         Gamemanager game = Battle();
         Character unit = Spawn(13, 7f, Side.Player);
         unit.Data.CountDowntime = 0.6f;
-        Character tower = game.GetTowerTranform(Side.Player).GetComponent<Character>();
-        var fired = new List<bool>();
-        float health = tower.Data.CurrentHealth;
-        for (int frame = 0; frame < 1000 && fired.Count < 4; frame++)
-        {
-            EngineLoop.RunFrame();
-            if (tower.Data.CurrentHealth == health) continue;
-            health = tower.Data.CurrentHealth;
-            fired.Add(game.CheckStatus(EnemyStates.CharacterStatus.ANTIDAMAGE, unit));
-            game.RemoveStatus(EnemyStates.CharacterStatus.ANTIDAMAGE, unit);
-        }
-        Assert.Equal(new[] { false, true, false, true }, fired);
+        AssertAntiDamageOnEverySecondBlow(game, unit);
     }
 
     [Fact]
