@@ -20,10 +20,8 @@ public class CSVReaderTowerData
         // trailing whitespace, which includes "\r", so the value still parses.
         string[] lines = Regex.Split(data.text, LINE_SPLIT_RE);
 
-        int i = lines.Length;
-
         // A file with only a header line, and no newline, yields an empty dictionary.
-        if (i == 1)
+        if (lines.Length == 1)
         {
             return result;
         }
@@ -42,9 +40,7 @@ public class CSVReaderTowerData
     public static Dictionary<int,TowerData> Read(string file)
     {
         var data = Resources.Load(file) as TextAsset;
-        var value = Read(data);
-        
-        return value;
+        return Read(data);
     }
 
     private static TowerData GetData(string input)
@@ -82,10 +78,10 @@ public class CSVReaderTowerData
 
         for (int i = 0; i < data.Length; i++)
         {
-            int Locked;
-            int.TryParse(data[i], out Locked);
+            int number;
+            int.TryParse(data[i], out number);
 
-            intList.Add(Locked);
+            intList.Add(number);
         }
 
         return intList;

@@ -41,10 +41,8 @@ public class CSVReaderTowerEnemyData : MonoBehaviour
         // whitespace.
         string[] lines = Regex.Split(data.text, LINE_SPLIT_RE);
 
-        int i = lines.Length;
-
         // A header-only file, with no newline, yields an empty dictionary.
-        if (i == 1)
+        if (lines.Length == 1)
         {
             return result;
         }
@@ -64,9 +62,7 @@ public class CSVReaderTowerEnemyData : MonoBehaviour
         // Resources.Load returns null when no asset exists at that path, and Read(TextAsset) would
         // then fail on data.text.
         var data = Resources.Load(file) as TextAsset;
-        var value = Read(data);
-        
-        return value;
+        return Read(data);
     }
 
     private static LevelTowerEnemy GetData(string input)
@@ -101,10 +97,10 @@ public class CSVReaderTowerEnemyData : MonoBehaviour
 
         for (int i = 0; i < data.Length; i++)
         {
-            int Locked;
-            int.TryParse(data[i], out Locked);
+            int number;
+            int.TryParse(data[i], out number);
 
-            intList.Add(Locked);
+            intList.Add(number);
         }
 
         return intList;
