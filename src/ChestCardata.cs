@@ -72,17 +72,16 @@ public class ChestCardata : MonoBehaviour
     {
         // Remap maps the count from 0 to target onto 0 to 1, for example 5 of 10 gives 0.5. At or
         // above 1, the full bar is shown and the scale is capped at 1.
-        var maxScale = MMMaths.Remap(currentCard, 0, targetCard, 0, 1);
-        if(maxScale>=1)
+        var scale = MMMaths.Remap(currentCard, 0, targetCard, 0, 1);
+        if(scale>=1)
         {
             Setup(false);
-            maxScale = 1;
+            scale = 1;
         }
         else
         {
             Setup(true);
         }
-        var scale = maxScale;
         NormalImage.localScale = new Vector3(scale, 1, 1);      
         // The text shows the raw count even past the target, for example "12/10".
         InfomationCardCollection.text = currentCard + "/" + targetCard;
@@ -91,11 +90,11 @@ public class ChestCardata : MonoBehaviour
     /// <summary>
     /// True shows the normal bar and arrow, false shows the full ones.
     /// </summary>
-    public void Setup(bool _check)
+    public void Setup(bool isNormal)
     {
-        NormalImage.gameObject.SetActive(_check);
-        FullImage.gameObject.SetActive(!_check);
-        NormalArrow.SetActive(_check);
-        FullArrow.SetActive(!_check);
+        NormalImage.gameObject.SetActive(isNormal);
+        FullImage.gameObject.SetActive(!isNormal);
+        NormalArrow.SetActive(isNormal);
+        FullArrow.SetActive(!isNormal);
     }
 }
