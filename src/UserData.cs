@@ -92,15 +92,8 @@ public class UserData
 
     public void ReMoveCardFromCardNotBeFound(int enemyId)
     {
-        try
-        {
-            // Remove returns false for an id that is not in the list and does not throw.
-            CardNotBeFound.Remove(enemyId);
-        }
-        catch(Exception)
-        {
-            throw;
-        }
+        // Remove returns false for an id that is not in the list and does not throw.
+        CardNotBeFound.Remove(enemyId);
     }
 
     /// <summary>
