@@ -23,24 +23,24 @@ public class ConfigutionViewType : MonoBehaviour
         {
             // Both lists are read by index in the order Common, Rare, Epic, Legendary, so each
             // needs at least four entries.
-            case (Gamemanager.KindCard.Common):
+            case Gamemanager.KindCard.Common:
                 KindCardText.colorGradientPreset = ListGradients[0];
                 BackgroundViewCard.sprite = ListBackgrounds[0];
                 KindCardText.GetComponent<Localize>().SetTerm("Common");
 
                 break;
-            case (Gamemanager.KindCard.Rare):
+            case Gamemanager.KindCard.Rare:
                 KindCardText.colorGradientPreset = ListGradients[1];
                 BackgroundViewCard.sprite = ListBackgrounds[1];
                 KindCardText.GetComponent<Localize>().SetTerm("Rare");
 
                 break;
-            case (Gamemanager.KindCard.Epic):
+            case Gamemanager.KindCard.Epic:
                 KindCardText.colorGradientPreset = ListGradients[2];
                 BackgroundViewCard.sprite = ListBackgrounds[2];
                 KindCardText.GetComponent<Localize>().SetTerm("Epic");
                 break;
-            case (Gamemanager.KindCard.Legendary):
+            case Gamemanager.KindCard.Legendary:
                 KindCardText.colorGradientPreset = ListGradients[3];
                 BackgroundViewCard.sprite = ListBackgrounds[3];
                 KindCardText.GetComponent<Localize>().SetTerm("Legendary");
