@@ -39,14 +39,14 @@ public class FightButton : MonoBehaviour
         // Cleared first so repeated taps during the delay cannot schedule more loads.
         btn.onClick.RemoveAllListeners();
         Singleton<GuiMenuController>.Instance.PreparationPlaySceneController.XButton.interactable = false;
-        foreach (var t in Singleton<GuiMenuController>.Instance.PreparationPlaySceneController
+        foreach (var battleDeck in Singleton<GuiMenuController>.Instance.PreparationPlaySceneController
             ._battleDeckControllerArray)
-        foreach (var t1 in t.CardControllerArray)
-        foreach (var t2 in t1._cardButtonControllerArray)
+        foreach (var cardController in battleDeck.CardControllerArray)
+        foreach (var cardButton in cardController._cardButtonControllerArray)
         {
-            t2.GetComponent<ViewButton>().enabled = false;
-            t2.GetComponent<EnemyCardInfomation>().enabled = false;
-            t2.GetComponent<Button>().onClick.RemoveAllListeners();
+            cardButton.GetComponent<ViewButton>().enabled = false;
+            cardButton.GetComponent<EnemyCardInfomation>().enabled = false;
+            cardButton.GetComponent<Button>().onClick.RemoveAllListeners();
         }
 
         // The delay is passed this GameObject, so MEC can cancel the load along with it.
