@@ -5,10 +5,10 @@ using UnityEngine;
 /// as soon as it has activated the object.
 /// </summary>
 public class FloatingImage : MonoBehaviour {
-	private Animation Animators;
+	private Animation _animation;
 
 	private void Awake() {
-		Animators = GetComponent<Animation>();
+		_animation = GetComponent<Animation>();
 	}
 
 	public void Hide() {
@@ -21,23 +21,23 @@ public class FloatingImage : MonoBehaviour {
 	public void Play() {
 		if (!gameObject.activeSelf) gameObject.SetActive(true);
 
-		if (!Animators.isPlaying) Animators.Play();
+		if (!_animation.isPlaying) _animation.Play();
 	}
 
 	[ContextMenu("play")]
 	public void Play2() {
-		if (!Animators.isPlaying) Animators.Play();
+		if (!_animation.isPlaying) _animation.Play();
 	}
 
 	public void Stop2() {
-		if (Animators.isPlaying) Animators.Stop();
+		if (_animation.isPlaying) _animation.Stop();
 	}
 
 	/// <summary>
 	/// Stop also hides the object, and Play re-activates it first, so Play works after Stop.
 	/// </summary>
 	public void Stop() {
-		Animators.Stop();
+		_animation.Stop();
 		gameObject.SetActive(false);
 	}
 }
