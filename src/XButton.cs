@@ -11,13 +11,13 @@ public class XButton : MonoBehaviour
     private Button btn;
     public RectTransform _transform;
 
-    private Vector3 DefaultTransform;
+    private Vector3 DefaultPosition;
 
     // Start is called before the first frame update
     void Start()
     {
         // The resting position is captured once in Start and is restored on every close.
-        DefaultTransform = _transform.localPosition;
+        DefaultPosition = _transform.localPosition;
     }
 
     public void TaskOnClick()
@@ -63,7 +63,7 @@ public class XButton : MonoBehaviour
 
     public void ResetPosition()
     {
-        _transform.localPosition = DefaultTransform;
+        _transform.localPosition = DefaultPosition;
     }
 
     public void turnOnInteracable()
