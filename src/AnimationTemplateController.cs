@@ -600,60 +600,60 @@ public class AnimationTemplateController : MonoBehaviour
         }
         // This reads this object only, in component order, including components that were already
         // on the object.
-        DOTweenAnimation[] Achievements = gameObject.GetComponents<DOTweenAnimation>();
+        DOTweenAnimation[] animations = gameObject.GetComponents<DOTweenAnimation>();
         // With no earlier components, a count of 1 means exactly one flag is set, so that flag
         // decides the channel.
-        if (IsMove && Achievements.Length == 1)
+        if (IsMove && animations.Length == 1)
         {
 
-            AttachMove(Achievements[0]);
+            AttachMove(animations[0]);
             return;
 
         }
-        if (IsScale && Achievements.Length == 1)
+        if (IsScale && animations.Length == 1)
         {
-            AttachScale(Achievements[0]);
+            AttachScale(animations[0]);
             return;
 
         }
-        if (IsRotate && Achievements.Length == 1)
+        if (IsRotate && animations.Length == 1)
         {
 
-            AttachRotate(Achievements[0]);
+            AttachRotate(animations[0]);
             return;
 
         }
         // Index 0 is the first component added, following the move, scale, rotate order.
-        if (IsMove && IsScale && Achievements.Length == 2)
+        if (IsMove && IsScale && animations.Length == 2)
         {
 
-            AttachMove(Achievements[0]);
-            AttachScale(Achievements[1]);
+            AttachMove(animations[0]);
+            AttachScale(animations[1]);
             return;
 
         }
-        if (IsMove && IsRotate && Achievements.Length == 2)
+        if (IsMove && IsRotate && animations.Length == 2)
         {
 
 
-            AttachMove(Achievements[0]);
-            AttachRotate(Achievements[1]);
+            AttachMove(animations[0]);
+            AttachRotate(animations[1]);
             return;
         }
-        if (IsScale && IsRotate && Achievements.Length == 2)
+        if (IsScale && IsRotate && animations.Length == 2)
         {
 
 
-            AttachScale(Achievements[0]);
-            AttachRotate(Achievements[1]);
+            AttachScale(animations[0]);
+            AttachRotate(animations[1]);
             return;
         }
-        if (IsMove && IsRotate && IsScale && Achievements.Length == 3)
+        if (IsMove && IsRotate && IsScale && animations.Length == 3)
         {
 
-            AttachMove(Achievements[0]);
-            AttachScale(Achievements[1]);
-            AttachRotate(Achievements[2]);
+            AttachMove(animations[0]);
+            AttachScale(animations[1]);
+            AttachRotate(animations[2]);
 
             return;
         }
