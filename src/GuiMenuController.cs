@@ -271,8 +271,8 @@ public class GuiMenuController : Singleton<GuiMenuController>
                 {
                     Singleton<GuiMenuController>.Instance.WorldMapScrollview.transform.GetChild(0).GetComponent<WorldMapScrollView>().UpdateSelection(1, () =>
                     {
-                        var components = Singleton<GuiMenuController>.Instance.WorldMapScrollview.transform.GetChild(0).GetChild(1).GetComponent<WorldMapScrollViewElement>();
-                        Unlock(components.SkeletonWorldmap, components.SkeletonHero, components.IdleNameAnim);
+                        var element = Singleton<GuiMenuController>.Instance.WorldMapScrollview.transform.GetChild(0).GetChild(1).GetComponent<WorldMapScrollViewElement>();
+                        Unlock(element.SkeletonWorldmap, element.SkeletonHero, element.IdleNameAnim);
                     });
                 });
                 break;
@@ -284,8 +284,8 @@ public class GuiMenuController : Singleton<GuiMenuController>
                 {
                     Singleton<GuiMenuController>.Instance.WorldMapScrollview.transform.GetChild(0).GetComponent<WorldMapScrollView>().UpdateSelection(2, () =>
                     {
-                        var components = Singleton<GuiMenuController>.Instance.WorldMapScrollview.transform.GetChild(0).GetChild(2).GetComponent<WorldMapScrollViewElement>();
-                        Unlock(components.SkeletonWorldmap, components.SkeletonHero, components.IdleNameAnim);
+                        var element = Singleton<GuiMenuController>.Instance.WorldMapScrollview.transform.GetChild(0).GetChild(2).GetComponent<WorldMapScrollViewElement>();
+                        Unlock(element.SkeletonWorldmap, element.SkeletonHero, element.IdleNameAnim);
                     });
                 });
                 break;
