@@ -132,9 +132,9 @@ public class SettingController : MonoBehaviour
 
     public void ChangeStateMusic()
     {
-        bool isCheck = SoundManager.Instance.MusicOn;
+        bool wasMusicOn = SoundManager.Instance.MusicOn;
 
-        if (isCheck)
+        if (wasMusicOn)
         {
             PlayerPrefs.SetString("MusicState", "Off");
             // When turning off, the fade starts before the pause; when turning on, playback
@@ -148,7 +148,7 @@ public class SettingController : MonoBehaviour
             SoundManager.Instance.FadeAudioOn();
             PlayerPrefs.SetString("MusicState", "On");
         }
-        SoundManager.Instance.MusicOn = !isCheck;
+        SoundManager.Instance.MusicOn = !wasMusicOn;
         if (MusicButton != null)
         {
             // The button follows the string just saved, not MusicOn; both were set above, so they
@@ -195,9 +195,9 @@ public class SettingController : MonoBehaviour
 
     public void ChangeStateSfx()
     {
-        bool isCheck = SoundManager.Instance.SfxOn;
+        bool wasSfxOn = SoundManager.Instance.SfxOn;
 
-        if (isCheck)
+        if (wasSfxOn)
         {
             // Only the saved string and the SfxOn flag change; no audio is faded or paused for
             // effects.
@@ -207,7 +207,7 @@ public class SettingController : MonoBehaviour
         {
             PlayerPrefs.SetString("SfxState", "On");
         }
-        SoundManager.Instance.SfxOn = !isCheck;
+        SoundManager.Instance.SfxOn = !wasSfxOn;
         if (SfxButton != null)
         {
             if (StateMusicSfx(PlayerPrefs.GetString("SfxState")))
