@@ -60,7 +60,7 @@ public class ViewUserInfoController : MonoBehaviour
     /// </summary>
     private void SetUpExpBar(int _currentExp,int _expNeedUpgrade)
     {
-        ExpBar.localPosition = new Vector3(-ExpBg.rect.width + (float)_currentExp / (float)_expNeedUpgrade * ExpBg.rect.width, this.ExpBar.localPosition.y, this.ExpBar.localPosition.z);
+        ExpBar.localPosition = new Vector3(-ExpBg.rect.width + (float)_currentExp / _expNeedUpgrade * ExpBg.rect.width, this.ExpBar.localPosition.y, this.ExpBar.localPosition.z);
         CurrentExp.text = _currentExp + "/" + _expNeedUpgrade;
     }
 
