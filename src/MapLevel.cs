@@ -72,7 +72,7 @@ public class MapLevel : MonoBehaviour
     {
         int MaxLevel = PlayerPrefs.GetInt(StaticDatagame.MaxLevelMap);
 
-        float size = 0;
+        float scrollPosition = 0;
 
         if (MaxLevel == Level)
         {
@@ -80,21 +80,21 @@ public class MapLevel : MonoBehaviour
             // remainder 0 and scrolls to the end, 1.
             if (MaxLevel % StaticDatagame.CountLevelForOneRegion == 0)
             {
-                size = 1;
+                scrollPosition = 1;
             }
             else
             {
-                size = (float) (MaxLevel % StaticDatagame.CountLevelForOneRegion) /
+                scrollPosition = (float) (MaxLevel % StaticDatagame.CountLevelForOneRegion) /
                        StaticDatagame.CountLevelForOneRegion;
             }
 
             // The 0.5 s scroll tween starts only when the map is not already at that position.
             if (Singleton<GuiMenuController>.Instance.RegionControllers.GetComponent<ScrollRect>().normalizedPosition.x
-                != size)
+                != scrollPosition)
             {
                 Singleton<GuiMenuController>.Instance.RegionControllers.GetComponent<UnityEngine.UI.Extensions
                             .ScrollRectTweener>()
-                        .ScrollHorizontal(Mathf.Min(size, 1), 0.5f);
+                        .ScrollHorizontal(Mathf.Min(scrollPosition, 1), 0.5f);
             }
         }
     }
