@@ -28,16 +28,16 @@ public class RegionController : MonoBehaviour
         {
             if (i == index)
             {
-                foreach (var m in ListRegions[i].LevelControllers)
+                foreach (var levelController in ListRegions[i].LevelControllers)
                 {
-                    m.transform.parent.gameObject.SetActive(true);
+                    levelController.transform.parent.gameObject.SetActive(true);
                 }
             }
             else
             {
-                foreach (var m in ListRegions[i].LevelControllers)
+                foreach (var levelController in ListRegions[i].LevelControllers)
                 {
-                    m.transform.parent.gameObject.SetActive(false);
+                    levelController.transform.parent.gameObject.SetActive(false);
                 }
             }
         }
