@@ -98,7 +98,7 @@ public class BattleDeckController : MonoBehaviour
     public void SetUpEnemyFormGamePlan(List<GamePlan> gameplanData)
     {
         // Fills deck 0's six slots from the plan. Slots beyond the plan's length are hidden.
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < StaticDatagame.MaxSlotBattleDeck; i++)
         {
             if (i >= gameplanData.Count)
             {
@@ -114,7 +114,7 @@ public class BattleDeckController : MonoBehaviour
 
     public void UpdateCardEnemy(int index, int enemyId, int currentCard, int enemyLevel, int targetCard)
     {
-        for (int j = 0; j < 6; j++)
+        for (int j = 0; j < StaticDatagame.MaxSlotBattleDeck; j++)
         {
             // Every slot holding this id is updated, so duplicates all refresh.
             if (Singleton<Gamemanager>.Instance.UserData.BattleDeck[index][j] == enemyId)
