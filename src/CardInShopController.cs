@@ -23,7 +23,7 @@ public class CardInShopController : MonoBehaviour
     {
         // Each key covers ten levels: levels 1–10 give key 1, and 25 gives (24) / 10 + 1 = 3.
         // CardData must hold that key or the lookup throws.
-        int indexKeyMap = (((int)Singleton<Gamemanager>.Instance.UserData.MaxLevelMap) - 1) / 10 + 1;
+        int indexKeyMap = (Singleton<Gamemanager>.Instance.UserData.MaxLevelMap - 1) / 10 + 1;
         var commonRate = CardData[indexKeyMap].CommonRate;
         var rareRate = CardData[indexKeyMap].RareRate;
         var epicRate = CardData[indexKeyMap].EpicRate;
@@ -207,7 +207,7 @@ public class CardInShopController : MonoBehaviour
     /// </summary>
     private List<int> ReturnCommonEnemyId(int _count)
     {
-        int indexKeyMap = (((int)Singleton<Gamemanager>.Instance.UserData.CurrentLevel) - 1) / 10 + 1;
+        int indexKeyMap = (Singleton<Gamemanager>.Instance.UserData.CurrentLevel - 1) / 10 + 1;
         var commonCards = CardData[indexKeyMap].CommonCards;
         var returnList = new List<int>();
         // Asking for more than the pool holds returns the whole pool shuffled, so the result is
@@ -245,7 +245,7 @@ public class CardInShopController : MonoBehaviour
     /// </summary>
     private List<int> ReturnRareEnemyId(int _count)
     {
-        int indexKeyMap = (((int)Singleton<Gamemanager>.Instance.UserData.CurrentLevel) - 1) / 10 + 1;
+        int indexKeyMap = (Singleton<Gamemanager>.Instance.UserData.CurrentLevel - 1) / 10 + 1;
         var commonCards = CardData[indexKeyMap].RareCards;
         var returnList = new List<int>();
         if (_count > commonCards.Count)
@@ -279,7 +279,7 @@ public class CardInShopController : MonoBehaviour
     /// </summary>
     private List<int> ReturnEpicEnemyId(int _count)
     {
-        int indexKeyMap = (((int)Singleton<Gamemanager>.Instance.UserData.CurrentLevel) - 1) / 10 + 1;
+        int indexKeyMap = (Singleton<Gamemanager>.Instance.UserData.CurrentLevel - 1) / 10 + 1;
         var commonCards = CardData[indexKeyMap].EpicCards;
         var returnList = new List<int>();
         if (_count > commonCards.Count)
@@ -313,7 +313,7 @@ public class CardInShopController : MonoBehaviour
     /// </summary>
     private List<int> ReturnLegendaryEnemyId(int _count)
     {
-        int indexKeyMap = (((int)Singleton<Gamemanager>.Instance.UserData.CurrentLevel) - 1) / 10 + 1;
+        int indexKeyMap = (Singleton<Gamemanager>.Instance.UserData.CurrentLevel - 1) / 10 + 1;
         var commonCards = CardData[indexKeyMap].LegendCards;
         var returnList = new List<int>();
         if (_count > commonCards.Count)
@@ -439,7 +439,7 @@ public class CardInShopController : MonoBehaviour
     {
         int indexKeyMap;
         // The lists are the ones stored in CardData, not copies.
-        indexKeyMap = (((int)Singleton<Gamemanager>.Instance.UserData.MaxLevelMap) - 1) / 10 + 1;
+        indexKeyMap = (Singleton<Gamemanager>.Instance.UserData.MaxLevelMap - 1) / 10 + 1;
         return new Dictionary<Gamemanager.KindCard, List<int>>()
         {
             { Gamemanager.KindCard.Common, CardData[indexKeyMap].CostCommons },
