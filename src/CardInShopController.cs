@@ -52,8 +52,8 @@ public class CardInShopController : MonoBehaviour
             }
             else
             {
-                var _randomValueSpawnEnemy = UltiGenerics.RandomlizeMax(0, 100);
-                if (_randomValueSpawnEnemy <= commontRate)
+                var randomRate = UltiGenerics.RandomlizeMax(0, 100);
+                if (randomRate <= commontRate)
                 {
                     CaculateNewListIdEnemy(countCommon, containerDetailtCard, Gamemanager.KindCard.Common, DataCostCard.CostOfKindCard);
                 }
@@ -73,8 +73,8 @@ public class CardInShopController : MonoBehaviour
             }
             else
             {
-                var _randomValueSpawnEnemy = UltiGenerics.RandomlizeMax(0, 100);
-                if (_randomValueSpawnEnemy <= rareRate)
+                var randomRate = UltiGenerics.RandomlizeMax(0, 100);
+                if (randomRate <= rareRate)
                 {                    
                     countEpic = 1;
                     CaculateNewListIdEnemy(countRare, containerDetailtCard, Gamemanager.KindCard.Rare, DataCostCard.CostOfKindCard);
@@ -108,8 +108,8 @@ public class CardInShopController : MonoBehaviour
             }
             else
             {
-                var _randomValueSpawnEnemy = UltiGenerics.RandomlizeMax(0, 100);
-                if (_randomValueSpawnEnemy <= epicRate)
+                var randomRate = UltiGenerics.RandomlizeMax(0, 100);
+                if (randomRate <= epicRate)
                 {
                     countEpic = 1;
                     CaculateNewListIdEnemy(countEpic, containerDetailtCard, Gamemanager.KindCard.Epic, DataCostCard.CostOfKindCard);
@@ -137,8 +137,8 @@ public class CardInShopController : MonoBehaviour
             }
             else
             {
-                var _randomValueSpawnEnemy = UltiGenerics.RandomlizeMax(0, 100);
-                if (_randomValueSpawnEnemy <= legendaryRate)
+                var randomRate = UltiGenerics.RandomlizeMax(0, 100);
+                if (randomRate <= legendaryRate)
                 {
                     CaculateNewListIdEnemy(countLegendary, containerDetailtCard, Gamemanager.KindCard.Legendary, DataCostCard.CostOfKindCard);
                 }
@@ -155,46 +155,46 @@ public class CardInShopController : MonoBehaviour
     /// </summary>
     private void CaculateNewListIdEnemy(int countCard, List<DetailtDataCardInShop> containerDetailtCard, Gamemanager.KindCard kindOfCard, Dictionary<Gamemanager.KindCard, List<int>> dictionaryCost)
     {
-        var timeCutList = new List<int>();        
+        var enemyIds = new List<int>();        
         var containerDetailTem = new List<DetailtDataCardInShop>();
         switch (kindOfCard)
         {
             case Gamemanager.KindCard.Common:
-                timeCutList = ReturnCommonEnemyId(countCard);
+                enemyIds = ReturnCommonEnemyId(countCard);
                 containerDetailTem = new List<DetailtDataCardInShop>();
-                foreach (var item in timeCutList)
+                foreach (var item in enemyIds)
                 {
                     containerDetailTem.Add(new DetailtDataCardInShop(Gamemanager.KindCard.Common, item, dictionaryCost[Gamemanager.KindCard.Common][0], false, dictionaryCost[Gamemanager.KindCard.Common].Count, 0));
                 }                                
                 break;
             case Gamemanager.KindCard.Rare:
-                timeCutList = ReturnRareEnemyId(countCard);
+                enemyIds = ReturnRareEnemyId(countCard);
                 containerDetailTem = new List<DetailtDataCardInShop>();
-                foreach (var item in timeCutList)
+                foreach (var item in enemyIds)
                 {
                     containerDetailTem.Add(new DetailtDataCardInShop(Gamemanager.KindCard.Rare, item, dictionaryCost[Gamemanager.KindCard.Rare][0], false, dictionaryCost[Gamemanager.KindCard.Rare].Count, 0));
                 }                
                 break;
             case Gamemanager.KindCard.Epic:
-                timeCutList = ReturnEpicEnemyId(countCard);
+                enemyIds = ReturnEpicEnemyId(countCard);
                 containerDetailTem = new List<DetailtDataCardInShop>();
-                foreach (var item in timeCutList)
+                foreach (var item in enemyIds)
                 {
                     containerDetailTem.Add(new DetailtDataCardInShop(Gamemanager.KindCard.Epic, item, dictionaryCost[Gamemanager.KindCard.Epic][0], false, dictionaryCost[Gamemanager.KindCard.Epic].Count, 0));
                 }               
                 break;
             case Gamemanager.KindCard.Legendary:
-                timeCutList = ReturnLegendaryEnemyId(countCard);
+                enemyIds = ReturnLegendaryEnemyId(countCard);
                 containerDetailTem = new List<DetailtDataCardInShop>();
-                foreach (var item in timeCutList)
+                foreach (var item in enemyIds)
                 {
                     containerDetailTem.Add(new DetailtDataCardInShop(Gamemanager.KindCard.Legendary, item, dictionaryCost[Gamemanager.KindCard.Legendary][0], false, dictionaryCost[Gamemanager.KindCard.Legendary].Count, 0));
                 }               
                 break;
             default:
-                timeCutList = ReturnCommonEnemyId(countCard);
+                enemyIds = ReturnCommonEnemyId(countCard);
                 containerDetailTem = new List<DetailtDataCardInShop>();
-                foreach (var item in timeCutList)
+                foreach (var item in enemyIds)
                 {
                     containerDetailTem.Add(new DetailtDataCardInShop(Gamemanager.KindCard.Common, item, dictionaryCost[Gamemanager.KindCard.Common][0], false, dictionaryCost[Gamemanager.KindCard.Common].Count, 0));
                 }
@@ -246,21 +246,21 @@ public class CardInShopController : MonoBehaviour
     private List<int> ReturnRareEnemyId(int _count)
     {
         int indexKeyMap = (Singleton<Gamemanager>.Instance.UserData.CurrentLevel - 1) / 10 + 1;
-        var commonCards = CardData[indexKeyMap].RareCards;
+        var rareCards = CardData[indexKeyMap].RareCards;
         var returnList = new List<int>();
-        if (_count > commonCards.Count)
+        if (_count > rareCards.Count)
         {
-            return UltiGenerics.Shuffle(commonCards);
+            return UltiGenerics.Shuffle(rareCards);
         }
         for (int i = 0; i < _count; i++)
         {
-            var newValue = commonCards[RandomNumber.GenerateRandom(0, commonCards.Count)];
+            var newValue = rareCards[RandomNumber.GenerateRandom(0, rareCards.Count)];
             if (UltiGenerics.ExistIdInList(newValue, returnList))
             {
                 List<int> listLeft;
                 do
                 {
-                    listLeft = UltiGenerics.Except(commonCards, returnList);
+                    listLeft = UltiGenerics.Except(rareCards, returnList);
                     newValue = listLeft[RandomNumber.GenerateRandom(0, listLeft.Count)];
                 }
                 while (UltiGenerics.ExistIdInList(newValue, returnList));
@@ -280,21 +280,21 @@ public class CardInShopController : MonoBehaviour
     private List<int> ReturnEpicEnemyId(int _count)
     {
         int indexKeyMap = (Singleton<Gamemanager>.Instance.UserData.CurrentLevel - 1) / 10 + 1;
-        var commonCards = CardData[indexKeyMap].EpicCards;
+        var epicCards = CardData[indexKeyMap].EpicCards;
         var returnList = new List<int>();
-        if (_count > commonCards.Count)
+        if (_count > epicCards.Count)
         {
-            return UltiGenerics.Shuffle(commonCards);
+            return UltiGenerics.Shuffle(epicCards);
         }
         for (int i = 0; i < _count; i++)
         {
-            var newValue = commonCards[RandomNumber.GenerateRandom(0, commonCards.Count)];
+            var newValue = epicCards[RandomNumber.GenerateRandom(0, epicCards.Count)];
             if (UltiGenerics.ExistIdInList(newValue, returnList))
             {
                 List<int> listLeft;
                 do
                 {
-                    listLeft = UltiGenerics.Except(commonCards, returnList);
+                    listLeft = UltiGenerics.Except(epicCards, returnList);
                     newValue = listLeft[RandomNumber.GenerateRandom(0, listLeft.Count)];
                 }
                 while (UltiGenerics.ExistIdInList(newValue, returnList));
@@ -314,21 +314,21 @@ public class CardInShopController : MonoBehaviour
     private List<int> ReturnLegendaryEnemyId(int _count)
     {
         int indexKeyMap = (Singleton<Gamemanager>.Instance.UserData.CurrentLevel - 1) / 10 + 1;
-        var commonCards = CardData[indexKeyMap].LegendCards;
+        var legendCards = CardData[indexKeyMap].LegendCards;
         var returnList = new List<int>();
-        if (_count > commonCards.Count)
+        if (_count > legendCards.Count)
         {
-            return UltiGenerics.Shuffle(commonCards);
+            return UltiGenerics.Shuffle(legendCards);
         }
         for (int i = 0; i < _count; i++)
         {
-            var newValue = commonCards[RandomNumber.GenerateRandom(0, commonCards.Count)];
+            var newValue = legendCards[RandomNumber.GenerateRandom(0, legendCards.Count)];
             if (UltiGenerics.ExistIdInList(newValue, returnList))
             {
                 List<int> listLeft;
                 do
                 {
-                    listLeft = UltiGenerics.Except(commonCards, returnList);
+                    listLeft = UltiGenerics.Except(legendCards, returnList);
                     newValue = listLeft[RandomNumber.GenerateRandom(0, listLeft.Count)];
                 }
                 while (UltiGenerics.ExistIdInList(newValue, returnList));
