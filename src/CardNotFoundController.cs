@@ -13,20 +13,20 @@ public class CardNotFoundController : MonoBehaviour
         }
     }
 
-    private int t;
+    private int _shownCount;
     public void Initialization()
     {
-        t = 0;
+        _shownCount = 0;
         foreach (var cardNotBeFound in Gamemanager.Instance.UserData.CardNotBeFound)
         {
             // Hidden enemy ids are skipped without using a view slot.
             if (cardNotBeFound.ExistIdInList(StaticDatagame.EnemyHide))  continue;
-            _enemyNotFoundViewControllerArray[t].SetUp(Gamemanager.Instance.Enemydata[cardNotBeFound].Type, cardNotBeFound, $"{Gamemanager.Instance.Enemydata[cardNotBeFound].Mana}", Gamemanager.Instance.Enemydata[cardNotBeFound].TypeHero);
-            t++;
+            _enemyNotFoundViewControllerArray[_shownCount].SetUp(Gamemanager.Instance.Enemydata[cardNotBeFound].Type, cardNotBeFound, $"{Gamemanager.Instance.Enemydata[cardNotBeFound].Mana}", Gamemanager.Instance.Enemydata[cardNotBeFound].TypeHero);
+            _shownCount++;
         }
 
         // Views beyond the filled count are hidden. The array must hold one view per listed card.
-        for (int i = t; i < _enemyNotFoundViewControllerArray.Length; i++)
+        for (int i = _shownCount; i < _enemyNotFoundViewControllerArray.Length; i++)
         {
             _enemyNotFoundViewControllerArray[i].gameObject.SetActive(false);
         }
@@ -34,14 +34,14 @@ public class CardNotFoundController : MonoBehaviour
 
     public void RemoveCard(int enemyId)
     {
-        // Every view with this id is hidden, and t drops once per match. Hidden views keep their
-        // slots, so every slot is checked.
+        // Every view with this id is hidden, and _shownCount drops once per match. Hidden views
+        // keep their slots, so every slot is checked.
         for (int i = 0; i < _enemyNotFoundViewControllerArray.Length; i++)
         {
             if (_enemyNotFoundViewControllerArray[i].EnemyId == enemyId)
             {
                 _enemyNotFoundViewControllerArray[i].gameObject.SetActive(false);
-                t--;
+                _shownCount--;
             }
         }
     }
