@@ -263,18 +263,18 @@ public class ConfirmController : MonoBehaviour
                     // CardButtonController component.
                     if (cardId > 0)
                     {
-                        bool Last = false;
-                        // The loop does not break, so every key is checked. Last becomes true if
+                        bool isOwned = false;
+                        // The loop does not break, so every key is checked. isOwned becomes true if
                         // any entry's EnemyId matches cardId.
                         foreach (int i in Gamemanager.Instance.UserData.EnemyUserData.Keys)
                         {
                             if (Gamemanager.Instance.UserData.EnemyUserData[i].EnemyId == cardId)
                             {
-                                Last = true;
+                                isOwned = true;
                             }
                         }
                         //find existing card
-                        if (Last)
+                        if (isOwned)
                         {
                             //find in dictionary and get index
                             EnemyUserData currentCardUserData = Gamemanager.Instance.UserData.EnemyUserData[cardId];
@@ -730,10 +730,10 @@ public class ConfirmController : MonoBehaviour
     /// true shows the normal arrow and false shows the full arrow. Exactly one of the two is
     /// active.
     /// </summary>
-    private void SwitchArrow(bool _check)
+    private void SwitchArrow(bool showNormal)
     {
-        NormalArrow.SetActive(_check);
-        FulLArrow.SetActive(!_check);
+        NormalArrow.SetActive(showNormal);
+        FulLArrow.SetActive(!showNormal);
     }
     #endregion
 }
