@@ -10,7 +10,7 @@ public class EnemyButtonController : MonoBehaviour
     /// <summary>
     /// Draw cursor into the current battle deck. It grows on every draw and wraps by modulo.
     /// </summary>
-    private int t = 0;
+    private int _drawIndex = 0;
 
     private EnemyButtonClickController[] _enemyButtonClickControllerArray;
 
@@ -39,21 +39,21 @@ public class EnemyButtonController : MonoBehaviour
         UpdateButton(length);
     }
 
-    public void UpdateButtonAfterClick(int i)
+    public void UpdateButtonAfterClick(int slot)
     {
-        var deckLenght = _enemyButtonClickControllerArray.Length - 1;
-        _enemyButtonClickControllerArray[i].SetUp
+        var nextSlot = _enemyButtonClickControllerArray.Length - 1;
+        _enemyButtonClickControllerArray[slot].SetUp
         (
-            _enemyButtonClickControllerArray[deckLenght].EnergytoSpawn,
-            _enemyButtonClickControllerArray[deckLenght].EnemyIcon.sprite,
-            _enemyButtonClickControllerArray[deckLenght].EnemyIconColor.sprite,
-            _enemyButtonClickControllerArray[deckLenght].IdEnemy,
-            _enemyButtonClickControllerArray[deckLenght].Type,
-            _enemyButtonClickControllerArray[deckLenght].KindOfEnemy,
-            string.Concat(_enemyButtonClickControllerArray[deckLenght].Level.text, ""),
-            _enemyButtonClickControllerArray[deckLenght].EnemyIcon.gameObject.activeSelf,
-            count: _enemyButtonClickControllerArray[deckLenght].GetCount(),
-            isRunning: _enemyButtonClickControllerArray[deckLenght].GetIsRunning()
+            _enemyButtonClickControllerArray[nextSlot].EnergytoSpawn,
+            _enemyButtonClickControllerArray[nextSlot].EnemyIcon.sprite,
+            _enemyButtonClickControllerArray[nextSlot].EnemyIconColor.sprite,
+            _enemyButtonClickControllerArray[nextSlot].IdEnemy,
+            _enemyButtonClickControllerArray[nextSlot].Type,
+            _enemyButtonClickControllerArray[nextSlot].KindOfEnemy,
+            string.Concat(_enemyButtonClickControllerArray[nextSlot].Level.text, ""),
+            _enemyButtonClickControllerArray[nextSlot].EnemyIcon.gameObject.activeSelf,
+            count: _enemyButtonClickControllerArray[nextSlot].GetCount(),
+            isRunning: _enemyButtonClickControllerArray[nextSlot].GetIsRunning()
         );
     }
 
@@ -62,20 +62,20 @@ public class EnemyButtonController : MonoBehaviour
     /// With 8 deck slots, the five initial draws take positions 0–4, and the first click draws
     /// position 5. After position 7 the cursor wraps back to 0.
     /// </summary>
-    public void UpdateButton(int i, bool active = true)
+    public void UpdateButton(int slot, bool active = true)
     {
-        var _index = Gamemanager.Instance.UserData.BattleDeck[Gamemanager.Instance.UserData.CurrentBattleDeck][
-            (t++) % StaticDatagame.CurrentSlotBattleDeck];
+        var enemyId = Gamemanager.Instance.UserData.BattleDeck[Gamemanager.Instance.UserData.CurrentBattleDeck][
+            (_drawIndex++) % StaticDatagame.CurrentSlotBattleDeck];
 
 
-        _enemyButtonClickControllerArray[i].SetUp
+        _enemyButtonClickControllerArray[slot].SetUp
         (
-            (int) Gamemanager.Instance.Enemydata[_index].Mana,
-            Gamemanager.Instance.IconEnemy[_index - 1],
-            Gamemanager.Instance.IconEnemy[_index - 1],
-            _index, Gamemanager.Instance.Enemydata[_index].Type,
-            Gamemanager.Instance.Enemydata[_index].KindOfEnemy,
-            string.Concat(PlayerPrefs.GetInt(StaticDatagame.EnemyLevel + Gamemanager.Instance.Enemydata[_index].Id)
+            (int) Gamemanager.Instance.Enemydata[enemyId].Mana,
+            Gamemanager.Instance.IconEnemy[enemyId - 1],
+            Gamemanager.Instance.IconEnemy[enemyId - 1],
+            enemyId, Gamemanager.Instance.Enemydata[enemyId].Type,
+            Gamemanager.Instance.Enemydata[enemyId].KindOfEnemy,
+            string.Concat(PlayerPrefs.GetInt(StaticDatagame.EnemyLevel + Gamemanager.Instance.Enemydata[enemyId].Id)
                 , ""), isActive: active);
     }
 
