@@ -342,19 +342,19 @@ public class ViewCardController : MonoBehaviour
         // SetupBonusPreUpgrade read this field and the Level field set above.
         EnemyId = enemyId;
         // Localize components are optional. Rows without one keep their text.
-        if ((bool)ListProperties[(int)PropertyItem.Type].Value.GetComponent<Localize>())
+        if (ListProperties[(int)PropertyItem.Type].Value.GetComponent<Localize>())
         {
             ListProperties[(int)PropertyItem.Type].Value.GetComponent<Localize>().SetTerm(UltiGenerics.ParseTypeToIdTerm(type));
         }
 
-        if ((bool)ListProperties[(int)PropertyItem.Speed].Value.GetComponent<Localize>())
+        if (ListProperties[(int)PropertyItem.Speed].Value.GetComponent<Localize>())
         {
             ListProperties[(int)PropertyItem.Speed].Value.GetComponent<Localize>().SetTerm(UltiGenerics.ConvertNumberproperty(speed, LimitSlowMoveSpeed, LimitNormalMoveSpeed, LimitFastMoveSpeed, false));
         }
 
         // Both speeds map through the inspector limits. Move speed passes false as the last flag
         // and attack speed passes true.
-        if ((bool)ListProperties[(int)PropertyItem.AttackSpeed].Value.GetComponent<Localize>())
+        if (ListProperties[(int)PropertyItem.AttackSpeed].Value.GetComponent<Localize>())
         {
             ListProperties[(int)PropertyItem.AttackSpeed].Value.GetComponent<Localize>().SetTerm(UltiGenerics.ConvertNumberproperty(attackSpeed, LimitSlowAttackSpeed, LimitNormalAttackSpeed, LimitFastAttackSpeed, true));
         }
@@ -410,7 +410,7 @@ public class ViewCardController : MonoBehaviour
 
                     // Child 0 is the lock overlay. Its text gets the unlock level through the
                     // VALUE parameter.
-                    if ((bool)Skill[i].transform.GetChild(0).GetComponentInChildren<Localize>(true))
+                    if (Skill[i].transform.GetChild(0).GetComponentInChildren<Localize>(true))
                     {
                         Skill[i].transform.GetChild(0).GetComponentInChildren<LocalizationParamsManager>(true).SetParameterValue("VALUE", Singleton<Gamemanager>.Instance.Enemydata[EnemyId].LevelUpgradeSkill[i].ToString(), true);
                         Skill[i].transform.GetChild(0).GetComponentInChildren<Localize>(true).SetTerm("TxtCardLeveUnlock1");
