@@ -145,8 +145,8 @@ public class ViewCardController : MonoBehaviour
                     ListProperties[(int)PropertyItem.AreaAttack].BonusValue.text = "+" + areaPreUpgrade_17.ToString("F2");
                     break;
                 case 11:
-                    float Attack_Speed_Change_11 = (Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level].Property2 - Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level - 1].Property2);
-                    ListProperties[(int)PropertyItem.Duration].BonusValue.text = "+" + Attack_Speed_Change_11.ToString("F2");
+                    float durationPreUpgrade_11 = (Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level].Property2 - Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level - 1].Property2);
+                    ListProperties[(int)PropertyItem.Duration].BonusValue.text = "+" + durationPreUpgrade_11.ToString("F2");
                     break;
                 case 25:
                     float areaPreUpgrade_25 = (Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level].Property1 - Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level - 1].Property1);
@@ -159,16 +159,16 @@ public class ViewCardController : MonoBehaviour
                     ListProperties[(int)PropertyItem.AreaAttack].BonusValue.text = "+" + areaPreUpgrade_26.ToString("F2");
                     float Duration_26 = (Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level].Property2 - Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level - 1].Property2);
                     ListProperties[(int)PropertyItem.Duration].BonusValue.text = "+" + Duration_26.ToString("F2");
-                    float Attack_Speed_Change_26 = (Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level].Property3 - Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level - 1].Property3);
-                    ListProperties[(int)PropertyItem.HealingPerSecond].BonusValue.text = "+" + Attack_Speed_Change_26.ToString("F2");
+                    float healingPreUpgrade_26 = (Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level].Property3 - Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level - 1].Property3);
+                    ListProperties[(int)PropertyItem.HealingPerSecond].BonusValue.text = "+" + healingPreUpgrade_26.ToString("F2");
                     break;
                 case 27:
                     float areaPreUpgrade_27 = (Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level].Property1 - Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level - 1].Property1);
                     ListProperties[(int)PropertyItem.AreaAttack].BonusValue.text = "+" + areaPreUpgrade_27.ToString("F2");
                     float Duration_27 = (Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level].Property2 - Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level - 1].Property2);
                     ListProperties[(int)PropertyItem.Duration].BonusValue.text = "+" + Duration_27.ToString("F2");
-                    float Attack_Speed_Change_27 = (Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level].Property3 - Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level - 1].Property3);
-                    ListProperties[(int)PropertyItem.Boost].BonusValue.text = "+" + Attack_Speed_Change_27.ToString("F2");
+                    float boostPreUpgrade_27 = (Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level].Property3 - Singleton<Gamemanager>.Instance.DataSpellCard[EnemyId][Level - 1].Property3);
+                    ListProperties[(int)PropertyItem.Boost].BonusValue.text = "+" + boostPreUpgrade_27.ToString("F2");
                     break;
             }
         }
@@ -400,13 +400,13 @@ public class ViewCardController : MonoBehaviour
             for (int i = 0; i < Singleton<Gamemanager>.Instance.Enemydata[EnemyId].Skill.Count; i++)
             {
                 // Skill id 0 is an empty slot and is hidden. Other ids are 1-based into IconSkills
-                // and IconSkillLocks, hence x - 1.
+                // and IconSkillLocks, hence skillId - 1.
                 if (Singleton<Gamemanager>.Instance.Enemydata[EnemyId].Skill[i] != 0)
                 {
-                    int x = Singleton<Gamemanager>.Instance.Enemydata[EnemyId].Skill[i];
-                    Skill[i].GetComponent<ViewInformationSkill>().idSkill = x;
-                    Skill[i].GetComponent<Image>().sprite = Singleton<GuiMenuController>.Instance.IconSkills[x - 1];
-                    Skill[i].transform.GetChild(0).GetComponent<Image>().sprite = Singleton<GuiMenuController>.Instance.IconSkillLocks[x - 1];
+                    int skillId = Singleton<Gamemanager>.Instance.Enemydata[EnemyId].Skill[i];
+                    Skill[i].GetComponent<ViewInformationSkill>().idSkill = skillId;
+                    Skill[i].GetComponent<Image>().sprite = Singleton<GuiMenuController>.Instance.IconSkills[skillId - 1];
+                    Skill[i].transform.GetChild(0).GetComponent<Image>().sprite = Singleton<GuiMenuController>.Instance.IconSkillLocks[skillId - 1];
 
                     // Child 0 is the lock overlay. Its text gets the unlock level through the
                     // VALUE parameter.
@@ -516,17 +516,17 @@ public class ViewCardController : MonoBehaviour
     private void SetUpCardBar(int currentCard, int targetCard)
     {
         // Maps the card count to a 0..1 bar scale, e.g. 15 of 20 gives 0.75.
-        var _tempPro = MoreMountains.Tools.MMMaths.Remap(currentCard, 0, targetCard, 0, 1);
+        var progress = MoreMountains.Tools.MMMaths.Remap(currentCard, 0, targetCard, 0, 1);
         ClearBonus(EnemyId, Level);
         // When full, the bar is swapped for the floating marker and full arrow. The scale is
         // clamped to 1, e.g. 25 of 20 gives 1, and the next-level bonus is shown.
-        if (_tempPro >= 1)
+        if (progress >= 1)
         {
             CardBar.gameObject.SetActive(false);
             Floating.SetActive(true);
             NormalArrow.SetActive(false);
             FullArrow.SetActive(true);
-            _tempPro = 1;
+            progress = 1;
             SetupBonusPreUpgrade();
         }
         else
@@ -536,8 +536,7 @@ public class ViewCardController : MonoBehaviour
             NormalArrow.SetActive(true);
             FullArrow.SetActive(false);
         }
-        float valueCard = _tempPro;
-        CardBar.localScale = new Vector3(valueCard, 1, 1);
+        CardBar.localScale = new Vector3(progress, 1, 1);
         CardInfomationText.text = currentCard + "/" + targetCard;
     }
 
