@@ -593,10 +593,10 @@ public class RewardChest : MonoBehaviour
         foreach (var coinCard in _coinCardCollectionData)
         {
             SIS.DBManager.IncreaseFunds(StaticDatagame.Coin, coinCard);
-            TextMeshProUGUI goldNoitext = contentTransform.GetChild(contentTransform.childCount-2).transform.GetChild(2).GetComponent<TextMeshProUGUI>();
-            int coin = int.Parse(goldNoitext.text);
+            TextMeshProUGUI coinText = contentTransform.GetChild(contentTransform.childCount-2).transform.GetChild(2).GetComponent<TextMeshProUGUI>();
+            int coin = int.Parse(coinText.text);
 
-            goldNoitext.GetComponent<SlidingNumber>().SetNum(coin + coinCard, coin);
+            coinText.GetComponent<SlidingNumber>().SetNum(coin + coinCard, coin);
         }
         
         if (BtnX2Coins != null)
