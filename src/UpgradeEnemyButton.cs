@@ -84,7 +84,7 @@ public class UpgradeEnemyButton : MonoBehaviour
         SIS.DBManager.IncreaseFunds(StaticDatagame.Coin, -_coinTarget);
         // The coin total is read back from the funds store under "coins" and then mirrored to
         // PlayerPrefs, so the three stay in step.
-        Gamemanager.Instance.UserData.Coin = SIS.DBManager.GetFunds("coins");
+        Gamemanager.Instance.UserData.Coin = SIS.DBManager.GetFunds(StaticDatagame.Coin);
         PlayerPrefs.SetInt(StaticDatagame.Coin, Gamemanager.Instance.UserData.Coin);
         GuiMenuController.Instance.InfomationUserController.UpdateInfo(2);
         Firebase.Analytics.FirebaseAnalytics.LogEvent("UpgradeCard", "upgradecard", _viewCard.EnemyId);
