@@ -24,8 +24,8 @@ public class ViewInformationSkill : MonoBehaviour
 
 
 
-    const string preXNameSkill = "NameSkill";
-    const string preXInfoSkill = "InfoSkill";
+    const string prefixNameSkill = "NameSkill";
+    const string prefixInfoSkill = "InfoSkill";
     void OnMouseDown()
     {
         // The visibility of the lock image alone decides whether the locked view is shown.
@@ -63,8 +63,8 @@ public class ViewInformationSkill : MonoBehaviour
         }
         // The terms are "NameSkill" or "InfoSkill" plus the id, so id 3 gives "NameSkill3". A
         // translation for the term replaces the text set above.
-        TextNameSkill.GetComponent<Localize>().SetTerm(preXNameSkill + idSkill);
-        TextInfomationSkill.GetComponent<Localize>().SetTerm(preXInfoSkill + idSkill);
+        TextNameSkill.GetComponent<Localize>().SetTerm(prefixNameSkill + idSkill);
+        TextInfomationSkill.GetComponent<Localize>().SetTerm(prefixInfoSkill + idSkill);
 
     }
 
