@@ -349,7 +349,7 @@ public class CardInShopController : MonoBehaviour
         {
             // Costs must be set before the offer is built, because card creation reads the first
             // price from DataCostCard.
-            DataCostCard.CostOfKindCard = GetCoinData();
+            DataCostCard.CostOfKindCard = GetCostData();
             // A fresh offer requests 1 common, 2 rare, 1 epic and no legendary.
             DataSellCard.IdCostDictionary = CaculateDataCardSellInShop(1,2,1,0);
             SaveDataSellCard();
@@ -435,7 +435,7 @@ public class CardInShopController : MonoBehaviour
             DataCostCard.CostOfKindCard = dataClone.CostOfKindCard;
         }
     }
-    private Dictionary<Gamemanager.KindCard, List<int>> GetCoinData()
+    private Dictionary<Gamemanager.KindCard, List<int>> GetCostData()
     {
         int indexKeyMap;
         // The lists are the ones stored in CardData, not copies.
