@@ -32,9 +32,7 @@ public class CardButtonController : MonoBehaviour
     
     private bool HasStatusIns()
     {
-        bool result = true;
-        
-        return IsHasStatus == result;
+        return IsHasStatus;
     }
 
     public void SetUpDataCardInfomation(int enemyLevel, int enemyId, int currentCard, int targetCard, int energy, string type, string characterType, bool isGameplan = true)
@@ -137,10 +135,10 @@ public class CardButtonController : MonoBehaviour
         }
     }
 
-    public void SwitchArrow(bool _check)
+    public void SwitchArrow(bool showNormal)
     {
-        NormalArrow.SetActive(_check); 
-        UpgradeArrow.SetActive(!_check);
+        NormalArrow.SetActive(showNormal); 
+        UpgradeArrow.SetActive(!showNormal);
 
     }
     public void ActiveBlackBG()
