@@ -15,34 +15,34 @@ public class CardController : MonoBehaviour
         }
     }
 
-    private int t;
+    private int _shownCount;
     public void Initialization()
     {
-        // t counts the buttons that were filled. The array needs at least one button per owned
-        // card, or indexing runs past its end.
-        t = 0;
-        foreach (var enemyID in Gamemanager.Instance.UserData.EnemyUserData)
+        // _shownCount counts the buttons that were filled. The array needs at least one button per
+        // owned card, or indexing runs past its end.
+        _shownCount = 0;
+        foreach (var enemy in Gamemanager.Instance.UserData.EnemyUserData)
         {
             int targetCard = 0;
             // The entry at index EnemyLevel holds the cards needed for the next upgrade. Past the
             // last level, targetCard stays 0 and the card shows as fully upgraded.
-            if (enemyID.Value.EnemyLevel < Gamemanager.Instance.DatalevelEnemy[enemyID.Value.EnemyId].Count)
+            if (enemy.Value.EnemyLevel < Gamemanager.Instance.DatalevelEnemy[enemy.Value.EnemyId].Count)
             {
-                targetCard = (int)(Gamemanager.Instance.DatalevelEnemy[enemyID.Value.EnemyId][enemyID.Value.EnemyLevel].cardUpgrade);
+                targetCard = (int)(Gamemanager.Instance.DatalevelEnemy[enemy.Value.EnemyId][enemy.Value.EnemyLevel].cardUpgrade);
             }
             
-            _cardButtonControllerArray[t].SetUpDataCardInfomation(enemyID.Value.EnemyLevel, enemyID.Value.EnemyId,
-                enemyID.Value.EnemyCard, targetCard,
-                (int)Gamemanager.Instance.Enemydata[enemyID.Value.EnemyId].Mana, enemyID.Value.Type, Gamemanager.Instance.Enemydata[enemyID.Value.EnemyId].TypeHero);
-            _cardButtonControllerArray[t].ActiveBlackBG();
+            _cardButtonControllerArray[_shownCount].SetUpDataCardInfomation(enemy.Value.EnemyLevel, enemy.Value.EnemyId,
+                enemy.Value.EnemyCard, targetCard,
+                (int)Gamemanager.Instance.Enemydata[enemy.Value.EnemyId].Mana, enemy.Value.Type, Gamemanager.Instance.Enemydata[enemy.Value.EnemyId].TypeHero);
+            _cardButtonControllerArray[_shownCount].ActiveBlackBG();
             
-            _cardButtonControllerArray[t].gameObject.SetActive(true);
-            t++;
+            _cardButtonControllerArray[_shownCount].gameObject.SetActive(true);
+            _shownCount++;
 
         }
 
         // Leftover buttons are hidden so no stale card stays visible.
-        for (int i = t; i < _cardButtonControllerArray.Length; i++)
+        for (int i = _shownCount; i < _cardButtonControllerArray.Length; i++)
         {
             _cardButtonControllerArray[i].gameObject.SetActive(false);
         }
@@ -87,9 +87,9 @@ public class CardController : MonoBehaviour
 
     public void UpdateBlackBg(int enemyId, bool active)
     {
-        // Only the first t buttons hold current data. The search stops at the first match, so each
-        // enemy id is expected on one button only.
-        for (int i = 0; i < t; i++)
+        // Only the first _shownCount buttons hold current data. The search stops at the first match,
+        // so each enemy id is expected on one button only.
+        for (int i = 0; i < _shownCount; i++)
         {
             if (_cardButtonControllerArray[i].Infomation.EnemyId == enemyId)
             {
