@@ -101,7 +101,7 @@ public class EnemySixModeButtonController : EnemyButtonController
     {
         if (active)
         {
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < StaticDatagame.MaxSlotBattleDeck; i++)
             {
                 if (index != i)
                 {
@@ -115,7 +115,7 @@ public class EnemySixModeButtonController : EnemyButtonController
         }
         else
         {
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < StaticDatagame.MaxSlotBattleDeck; i++)
             {
                 if (index != i)
                 {
