@@ -105,19 +105,19 @@ public class EnemySixModeButtonClickController : EnemyButtonClickController
     /// <summary>
     /// This also sets spell mode to the same value. SetIsRunning changes only the running flag.
     /// </summary>
-    public void SetRunning(bool check)
+    public void SetRunning(bool running)
     {
-        _countDownTimeController.IsRunning = check;
-        this.SetSpellMode(check);
+        _countDownTimeController.IsRunning = running;
+        this.SetSpellMode(running);
     }
 
-    public void SetSpellMode(bool check)
+    public void SetSpellMode(bool spellMode)
     {
-        _countDownTimeController.IsSpellMode = check;
+        _countDownTimeController.IsSpellMode = spellMode;
     }
-    public void SetIsRunning(bool check)
+    public void SetIsRunning(bool running)
     {
-        _countDownTimeController.IsRunning = check;
+        _countDownTimeController.IsRunning = running;
     }
 
     public override void ActiveSpellMode()
