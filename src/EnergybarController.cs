@@ -117,11 +117,11 @@ public class EnergybarController : MonoBehaviour {
 	/// uses the float value, while energy drops by the truncated int.
 	/// </summary>
 	private Vector3 DistanceDecrease(float point) {
-		Vector3 _increased = new Vector3(point / Gamemanager.Instance.EnergyPlayer.MaxEnergy *
-		                                 EnergyBackground.rect.width, 0, 0);
-		_rect.localPosition -= _increased;
+		Vector3 distance = new Vector3(point / Gamemanager.Instance.EnergyPlayer.MaxEnergy *
+		                               EnergyBackground.rect.width, 0, 0);
+		_rect.localPosition -= distance;
 		Gamemanager.Instance.EnergyPlayer.CurrentEnergy -= (int)point;
-		return _increased;
+		return distance;
 	}
 
 	/// <summary>
@@ -129,9 +129,9 @@ public class EnergybarController : MonoBehaviour {
 	/// is 3. It must run before the energy is subtracted.
 	/// </summary>
 	private void Disable(int point) {
-		int _count = Gamemanager.Instance.EnergyPlayer.CurrentEnergy - point;
+		int firstSlot = Gamemanager.Instance.EnergyPlayer.CurrentEnergy - point;
 
-		for (int i = _count; i < Gamemanager.Instance.EnergyPlayer.CurrentEnergy; i++) {
+		for (int i = firstSlot; i < Gamemanager.Instance.EnergyPlayer.CurrentEnergy; i++) {
 			EnergyArray[i].SetActive(false);
 		}
 	}
@@ -145,11 +145,11 @@ public class EnergybarController : MonoBehaviour {
 		else {
 			if (TutorialController.Instance.StateTutorial == TutorialController.TutorialState.SixMode &&
 			    !Gamemanager.Instance.InitialData.IsSkipTutorial) {
-				EnemySixModeButtonClickController[] _array =
+				EnemySixModeButtonClickController[] buttons =
 					GuiLevelController.Instance.tutorial.SixModeController._enemySixModeButtonClickControllerArray;
 
-				for (int i = 0; i < _array.Length; i++) {
-					if (_array[i].EnemyIcon.gameObject.activeSelf) {
+				for (int i = 0; i < buttons.Length; i++) {
+					if (buttons[i].EnemyIcon.gameObject.activeSelf) {
 						GuiLevelController.Instance.tutorial.ListArrowGuide[i].SetActive(false);
 					}
 					else {
