@@ -80,11 +80,10 @@ public class GuiLevelController : Singleton<GuiLevelController>
         // the normal load.
         LoadUIData();
 
-        int a;
-        // Each background group covers 20 levels. Levels 1 to 20 use group 0 and level 21 uses
-        // group 1. ListBackGrounds needs an entry for every reachable group.
-        a = (Gamemanager.Instance.UserData.CurrentLevel - 1) / 20;
-        BackGround.sprite = ListBackGrounds[a].ListBackgroundMaps[RandomNumber.GenerateNewRandom(0, ListBackGrounds[a].ListBackgroundMaps.Count)];
+        // Each background group covers one region of 20 levels. Levels 1 to 20 use group 0 and
+        // level 21 uses group 1. ListBackGrounds needs an entry for every reachable group.
+        int backgroundGroup = (Gamemanager.Instance.UserData.CurrentLevel - 1) / StaticDatagame.CountLevelForOneRegion;
+        BackGround.sprite = ListBackGrounds[backgroundGroup].ListBackgroundMaps[RandomNumber.GenerateNewRandom(0, ListBackGrounds[backgroundGroup].ListBackgroundMaps.Count)];
 
         Gamemanager.Instance.StartGame();
         StartGamePlan();
@@ -203,18 +202,18 @@ public class GuiLevelController : Singleton<GuiLevelController>
         // The same Target keys index both position maps. Every key must exist in EnemyDataPosition
         // and PlayerDataPosition, or the dictionary indexer throws. Enemy-side units are gathered
         // as defenses and player-side units as attackers.
-        foreach (var attacker in StaticDatagame.Target)
+        foreach (var lane in StaticDatagame.Target)
         {
-            var trans = Gamemanager.Instance.EnemyDataPosition[attacker];
+            var trans = Gamemanager.Instance.EnemyDataPosition[lane];
             foreach (var UnitTransform in trans)
             {
                 defenses.Add(UnitTransform);
             }
 
         }
-        foreach (var defensive in StaticDatagame.Target)
+        foreach (var lane in StaticDatagame.Target)
         {
-            var trans = Gamemanager.Instance.PlayerDataPosition[defensive];
+            var trans = Gamemanager.Instance.PlayerDataPosition[lane];
             foreach (var UnitTransform in trans)
             {
                 attackers.Add(UnitTransform);
