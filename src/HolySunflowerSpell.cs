@@ -48,7 +48,7 @@ public class HolySunflowerSpell : BaseSpell
     /// This is the row key into DataSpellCard. The row is indexed by EnemyLevel - 1, so level 1
     /// reads entry 0 and the level must be at least 1.
     /// </summary>
-    private const int ID_ENEMY_HEALINGSPELL = 27;
+    private const int ID_ENEMY_HOLYSUNFLOWERSPELL = 27;
 
 
     private void Awake()
@@ -60,19 +60,19 @@ public class HolySunflowerSpell : BaseSpell
     {
         base.Active(vec, kindOfEnemy);
 
-        SpellData _spellData = Singleton<Gamemanager>.Instance.DataSpellCard[ID_ENEMY_HEALINGSPELL][_character.Data.EnemyLevel - 1];
+        SpellData _spellData = Singleton<Gamemanager>.Instance.DataSpellCard[ID_ENEMY_HOLYSUNFLOWERSPELL][_character.Data.EnemyLevel - 1];
 
-        GameObject _go = Instantiate(CircleMagicLock, transform);
+        GameObject circle = Instantiate(CircleMagicLock, transform);
         // Property1 sizes both the circle and the box. For example, Property1 8 with
         // CoefficientScale 4 gives a scale of 2, and with BoxSizeOverload 0.5 the box width is 4.
-        _go.transform.localScale = new Vector3(_spellData.Property1 / CoefficientScale, _spellData.Property1 / CoefficientScale);
-        _go.name = "Sunflower";
+        circle.transform.localScale = new Vector3(_spellData.Property1 / CoefficientScale, _spellData.Property1 / CoefficientScale);
+        circle.name = "Sunflower";
         // Property2 and Property3 overwrite the inspector values on every cast.
         DurationBoost = _spellData.Property2;
         PercentBoost = _spellData.Property3;
 
         Box = GetComponent<BoxCollider2D>();
-        Box.size = new Vector2(_spellData.Property1 * BoxSizeOverload, Box.size.y); ;
+        Box.size = new Vector2(_spellData.Property1 * BoxSizeOverload, Box.size.y);
         // The box stays off until Update passes TimeStartAttack.
         Box.enabled = false;
 
@@ -145,15 +145,15 @@ public class HolySunflowerSpell : BaseSpell
                     return;
                 }
 
-                foreach (var transforms in _targetAttack)
+                foreach (var target in _targetAttack)
                 {
                     // Towers on the list get no boost.
-                    if (transforms.gameObject.tag != StaticDatagame.TowerTag)
+                    if (target.gameObject.tag != StaticDatagame.TowerTag)
                     {
 
                         // The same PercentBoost fills every percentage slot, so each enabled stat
                         // rises by the same amount.
-                        transforms.gameObject.GetComponent<PowerfulSkillController>().Active(DurationBoost, PercentBoost, _character.Data.KindofEnemy, PercentBoost, PercentBoost, IsIncreaseDame, IsIncreaseMoveSpeed, IsIncreaseAttackSpeed, IsDecreaseCooldownAttackSpeed, PercentBoost);
+                        target.gameObject.GetComponent<PowerfulSkillController>().Active(DurationBoost, PercentBoost, _character.Data.KindofEnemy, PercentBoost, PercentBoost, IsIncreaseDame, IsIncreaseMoveSpeed, IsIncreaseAttackSpeed, IsDecreaseCooldownAttackSpeed, PercentBoost);
                         // The visual appears TimeDelayActiveEffect after the boost and is parented
                         // to the target so it follows it.
                         Timing.CallDelayed(TimeDelayActiveEffect, () =>
@@ -161,16 +161,16 @@ public class HolySunflowerSpell : BaseSpell
                            Vector3 pos = Vector3.zero;
                            if (_character.Data.KindofEnemy == CharacterData.KindOfEnemy.Enemy)
                            {
-                               pos = transforms.localPosition + OffSetVector;
+                               pos = target.localPosition + OffSetVector;
                            }
                            else
                            {
-                               pos = transforms.localPosition + OffSetVector;
+                               pos = target.localPosition + OffSetVector;
                            }
 
                            GameObject go = Instantiate(EffectSkillHoly, pos, Quaternion.identity);
                            go.name = "Sunflower";
-                           go.transform.SetParent(transforms, true);
+                           go.transform.SetParent(target, true);
 
                            GameObject goArrow = Instantiate(EffectSkillHolyPart2, pos, Quaternion.identity);
                            goArrow.name = "ArrowFlower";
@@ -203,9 +203,9 @@ public class HolySunflowerSpell : BaseSpell
 
         if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
-            foreach (var s in _character.Data.TargetLand)
+            foreach (var lane in _character.Data.TargetLand)
             {
-                foreach (Transform trans in Gamemanager.Instance.PlayerDataPosition[s])
+                foreach (Transform trans in Gamemanager.Instance.PlayerDataPosition[lane])
                 {
 
                     if (IsTouch(_pos, trans.position, size))
@@ -217,9 +217,9 @@ public class HolySunflowerSpell : BaseSpell
         }
         else if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
-            foreach (var s in _character.Data.TargetLand)
+            foreach (var lane in _character.Data.TargetLand)
             {
-                foreach (Transform trans in Gamemanager.Instance.EnemyDataPosition[s])
+                foreach (Transform trans in Gamemanager.Instance.EnemyDataPosition[lane])
                 {
 
                     if (IsTouch(_pos, trans.position, size))
