@@ -33,7 +33,7 @@ public class MetoerSpell : BaseSpell
     /// This is the row key into DataSpellCard. It is indexed by EnemyLevel - 1, like the other
     /// spells.
     /// </summary>
-    private const int ID_ENEMY_THUNDERSPELL = 17;
+    private const int ID_ENEMY_METEORSPELL = 17;
     static System.Action atk;
 
     private void Awake()
@@ -46,14 +46,14 @@ public class MetoerSpell : BaseSpell
         base.Active(vec, kindOfEnemy);
         // Property1 is the radius. Radius 8 gives a circle scale of 2, and the box width is 8 ×
         // BoxSizeOverload.
-        float _radius = Singleton<Gamemanager>.Instance.DataSpellCard[ID_ENEMY_THUNDERSPELL][_character.Data.EnemyLevel - 1].Property1;
+        float _radius = Singleton<Gamemanager>.Instance.DataSpellCard[ID_ENEMY_METEORSPELL][_character.Data.EnemyLevel - 1].Property1;
 
-        GameObject _go = Instantiate(CircleMagicLockThunder, transform);
-        _go.transform.localScale = new Vector3(_radius / CoefficientScale, _radius / CoefficientScale, 1);
-        _go.name = "MagicThunder";
+        GameObject circle = Instantiate(CircleMagicLockThunder, transform);
+        circle.transform.localScale = new Vector3(_radius / CoefficientScale, _radius / CoefficientScale, 1);
+        circle.name = "MagicThunder";
 
         Box = GetComponent<BoxCollider2D>();
-        Box.size = new Vector2(_radius * BoxSizeOverload, Box.size.y); ;
+        Box.size = new Vector2(_radius * BoxSizeOverload, Box.size.y);
         Box.enabled = false;
 
         PlayAnimationWithName();
@@ -125,12 +125,12 @@ public class MetoerSpell : BaseSpell
                     return;
                 }
 
-                foreach (var transforms in _targetAttack)
+                foreach (var target in _targetAttack)
                 {
-                    if (transforms.gameObject.tag != StaticDatagame.TowerTag)
+                    if (target.gameObject.tag != StaticDatagame.TowerTag)
                     {
                         // AttackDamge is truncated to int, so 12.9 deals 12.
-                        transforms.gameObject.GetComponent<Health>().Damage((int)_character.Data.AttackDamge, _character.Data.KindofEnemy);
+                        target.gameObject.GetComponent<Health>().Damage((int)_character.Data.AttackDamge, _character.Data.KindofEnemy);
                     }
                 }
             }
