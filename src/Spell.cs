@@ -36,9 +36,9 @@ public class BaseSpell : MonoBehaviour
         // an empty list.
         if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
-            foreach (string index in _character.Data.TargetLand)
+            foreach (string lane in _character.Data.TargetLand)
             {
-                foreach (var item in Gamemanager.Instance.EnemyDataPosition[index])
+                foreach (var item in Gamemanager.Instance.EnemyDataPosition[lane])
                 {
                     if (IsTouch(_position, item.position, size))
                     {
@@ -50,9 +50,9 @@ public class BaseSpell : MonoBehaviour
         }
         else if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
-            foreach (string index in _character.Data.TargetLand)
+            foreach (string lane in _character.Data.TargetLand)
             {
-                foreach (var item in Gamemanager.Instance.PlayerDataPosition[index])
+                foreach (var item in Gamemanager.Instance.PlayerDataPosition[lane])
                 {
                     if (IsTouch(_position, item.position, size))
                     {
@@ -468,9 +468,9 @@ public class HealthSpell : BaseSpell
         Vector2 _position = transform.position;
         if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
-            foreach (string index in _character.Data.TargetLand)
+            foreach (string lane in _character.Data.TargetLand)
             {
-                foreach (var item in Gamemanager.Instance.PlayerDataPosition[index])
+                foreach (var item in Gamemanager.Instance.PlayerDataPosition[lane])
                 {
                     if (IsTouch(_position, item.position, size))
                     {
@@ -482,9 +482,9 @@ public class HealthSpell : BaseSpell
         }
         else if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
-            foreach (string index in _character.Data.TargetLand)
+            foreach (string lane in _character.Data.TargetLand)
             {
-                foreach (var item in Gamemanager.Instance.EnemyDataPosition[index])
+                foreach (var item in Gamemanager.Instance.EnemyDataPosition[lane])
                 {
                     if (IsTouch(_position, item.position, size))
                     {
