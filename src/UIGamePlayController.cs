@@ -33,9 +33,9 @@ public class UIGamePlayController : MonoBehaviour
     {
         if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
-            int Glevel = Gamemanager.Instance.LevelTowerEnemyGameplan[Gamemanager.Instance.UserData.CurrentLevel].GSLevelTower;
-            Level.text = StaticDatagame.DisplayLevel+ Glevel;
-            Health.text =string.Empty+ Gamemanager.Instance.DataTowers[Glevel].Health;
+            int towerLevel = Gamemanager.Instance.LevelTowerEnemyGameplan[Gamemanager.Instance.UserData.CurrentLevel].GSLevelTower;
+            Level.text = StaticDatagame.DisplayLevel+ towerLevel;
+            Health.text =string.Empty+ Gamemanager.Instance.DataTowers[towerLevel].Health;
             Icon.sprite = Sprite_Icon;
         }
         else
@@ -54,9 +54,9 @@ public class UIGamePlayController : MonoBehaviour
     {
         if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
-            int Glevel = Gamemanager.Instance.LevelTowerEnemyGameplan[Gamemanager.Instance.UserData.CurrentLevel].GSLevelTower;
-            Level.text =StaticDatagame.DisplayLevel+ Glevel;
-            Health.text = string.Empty + Gamemanager.Instance.DataTowersTutorial[Glevel].Health;
+            int towerLevel = Gamemanager.Instance.LevelTowerEnemyGameplan[Gamemanager.Instance.UserData.CurrentLevel].GSLevelTower;
+            Level.text =StaticDatagame.DisplayLevel+ towerLevel;
+            Health.text = string.Empty + Gamemanager.Instance.DataTowersTutorial[towerLevel].Health;
             Icon.sprite = Sprite_Icon;
         }
         else
