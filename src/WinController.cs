@@ -34,19 +34,19 @@ public class WinController : MonoBehaviour
             && TutorialController.Instance.Step == TutorialController.StepProgress.Complete)
         {
             ////////gửi lên log khi tutorial hoàn thành
-            Parameter[] Firsy_Complete_Level =
+            Parameter[] levelParameters =
           {
               new Parameter(
                 PARAMETER_KEY + 0,1)
               };
 
             // Finishing the tutorial is logged as level_0 under the first event name.
-            FirebaseAnalytics.LogEvent(NameEvent[0], Firsy_Complete_Level
+            FirebaseAnalytics.LogEvent(NameEvent[0], levelParameters
             );
         }
         else
         {
-            Parameter[] Firsy_Complete_Level =
+            Parameter[] levelParameters =
           {
               new Parameter(
                 PARAMETER_KEY + Gamemanager.Instance.UserData.CurrentLevel,1)
@@ -54,7 +54,7 @@ public class WinController : MonoBehaviour
 
             // For level 12 with a range of 10, this logs level_12 under NameEvent[(12-1)/10] =
             // NameEvent[1].
-            FirebaseAnalytics.LogEvent(NameEvent[(Gamemanager.Instance.UserData.CurrentLevel-1) / RangeLevelTracking], Firsy_Complete_Level
+            FirebaseAnalytics.LogEvent(NameEvent[(Gamemanager.Instance.UserData.CurrentLevel-1) / RangeLevelTracking], levelParameters
             );
         }
         
