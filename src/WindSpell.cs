@@ -18,7 +18,7 @@ public class WindSpell : BaseSpell
     private BoxCollider2D _box;
     public float TimeBettwenTwiceAttack;
 
-    private float _t;
+    private float _runTime;
     private Run Runable;
     private List<Transform> attach = new List<Transform>();
     protected const int ID_ENEMY_WINDSPELL = 11;
@@ -35,7 +35,7 @@ public class WindSpell : BaseSpell
     {
         if (_isRunning)
         {
-            _t += Time.deltaTime;
+            _runTime += Time.deltaTime;
             if (!_isActive)
             {
                 _time += Time.deltaTime;
@@ -48,9 +48,9 @@ public class WindSpell : BaseSpell
             }
             else
             {
-                Vector3 _vec = _character.Data.Speed * Time.deltaTime * _direction;
+                Vector3 step = _character.Data.Speed * Time.deltaTime * _direction;
                 // Snaps onto Target when it is closer than one step, so it lands exactly on it.
-                if ((Target - (Vector2)_transform.position).magnitude < (_vec).magnitude)
+                if ((Target - (Vector2)_transform.position).magnitude < step.magnitude)
                 {
                     _transform.position = Target;
                     // isStopMoving ensures only one of the three stop checks schedules the
@@ -97,8 +97,8 @@ public class WindSpell : BaseSpell
                 // Captured characters move by the same step as the spell.
                 if (!isStopMoving)
                 {
-                    _transform.position += _vec;
-                    RunEffect(_vec);
+                    _transform.position += step;
+                    RunEffect(step);
                 }
             }
         }
