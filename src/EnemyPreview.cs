@@ -46,18 +46,18 @@ public class EnemyPreview : MonoBehaviour
             return;
         }
         var animationController = EnemyArray[enemyId - 1].GetComponent<AnimationController>();
-        var SA = animationController.GetComponent<SkeletonAnimation>();
+        var skeletonAnimation = animationController.GetComponent<SkeletonAnimation>();
         // Durations are refreshed before GetDurationAnimation reads them.
         animationController.UpdateAnimationDuration();
         if(CheckExistAniamtion(enemyId,attackName) == true)
         {
-            SA.loop = true;
-            SA.AnimationName = attackName;
+            skeletonAnimation.loop = true;
+            skeletonAnimation.AnimationName = attackName;
             // The attack loops for one clip length and then switches to Idle.
             MEC.Timing.CallDelayed(GetDurationAnimation(enemyId, attackName), () =>
             {
-                SA.loop = true;
-                SA.AnimationName = "Idle";
+                skeletonAnimation.loop = true;
+                skeletonAnimation.AnimationName = "Idle";
             });
         }
     }
@@ -80,7 +80,7 @@ public class EnemyPreview : MonoBehaviour
         {
             if (animationController.AnimationName[i] == AnimationName)
             {
-                return animationController.AnimationDuration[i]; ;
+                return animationController.AnimationDuration[i];
             }
         }
         return 0;
