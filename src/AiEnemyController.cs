@@ -46,7 +46,7 @@ public class AiEnemyController : EnemyBaseController
         // Still null means there is no tower either; nothing to do this tick.
         if (_target == null) return;
         // Range uses horizontal distance only, while target choice uses full 2D distance.
-        if (Distance((Vector2)_target.localPosition, (Vector2)_tranform.localPosition) < _attackControllerCharacter.Character.Data.AttackRange)
+        if (Distance(_target.localPosition, _tranform.localPosition) < _attackControllerCharacter.Character.Data.AttackRange)
         {
             if (IsAvaiableAttack()) //Check xem thời gian delayAttack có đủ chưa
             {
