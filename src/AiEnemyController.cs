@@ -186,7 +186,7 @@ public class AiEnemyController : EnemyBaseController
         }
         // Sorted farthest first, so Last is the nearest. An empty list throws, which MyUdate turns
         // into the tower fallback.
-        Result = Result.OrderByDescending(foo => Value(foo.localPosition, _tranform.localPosition)).ToList();
+        Result = Result.OrderByDescending(foe => Value(foe.localPosition, _tranform.localPosition)).ToList();
         return Result.Last();
 
     }

@@ -262,7 +262,7 @@ public class AiEnemyControllerExtenMiner : AiEnemyController
         }
 
         // Orders candidates by Value against this unit's position, largest first.
-        tempTransform = tempTransform.OrderByDescending(foo => Value(foo.localPosition, _tranform.localPosition)).ToList();
+        tempTransform = tempTransform.OrderByDescending(foe => Value(foe.localPosition, _tranform.localPosition)).ToList();
 
         // Buried with two or more candidates, it picks the second in that order. Surfaced, it
         // picks the last. A single candidate is used either way.

@@ -88,7 +88,7 @@ public class EnemyBaseController : MonoBehaviour
                 }
             }
         }
-        Result = Result.OrderByDescending(foo => Value(foo.localPosition, _tranform.localPosition)).ToList();
+        Result = Result.OrderByDescending(foe => Value(foe.localPosition, _tranform.localPosition)).ToList();
         // "Balloon" units take the farthest foe ahead, all others the nearest. An empty list
         // throws in both cases.
         if (gameObject.tag == "Balloon")
