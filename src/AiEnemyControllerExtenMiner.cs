@@ -224,7 +224,7 @@ public class AiEnemyControllerExtenMiner : AiEnemyController
     /// </summary>
     protected override Transform GetTarget(List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
     {
-        List<Transform> tempTransform = new List<Transform>();
+        List<Transform> candidates = new List<Transform>();
         if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
             foreach (var item in target)
@@ -233,7 +233,7 @@ public class AiEnemyControllerExtenMiner : AiEnemyController
                 {
                     if (_tranform.position.x < trans.position.x)
                     {
-                        tempTransform.Add(trans);
+                        candidates.Add(trans);
                     }
                 }
             }
@@ -248,7 +248,7 @@ public class AiEnemyControllerExtenMiner : AiEnemyController
                     {
                         if (_tranform.position.x > trans.position.x)
                         {
-                            tempTransform.Add(trans);
+                            candidates.Add(trans);
                         }
                     }
                 }
@@ -256,30 +256,30 @@ public class AiEnemyControllerExtenMiner : AiEnemyController
         }
 
 
-        if (tempTransform.Count == 0)
+        if (candidates.Count == 0)
         {
             return null;
         }
 
         // Orders candidates by Value against this unit's position, largest first.
-        tempTransform = tempTransform.OrderByDescending(foe => Value(foe.localPosition, _tranform.localPosition)).ToList();
+        candidates = candidates.OrderByDescending(foe => Value(foe.localPosition, _tranform.localPosition)).ToList();
 
         // Buried with two or more candidates, it picks the second in that order. Surfaced, it
         // picks the last. A single candidate is used either way.
-        if (tempTransform.Count > 1)
+        if (candidates.Count > 1)
         {
             if (IsInGround)
             {
-                return tempTransform[1];
+                return candidates[1];
             }
             else
             {
-                return tempTransform.LastOrDefault();
+                return candidates.LastOrDefault();
             }
 
         }
 
-        return tempTransform.FirstOrDefault();
+        return candidates.FirstOrDefault();
     }
 
 
