@@ -14,7 +14,7 @@ public class AiEnemyControllerExtendSandMan : AiEnemyController
     /// </summary>
     public Vector3 DistanceWillDeadAfterTower = new Vector3(5, 0, 0);
     private bool isWaitDead;
-    private Vector3 tempPosition;
+    private Vector3 rangeCheckPosition;
     protected override void Start()
     {
         base.Start();
@@ -70,16 +70,16 @@ public class AiEnemyControllerExtendSandMan : AiEnemyController
         switch (_attackControllerCharacter.Character.Data.KindofEnemy)
         {
             case CharacterData.KindOfEnemy.Player:
-                tempPosition = _tranform.localPosition - DistanceWillDeadAfterTower;
+                rangeCheckPosition = _tranform.localPosition - DistanceWillDeadAfterTower;
                 break;
             case CharacterData.KindOfEnemy.Enemy:
-                tempPosition = _tranform.localPosition + DistanceWillDeadAfterTower;
+                rangeCheckPosition = _tranform.localPosition + DistanceWillDeadAfterTower;
                 break;
 
         }
 
 
-        if (Distance(_target.localPosition, tempPosition) < _attackControllerCharacter.Character.Data.AttackRange)
+        if (Distance(_target.localPosition, rangeCheckPosition) < _attackControllerCharacter.Character.Data.AttackRange)
         {
             isWaitDead = true;
             GetComponent<AnimationController>().PlayAnimationWithName("Dead");
