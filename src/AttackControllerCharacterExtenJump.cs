@@ -107,11 +107,11 @@ public class AttackControllerCharacterExtenJump : AttackControllerCharacter
                             // Bullets from units not facing Left are turned 180 degrees about Y.
                             if (Character.Data.Direction == CharacterData.MovingDirection.Left)
                             {
-                                bullet = Instantiate(Bullet, BulletPosition.position, Quaternion.identity) as GameObject;
+                                bullet = Instantiate(Bullet, BulletPosition.position, Quaternion.identity);
                             }
                             else
                             {
-                                bullet = Instantiate(Bullet, BulletPosition.position, Quaternion.Euler(0f, 180f, 0f)) as GameObject;
+                                bullet = Instantiate(Bullet, BulletPosition.position, Quaternion.Euler(0f, 180f, 0f));
                             }
                             if (bullet.tag == "Arrow")
                             {
