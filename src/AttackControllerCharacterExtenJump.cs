@@ -166,14 +166,14 @@ public class AttackControllerCharacterExtenJump : AttackControllerCharacter
             _isFire = true;
             _isCreatAttackEffect = true;
             _isRun = true;
-            int sumAnimation = _animation.AnimationName.Length;
+            int animationCount = _animation.AnimationName.Length;
 
             Character.Data.State.ChangeState(EnemyStates.CharacterConditions.Attack);
             _animation.Attack();
             PlayAbilityStartSfx();
             // The timer length comes from the AttackName clip. If no name matches, the previous
             // _countdownTime stays.
-            for (int i = 0; i < sumAnimation; i++)
+            for (int i = 0; i < animationCount; i++)
             {
 
                 if (_animation.AttackName.Equals(_animation.AnimationName[i]))
@@ -190,14 +190,14 @@ public class AttackControllerCharacterExtenJump : AttackControllerCharacter
             _isFire = true;
             _isCreatAttackEffect = true;
             _isRun = true;
-            int sumAnimation = _animation.AnimationName.Length;
+            int animationCount = _animation.AnimationName.Length;
 
             Character.Data.State.ChangeState(EnemyStates.CharacterConditions.Attack);
             _animation.PlayAnimationWithName("Skill");
             PlayAbilityStartSfx(audioJumpAttack);
 
             // The timer length is the Skill clip's.
-            for (int i = 0; i < sumAnimation; i++)
+            for (int i = 0; i < animationCount; i++)
             {
 
                 if ("Skill".Equals(_animation.AnimationName[i]))
