@@ -79,39 +79,39 @@ public class AttackControllerCharacterExtendWarthful : AttackControllerCharacter
                 {
                     try
                     {
-                        GameObject Theclone;
+                        GameObject bullet;
                         if (Character.Data.Direction == CharacterData.MovingDirection.Right)
                         {
-                             Theclone = Instantiate(Bullet, BulletPosition.position, Quaternion.identity);
+                             bullet = Instantiate(Bullet, BulletPosition.position, Quaternion.identity);
                         }
                         else 
                         {
                             // Left-facing shots are turned 180 degrees around Y to mirror them.
-                            Theclone = Instantiate(Bullet, BulletPosition.position, Quaternion.Euler(0, 180, 0));
+                            bullet = Instantiate(Bullet, BulletPosition.position, Quaternion.Euler(0, 180, 0));
                         }
 
 
                         // Arrow-tagged projectiles take damage through MutaneOnTouch and pass true
                         // to Fire; the rest use DamageOnTouch and false.
-                        if (Theclone.tag == "Arrow")
+                        if (bullet.tag == "Arrow")
                         {
-                            Theclone.GetComponent<MutaneOnTouch>().Character = gameObject.GetComponent<Character>();
+                            bullet.GetComponent<MutaneOnTouch>().Character = gameObject.GetComponent<Character>();
                             // The cast truncates, e.g. damage 10 with a 0.25 bonus gives 12.5,
                             // stored as 12.
-                            Theclone.GetComponent<MutaneOnTouch>().DamageCaused =
+                            bullet.GetComponent<MutaneOnTouch>().DamageCaused =
                                 (int) (Character.Data.AttackDamge *
                                        (1 + Character.IncreaseAttackDamgePercent));
-                            Theclone.GetComponent<BulletController>().Fire(Character.Data.Direction
+                            bullet.GetComponent<BulletController>().Fire(Character.Data.Direction
                                 , Character.Data.KindofEnemy,
                                 this.transform, _vec, true, GetComponent<AiEnemyController>()._target);
                         }
                         else
                         {
-                            Theclone.GetComponent<DamageOnTouch>().Character = gameObject.GetComponent<Character>();
-                            Theclone.GetComponent<DamageOnTouch>().DamageCaused =
+                            bullet.GetComponent<DamageOnTouch>().Character = gameObject.GetComponent<Character>();
+                            bullet.GetComponent<DamageOnTouch>().DamageCaused =
                                 (int) (Character.Data.AttackDamge *
                                        (1 + Character.IncreaseAttackDamgePercent));
-                            Theclone.GetComponent<BulletController>().Fire(Character.Data.Direction,
+                            bullet.GetComponent<BulletController>().Fire(Character.Data.Direction,
                                 Character.Data.KindofEnemy,
                                 this.transform, _vec, false, GetComponent<AiEnemyController>()._target);
                         }
