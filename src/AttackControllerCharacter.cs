@@ -23,7 +23,7 @@ public class AttackControllerCharacter : CharaterAbility
     protected float _countdownTime; // khi tấn công cần đợi hồi phục, check animation attack
     protected bool _isFire; // dùng để khởi tạo đạn 
     protected bool _isCreatAttackEffect;// Kiểm tra có tạo effect đánh chưa
-    protected Vector3 _vec;
+    protected Vector3 _aimPosition;
     protected override void Start()
     {
         base.Start();
@@ -94,13 +94,13 @@ public class AttackControllerCharacter : CharaterAbility
                         {
                             bullet.GetComponent<MutaneOnTouch>().Character = GetComponent<Character>();
                             bullet.GetComponent<MutaneOnTouch>().DamageCaused = (int)(Character.Data.AttackDamge*(1+ Character.IncreaseAttackDamgePercent));
-                            bullet.GetComponent<BulletController>().Fire(Character.Data.Direction, Character.Data.KindofEnemy, transform, _vec,true, GetComponent<AiEnemyController>()._target);
+                            bullet.GetComponent<BulletController>().Fire(Character.Data.Direction, Character.Data.KindofEnemy, transform, _aimPosition,true, GetComponent<AiEnemyController>()._target);
                         }
                         else
                         {
                             bullet.GetComponent<DamageOnTouch>().Character = GetComponent<Character>();
                             bullet.GetComponent<DamageOnTouch>().DamageCaused = (int)(Character.Data.AttackDamge * (1 + Character.IncreaseAttackDamgePercent));
-                            bullet.GetComponent<BulletController>().Fire(Character.Data.Direction, Character.Data.KindofEnemy, transform, _vec, false, GetComponent<AiEnemyController>()._target);
+                            bullet.GetComponent<BulletController>().Fire(Character.Data.Direction, Character.Data.KindofEnemy, transform, _aimPosition, false, GetComponent<AiEnemyController>()._target);
                         }
                         // The bonus is spent by this shot.
                         Character.IncreaseAttackDamgePercent = 0; //Reset
@@ -145,7 +145,7 @@ public class AttackControllerCharacter : CharaterAbility
             {
                 // Aim point moved back by target speed over (1 + AttackTime) s: x 5, speed 2,
                 // AttackTime 0.5 gives 2.
-                _vec = new Vector3(x - (1 + AttackTime) * speed, y, 0);
+                _aimPosition = new Vector3(x - (1 + AttackTime) * speed, y, 0);
                 _isFire = true; //cho biết là đã bắn
 
                 _isCreatAttackEffect = true;
@@ -170,7 +170,7 @@ public class AttackControllerCharacter : CharaterAbility
             }
             else
             {
-                _vec = new Vector3(x - (1 + AttackTime) * speed, y, 0);
+                _aimPosition = new Vector3(x - (1 + AttackTime) * speed, y, 0);
                 _isFire = true; //cho biết là đã bắn
 
                 _isCreatAttackEffect = true;
@@ -192,7 +192,7 @@ public class AttackControllerCharacter : CharaterAbility
         }
         else
         {
-            _vec = new Vector3(x - (1 + AttackTime) * speed, y, 0);
+            _aimPosition = new Vector3(x - (1 + AttackTime) * speed, y, 0);
             _isFire = true; //cho biết là đã bắn
 
             _isCreatAttackEffect = true;

@@ -119,13 +119,13 @@ public class AttackControllerCharacterExtenJump : AttackControllerCharacter
                                 // Damage is truncated to int. For example, 40 with a bonus of 0.25
                                 // gives 50.
                                 bullet.GetComponent<MutaneOnTouch>().DamageCaused = (int)((Character.Data.AttackDamge) * (1 + Character.IncreaseAttackDamgePercent));
-                                bullet.GetComponent<BulletController>().Fire(Character.Data.Direction, Character.Data.KindofEnemy, transform, _vec, true, GetComponent<AiEnemyController>()._target);
+                                bullet.GetComponent<BulletController>().Fire(Character.Data.Direction, Character.Data.KindofEnemy, transform, _aimPosition, true, GetComponent<AiEnemyController>()._target);
                             }
                             else
                             {
                                 bullet.GetComponent<DamageOnTouch>().Character = GetComponent<Character>();
                                 bullet.GetComponent<DamageOnTouch>().DamageCaused = (int)((Character.Data.AttackDamge) * (1 + Character.IncreaseAttackDamgePercent));
-                                bullet.GetComponent<BulletController>().Fire(Character.Data.Direction, Character.Data.KindofEnemy, transform, _vec, false, GetComponent<AiEnemyController>()._target);
+                                bullet.GetComponent<BulletController>().Fire(Character.Data.Direction, Character.Data.KindofEnemy, transform, _aimPosition, false, GetComponent<AiEnemyController>()._target);
                             }
 
                             // The damage bonus is used up by this single shot.
@@ -162,7 +162,7 @@ public class AttackControllerCharacterExtenJump : AttackControllerCharacter
 
         if (!IsAvaiableJumpAttack)
         {
-            _vec = new Vector3(x - (1 + AttackTime) * speed, y, 0);
+            _aimPosition = new Vector3(x - (1 + AttackTime) * speed, y, 0);
             _isFire = true;
             _isCreatAttackEffect = true;
             _isRun = true;
@@ -186,7 +186,7 @@ public class AttackControllerCharacterExtenJump : AttackControllerCharacter
         }
         else
         {
-            _vec = new Vector3(x - (1 + AttackTime) * speed, y, 0);
+            _aimPosition = new Vector3(x - (1 + AttackTime) * speed, y, 0);
             _isFire = true;
             _isCreatAttackEffect = true;
             _isRun = true;

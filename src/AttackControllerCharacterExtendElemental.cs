@@ -18,7 +18,7 @@ public class AttackControllerCharacterExtendElemental : AttackControllerCharacte
         }
         // The aim point leads the target, e.g. x=10, AttackTime=0.5, speed=-2 gives 10 + 1.5·2 =
         // 13.
-        _vec = new Vector3(x - (1f + AttackTime) * speed, y, 0);
+        _aimPosition = new Vector3(x - (1f + AttackTime) * speed, y, 0);
         _isFire = true;
         _isCreatAttackEffect = true;
         _isRun = true;

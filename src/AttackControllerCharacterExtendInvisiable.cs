@@ -111,13 +111,13 @@ public class AttackControllerCharacterExtendInvisiable : AttackControllerCharact
 							// Damage is (int)(AttackDamge × (1 + bonus)), e.g. 40 with 0.25 gives
 							// 50.
 							bullet.GetComponent<MutaneOnTouch>().DamageCaused = (int)(Character.Data.AttackDamge*(1+Character.IncreaseAttackDamgePercent));
-							bullet.GetComponent<BulletController>().Fire(Character.Data.Direction, Character.Data.KindofEnemy, transform, _vec, true, GetComponent<AiEnemyController>()._target);
+							bullet.GetComponent<BulletController>().Fire(Character.Data.Direction, Character.Data.KindofEnemy, transform, _aimPosition, true, GetComponent<AiEnemyController>()._target);
 						}
 						else
 						{
 							bullet.GetComponent<DamageOnTouch>().Character = GetComponent<Character>();
 							bullet.GetComponent<DamageOnTouch>().DamageCaused = (int)(Character.Data.AttackDamge*(1+Character.IncreaseAttackDamgePercent));
-							bullet.GetComponent<BulletController>().Fire(Character.Data.Direction, Character.Data.KindofEnemy, transform, _vec, false, GetComponent<AiEnemyController>()._target);
+							bullet.GetComponent<BulletController>().Fire(Character.Data.Direction, Character.Data.KindofEnemy, transform, _aimPosition, false, GetComponent<AiEnemyController>()._target);
 						}
 						// The damage bonus is used up by a single shot.
 						Character.IncreaseAttackDamgePercent = 0;
@@ -146,7 +146,7 @@ public class AttackControllerCharacterExtendInvisiable : AttackControllerCharact
         if (!IsAvaiableInvisible)
         {
             // Leads the target: the aim x is x − (1 + AttackTime) × speed.
-            _vec = new Vector3(x - (1 + AttackTime) * speed, y, 0);
+            _aimPosition = new Vector3(x - (1 + AttackTime) * speed, y, 0);
             _isFire = true;
             _isCreatAttackEffect = true;
             _isRun = true;
@@ -170,7 +170,7 @@ public class AttackControllerCharacterExtendInvisiable : AttackControllerCharact
             // a bullet still spawns once _time passes AttackTime. The countdown still uses the
             // attack clip's length.
             Invisiable();
-            _vec = new Vector3(x - (1 + AttackTime) * speed, y, 0);
+            _aimPosition = new Vector3(x - (1 + AttackTime) * speed, y, 0);
             _isFire = true;
             _isCreatAttackEffect = true;
             _isRun = true;

@@ -103,7 +103,7 @@ public class AttackControllerCharacterExtendWarthful : AttackControllerCharacter
                                        (1 + Character.IncreaseAttackDamgePercent));
                             bullet.GetComponent<BulletController>().Fire(Character.Data.Direction
                                 , Character.Data.KindofEnemy,
-                                this.transform, _vec, true, GetComponent<AiEnemyController>()._target);
+                                this.transform, _aimPosition, true, GetComponent<AiEnemyController>()._target);
                         }
                         else
                         {
@@ -113,7 +113,7 @@ public class AttackControllerCharacterExtendWarthful : AttackControllerCharacter
                                        (1 + Character.IncreaseAttackDamgePercent));
                             bullet.GetComponent<BulletController>().Fire(Character.Data.Direction,
                                 Character.Data.KindofEnemy,
-                                this.transform, _vec, false, GetComponent<AiEnemyController>()._target);
+                                this.transform, _aimPosition, false, GetComponent<AiEnemyController>()._target);
                         }
                         
                         
@@ -144,7 +144,7 @@ public class AttackControllerCharacterExtendWarthful : AttackControllerCharacter
         {
             // Aim point moved back by (1 + AttackTime) * speed, e.g. x 5, AttackTime 0.5, speed 2
             // gives 2.
-            _vec = new Vector3(x - ((1 + AttackTime) * speed), y, 0);
+            _aimPosition = new Vector3(x - ((1 + AttackTime) * speed), y, 0);
             _isFire = true;
             _isCreatAttackEffect = true;
             _isRun = true;
@@ -165,7 +165,7 @@ public class AttackControllerCharacterExtendWarthful : AttackControllerCharacter
         }
         else
         {
-            _vec = new Vector3(x - ((1 + AttackTime) * speed), y, 0);
+            _aimPosition = new Vector3(x - ((1 + AttackTime) * speed), y, 0);
             _isFire = true;
             _isRun = true;
             _isCreatAttackEffect = true;
