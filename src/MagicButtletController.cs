@@ -105,7 +105,7 @@ public class MagicButtletController : BulletController
         if (!IsUsingMBezier)
         {
             bez = new BezierCurves.ParametricBezier2(type);
-            bez.Control = new Vector2[] { StartPosition, (Vector2)Control, (Vector2)EndPosition };
+            bez.Control = new Vector2[] { StartPosition, Control, EndPosition };
 
             handle = Timing.CallContinuously(transform.localPosition, timeActive, delegate (Vector2 localPosition)
             {
