@@ -71,7 +71,7 @@ public class BoommController : MonoBehaviour
             Timing.CallDelayed(0.4f, () => { Destroy(gameObject); });
         }
 
-        if (!(bool) collider.gameObject.GetComponent<Character>())
+        if (!collider.gameObject.GetComponent<Character>())
         {
             return;
         }
