@@ -145,11 +145,11 @@ public class BoommController : MonoBehaviour
         {
             foreach (string item in targetLand)
             {
-                foreach (Transform go in Gamemanager.Instance.EnemyDataPosition[item])
+                foreach (Transform unit in Gamemanager.Instance.EnemyDataPosition[item])
                 {
-                    if (IsTouch(position, go.position, size))
+                    if (IsTouch(position, unit.position, size))
                     {
-                        targetList.Add(go);
+                        targetList.Add(unit);
                     }
                 }
             }
@@ -159,11 +159,11 @@ public class BoommController : MonoBehaviour
         {
             foreach (string item in targetLand)
             {
-                foreach (Transform go in Gamemanager.Instance.PlayerDataPosition[item])
+                foreach (Transform unit in Gamemanager.Instance.PlayerDataPosition[item])
                 {
-                    if (IsTouch(position, go.position, size))
+                    if (IsTouch(position, unit.position, size))
                     {
-                        targetList.Add(go);
+                        targetList.Add(unit);
                     }
                 }
             }
