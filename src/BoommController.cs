@@ -18,7 +18,7 @@ public class BoommController : MonoBehaviour
 
     [HideInInspector] public Vector3 target;
 
-    private List<Transform> attach = new List<Transform>();
+    private List<Transform> touchedOpponents = new List<Transform>();
 
     private float RangeAttack;
 
@@ -80,10 +80,10 @@ public class BoommController : MonoBehaviour
         {
             return;
         }
-        // Opposing characters that touch the bomb are recorded in attach once each.
-        if (!attach.Contains(collider.gameObject.transform))
+        // Opposing characters that touch the bomb are recorded in touchedOpponents once each.
+        if (!touchedOpponents.Contains(collider.gameObject.transform))
         {
-            attach.Add(collider.gameObject.transform);
+            touchedOpponents.Add(collider.gameObject.transform);
         }
     }
 
