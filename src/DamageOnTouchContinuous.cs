@@ -92,10 +92,10 @@ public class DamageOnTouchContinuous : DamageOnTouch
 
 
     /// <summary>
-    /// _check true gives full damage through the override. false applies the QuantityDecreases
+    /// isFullDamage true gives full damage through the override. false applies the QuantityDecreases
     /// reduction.
     /// </summary>
-    private void GetAttack(Collider2D collider,bool _check = true)
+    private void GetAttack(Collider2D collider,bool isFullDamage = true)
         {
             if (collider.GetComponent<Health>() == null)
             {
@@ -108,7 +108,7 @@ public class DamageOnTouchContinuous : DamageOnTouch
 
             if (_colliderHealth != null)
             {
-                if (_check)
+                if (isFullDamage)
                 {
                     OnCollideWithDamageable(_colliderHealth);
                 }
