@@ -64,9 +64,9 @@ public class DeathControllerCharacter : CharaterAbility {
 		if (GetComponent<OverRangerSkillController> ()) {
 			foreach (var item in GetComponent<OverRangerSkillController> ().targets) {
 				Singleton<Gamemanager>.Instance.RemoveStatus (EnemyStates.CharacterStatus.OVERRANGE, item.GetComponent<Character> ());
-				Transform a = item.Find ("OverRanger");
-				if (a != null) {
-					Destroy (a.gameObject);
+				Transform overRangerEffect = item.Find ("OverRanger");
+				if (overRangerEffect != null) {
+					Destroy (overRangerEffect.gameObject);
 				}
 			}
 		}
