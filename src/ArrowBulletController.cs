@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Moves itself along a closed-form arc each frame instead of using physics. _temp holds the launch
-/// point that every position is measured from.
+/// Moves itself along a closed-form arc each frame instead of using physics. Every position is
+/// measured from _launchPosition.
 /// </summary>
 public class ArrowBulletController : BulletController
 {
@@ -10,7 +10,7 @@ public class ArrowBulletController : BulletController
     private float _x, _y;
     private float time;
     private Vector3 _lastPosition;
-    private Vector3 _temp;
+    private Vector3 _launchPosition;
     private Vector2 _vec;
     private Transform _transform;
     private bool _isGoStraigth;
@@ -69,7 +69,7 @@ public class ArrowBulletController : BulletController
                 _offset = -1;
             }
             _lastPosition = transform.position;
-            _temp = _lastPosition;
+            _launchPosition = _lastPosition;
             _transform.rotation = Quaternion.Euler(0, 0, Mathf.Rad2Deg * _alpha);
 
             // This is the time to come back to launch height. At 45° it is 2*17*sin(π/4)/10 ≈
@@ -84,7 +84,7 @@ public class ArrowBulletController : BulletController
                 _offset = -1;
             }
             _lastPosition = transform.position;
-            _temp = _lastPosition;
+            _launchPosition = _lastPosition;
 
             _vec = target - _transform.position;
             _isGoStraigth = true;
@@ -109,11 +109,11 @@ public class ArrowBulletController : BulletController
                 return;
             }
             // The curve parameter grows by _timeToMove per real second. Position is recomputed
-            // from _temp each frame, so frame errors do not build up.
+            // from _launchPosition each frame, so frame errors do not build up.
             time += _timeToMove *  Time.deltaTime;
             _x = SpeedFly * Mathf.Cos(_alpha) * time * _offset;
             _y = (SpeedFly * Mathf.Sin(_alpha) * time) - (0.5f * G * time * time);
-            _transform.position = new Vector3(_x, _y, 0) + _temp;
+            _transform.position = new Vector3(_x, _y, 0) + _launchPosition;
             _vec = transform.position - _lastPosition;
             // Heading comes from the last frame's movement, not from the launch angle.
             _transform.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(_vec.y, _vec.x) * Mathf.Rad2Deg);
@@ -131,7 +131,7 @@ public class ArrowBulletController : BulletController
                 // Fly fire starts level: constant horizontal speed, falling from rest.
                 _x = Speed * time * _offset;
                 _y = -(0.5f * G * time * time);
-                _transform.position = new Vector3(_x, _y, 0) + _temp;
+                _transform.position = new Vector3(_x, _y, 0) + _launchPosition;
                 _vec = transform.position - _lastPosition;
                 _transform.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(_vec.y, _vec.x) * Mathf.Rad2Deg);
                 _lastPosition = _transform.position;
@@ -164,7 +164,7 @@ public class ArrowBulletController : BulletController
                 time += _timeToMove * Time.deltaTime;
                 _x = Speed * Mathf.Cos(_alpha) * time * _offset;
                 _y = (Speed * Mathf.Sin(_alpha) * time) - (0.5f * G * time * time);
-                _transform.position = new Vector3(_x, _y, 0) + _temp;
+                _transform.position = new Vector3(_x, _y, 0) + _launchPosition;
                 _vec = transform.position - _lastPosition;
                 _transform.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(_vec.y, _vec.x) * Mathf.Rad2Deg);
                 _lastPosition = _transform.position;

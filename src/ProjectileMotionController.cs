@@ -10,7 +10,7 @@ public class ProjectileMotionController : BulletController
     private float _x, _y;
     private float time;
     private Vector3 _lastPosition;
-    private Vector3 _temp;
+    private Vector3 _launchPosition;
     private Vector2 _vec;
     private Transform _transform;
     private bool _isGoStraigth;
@@ -56,7 +56,7 @@ public class ProjectileMotionController : BulletController
                 _offset = -1;
             }
             _lastPosition = transform.position;
-            _temp = _lastPosition;
+            _launchPosition = _lastPosition;
             _transform.rotation = Quaternion.Euler(0, 0, Mathf.Rad2Deg * _alpha);
 
             // 2*17*sin(0.05)/10 ≈ 0.17, the rate at which the curve parameter grows per second.
@@ -70,7 +70,7 @@ public class ProjectileMotionController : BulletController
                 _offset = -1;
             }
             _lastPosition = transform.position;
-            _temp = _lastPosition;
+            _launchPosition = _lastPosition;
 
             _vec = target - _transform.position;
             _isGoStraigth = true;
@@ -96,7 +96,7 @@ public class ProjectileMotionController : BulletController
             time += _timeToMove * Time.deltaTime;
             _x = Speed * time * _offset;
             _y = (-0.5f * G * time * time);
-            _transform.position = (new Vector3(_x, _y, 0)) + _temp;
+            _transform.position = (new Vector3(_x, _y, 0)) + _launchPosition;
             _vec = transform.position - _lastPosition;
             _transform.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(_vec.y, _vec.x) * Mathf.Rad2Deg);
             _lastPosition = _transform.position;
@@ -128,7 +128,7 @@ public class ProjectileMotionController : BulletController
                 _x = Speed * time * _offset;
                 // The fall rate is constant, so the path is a straight slanted line.
                 _y = -(G * time);
-                _transform.position = new Vector3(_x, _y, 0) + _temp;
+                _transform.position = new Vector3(_x, _y, 0) + _launchPosition;
                 _vec = transform.position - _lastPosition;
                 _transform.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(_vec.y, _vec.x) * Mathf.Rad2Deg);
                 _lastPosition = _transform.position;
@@ -159,7 +159,7 @@ public class ProjectileMotionController : BulletController
                 time += _timeToMove * Time.deltaTime;
                 _x = Speed * time * _offset;
                 _y = (-0.5f * G * time * time);
-                _transform.position = new Vector3(_x, _y, 0) + _temp;
+                _transform.position = new Vector3(_x, _y, 0) + _launchPosition;
                 _vec = transform.position - _lastPosition;
                 _transform.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(_vec.y, _vec.x) * Mathf.Rad2Deg);
                 _lastPosition = _transform.position;
