@@ -35,15 +35,15 @@ public class MovingTest : MonoBehaviour
     {
         // Speed is forced to 17 here, overriding the inspector value.
         Speed = 17;
-        // k is the longest reach on flat ground, at 45°. For example, 17² / 10 = 28.9.
-        float k = Speed * Speed / G; //Calculate the length of the projectile 
-        float b = 0;
-        if (length < k)
+        // maxDistance is the longest reach on flat ground, at 45°. For example, 17² / 10 = 28.9.
+        float maxDistance = Speed * Speed / G; //Calculate the length of the projectile 
+        float beta = 0;
+        if (length < maxDistance)
         {
             // This takes the higher of the two angles that reach length. For example, length 14.45
             // gives asin(0.5) ≈ 0.52, so α ≈ 1.31 rad (about 75°).
-            b = Pi - Mathf.Asin(length / k);
-            _alpha = b / 2f; // Calculation projectile launch angle
+            beta = Pi - Mathf.Asin(length / maxDistance);
+            _alpha = beta / 2f; // Calculation projectile launch angle
         }
         else //If the cant reach has to put to the max
         {
