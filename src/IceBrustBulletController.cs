@@ -102,7 +102,6 @@ public class IceBrustBulletController : BulletController
     /// </summary>
     public Vector2 CaculateControlPosition(Vector2 _startPosition, Vector2 _endPosition,Vector2 _offsetNotActive, CharacterData.KindOfEnemy _kindOfEnemy, Vector2 offsetLimit)
     {
-        Vector2 result = Vector2.zero;
         Vector2 midPoint = new Vector2(_endPosition.x, _startPosition.y);
         Vector2 bezireLastPoint = new Vector2(_endPosition.y, _startPosition.x);
         float min = 0;
