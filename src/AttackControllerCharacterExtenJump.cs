@@ -107,11 +107,11 @@ public class AttackControllerCharacterExtenJump : AttackControllerCharacter
                             // Bullets from units not facing Left are turned 180 degrees about Y.
                             if (Character.Data.Direction == CharacterData.MovingDirection.Left)
                             {
-                                bullet = Instantiate(Bullet, BulletPosition.position, Quaternion.identity) as GameObject;
+                                bullet = Instantiate(Bullet, BulletPosition.position, Quaternion.identity);
                             }
                             else
                             {
-                                bullet = Instantiate(Bullet, BulletPosition.position, Quaternion.Euler(0f, 180f, 0f)) as GameObject;
+                                bullet = Instantiate(Bullet, BulletPosition.position, Quaternion.Euler(0f, 180f, 0f));
                             }
                             if (bullet.tag == "Arrow")
                             {
@@ -119,13 +119,13 @@ public class AttackControllerCharacterExtenJump : AttackControllerCharacter
                                 // Damage is truncated to int. For example, 40 with a bonus of 0.25
                                 // gives 50.
                                 bullet.GetComponent<MutaneOnTouch>().DamageCaused = (int)((Character.Data.AttackDamge) * (1 + Character.IncreaseAttackDamgePercent));
-                                bullet.GetComponent<BulletController>().Fire(Character.Data.Direction, Character.Data.KindofEnemy, transform, _vec, true, GetComponent<AiEnemyController>()._target);
+                                bullet.GetComponent<BulletController>().Fire(Character.Data.Direction, Character.Data.KindofEnemy, transform, _aimPosition, true, GetComponent<AiEnemyController>()._target);
                             }
                             else
                             {
                                 bullet.GetComponent<DamageOnTouch>().Character = GetComponent<Character>();
                                 bullet.GetComponent<DamageOnTouch>().DamageCaused = (int)((Character.Data.AttackDamge) * (1 + Character.IncreaseAttackDamgePercent));
-                                bullet.GetComponent<BulletController>().Fire(Character.Data.Direction, Character.Data.KindofEnemy, transform, _vec, false, GetComponent<AiEnemyController>()._target);
+                                bullet.GetComponent<BulletController>().Fire(Character.Data.Direction, Character.Data.KindofEnemy, transform, _aimPosition, false, GetComponent<AiEnemyController>()._target);
                             }
 
                             // The damage bonus is used up by this single shot.
@@ -162,18 +162,18 @@ public class AttackControllerCharacterExtenJump : AttackControllerCharacter
 
         if (!IsAvaiableJumpAttack)
         {
-            _vec = new Vector3(x - (1 + AttackTime) * speed, y, 0);
+            _aimPosition = new Vector3(x - (1 + AttackTime) * speed, y, 0);
             _isFire = true;
             _isCreatAttackEffect = true;
             _isRun = true;
-            int sumAnimation = _animation.AnimationName.Length;
+            int animationCount = _animation.AnimationName.Length;
 
             Character.Data.State.ChangeState(EnemyStates.CharacterConditions.Attack);
             _animation.Attack();
             PlayAbilityStartSfx();
             // The timer length comes from the AttackName clip. If no name matches, the previous
             // _countdownTime stays.
-            for (int i = 0; i < sumAnimation; i++)
+            for (int i = 0; i < animationCount; i++)
             {
 
                 if (_animation.AttackName.Equals(_animation.AnimationName[i]))
@@ -186,18 +186,18 @@ public class AttackControllerCharacterExtenJump : AttackControllerCharacter
         }
         else
         {
-            _vec = new Vector3(x - (1 + AttackTime) * speed, y, 0);
+            _aimPosition = new Vector3(x - (1 + AttackTime) * speed, y, 0);
             _isFire = true;
             _isCreatAttackEffect = true;
             _isRun = true;
-            int sumAnimation = _animation.AnimationName.Length;
+            int animationCount = _animation.AnimationName.Length;
 
             Character.Data.State.ChangeState(EnemyStates.CharacterConditions.Attack);
             _animation.PlayAnimationWithName("Skill");
             PlayAbilityStartSfx(audioJumpAttack);
 
             // The timer length is the Skill clip's.
-            for (int i = 0; i < sumAnimation; i++)
+            for (int i = 0; i < animationCount; i++)
             {
 
                 if ("Skill".Equals(_animation.AnimationName[i]))

@@ -18,7 +18,7 @@ public class BoommController : MonoBehaviour
 
     [HideInInspector] public Vector3 target;
 
-    private List<Transform> attach = new List<Transform>();
+    private List<Transform> touchedOpponents = new List<Transform>();
 
     private float RangeAttack;
 
@@ -71,7 +71,7 @@ public class BoommController : MonoBehaviour
             Timing.CallDelayed(0.4f, () => { Destroy(gameObject); });
         }
 
-        if (!(bool) collider.gameObject.GetComponent<Character>())
+        if (!collider.gameObject.GetComponent<Character>())
         {
             return;
         }
@@ -80,10 +80,10 @@ public class BoommController : MonoBehaviour
         {
             return;
         }
-        // Opposing characters that touch the bomb are recorded in attach once each.
-        if (!attach.Contains(collider.gameObject.transform))
+        // Opposing characters that touch the bomb are recorded in touchedOpponents once each.
+        if (!touchedOpponents.Contains(collider.gameObject.transform))
         {
-            attach.Add(collider.gameObject.transform);
+            touchedOpponents.Add(collider.gameObject.transform);
         }
     }
 
@@ -145,11 +145,11 @@ public class BoommController : MonoBehaviour
         {
             foreach (string item in targetLand)
             {
-                foreach (Transform go in Gamemanager.Instance.EnemyDataPosition[item])
+                foreach (Transform unit in Gamemanager.Instance.EnemyDataPosition[item])
                 {
-                    if (IsTouch(position, go.position, size))
+                    if (IsTouch(position, unit.position, size))
                     {
-                        targetList.Add(go);
+                        targetList.Add(unit);
                     }
                 }
             }
@@ -159,11 +159,11 @@ public class BoommController : MonoBehaviour
         {
             foreach (string item in targetLand)
             {
-                foreach (Transform go in Gamemanager.Instance.PlayerDataPosition[item])
+                foreach (Transform unit in Gamemanager.Instance.PlayerDataPosition[item])
                 {
-                    if (IsTouch(position, go.position, size))
+                    if (IsTouch(position, unit.position, size))
                     {
-                        targetList.Add(go);
+                        targetList.Add(unit);
                     }
                 }
             }
