@@ -59,24 +59,17 @@ public class DamageOnTouchContinuous : DamageOnTouch
         {
             IsEndContinuous = true;
 
-            try
+            // Tying the handle to gameObject ends the wait if this object is destroyed.
+            CoHandle = Timing.CallDelayed(TimeBetweenAttackContinuous, () =>
             {
-                // Tying the handle to gameObject ends the wait if this object is destroyed.
-                CoHandle = Timing.CallDelayed(TimeBetweenAttackContinuous, () =>
+                // A destroyed collider compares equal to null in Unity, so no hit is dealt in
+                // that case.
+                if (collider != null)
                 {
-                    // A destroyed collider compares equal to null in Unity, so no hit is dealt in
-                    // that case.
-                    if (collider != null)
-                    {
-                        IsEndContinuous = false;
-                        GetAttack(collider, false);
-                    }
-                }, gameObject);
-            }
-            catch (Exception e)
-            {
-                throw;
-            }
+                    IsEndContinuous = false;
+                    GetAttack(collider, false);
+                }
+            }, gameObject);
 
         }
     }
