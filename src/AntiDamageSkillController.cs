@@ -37,10 +37,10 @@ public class AntiDamageSkillController : MonoBehaviour
                     _isRunning = false;
                     IsStillAnti = false;
                     t = 0;
-                    var AntiActive = transform.Find("Anti");
-                    if (AntiActive != null)
+                    var antiEffect = transform.Find("Anti");
+                    if (antiEffect != null)
                     {
-                        Destroy(AntiActive.gameObject);
+                        Destroy(antiEffect.gameObject);
                     }
                 }
 
@@ -102,15 +102,15 @@ public class AntiDamageSkillController : MonoBehaviour
             {
                 // Reflected damage is RatioDamageAnti percent of the attacker's AttackDamge, e.g.
                 // 30 on 200 gives 60. The int cast later truncates fractions.
-                float DMS = (RatioDamageAnti/100f) * collision.gameObject.GetComponent<DamageOnTouch>().Character.Data.AttackDamge;
+                float reflectedDamage = (RatioDamageAnti/100f) * collision.gameObject.GetComponent<DamageOnTouch>().Character.Data.AttackDamge;
                     // Attackers at 0 health or below take nothing.
                     if (collision.gameObject.GetComponentInParent<Character>().Data.CurrentHealth>0)
                     {
-                        collision.gameObject.GetComponentInParent<Health>().Damage((int)DMS, _kindOfEnemy,null,false);
+                        collision.gameObject.GetComponentInParent<Health>().Damage((int)reflectedDamage, _kindOfEnemy,null,false);
                        
                         if (collision.gameObject.GetComponentInParent<DamageFloatingController>())
                         {
-                            collision.gameObject.GetComponentInParent<DamageFloatingController>().CreateDamageText(DMS,_kindOfEnemy,DamageFloatingController.StateDamage.POISON);
+                            collision.gameObject.GetComponentInParent<DamageFloatingController>().CreateDamageText(reflectedDamage,_kindOfEnemy,DamageFloatingController.StateDamage.POISON);
                         }
                     }
                 
