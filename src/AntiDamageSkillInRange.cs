@@ -37,8 +37,6 @@ public class AntiDamageSkillInRange : SkillBaseController
 
     protected override List<Transform> GetListTarGet(List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
     {
-        Transform position = transform;
-       
         List<Transform> targetList = new List<Transform>();
 
         if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
@@ -50,7 +48,7 @@ public class AntiDamageSkillInRange : SkillBaseController
                     
                     // Collects opposite-side units in the listed lanes whose distance by Value is
                     // at most GetTargetListRange. The bound is inclusive.
-                    if (Value((Vector2)go.position, (Vector2)position.position ) <= GetTargetListRange)
+                    if (Value(go.position, transform.position ) <= GetTargetListRange)
                     {
                         targetList.Add(go);
                     }
@@ -65,7 +63,7 @@ public class AntiDamageSkillInRange : SkillBaseController
 
                 foreach (Transform go in Gamemanager.Instance.PlayerDataPosition[item])
                 {
-                    if ( Value((Vector2)go.position, position.position) <= GetTargetListRange)
+                    if ( Value(go.position, transform.position) <= GetTargetListRange)
                     {
                         targetList.Add(go);
                     }
