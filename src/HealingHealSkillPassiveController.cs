@@ -26,40 +26,39 @@ public class HealingHealSkillPassiveController : SkillPassiveBaseController
     /// </summary>
     public Transform GetTarget(List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
     {
-        Transform _tranform = transform;
-        List<Transform> _tempList = new List<Transform>();
+        List<Transform> candidates = new List<Transform>();
         if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
-            foreach (var _target in target)
+            foreach (var lane in target)
             {
-                foreach (Transform item in Singleton<Gamemanager>.Instance.EnemyDataPosition[_target])
+                foreach (Transform item in Singleton<Gamemanager>.Instance.EnemyDataPosition[lane])
                 {
                     if (item.gameObject.tag != "BuffSupporter" &&
                         item.gameObject.tag != StaticDatagame.TowerTag && 
                         (Value(transform.position, item.position) < MinLengthtoActive))
                     {
-                        _tempList.Add(item);
+                        candidates.Add(item);
                     }
                 }
             }
         }
         else if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
-            foreach (var _target in target)
+            foreach (var lane in target)
             {
-                foreach (Transform item in Singleton<Gamemanager>.Instance.PlayerDataPosition[_target])
+                foreach (Transform item in Singleton<Gamemanager>.Instance.PlayerDataPosition[lane])
                 {
                     if (item.gameObject.tag != "BuffSupporter" &&
                         item.gameObject.tag != StaticDatagame.TowerTag && 
                         (Value(transform.position, item.position) < MinLengthtoActive))
                     {
-                        _tempList.Add(item);
+                        candidates.Add(item);
                     }
                 }
             }
         }
 
-        if (_tempList.Count == 0)
+        if (candidates.Count == 0)
         {
             return null;
         }
@@ -67,7 +66,7 @@ public class HealingHealSkillPassiveController : SkillPassiveBaseController
         // Sorting descending and taking Last picks the smallest Value. Sorting uses local
         // positions, while the range filter above uses world positions. Among ties, the last unit
         // added wins.
-        _tempList = _tempList.OrderByDescending(foo => Value(foo.localPosition, _tranform.localPosition)).ToList();
-        return _tempList.Last();
+        candidates = candidates.OrderByDescending(unit => Value(unit.localPosition, transform.localPosition)).ToList();
+        return candidates.Last();
     }
 }
