@@ -71,7 +71,7 @@ public class KageBushinNoJutsuSKillController : MonoBehaviour
         // The count is a float, so a fraction rounds up: 2.5 runs i = 0, 1, 2 for three copies.
         for (int i = 0; i < _numberKageBushin; i++)
         {
-            Transform temp;
+            Transform copy;
             if (_kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
             {
                 Character _character = GetComponent<Character>();
@@ -80,14 +80,14 @@ public class KageBushinNoJutsuSKillController : MonoBehaviour
                 // 30% reduction gives (int)69.3 = 69. Each copy is placed Offset.x to the left,
                 // with y a random amount between tempOffsetYA and tempOffsetYB below
                 // StartPointPlayer.y.
-                temp = Singleton<Gamemanager>.Instance.CreatGameObjectKageBushin(new Vector3(transform.localPosition.x - Offset.x, Singleton<Gamemanager>.Instance.StartPointPlayer.y - UnityEngine.Random.Range(tempOffsetYA, tempOffsetYB), 0), _character.Data.IdEnemy, _character.Data.EnemyLevel, (int)(_character.Data.AttackDamge * (1 - ((float)_dameReduction / 100))), (int)(_character.Data.Health * (1 - ((float)_healthReduction / 100))), CharacterData.MovingDirection.Right, CharacterData.KindOfEnemy.Enemy);
-                SkeletonExtensions.SetColor(temp.GetComponent<SkeletonAnimation>().skeleton, colorKagebushin);
-                if (temp.GetComponent<DamageFloatingController>())
+                copy = Singleton<Gamemanager>.Instance.CreatGameObjectKageBushin(new Vector3(transform.localPosition.x - Offset.x, Singleton<Gamemanager>.Instance.StartPointPlayer.y - UnityEngine.Random.Range(tempOffsetYA, tempOffsetYB), 0), _character.Data.IdEnemy, _character.Data.EnemyLevel, (int)(_character.Data.AttackDamge * (1 - (_dameReduction / 100))), (int)(_character.Data.Health * (1 - (_healthReduction / 100))), CharacterData.MovingDirection.Right, CharacterData.KindOfEnemy.Enemy);
+                SkeletonExtensions.SetColor(copy.GetComponent<SkeletonAnimation>().skeleton, colorKagebushin);
+                if (copy.GetComponent<DamageFloatingController>())
                 {
-                    Transform _transformHUD = temp.GetComponent<DamageFloatingController>().Root.transform;
+                    Transform _transformHUD = copy.GetComponent<DamageFloatingController>().Root.transform;
                     // Exact comparison: any x scale other than 1, such as 1.2, gets a negative HUD
                     // x scale.
-                    if (temp.transform.localScale.x == 1f)
+                    if (copy.transform.localScale.x == 1f)
                     {
                         _transformHUD.localScale = new Vector3(Mathf.Abs(_transformHUD.localScale.x), _transformHUD.localScale.y, _transformHUD.localScale.z);
                     }
@@ -103,12 +103,12 @@ public class KageBushinNoJutsuSKillController : MonoBehaviour
                 Character _character = GetComponent<Character>();
                 // Player copies go Offset.x to the right and 0.2 to 0.5 above StartPointPlayer.y,
                 // not by the temp offsets.
-                temp = Singleton<Gamemanager>.Instance.CreatGameObjectKageBushin(new Vector3(transform.localPosition.x + Offset.x, Singleton<Gamemanager>.Instance.StartPointPlayer.y + UnityEngine.Random.Range(0.2f, 0.5f), 0), _character.Data.IdEnemy, _character.Data.EnemyLevel, (int)(_character.Data.AttackDamge * (1 - ((float)_dameReduction / 100))), (int)(_character.Data.Health * (1 - ((float)_healthReduction / 100))), CharacterData.MovingDirection.Left, CharacterData.KindOfEnemy.Player);
-                SkeletonExtensions.SetColor(temp.GetComponent<SkeletonAnimation>().skeleton, colorKagebushin);
-                if (temp.GetComponent<DamageFloatingController>())
+                copy = Singleton<Gamemanager>.Instance.CreatGameObjectKageBushin(new Vector3(transform.localPosition.x + Offset.x, Singleton<Gamemanager>.Instance.StartPointPlayer.y + UnityEngine.Random.Range(0.2f, 0.5f), 0), _character.Data.IdEnemy, _character.Data.EnemyLevel, (int)(_character.Data.AttackDamge * (1 - (_dameReduction / 100))), (int)(_character.Data.Health * (1 - (_healthReduction / 100))), CharacterData.MovingDirection.Left, CharacterData.KindOfEnemy.Player);
+                SkeletonExtensions.SetColor(copy.GetComponent<SkeletonAnimation>().skeleton, colorKagebushin);
+                if (copy.GetComponent<DamageFloatingController>())
                 {
-                    Transform _transformHUD = temp.GetComponent<DamageFloatingController>().Root.transform;
-                    if (temp.transform.localScale.x == 1f)
+                    Transform _transformHUD = copy.GetComponent<DamageFloatingController>().Root.transform;
+                    if (copy.transform.localScale.x == 1f)
                     {
                         _transformHUD.localScale = new Vector3(Mathf.Abs(_transformHUD.localScale.x), _transformHUD.localScale.y, _transformHUD.localScale.z);
                     }
@@ -122,7 +122,7 @@ public class KageBushinNoJutsuSKillController : MonoBehaviour
 
             // Draws copies above the caster, each later copy above the earlier one: caster order 5
             // gives 6, 7, 8.
-            temp.GetComponent<MeshRenderer>().sortingOrder = GetComponent<MeshRenderer>().sortingOrder + i + 1;
+            copy.GetComponent<MeshRenderer>().sortingOrder = GetComponent<MeshRenderer>().sortingOrder + i + 1;
 
         }
 
