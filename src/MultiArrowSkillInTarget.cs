@@ -24,7 +24,7 @@ public class MultiArrowSkillInTarget : SkillBaseController
 
     private bool IsRealyHasEffect;
     private Transform RealyTarget;
-    private Vector3 _vec;
+    private Vector3 _targetPosition;
     private CoroutineHandle handleCreateSoulArrow;
     private CoroutineHandle handle;
     public override void Active(CharacterData.KindOfEnemy kindOfEnemy)
@@ -47,7 +47,7 @@ public class MultiArrowSkillInTarget : SkillBaseController
                 // A snapshot of the target's health that the volley spends down by one AttackDamge
                 // per arrow. With 250 health and 100 damage, arrows fire at 250 and 150, then 50
                 // <= 100 ends the volley after two arrows.
-                float _tempHealth = RealyTarget.GetComponent<Character>().Data.CurrentHealth;
+                float remainingHealth = RealyTarget.GetComponent<Character>().Data.CurrentHealth;
                 // This volley keeps its own target and handle, so a newer one neither retargets it
                 // nor is stopped by it.
                 var _target = RealyTarget;
@@ -57,20 +57,20 @@ public class MultiArrowSkillInTarget : SkillBaseController
                     // Ticks every DelayBetweenTwiceArrow for DelayBetweenTwiceArrow *
                     // CountSoulArrow + 0.089 seconds. A period of 0.2 with 5 arrows runs for 1.089
                     // s, just past five periods.
-                    handleCreateSoulArrow = _handle = Timing.CallPeriodically(this.SoulArrow, DelayBetweenTwiceArrow * CountSoulArrow + 0.089f, DelayBetweenTwiceArrow, (SoulArrow) =>
+                    handleCreateSoulArrow = _handle = Timing.CallPeriodically(this.SoulArrow, DelayBetweenTwiceArrow * CountSoulArrow + 0.089f, DelayBetweenTwiceArrow, (arrowPrefab) =>
                     {
                         // Unity's null check is also true for a destroyed target, which ends the
                         // volley.
                         if (_target)
                         {
-                            if (_tempHealth <= root.Data.AttackDamge)
+                            if (remainingHealth <= root.Data.AttackDamge)
                             {
                                 Timing.KillCoroutines(_handle);
                             }
                             else
                             {
                                 CreateSoulArrow(_target);
-                                _tempHealth -= root.Data.AttackDamge;
+                                remainingHealth -= root.Data.AttackDamge;
                             }
                         }
                         else
@@ -145,7 +145,7 @@ public class MultiArrowSkillInTarget : SkillBaseController
         try
         {
             GameObject arrow;
-            _vec = _target.position;
+            _targetPosition = _target.position;
             if (root.Data.Direction == CharacterData.MovingDirection.Right)
             {
                 arrow = Instantiate(SoulArrow, BulletPosition.position, Quaternion.identity);
@@ -165,13 +165,13 @@ public class MultiArrowSkillInTarget : SkillBaseController
                 // IncreaseAttackDamgePercent is a fraction. With AttackDamge 100 and a bonus of
                 // 0.5 the arrow carries 150.
                 arrow.GetComponent<MutaneOnTouch>().DamageCaused = (int)(root.Data.AttackDamge * (1 + root.IncreaseAttackDamgePercent));
-                arrow.GetComponent<BulletController>().Fire(root.Data.Direction, root.Data.KindofEnemy, root.transform, _vec, true, _target);
+                arrow.GetComponent<BulletController>().Fire(root.Data.Direction, root.Data.KindofEnemy, root.transform, _targetPosition, true, _target);
             }
             else
             {
                 arrow.GetComponent<DamageOnTouch>().Character = root.GetComponent<Character>();
                 arrow.GetComponent<DamageOnTouch>().DamageCaused = (int)(root.Data.AttackDamge * (1 + root.IncreaseAttackDamgePercent));
-                arrow.GetComponent<BulletController>().Fire(root.Data.Direction, root.Data.KindofEnemy, root.transform, _vec, false, _target);
+                arrow.GetComponent<BulletController>().Fire(root.Data.Direction, root.Data.KindofEnemy, root.transform, _targetPosition, false, _target);
             }
             // The bonus is spent on the first arrow, so later arrows of the same volley deal base
             // damage.
@@ -193,19 +193,18 @@ public class MultiArrowSkillInTarget : SkillBaseController
     /// </summary>
     protected override Transform GetTarget(List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
     {
-        Transform _tranform = transform;
         List<Transform> targets = new List<Transform>();
         if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
-            foreach (string item in target)
+            foreach (string lane in target)
             {
-                foreach (var item1 in Singleton<Gamemanager>.Instance.EnemyDataPosition[item])
+                foreach (var unit in Singleton<Gamemanager>.Instance.EnemyDataPosition[lane])
                 {
-                    if (Value(transform.position, item1.position) < GetTargetListRange)
+                    if (Value(transform.position, unit.position) < GetTargetListRange)
                     {
-                        if (item1.gameObject != root.gameObject && item1.gameObject.tag != StaticDatagame.TowerTag)
+                        if (unit.gameObject != root.gameObject && unit.gameObject.tag != StaticDatagame.TowerTag)
                         {
-                            targets.Add(item1);
+                            targets.Add(unit);
                         }
                     }
                 }
@@ -213,13 +212,13 @@ public class MultiArrowSkillInTarget : SkillBaseController
         }
         else if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
-            foreach (string item in target)
+            foreach (string lane in target)
             {
-                foreach (var item1 in Singleton<Gamemanager>.Instance.PlayerDataPosition[item])
+                foreach (var unit in Singleton<Gamemanager>.Instance.PlayerDataPosition[lane])
                 {
-                    if (Value(transform.position, item1.position) < GetTargetListRange && item1.gameObject.tag != StaticDatagame.TowerTag && item1.gameObject != root.gameObject)
+                    if (Value(transform.position, unit.position) < GetTargetListRange && unit.gameObject.tag != StaticDatagame.TowerTag && unit.gameObject != root.gameObject)
                     {
-                        targets.Add(item1);
+                        targets.Add(unit);
                     }
                 }
             }
@@ -229,22 +228,22 @@ public class MultiArrowSkillInTarget : SkillBaseController
         {
             return null;
         }
-        targets = targets.OrderByDescending(foo => Value(foo.localPosition, _tranform.localPosition)).ToList();
-        List<Transform> _newList = new List<Transform>();
+        targets = targets.OrderByDescending(unit => Value(unit.localPosition, transform.localPosition)).ToList();
+        List<Transform> others = new List<Transform>();
         foreach(var item in targets)
         {
             // Leaving out the current target means the pick is always a different unit. Null is
             // returned when it is the only one in range.
             if(item != RealyTarget)
             {
-                _newList.Add(item);
+                others.Add(item);
             }
         }
-        if(_newList.Count == 0)
+        if(others.Count == 0)
         {
             return null;
         }
-        int id = UnityEngine.Random.Range(0, _newList.Count);
-        return _newList[id];
+        int index = UnityEngine.Random.Range(0, others.Count);
+        return others[index];
     }
 }
