@@ -57,18 +57,18 @@ public class NecromancerSkillInTarget : SkillBaseController
                 case PositionSpawnNecromancer.CurentPosition:
                     SpawnNecromacer(this.offsetCreateNecromancer);
                     break;
-                // SpawnNecromacer spawns at the start point itself, vec, not beside this unit.
+                // SpawnNecromacer spawns at the start point itself, startPoint, not beside this unit.
                 case PositionSpawnNecromancer.Tower:
-                    Vector3 vec;
+                    Vector3 startPoint;
                     if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
                     {
-                        vec = Singleton<Gamemanager>.Instance.StartPointEnemy;
+                        startPoint = Singleton<Gamemanager>.Instance.StartPointEnemy;
                     }
                     else
                     {
-                        vec = Singleton<Gamemanager>.Instance.StartPointPlayer;
+                        startPoint = Singleton<Gamemanager>.Instance.StartPointPlayer;
                     }
-                    SpawnNecromacer(vec);
+                    SpawnNecromacer(startPoint);
                     break;
             }
             if (audioClip != null)
@@ -116,9 +116,9 @@ public class NecromancerSkillInTarget : SkillBaseController
         {
             // Helpers take the root's level, direction and side. Beside this unit, _offset is added
             // to its position; at the start point, _offset is that point.
-            Transform go = Singleton<Gamemanager>.Instance.CreateGameObjectNecromancer((positionSpawn == PositionSpawnNecromancer.Tower ? Vector3.zero : transform.position) + _offset, idEnemyToloadData, root.Data.EnemyLevel, root.Data.Direction, root.Data.KindofEnemy);
-            go.GetComponent<NecromancerSkillController>().InitData(typeAttack);
-            ListNecromancer.Add(go.transform);
+            Transform helper = Singleton<Gamemanager>.Instance.CreateGameObjectNecromancer((positionSpawn == PositionSpawnNecromancer.Tower ? Vector3.zero : transform.position) + _offset, idEnemyToloadData, root.Data.EnemyLevel, root.Data.Direction, root.Data.KindofEnemy);
+            helper.GetComponent<NecromancerSkillController>().InitData(typeAttack);
+            ListNecromancer.Add(helper.transform);
         });
     }
 
