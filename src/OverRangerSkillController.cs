@@ -57,14 +57,14 @@ public class OverRangerSkillController : MonoBehaviour
     IEnumerator<float> CheckTarget(float timeDelay)
     {
         IsDoneCheck = true;
-        List<Transform> temp = GetListTarGet(StaticDatagame.Target, this.GetComponent<Character>().Data.KindofEnemy);
-        // AddRange leaves in temp only the units not already in targets, so each unit gets its
+        List<Transform> found = GetListTarGet(StaticDatagame.Target, this.GetComponent<Character>().Data.KindofEnemy);
+        // AddRange leaves in found only the units not already in targets, so each unit gets its
         // status and effect once.
-        AddRange(ref targets, ref temp);
-        if (temp.Count > 0)
+        AddRange(ref targets, ref found);
+        if (found.Count > 0)
         {
 
-            foreach (var item in temp)
+            foreach (var item in found)
             {
                 if (item)
                 {
@@ -84,32 +84,31 @@ public class OverRangerSkillController : MonoBehaviour
 
     protected List<Transform> GetListTarGet(List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
     {
-        Transform _temp = transform;
         List<Transform> returnList = new List<Transform>();
         if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
-            foreach (string item in target)
+            foreach (string lane in target)
             {
-                foreach (var item1 in Singleton<Gamemanager>.Instance.EnemyDataPosition[item])
+                foreach (var unit in Singleton<Gamemanager>.Instance.EnemyDataPosition[lane])
                 {
                     // A non-null Bullet marks a ranged unit. Every listed unit must carry
                     // AttackControllerCharacter.
-                    if ((Value(item1.position, _temp.position) <= RangeActiveSkill) && item1.gameObject.tag != StaticDatagame.TowerTag && item1.GetComponent<AttackControllerCharacter>().Bullet != null)
+                    if ((Value(unit.position, transform.position) <= RangeActiveSkill) && unit.gameObject.tag != StaticDatagame.TowerTag && unit.GetComponent<AttackControllerCharacter>().Bullet != null)
                     {
-                        returnList.Add(item1);
+                        returnList.Add(unit);
                     }
                 }
             }
         }
         else if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
-            foreach (string item in target)
+            foreach (string lane in target)
             {
-                foreach (var item1 in Singleton<Gamemanager>.Instance.PlayerDataPosition[item])
+                foreach (var unit in Singleton<Gamemanager>.Instance.PlayerDataPosition[lane])
                 {
-                    if (Value(item1.position, _temp.position) <= RangeActiveSkill && item1.gameObject.tag != StaticDatagame.TowerTag && item1.GetComponent<AttackControllerCharacter>().Bullet != null)
+                    if (Value(unit.position, transform.position) <= RangeActiveSkill && unit.gameObject.tag != StaticDatagame.TowerTag && unit.GetComponent<AttackControllerCharacter>().Bullet != null)
                     {
-                        returnList.Add(item1);
+                        returnList.Add(unit);
                     }
                 }
             }
