@@ -51,28 +51,28 @@ public class PoisonOnDeadSkillController : MonoBehaviour
                 Singleton<SoundManager>.Instance.PlaySound(audioClip, transform.position);
             }
             // The target list is built once, so visuals and poison go to the same units.
-            List<Transform> _tempList = GetListTarGet(StaticDatagame.GroundName, kindOfEnemy);
+            List<Transform> targets = GetListTarGet(StaticDatagame.GroundName, kindOfEnemy);
             if (Effect != null)
             {
                 if (kindOfEnemy.Equals(CharacterData.KindOfEnemy.Player))
                 {
-                    foreach (Transform _targetObject in _tempList)
+                    foreach (Transform target in targets)
                     {
 
                         try
                         {
                             Timing.CallDelayed(DelayTimeActiveEffect, () =>
                             {
-                                GameObject _instanEffect =
-                                    Instantiate(Effect, _targetObject.GetComponent<HealthBar>().HealthBarOffset + OffSetVector,
+                                GameObject effect =
+                                    Instantiate(Effect, target.GetComponent<HealthBar>().HealthBarOffset + OffSetVector,
                                         Quaternion.identity);
                                 // With worldPositionStays false, HealthBarOffset + OffSetVector
                                 // acts as a local offset on the target. Player uses
                                 // HealthBarOffset; other sides use HealthBarOffsetEnemy.
-                                _instanEffect.transform.SetParent(_targetObject, false);
+                                effect.transform.SetParent(target, false);
                                 Timing.CallDelayed(ActiveTime - 0.1f, () =>
                                 {
-                                    Destroy(_instanEffect);
+                                    Destroy(effect);
 
                                 });
                             });
@@ -87,20 +87,20 @@ public class PoisonOnDeadSkillController : MonoBehaviour
                 }
                 else
                 {
-                    foreach (Transform _targetObject in _tempList)
+                    foreach (Transform target in targets)
                     {
 
                         try
                         {
                             Timing.CallDelayed(DelayTimeActiveEffect, () =>
                             {
-                                GameObject _instanEffect =
-                                    Instantiate(Effect, _targetObject.GetComponent<HealthBar>().HealthBarOffsetEnemy + OffSetVector,
+                                GameObject effect =
+                                    Instantiate(Effect, target.GetComponent<HealthBar>().HealthBarOffsetEnemy + OffSetVector,
                                         Quaternion.Euler(0f, 0f, 0f));
-                                _instanEffect.transform.SetParent(_targetObject, false);
+                                effect.transform.SetParent(target, false);
                                 Timing.CallDelayed(ActiveTime - 0.1f, () =>
                                 {
-                                    Destroy(_instanEffect);
+                                    Destroy(effect);
 
                                 });
                             });
@@ -114,11 +114,11 @@ public class PoisonOnDeadSkillController : MonoBehaviour
 
             try
             {
-                foreach (Transform _targetObject in _tempList)
+                foreach (Transform target in targets)
                 {
                     // With AttackDamge 80 and DamagePoison 25, each tick deals 20, every
                     // TimeBetweenTwicePoison seconds for ActiveTime.
-                    _targetObject.GetComponent<PoisonSkillController>().Active(ActiveTime, GetComponent<Character>().Data.AttackDamge * (DamagePoison / 100f), kindOfEnemy,
+                    target.GetComponent<PoisonSkillController>().Active(ActiveTime, GetComponent<Character>().Data.AttackDamge * (DamagePoison / 100f), kindOfEnemy,
                         TimeBetweenTwicePoison);
                 }
                 // IsPoisoned clears after ActiveTime, matching how long the poison runs.
@@ -142,8 +142,7 @@ public class PoisonOnDeadSkillController : MonoBehaviour
     /// </summary>
     protected List<Transform> GetListTarGet(string targetName, CharacterData.KindOfEnemy kindOfEnemy)
     {
-        Transform _tranform = transform;
-        List<Transform> _tempList = new List<Transform>();
+        List<Transform> targets = new List<Transform>();
         if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
             foreach (Transform item in Singleton<Gamemanager>.Instance.EnemyDataPosition[targetName])
@@ -152,7 +151,7 @@ public class PoisonOnDeadSkillController : MonoBehaviour
                 {
                     if (item.GetComponent<Character>().Data.CurrentHealth > 0)
                     {
-                        _tempList.Add(item);
+                        targets.Add(item);
                     }
 
                 }
@@ -166,21 +165,21 @@ public class PoisonOnDeadSkillController : MonoBehaviour
                 {
                     if (item.GetComponent<Character>().Data.CurrentHealth > 0)
                     {
-                        _tempList.Add(item);
+                        targets.Add(item);
                     }
 
                 }
             }
         }
 
-        return _tempList;
+        return targets;
     }
 
     /// <summary>
-    /// Distance in the XY plane only; the casts to Vector2 drop z.
+    /// Distance in the XY plane only; the conversions to Vector2 drop z.
     /// </summary>
     private float Value(Vector2 target, Vector2 position)
     {
-        return ((target - (Vector2)position).magnitude);
+        return (target - position).magnitude;
     }
 }
