@@ -49,10 +49,10 @@ public class PoisonSkillController : MonoBehaviour
         // Clear the old effect and tick schedule before taking the new values.
         if (_isRunning)
         {
-            Transform t = transform.Find("Poison");
-            if (t != null)
+            Transform poison = transform.Find("Poison");
+            if (poison != null)
             {
-                Destroy(t.gameObject);
+                Destroy(poison.gameObject);
             }
             StopInvokeRepeating();
         }
