@@ -29,7 +29,7 @@ public class PoisonSkillInRange : SkillBaseController
         }
         // Fires on every TimetoActiveSkill-th call. For example, ActiveSkillPercent 30 gives 100 /
         // 30 = 3.33, truncated to 3.
-        TimetoActiveSkill = (int)((100.0f / ActiveSkillPercent));
+        TimetoActiveSkill = (int)(100.0f / ActiveSkillPercent);
         t = t % TimetoActiveSkill + 1;
         if (t == TimetoActiveSkill && UltiGenerics.RandomMinTwice(PoisonRateActive))
         {
@@ -85,7 +85,7 @@ public class PoisonSkillInRange : SkillBaseController
                             // before ActiveTime has passed since spawning.
                             Timing.CallDelayed(DelayTimeActiveEffect, () =>
                             {
-                                var go = Instantiate(SkillEffectOnTarget, target.gameObject.GetComponent<HealthBar>().HealthBarOffset + target.position + OffSetVectorOnTarget, Quaternion.identity) as GameObject;
+                                var go = Instantiate(SkillEffectOnTarget, target.gameObject.GetComponent<HealthBar>().HealthBarOffset + target.position + OffSetVectorOnTarget, Quaternion.identity);
                                 go.transform.SetParent(target, true);
                                 go.name = "Poison";
                                 Timing.CallDelayed(ActiveTime - 0.1f, () =>
@@ -98,7 +98,7 @@ public class PoisonSkillInRange : SkillBaseController
                         {
                             Timing.CallDelayed(DelayTimeActiveEffect, () =>
                             {
-                                var go = Instantiate(SkillEffectOnTarget, target.position + target.gameObject.GetComponent<HealthBar>().HealthBarOffset + OffSetVectorOnTarget, Quaternion.Euler(0, 180, 0)) as GameObject;
+                                var go = Instantiate(SkillEffectOnTarget, target.position + target.gameObject.GetComponent<HealthBar>().HealthBarOffset + OffSetVectorOnTarget, Quaternion.Euler(0, 180, 0));
                                 go.transform.SetParent(target, true);
                                 go.name = "Poison";
                                 Timing.CallDelayed(ActiveTime - 0.1f, () =>
@@ -119,17 +119,16 @@ public class PoisonSkillInRange : SkillBaseController
     /// </summary>
     protected override System.Collections.Generic.List<Transform> GetListTarGet(System.Collections.Generic.List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
     {
-        Transform _tranform = this.transform;
         System.Collections.Generic.List<Transform> listTransform = new System.Collections.Generic.List<Transform>();
         if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
-            foreach (var _target in target)
+            foreach (var lane in target)
             {
-                foreach (var _target_location in Gamemanager.Instance.EnemyDataPosition[_target])
+                foreach (var unit in Gamemanager.Instance.EnemyDataPosition[lane])
                 {
-                    if (Value(_target_location.position, _tranform.position) <= GetTargetListRange)
+                    if (Value(unit.position, transform.position) <= GetTargetListRange)
                     {
-                        listTransform.Add(_target_location);
+                        listTransform.Add(unit);
 
                     }
                 }
@@ -137,14 +136,14 @@ public class PoisonSkillInRange : SkillBaseController
         }
         else if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
-            foreach (var _target in target)
+            foreach (var lane in target)
             {
 
-                foreach (var _target_location in Gamemanager.Instance.PlayerDataPosition[_target])
+                foreach (var unit in Gamemanager.Instance.PlayerDataPosition[lane])
                 {
-                    if (Value(_target_location.position, _tranform.position) <= GetTargetListRange)
+                    if (Value(unit.position, transform.position) <= GetTargetListRange)
                     {
-                        listTransform.Add(_target_location);
+                        listTransform.Add(unit);
 
                     }
                 }
