@@ -28,16 +28,14 @@ public class PoisonSkillInTarget : SkillBaseController
             return;
         }
         // For example, ActiveSkillPercent 25 gives 100 / 25 = 4, so every fourth call can fire.
-        TimetoActiveSkill = (int)((100.0f / ActiveSkillPercent));
+        TimetoActiveSkill = (int)(100.0f / ActiveSkillPercent);
         t = t % TimetoActiveSkill + 1;
         if (t == TimetoActiveSkill && UltiGenerics.RandomMinTwice(PoisonRateActive))
         {
             t = 0;
             damage = CaculateDamagePoison();
-            // The local Target shadows the field; this.Target holds the keys looked up in the
-            // position registries.
-            var Target = GetTarget(this.Target, kindOfEnemy);
-            if (Target != null)
+            var target = GetTarget(Target, kindOfEnemy);
+            if (target != null)
             {
                 if (audioClip != null)
                 {
@@ -59,12 +57,12 @@ public class PoisonSkillInTarget : SkillBaseController
                 if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
                 {
 
-                    Target.gameObject.GetComponent<PoisonSkillController>().Active(ActiveTime, damage, CharacterData.KindOfEnemy.Enemy, TimeBettwenTwicePoison);
+                    target.gameObject.GetComponent<PoisonSkillController>().Active(ActiveTime, damage, CharacterData.KindOfEnemy.Enemy, TimeBettwenTwicePoison);
                 }
                 else
                 {
 
-                    Target.gameObject.GetComponent<PoisonSkillController>().Active(ActiveTime, damage, CharacterData.KindOfEnemy.Player, TimeBettwenTwicePoison);
+                    target.gameObject.GetComponent<PoisonSkillController>().Active(ActiveTime, damage, CharacterData.KindOfEnemy.Player, TimeBettwenTwicePoison);
                 }
                 if (SkillEffectOnTarget != null)
                 {
@@ -74,8 +72,8 @@ public class PoisonSkillInTarget : SkillBaseController
                         // "Poison" lets PoisonSkillController remove it if the status ends early.
                         Timing.CallDelayed(DelayTimeActiveEffect, () =>
                         {
-                            var go = Instantiate(SkillEffectOnTarget, Target.gameObject.GetComponent<HealthBar>().HealthBarOffset + Target.position, Quaternion.identity) as GameObject;
-                            go.transform.SetParent(Target, true);
+                            var go = Instantiate(SkillEffectOnTarget, target.gameObject.GetComponent<HealthBar>().HealthBarOffset + target.position, Quaternion.identity);
+                            go.transform.SetParent(target, true);
                             go.name = "Poison";
                             Timing.CallDelayed(ActiveTime - 0.1f, () =>
                             {
@@ -87,8 +85,8 @@ public class PoisonSkillInTarget : SkillBaseController
                     {
                         Timing.CallDelayed(DelayTimeActiveEffect, () =>
                         {
-                            var go = Instantiate(SkillEffectOnTarget, Target.position + Target.gameObject.GetComponent<HealthBar>().HealthBarOffset, Quaternion.Euler(0, 180, 0)) as GameObject;
-                            go.transform.SetParent(Target, true);
+                            var go = Instantiate(SkillEffectOnTarget, target.position + target.gameObject.GetComponent<HealthBar>().HealthBarOffset, Quaternion.Euler(0, 180, 0));
+                            go.transform.SetParent(target, true);
                             go.name = "Poison";
                             Timing.CallDelayed(ActiveTime - 0.1f, () =>
                             {
@@ -117,31 +115,30 @@ public class PoisonSkillInTarget : SkillBaseController
     /// </summary>
     protected override Transform GetTarget(System.Collections.Generic.List<string> target,CharacterData.KindOfEnemy kindOfEnemy)
     {
-        Transform _tranform = this.transform;
         System.Collections.Generic.List<Transform> listTransform = new System.Collections.Generic.List<Transform>();
         if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
-            foreach (var _target in target)
+            foreach (var lane in target)
             {
-                foreach (var _target_location in Gamemanager.Instance.EnemyDataPosition[_target])
+                foreach (var unit in Gamemanager.Instance.EnemyDataPosition[lane])
                 {
-					if (Value(_target_location.position, _tranform.position) <= GetTargetListRange)
+					if (Value(unit.position, transform.position) <= GetTargetListRange)
                     {                        
-                        listTransform.Add(_target_location);                  
+                        listTransform.Add(unit);                  
                     }
                 }
             }
         }
         else if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
-            foreach (var _target in target)
+            foreach (var lane in target)
             {
 
-                foreach (var _target_location in Gamemanager.Instance.PlayerDataPosition[_target])
+                foreach (var unit in Gamemanager.Instance.PlayerDataPosition[lane])
                 {
-					if (Value(_target_location.position, _tranform.position) <= GetTargetListRange)
+					if (Value(unit.position, transform.position) <= GetTargetListRange)
                     {
-                        listTransform.Add(_target_location);
+                        listTransform.Add(unit);
                     }
                 }
             }
@@ -152,7 +149,7 @@ public class PoisonSkillInTarget : SkillBaseController
         }
         // Sorting in descending order and taking Last yields the smallest distance. The ordering
         // uses world position, as the range test does.
-        listTransform = listTransform.OrderByDescending(foo => Value(foo.position, _tranform.position)).ToList();
+        listTransform = listTransform.OrderByDescending(unit => Value(unit.position, transform.position)).ToList();
 		return listTransform.Last<Transform>();
     }
 }
