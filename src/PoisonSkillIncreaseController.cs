@@ -59,14 +59,14 @@ public class PoisonSkillIncreaseController : MonoBehaviour
                     {
                         Timing.CallDelayed(DelayTimeActiveEffect, () =>
                         {
-                            GameObject _instanEffect =
+                            GameObject effect =
                                 Instantiate(Effect, transform.position + OffSetVector,
                                     Quaternion.identity);
-                            _instanEffect.transform.SetParent(transform, true);
+                            effect.transform.SetParent(transform, true);
                             // The effect is removed ActiveTime - 0.1 s after its delayed spawn.
                             Timing.CallDelayed(ActiveTime - 0.1f, () =>
                             {
-                                Destroy(_instanEffect);
+                                Destroy(effect);
                             });
                         });
                     }
@@ -82,13 +82,13 @@ public class PoisonSkillIncreaseController : MonoBehaviour
                     {
                         Timing.CallDelayed(DelayTimeActiveEffect, () =>
                         {
-                            GameObject _instanEffect =
+                            GameObject effect =
                                 Instantiate(Effect, transform.position + OffSetVector,
                                     Quaternion.Euler(0f, 0f, 0f));
-                            _instanEffect.transform.SetParent(transform, true);
+                            effect.transform.SetParent(transform, true);
                             Timing.CallDelayed(ActiveTime - 0.1f, () =>
                             {
-                                Destroy(_instanEffect);
+                                Destroy(effect);
                             });
                         });
                     }
@@ -105,19 +105,19 @@ public class PoisonSkillIncreaseController : MonoBehaviour
             GetComponent<Character>().Data.AttackDamge = (int)(_temp * (DamageIncrease / 100f));
             try
             {
-                float _timeDelayCallDelayed = 0f;
+                float restoreDelay = 0f;
                 // The restore waits for the duration of the animation named AttackName. If no name
                 // matches, the delay stays 0.
                 for (int i = 0; i < GetComponent<AnimationController>().AnimationDuration.Length; i++)
                 {
                     if (GetComponent<AnimationController>().AttackName.Equals(GetComponent<AnimationController>().AnimationName[i]))
                     {
-                        _timeDelayCallDelayed = GetComponent<AnimationController>().AnimationDuration[i];
+                        restoreDelay = GetComponent<AnimationController>().AnimationDuration[i];
                         break;
                     }
                 }
 
-                Timing.CallDelayed(_timeDelayCallDelayed, () =>
+                Timing.CallDelayed(restoreDelay, () =>
                 {
                     GetComponent<Character>().Data.AttackDamge = _temp;
                     IsCritical = false;
