@@ -45,10 +45,10 @@ public class PowerfulSkillController : MonoBehaviour
                 // stats early.
                 if (!Gamemanager.Instance.CheckStatus(EnemyStates.CharacterStatus.POWERFUL, GetComponent<Character>()))
                 {
-                    Transform t = transform.Find("powerful");
-                    if (t != null)
+                    Transform effect = transform.Find("powerful");
+                    if (effect != null)
                     {
-                        Destroy(t.gameObject);
+                        Destroy(effect.gameObject);
                     }
                     ResetDataEndPowerful();
                 }
@@ -88,10 +88,10 @@ public class PowerfulSkillController : MonoBehaviour
     {
         if (_isRunning)
         {
-            Transform t = transform.Find("powerful");
-            if (t != null)
+            Transform effect = transform.Find("powerful");
+            if (effect != null)
             {
-                Destroy(t.gameObject);
+                Destroy(effect.gameObject);
             }
             // The buff running ends here: its raised stats go back before the new one's flags replace its own.
             ResetDataEndPowerful();
