@@ -36,7 +36,7 @@ public class PowerfulSkillInRange : SkillBaseController
             return;
         }
         // For example, ActiveSkillPercent 50 gives 100 / 50 = 2, so every second call can fire.
-        TimetoActiveSkill = (int)((100.0f / ActiveSkillPercent));
+        TimetoActiveSkill = (int)(100.0f / ActiveSkillPercent);
         t = t % TimetoActiveSkill + 1;
         if (t == TimetoActiveSkill && UltiGenerics.RandomMinTwice(RateActiveSkill))
         {
@@ -58,7 +58,7 @@ public class PowerfulSkillInRange : SkillBaseController
                         // destroyed 0.1 s before ActiveTime has passed since spawning.
                         Timing.CallDelayed(DelayTimeActiveEffect, () =>
                         {
-                            var go = Instantiate(SkillEffect, transform.position + OffSetVector, Quaternion.identity) as GameObject;
+                            var go = Instantiate(SkillEffect, transform.position + OffSetVector, Quaternion.identity);
                             go.name = "powerful";
                             go.transform.SetParent(root.transform, true);
                             Timing.CallDelayed(ActiveTime - 0.1f, () =>
@@ -71,7 +71,7 @@ public class PowerfulSkillInRange : SkillBaseController
                     {
                         Timing.CallDelayed(DelayTimeActiveEffect, () =>
                         {
-                            var go = Instantiate(SkillEffect, transform.position + OffSetVector, Quaternion.Euler(0, 180, 0)) as GameObject;
+                            var go = Instantiate(SkillEffect, transform.position + OffSetVector, Quaternion.Euler(0, 180, 0));
                             go.name = "powerful";
                             go.transform.SetParent(root.transform, true);
                             Timing.CallDelayed(ActiveTime - 0.1f, () =>
@@ -92,7 +92,7 @@ public class PowerfulSkillInRange : SkillBaseController
                         {
                             Timing.CallDelayed(DelayTimeActiveEffect, () =>
                             {
-                                var go = Instantiate(SkillEffectOnTarget, target.GetComponent<HealthBar>().HealthBarOffset + target.position, Quaternion.identity) as GameObject;
+                                var go = Instantiate(SkillEffectOnTarget, target.GetComponent<HealthBar>().HealthBarOffset + target.position, Quaternion.identity);
                                 go.name = "powerful";
                                 go.transform.SetParent(target, true);
                                 Timing.CallDelayed(ActiveTime - 0.1f, () =>
@@ -106,7 +106,7 @@ public class PowerfulSkillInRange : SkillBaseController
                         {
                             Timing.CallDelayed(DelayTimeActiveEffect, () =>
                             {
-                                var go = Instantiate(SkillEffectOnTarget, target.position + target.GetComponent<HealthBar>().HealthBarOffset, Quaternion.Euler(0, 180, 0)) as GameObject;
+                                var go = Instantiate(SkillEffectOnTarget, target.position + target.GetComponent<HealthBar>().HealthBarOffset, Quaternion.Euler(0, 180, 0));
                                 go.name = "powerful";
                                 go.transform.SetParent(target, true);
                                 Timing.CallDelayed(ActiveTime - 0.1f, () =>
@@ -128,19 +128,18 @@ public class PowerfulSkillInRange : SkillBaseController
     /// </summary>
     protected override System.Collections.Generic.List<Transform> GetListTarGet(System.Collections.Generic.List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
     {
-        Transform _tranform = this.transform;
         System.Collections.Generic.List<Transform> listTransform = new System.Collections.Generic.List<Transform>();
 
         if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
 
-            foreach (var _target in target)
+            foreach (var lane in target)
             {
-                foreach (var _target_location in Gamemanager.Instance.EnemyDataPosition[_target])
+                foreach (var unit in Gamemanager.Instance.EnemyDataPosition[lane])
                 {
-                    if ((Value(_target_location.position, _tranform.position) < GetTargetListRange) && _target_location.gameObject.tag != StaticDatagame.TowerTag)
+                    if ((Value(unit.position, transform.position) < GetTargetListRange) && unit.gameObject.tag != StaticDatagame.TowerTag)
                     {
-                        listTransform.Add(_target_location);
+                        listTransform.Add(unit);
 
                     }
                 }
@@ -148,14 +147,14 @@ public class PowerfulSkillInRange : SkillBaseController
         }
         else if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
-            foreach (var _target in target)
+            foreach (var lane in target)
             {
 
-                foreach (var _target_location in Gamemanager.Instance.PlayerDataPosition[_target])
+                foreach (var unit in Gamemanager.Instance.PlayerDataPosition[lane])
                 {
-                    if ((Value(_target_location.position, _tranform.position) < GetTargetListRange) && _target_location.gameObject.tag != StaticDatagame.TowerTag)
+                    if ((Value(unit.position, transform.position) < GetTargetListRange) && unit.gameObject.tag != StaticDatagame.TowerTag)
                     {
-                        listTransform.Add(_target_location);
+                        listTransform.Add(unit);
 
                     }
                 }
