@@ -34,14 +34,13 @@ public class PowerfulSkillInTarget : SkillBaseController
         {
             return;
         }
-        TimetoActiveSkill = (int)((100.0f / ActiveSkillPercent));
+        TimetoActiveSkill = (int)(100.0f / ActiveSkillPercent);
         t = t % TimetoActiveSkill + 1;
         if (t == TimetoActiveSkill && UltiGenerics.RandomMinTwice(RateActiveSkill))
         {
             t = 0;
-            // The local Target shadows the field; this.Target holds the registry keys.
-            var Target = GetTarget(this.Target, kindOfEnemy);
-            if (Target != null)
+            var target = GetTarget(Target, kindOfEnemy);
+            if (target != null)
             {
                 if (audioClip != null)
                 {
@@ -59,7 +58,7 @@ public class PowerfulSkillInTarget : SkillBaseController
                         Instantiate(SkillEffect, transform.position + OffSetVector, Quaternion.Euler(0, 180, 0));
                     }
                 }
-                Target.gameObject.GetComponent<PowerfulSkillController>().Active(ActiveTime, IncreaseDamageRate, kindOfEnemy, IncreaseMoveSpeed, IncreaseAttackSpeed, isIncreaseDame, isIncreaseMoveSpeed, isincreaseAttackSpeed, isDecreaseCooldownAttackSpeed, DecreaseCooldown);
+                target.gameObject.GetComponent<PowerfulSkillController>().Active(ActiveTime, IncreaseDamageRate, kindOfEnemy, IncreaseMoveSpeed, IncreaseAttackSpeed, isIncreaseDame, isIncreaseMoveSpeed, isincreaseAttackSpeed, isDecreaseCooldownAttackSpeed, DecreaseCooldown);
                 if (SkillEffectOnTarget != null)
                 {
                     if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
@@ -70,9 +69,9 @@ public class PowerfulSkillInTarget : SkillBaseController
                         // status is cleared early.
                         Timing.CallDelayed(DelayTimeActiveEffect, () =>
                         {
-                            var go = Instantiate(SkillEffectOnTarget, Target.GetComponent<HealthBar>().HealthBarOffset + Target.position + OffSetVectorOnTarget, Quaternion.identity) as GameObject;
+                            var go = Instantiate(SkillEffectOnTarget, target.GetComponent<HealthBar>().HealthBarOffset + target.position + OffSetVectorOnTarget, Quaternion.identity);
                             go.name = "powerful";
-                            go.transform.SetParent(Target, true);
+                            go.transform.SetParent(target, true);
                         });
                     }
                     else
@@ -80,9 +79,9 @@ public class PowerfulSkillInTarget : SkillBaseController
 
                         Timing.CallDelayed(DelayTimeActiveEffect, () =>
                         {
-                            var go = Instantiate(SkillEffectOnTarget, Target.position + Target.GetComponent<HealthBar>().HealthBarOffset + OffSetVectorOnTarget, Quaternion.Euler(0, 180, 0)) as GameObject;
+                            var go = Instantiate(SkillEffectOnTarget, target.position + target.GetComponent<HealthBar>().HealthBarOffset + OffSetVectorOnTarget, Quaternion.Euler(0, 180, 0));
                             go.name = "powerful";
-                            go.transform.SetParent(Target, true);
+                            go.transform.SetParent(target, true);
                         });                        
                     }
                 }
@@ -91,22 +90,21 @@ public class PowerfulSkillInTarget : SkillBaseController
     }
     protected override Transform GetTarget(System.Collections.Generic.List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
     {
-        Transform _tranform = this.transform;
         System.Collections.Generic.List<Transform> listTransform = new System.Collections.Generic.List<Transform>();
 
         if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
 
-            foreach (var _target in target)
+            foreach (var lane in target)
             {
-                foreach (var _target_location in Gamemanager.Instance.EnemyDataPosition[_target])
+                foreach (var unit in Gamemanager.Instance.EnemyDataPosition[lane])
                 {
-					float length = Value (transform.position, _target_location.position);
+					float distance = Value (transform.position, unit.position);
 					// Excluding root keeps the caster from buffing itself.
-					bool conditionCheck = (length < MinLengthtoActive) && (_target_location != root.transform);
-                    if (conditionCheck && _target_location.gameObject.tag != StaticDatagame.TowerTag)
+					bool isOtherInRange = (distance < MinLengthtoActive) && (unit != root.transform);
+                    if (isOtherInRange && unit.gameObject.tag != StaticDatagame.TowerTag)
                     {
-                        listTransform.Add(_target_location);
+                        listTransform.Add(unit);
 
                     }
                 }
@@ -114,16 +112,16 @@ public class PowerfulSkillInTarget : SkillBaseController
         }
         else if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
-            foreach (var _target in target)
+            foreach (var lane in target)
             {
 
-                foreach (var _target_location in Gamemanager.Instance.PlayerDataPosition[_target])
+                foreach (var unit in Gamemanager.Instance.PlayerDataPosition[lane])
                 {
-					float length = Value (transform.position, _target_location.position);
-					bool conditionCheck = (length < MinLengthtoActive) && (_target_location != root.transform);
-					if (conditionCheck && _target_location.gameObject.tag != StaticDatagame.TowerTag)
+					float distance = Value (transform.position, unit.position);
+					bool isOtherInRange = (distance < MinLengthtoActive) && (unit != root.transform);
+					if (isOtherInRange && unit.gameObject.tag != StaticDatagame.TowerTag)
                     {
-                        listTransform.Add(_target_location);
+                        listTransform.Add(unit);
 
                     }
                 }
@@ -133,10 +131,10 @@ public class PowerfulSkillInTarget : SkillBaseController
         {
             return null;
         }
-        listTransform = listTransform.OrderByDescending(foo => Value(foo.localPosition, _tranform.localPosition)).ToList();
+        listTransform = listTransform.OrderByDescending(unit => Value(unit.localPosition, transform.localPosition)).ToList();
         // The int overload of Random.Range excludes its max, so the index stays within 0 to
         // Count-1. The empty check above guarantees Count is at least 1.
-        int random = Random.Range(0, listTransform.Count);
-        return listTransform[random];
+        int index = Random.Range(0, listTransform.Count);
+        return listTransform[index];
     }
 }
