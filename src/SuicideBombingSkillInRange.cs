@@ -128,19 +128,18 @@ public class SuicideBombingSkillInRange : SkillBaseController
     
     protected override List<Transform> GetListTarGet(List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
     {
-        Transform position = transform;
         List<Transform> targetList = new List<Transform>();
 
         if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
             // Only the "Ground" lane is searched, whatever Target holds. The range test is strict,
             // unlike the inclusive one in AntiDamageSkillInRange.
-            foreach (Transform go in Gamemanager.Instance.EnemyDataPosition["Ground"])
+            foreach (Transform unit in Gamemanager.Instance.EnemyDataPosition["Ground"])
             {
                     
-                if (Value(go.position, position.position) < GetTargetListRange)
+                if (Value(unit.position, transform.position) < GetTargetListRange)
                 {
-                    targetList.Add(go);
+                    targetList.Add(unit);
                 }
             }
             
@@ -150,11 +149,11 @@ public class SuicideBombingSkillInRange : SkillBaseController
         }
         else if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
-            foreach (Transform go in Gamemanager.Instance.PlayerDataPosition["Ground"])
+            foreach (Transform unit in Gamemanager.Instance.PlayerDataPosition["Ground"])
             {
-                if (Value(go.position, position.position) < GetTargetListRange)
+                if (Value(unit.position, transform.position) < GetTargetListRange)
                 {
-                    targetList.Add(go);
+                    targetList.Add(unit);
                 }
             }
             return targetList;
