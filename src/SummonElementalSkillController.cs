@@ -118,18 +118,18 @@ public class SummonElementalSkillController : MonoBehaviour
             }
             else
             {
-                Transform newenimal = Gamemanager.Instance.CreatGameObjectKageBushin(spawnPosition, idSummon, level, damage, health, direction, kindOfEnemy);
+                Transform elemental = Gamemanager.Instance.CreatGameObjectKageBushin(spawnPosition, idSummon, level, damage, health, direction, kindOfEnemy);
                 // The spawned object must carry a SubSummonElementalController. Root points it
                 // back at the summoner's Character.
-                newenimal.GetComponent<SubSummonElementalController>().Root = Root;
-                Elementals1.Add(newenimal);
+                elemental.GetComponent<SubSummonElementalController>().Root = Root;
+                Elementals1.Add(elemental);
             }
         }
         else
         {
-            Transform newenimal = Gamemanager.Instance.CreatGameObjectKageBushin(spawnPosition, idSummon, level, damage, health, direction, kindOfEnemy);
-            newenimal.GetComponent<SubSummonElementalController>().Root = Root;
-            Elementals1.Add(newenimal);
+            Transform elemental = Gamemanager.Instance.CreatGameObjectKageBushin(spawnPosition, idSummon, level, damage, health, direction, kindOfEnemy);
+            elemental.GetComponent<SubSummonElementalController>().Root = Root;
+            Elementals1.Add(elemental);
         }
 
 
