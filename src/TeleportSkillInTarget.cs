@@ -152,34 +152,33 @@ public class TeleportSkillInTarget : SkillBaseController
     /// </summary>
     protected override Transform GetTarget(List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
     {
-        Transform _tranform = transform;
-        List<Transform> ListObject = new List<Transform>();
+        List<Transform> candidates = new List<Transform>();
         if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
-            foreach (var item in target)
+            foreach (var lane in target)
             {
                 // Every name in target must be a key of EnemyDataPosition, or the indexer throws
                 // KeyNotFoundException.
-                foreach (var inventory in Gamemanager.Instance.EnemyDataPosition[item])
+                foreach (var unit in Gamemanager.Instance.EnemyDataPosition[lane])
                 {
-                    float Distance = Value(inventory.position, _tranform.position);
-                    if (Distance <= GetTargetListRange)
+                    float distance = Value(unit.position, transform.position);
+                    if (distance <= GetTargetListRange)
                     {
-                        ListObject.Add(inventory);
+                        candidates.Add(unit);
                     }
                 }
             }
         }
         else if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
-            foreach (var item in target)
+            foreach (var lane in target)
             {
-                foreach (var inventory in Gamemanager.Instance.PlayerDataPosition[item])
+                foreach (var unit in Gamemanager.Instance.PlayerDataPosition[lane])
                 {
-                    float Distance = Value(inventory.position, _tranform.position);
-                    if (Distance <= GetTargetListRange)
+                    float distance = Value(unit.position, transform.position);
+                    if (distance <= GetTargetListRange)
                     {
-                        ListObject.Add(inventory);
+                        candidates.Add(unit);
                     }
                 }
             }
@@ -188,7 +187,7 @@ public class TeleportSkillInTarget : SkillBaseController
       
 
 
-        if (ListObject.Count == 0)
+        if (candidates.Count == 0)
         {
             return null;
         }
@@ -196,8 +195,8 @@ public class TeleportSkillInTarget : SkillBaseController
         {
 
             // Sorting descending and taking Last yields the entry with the smallest Value.
-            ListObject = ListObject.OrderByDescending(foo => Value(foo.position, _tranform.position)).ToList();
-            return ListObject.Last();
+            candidates = candidates.OrderByDescending(unit => Value(unit.position, transform.position)).ToList();
+            return candidates.Last();
         }
     }
     
