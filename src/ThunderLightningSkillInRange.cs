@@ -151,49 +151,48 @@ public class ThunderLightningSkillInRange : SkillBaseController
     /// </summary>
     protected override Transform GetTarget(List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
     {
-        Transform _tranform = transform;
-        List<Transform> ListObject = new List<Transform>();
+        List<Transform> candidates = new List<Transform>();
         if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
-            foreach (var item in target)
+            foreach (var lane in target)
             {
                 // Every name in target must be a key of the position dictionary, or the lookup
                 // throws.
-                foreach (var inventory in Gamemanager.Instance.EnemyDataPosition[item])
+                foreach (var unit in Gamemanager.Instance.EnemyDataPosition[lane])
                 {
-                    float Distance = Value(inventory.position, _tranform.position);
-                    if (Distance <= GetTargetListRange)
+                    float distance = Value(unit.position, transform.position);
+                    if (distance <= GetTargetListRange)
                     {
-                        ListObject.Add(inventory);
+                        candidates.Add(unit);
                     }
                 }
             }
         }
         else if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
-            foreach (var item in target)
+            foreach (var lane in target)
             {
-                foreach (var inventory in Gamemanager.Instance.PlayerDataPosition[item])
+                foreach (var unit in Gamemanager.Instance.PlayerDataPosition[lane])
                 {
-                    float Distance = Value(inventory.position, _tranform.position);
-                    if (Distance <= GetTargetListRange)
+                    float distance = Value(unit.position, transform.position);
+                    if (distance <= GetTargetListRange)
                     {
-                        ListObject.Add(inventory);
+                        candidates.Add(unit);
                     }
                 }
             }
         }
-        if (ListObject.Count == 0)
+        if (candidates.Count == 0)
         {
             return null;
         }
         else
         {
 
-            ListObject = ListObject.OrderByDescending(foo => Value(foo.position, _tranform.position)).ToList();
+            candidates = candidates.OrderByDescending(unit => Value(unit.position, transform.position)).ToList();
             // target2 is recomputed on every search from the nearest unit and the same list.
-            target2 = UltiGenerics.GetTransformDiffirent(ListObject.Last(),ListObject);
-            return ListObject.Last();
+            target2 = UltiGenerics.GetTransformDiffirent(candidates.Last(),candidates);
+            return candidates.Last();
         }
     }
 
