@@ -15,7 +15,7 @@ public class ThunderMagicLight : BaseSpell
     private BoxCollider2D Box;
     [Header("")]
     public float CoefficientTimeEndAttack;
-    private List<Transform> attach = new List<Transform>();
+    private List<Transform> touched = new List<Transform>();
     private SkeletonAnimation _animation;
     private MEC.CoroutineHandle CoHandle;
 
@@ -62,9 +62,9 @@ public class ThunderMagicLight : BaseSpell
         if (KindOfEnemy == other.gameObject.GetComponent<Character>().Data.KindofEnemy)
             return;
 
-        if (!attach.Contains(other.gameObject.transform))
+        if (!touched.Contains(other.gameObject.transform))
         {
-            attach.Add(other.gameObject.transform);
+            touched.Add(other.gameObject.transform);
         }
     }
     void Update()
