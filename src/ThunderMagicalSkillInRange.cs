@@ -51,43 +51,42 @@ public class ThunderMagicalSkillInRange : SkillBaseController
     }
     protected override Transform GetTarget(List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
     {
-        Transform _tranform = transform;
-        List<Transform> _PlayerDataTemp = new List<Transform>();
+        List<Transform> candidates = new List<Transform>();
         if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
-            foreach (var item in target)
+            foreach (var lane in target)
             {
-                foreach (var item1 in Gamemanager.Instance.EnemyDataPosition[item])
+                foreach (var unit in Gamemanager.Instance.EnemyDataPosition[lane])
                 {
-                    if (Value(item1.position, _tranform.position) <= GetTargetListRange)
+                    if (Value(unit.position, transform.position) <= GetTargetListRange)
                     {
-                        _PlayerDataTemp.Add(item1);
+                        candidates.Add(unit);
                     }
                 }
             }
         }
         else if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
-            foreach (var item in target)
+            foreach (var lane in target)
             {
-                foreach (var item1 in Gamemanager.Instance.PlayerDataPosition[item])
+                foreach (var unit in Gamemanager.Instance.PlayerDataPosition[lane])
                 {
-                    if (Value(item1.position, _tranform.position) <= GetTargetListRange)
+                    if (Value(unit.position, transform.position) <= GetTargetListRange)
                     {
-                        _PlayerDataTemp.Add(item1);
+                        candidates.Add(unit);
                     }
                 }
             }
         }
 
         // No foe in range returns null, and Active then does nothing.
-        if (_PlayerDataTemp.Count == 0)
+        if (candidates.Count == 0)
         {
             return null;
         }
         // Sorted farthest first, so Last() is the nearest candidate.
-        _PlayerDataTemp = _PlayerDataTemp.OrderByDescending(foo => Value(foo.position, _tranform.position)).ToList();
-        return _PlayerDataTemp.Last();
+        candidates = candidates.OrderByDescending(unit => Value(unit.position, transform.position)).ToList();
+        return candidates.Last();
     }
     protected IEnumerator<float> CreateThunderLight()
     {
