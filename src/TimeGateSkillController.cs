@@ -23,9 +23,9 @@ public class TimeGateSkillController : MonoBehaviour
                 // child effect is removed here.
                 if (!Gamemanager.Instance.CheckStatus(EnemyStates.CharacterStatus.TIMEGATE, GetComponent<Character>()))
                 {
-                    Transform transformOrb = transform.Find("TimeGate");
-                    if (transformOrb != null)
-                        Destroy(transformOrb.gameObject);
+                    Transform gateEffect = transform.Find("TimeGate");
+                    if (gateEffect != null)
+                        Destroy(gateEffect.gameObject);
                     _isRunning = false;
                     t = 0;
                     Gamemanager.Instance.RealseAgainCharacter(transform, _kindOfEnemy);
@@ -58,9 +58,9 @@ public class TimeGateSkillController : MonoBehaviour
         // from the first activation.
         if (_isRunning)
         {
-            Transform transformOrb = transform.Find("TimeGate");
-            if (transformOrb != null)
-                Destroy(transformOrb.gameObject);
+            Transform gateEffect = transform.Find("TimeGate");
+            if (gateEffect != null)
+                Destroy(gateEffect.gameObject);
         }
         _isRunning = true;
         _activeTime = activeTime;
