@@ -98,13 +98,13 @@ public class TimeGateSkillInTarget : SkillBaseController
                 }
                 if (SkillEffectOnTarget != null)
                 {
-                    Vector3 _tempOfffset = Vector3.zero;
+                    Vector3 effectOffset = Vector3.zero;
                     switch (effectFollow)
                     {
                         case EffectFollow.HealthBar:
                             // Requires a HealthBar on the target; the Transform option keeps a
                             // zero offset.
-                            _tempOfffset = target.GetComponent<HealthBar>().HealthBarOffset;
+                            effectOffset = target.GetComponent<HealthBar>().HealthBarOffset;
                             break;
                         case EffectFollow.Transform:
 
@@ -117,7 +117,7 @@ public class TimeGateSkillInTarget : SkillBaseController
                         Timing.CallDelayed(DelayTimeActiveEffect, () =>
                         {
                             // target is read when the delay ends, not when the skill fired.
-                            GameObject go = Instantiate(SkillEffectOnTarget, _tempOfffset + target.position, Quaternion.identity);
+                            GameObject go = Instantiate(SkillEffectOnTarget, effectOffset + target.position, Quaternion.identity);
                             go.transform.SetParent(target, true);
                             // TimeGateSkillController finds this child by this exact name to
                             // remove it on early end or re-activation.
@@ -134,7 +134,7 @@ public class TimeGateSkillInTarget : SkillBaseController
                     {
                         Timing.CallDelayed(DelayTimeActiveEffect, () =>
                         {
-                            GameObject go = Instantiate(SkillEffectOnTarget, target.position + _tempOfffset, Quaternion.Euler(0, 180, 0));
+                            GameObject go = Instantiate(SkillEffectOnTarget, target.position + effectOffset, Quaternion.Euler(0, 180, 0));
                             go.transform.SetParent(target, true);
                             go.name = "TimeGate";
                             Timing.CallDelayed(ActiveTime - 0.1f, () =>
@@ -149,30 +149,29 @@ public class TimeGateSkillInTarget : SkillBaseController
     }
     protected override Transform GetTarget(List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
     {
-        Transform _tranform = transform;
-        List<Transform> _PlayerDataTemp = new List<Transform>();
+        List<Transform> candidates = new List<Transform>();
         if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
-            foreach (var item in target)
+            foreach (var lane in target)
             {
-                foreach (var item1 in Gamemanager.Instance.EnemyDataPosition[item])
+                foreach (var unit in Gamemanager.Instance.EnemyDataPosition[lane])
                 {
-                    if (Value(item1.position, _tranform.position) <= GetTargetListRange && item1.gameObject.tag != StaticDatagame.TowerTag)
+                    if (Value(unit.position, transform.position) <= GetTargetListRange && unit.gameObject.tag != StaticDatagame.TowerTag)
                     {
-                        _PlayerDataTemp.Add(item1);
+                        candidates.Add(unit);
                     }
                 }
             }
         }
         else if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
-            foreach (var item in target)
+            foreach (var lane in target)
             {
-                foreach (var item1 in Gamemanager.Instance.PlayerDataPosition[item])
+                foreach (var unit in Gamemanager.Instance.PlayerDataPosition[lane])
                 {
-                    if (Value(item1.position, _tranform.position) <= GetTargetListRange && item1.gameObject.tag != StaticDatagame.TowerTag)
+                    if (Value(unit.position, transform.position) <= GetTargetListRange && unit.gameObject.tag != StaticDatagame.TowerTag)
                     {
-                        _PlayerDataTemp.Add(item1);
+                        candidates.Add(unit);
                     }
                 }
             }
@@ -180,17 +179,17 @@ public class TimeGateSkillInTarget : SkillBaseController
         // Towers are left out, as they cannot be sent back. Excludes the caster's current attack
         // target, so this mode picks a different foe. If that target was the only one in range,
         // the result is null.
-        if (UltiGenerics.ExistInList(ref root.GetComponent<AiEnemyController>()._target, ref _PlayerDataTemp))
+        if (UltiGenerics.ExistInList(ref root.GetComponent<AiEnemyController>()._target, ref candidates))
         {
-            _PlayerDataTemp.Remove(root.GetComponent<AiEnemyController>()._target);
+            candidates.Remove(root.GetComponent<AiEnemyController>()._target);
         }
 
-        if (_PlayerDataTemp.Count == 0)
+        if (candidates.Count == 0)
         {
             return null;
         }
         // Sorted farthest first, so Last() is the nearest.
-        _PlayerDataTemp = _PlayerDataTemp.OrderByDescending(foo => Value(foo.position, _tranform.position)).ToList();
-        return _PlayerDataTemp.Last();
+        candidates = candidates.OrderByDescending(unit => Value(unit.position, transform.position)).ToList();
+        return candidates.Last();
     }
 }
