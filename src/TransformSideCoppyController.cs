@@ -138,11 +138,11 @@ public class TransformSideCoppyController : MonoBehaviour
                     GetComponent<HealthBar>().HideHeathBar();
                     // The local position is saved before the move, and CoppyCharacter applies it
                     // as the copy's world position.
-                    Vector3 _temp = transform.localPosition;
+                    Vector3 savedPosition = transform.localPosition;
                     transform.position = new Vector3(0, 0, 0);
                     // Picks a random opposing ground unit, skipping those tagged as towers.
-                    Transform _prefabTransform = UltiGenerics.GetRandomItemInListExcept(Gamemanager.Instance.PlayerDataPosition[StaticDatagame.GroundName], StaticDatagame.TowerTag);
-                    CharacterCoppy.CoppyCharacter(_temp, _prefabTransform.GetComponent<Character>().Data.IdEnemy,
+                    Transform copied = UltiGenerics.GetRandomItemInListExcept(Gamemanager.Instance.PlayerDataPosition[StaticDatagame.GroundName], StaticDatagame.TowerTag);
+                    CharacterCoppy.CoppyCharacter(savedPosition, copied.GetComponent<Character>().Data.IdEnemy,
                      Root.Data.EnemyLevel,
                      LimitLevelCoppyCardCommon,
                      LimitLevelCoppyCardRare,
@@ -174,10 +174,10 @@ public class TransformSideCoppyController : MonoBehaviour
                 {
                     transform.GetChild(1).gameObject.SetActive(false);
                     GetComponent<HealthBar>().HideHeathBar();
-                    Vector3 _temp = transform.localPosition;
+                    Vector3 savedPosition = transform.localPosition;
                     transform.position = new Vector3(0, 0, 0);
-                    Transform _prefabTransform = UltiGenerics.GetRandomItemInListExcept(Gamemanager.Instance.EnemyDataPosition[StaticDatagame.GroundName], StaticDatagame.TowerTag);
-                    CharacterCoppy.CoppyCharacter(_temp, _prefabTransform.GetComponent<Character>().Data.IdEnemy,
+                    Transform copied = UltiGenerics.GetRandomItemInListExcept(Gamemanager.Instance.EnemyDataPosition[StaticDatagame.GroundName], StaticDatagame.TowerTag);
+                    CharacterCoppy.CoppyCharacter(savedPosition, copied.GetComponent<Character>().Data.IdEnemy,
                      Root.Data.EnemyLevel,
                      LimitLevelCoppyCardCommon,
                      LimitLevelCoppyCardRare,
@@ -212,9 +212,9 @@ public class TransformSideCoppyController : MonoBehaviour
             if (comp as TransformSideCoppyController)
                 continue;
 
-            var anims = comp as Behaviour;
-            if (anims)
-                anims.enabled = value;
+            var behaviour = comp as Behaviour;
+            if (behaviour)
+                behaviour.enabled = value;
         }
     }
     /// <summary>
