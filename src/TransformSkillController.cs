@@ -28,10 +28,10 @@ public class TransformSkillController : MonoBehaviour
                 // "transformshape" along with the shape.
                 if (!Gamemanager.Instance.CheckStatus(EnemyStates.CharacterStatus.TRANSFORMSHAPE, GetComponent<Character>()))
                 {
-                    Transform findTranfrsome = transform.Find("transformshape");
-                    if (findTranfrsome != null)
+                    Transform shapeEffect = transform.Find("transformshape");
+                    if (shapeEffect != null)
                     {
-                        Destroy(findTranfrsome.gameObject);
+                        Destroy(shapeEffect.gameObject);
                     }
                     
                     ObjectShapeTransform.SetActive(false);
