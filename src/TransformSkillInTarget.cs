@@ -112,43 +112,42 @@ public class TransformSkillInTarget : SkillBaseController
     /// </summary>
     protected override Transform GetTarget(List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
     {
-        Transform _tranform = transform;
-        List<Transform> datas = new List<Transform>();
+        List<Transform> candidates = new List<Transform>();
         if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
-            foreach (string index in target)
+            foreach (string lane in target)
             {
-                foreach (var item in Gamemanager.Instance.EnemyDataPosition[index])
+                foreach (var unit in Gamemanager.Instance.EnemyDataPosition[lane])
                 {
-                    if (Value(item.position, _tranform.position) <= GetTargetListRange)
+                    if (Value(unit.position, transform.position) <= GetTargetListRange)
                     {
-                        datas.Add(item);
+                        candidates.Add(unit);
                     }
                 }
             }
         }
         else if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
-            foreach (string index in target)
+            foreach (string lane in target)
             {
-                foreach (var item in Gamemanager.Instance.PlayerDataPosition[index])
+                foreach (var unit in Gamemanager.Instance.PlayerDataPosition[lane])
                 {
-                    if (Value(item.position, _tranform.position) <= GetTargetListRange)
+                    if (Value(unit.position, transform.position) <= GetTargetListRange)
                     {
-                        datas.Add(item);
+                        candidates.Add(unit);
                     }
                 }
             }
         }
 
-        if (datas.Count == 0)
+        if (candidates.Count == 0)
         {
             return null;
         }
         // Sorted farthest first, so Last() is the nearest. The sort uses world position, as the
         // range check above does.
-        datas = datas.OrderByDescending((Transform foo) => Value(foo.position, _tranform.position)).ToList();
-        return datas.Last();
+        candidates = candidates.OrderByDescending((Transform unit) => Value(unit.position, transform.position)).ToList();
+        return candidates.Last();
 
     }
 }
