@@ -140,17 +140,16 @@ public class WinterIcecreamSkillInRange : SkillBaseController
     /// </summary>
     protected override List<Transform> GetListTarGet(List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
     {
-        Transform _charTransform = transform;
-        List<Transform> _listFoo = new List<Transform>();
+        List<Transform> inRange = new List<Transform>();
         if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
-            foreach (string b in target)
+            foreach (string lane in target)
             {
-                foreach (Transform i in Singleton<Gamemanager>.Instance.EnemyDataPosition[b])
+                foreach (Transform unit in Singleton<Gamemanager>.Instance.EnemyDataPosition[lane])
                 {
-                    if (Value(i.position, _charTransform.position) <= GetTargetListRange)
+                    if (Value(unit.position, transform.position) <= GetTargetListRange)
                     {
-                        _listFoo.Add(i);
+                        inRange.Add(unit);
                     }
 
                 }
@@ -158,13 +157,13 @@ public class WinterIcecreamSkillInRange : SkillBaseController
         }
         else if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
-            foreach (string b in target)
+            foreach (string lane in target)
             {
-                foreach (Transform i in Singleton<Gamemanager>.Instance.PlayerDataPosition[b])
+                foreach (Transform unit in Singleton<Gamemanager>.Instance.PlayerDataPosition[lane])
                 {
-                    if (Value(i.position, _charTransform.position) <= GetTargetListRange)
+                    if (Value(unit.position, transform.position) <= GetTargetListRange)
                     {
-                        _listFoo.Add(i);
+                        inRange.Add(unit);
 
                     }
 
@@ -172,6 +171,6 @@ public class WinterIcecreamSkillInRange : SkillBaseController
             }
         }
         // Never null. Empty when nothing is in range or kindOfEnemy is neither value.
-        return _listFoo;
+        return inRange;
     }
 }
