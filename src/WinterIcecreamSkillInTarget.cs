@@ -70,7 +70,7 @@ public class WinterIcecreamSkillInTarget : SkillBaseController
                     }
                     // Local health estimate, read once. Only root's attack damage per tick lowers
                     // it, not what the crystals actually deal.
-                    var _tempHealth = target.GetComponent<Character>().Data.CurrentHealth;
+                    var remainingHealth = target.GetComponent<Character>().Data.CurrentHealth;
                     // This run keeps its own target and handle, so a newer activation neither
                     // retargets it nor is stopped by it.
                     var _target = target;
@@ -86,13 +86,13 @@ public class WinterIcecreamSkillInTarget : SkillBaseController
                         {
                             _target.gameObject.GetComponent<WinterIcreCreamSkillController>().Active(ActiveTime, kindOfEnemy, iceCrystal, TimeDelayCreateCrystal, offsetCreateCrystal, root);
 
-                            if (_tempHealth <= root.Data.AttackDamge)
+                            if (remainingHealth <= root.Data.AttackDamge)
                             {
                                 Timing.KillCoroutines(_handle);
                             }
                             else
                             {
-                                _tempHealth -= root.Data.AttackDamge;
+                                remainingHealth -= root.Data.AttackDamge;
                             }
                         }
                         else
@@ -150,18 +150,17 @@ public class WinterIcecreamSkillInTarget : SkillBaseController
     /// </summary>
     protected override Transform GetTarget(List<string> target, CharacterData.KindOfEnemy kindOfEnemy)
     {
-        Transform _tranform = transform;
-        List<Transform> _list = new List<Transform>();
-        List<Transform> _listFoo = new List<Transform>();
+        List<Transform> candidates = new List<Transform>();
+        List<Transform> sorted = new List<Transform>();
         if (kindOfEnemy == CharacterData.KindOfEnemy.Player)
         {
-            foreach (string b in target)
+            foreach (string lane in target)
             {
-                foreach (Transform i in Singleton<Gamemanager>.Instance.EnemyDataPosition[b])
+                foreach (Transform unit in Singleton<Gamemanager>.Instance.EnemyDataPosition[lane])
                 {
-                    if (Value(i.position, _tranform.position) <= GetTargetListRange)
+                    if (Value(unit.position, transform.position) <= GetTargetListRange)
                     {
-                        _list.Add(i);
+                        candidates.Add(unit);
                     }
 
                 }
@@ -169,27 +168,27 @@ public class WinterIcecreamSkillInTarget : SkillBaseController
         }
         else if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
-            foreach (string b in target)
+            foreach (string lane in target)
             {
-                foreach (Transform i in Singleton<Gamemanager>.Instance.PlayerDataPosition[b])
+                foreach (Transform unit in Singleton<Gamemanager>.Instance.PlayerDataPosition[lane])
                 {
-                    if (Value(i.position, _tranform.position) <= GetTargetListRange)
+                    if (Value(unit.position, transform.position) <= GetTargetListRange)
                     {
-                        _list.Add(i);
+                        candidates.Add(unit);
                     }
 
                 }
             }
         }
-        if (_list.Count == 0)
+        if (candidates.Count == 0)
         {
             return null;
         }
         else
         {
             // OrderByDescending is stable, so among equal distances the one found last wins.
-            _listFoo = _list.OrderByDescending(foo => Value(foo.position, _tranform.position)).ToList();
-            return _listFoo.Last();
+            sorted = candidates.OrderByDescending(unit => Value(unit.position, transform.position)).ToList();
+            return sorted.Last();
         }
     }
 
