@@ -53,19 +53,19 @@ public class WinterIcreCreamSkillController : MonoBehaviour
                 // Enemy casters use the offset as given and face 180°, while player casters mirror
                 // offset.x. The crystal spawns at root, not at this target, and root needs
                 // AiEnemyController.
-                var _iceCrystalCreate = Instantiate(_iceCrystal, root.transform.localPosition + new Vector3(offset.x, offset.y, offset.z), Quaternion.Euler(0, 180, 0));
-                _iceCrystalCreate.name = ("crystal");
-                _iceCrystalCreate.GetComponent<DamageOnTouch>().Character = root;
-                _iceCrystalCreate.GetComponent<DamageOnTouch>().DamageCaused = (int)root.Data.AttackDamge;
-                _iceCrystalCreate.GetComponent<BulletController>().Fire(root.Data.Direction, root.Data.KindofEnemy, transform, Vector3.zero, false, root.GetComponent<AiEnemyController>()._target);
+                var crystal = Instantiate(_iceCrystal, root.transform.localPosition + new Vector3(offset.x, offset.y, offset.z), Quaternion.Euler(0, 180, 0));
+                crystal.name = ("crystal");
+                crystal.GetComponent<DamageOnTouch>().Character = root;
+                crystal.GetComponent<DamageOnTouch>().DamageCaused = (int)root.Data.AttackDamge;
+                crystal.GetComponent<BulletController>().Fire(root.Data.Direction, root.Data.KindofEnemy, transform, Vector3.zero, false, root.GetComponent<AiEnemyController>()._target);
             }
             else
             {
-                var _iceCrystalCreate = Instantiate(_iceCrystal, root.transform.localPosition + new Vector3(-offset.x, offset.y, offset.z), Quaternion.identity);
-                _iceCrystalCreate.name = ("crystal");
-                _iceCrystalCreate.GetComponent<DamageOnTouch>().Character = root;
-                _iceCrystalCreate.GetComponent<DamageOnTouch>().DamageCaused = (int)root.Data.AttackDamge;
-                _iceCrystalCreate.GetComponent<BulletController>().Fire(root.Data.Direction, root.Data.KindofEnemy, transform, Vector3.zero, false, root.GetComponent<AiEnemyController>()._target);
+                var crystal = Instantiate(_iceCrystal, root.transform.localPosition + new Vector3(-offset.x, offset.y, offset.z), Quaternion.identity);
+                crystal.name = ("crystal");
+                crystal.GetComponent<DamageOnTouch>().Character = root;
+                crystal.GetComponent<DamageOnTouch>().DamageCaused = (int)root.Data.AttackDamge;
+                crystal.GetComponent<BulletController>().Fire(root.Data.Direction, root.Data.KindofEnemy, transform, Vector3.zero, false, root.GetComponent<AiEnemyController>()._target);
             }
         });
     }
