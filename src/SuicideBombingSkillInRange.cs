@@ -134,7 +134,7 @@ public class SuicideBombingSkillInRange : SkillBaseController
         {
             // Only the "Ground" lane is searched, whatever Target holds. The range test is strict,
             // unlike the inclusive one in AntiDamageSkillInRange.
-            foreach (Transform unit in Gamemanager.Instance.EnemyDataPosition["Ground"])
+            foreach (Transform unit in Gamemanager.Instance.EnemyDataPosition[StaticDatagame.GroundName])
             {
                     
                 if (Value(unit.position, transform.position) < GetTargetListRange)
@@ -149,7 +149,7 @@ public class SuicideBombingSkillInRange : SkillBaseController
         }
         else if (kindOfEnemy == CharacterData.KindOfEnemy.Enemy)
         {
-            foreach (Transform unit in Gamemanager.Instance.PlayerDataPosition["Ground"])
+            foreach (Transform unit in Gamemanager.Instance.PlayerDataPosition[StaticDatagame.GroundName])
             {
                 if (Value(unit.position, transform.position) < GetTargetListRange)
                 {
