@@ -84,11 +84,11 @@ public class MutaneOnTouch : MonoBehaviour
     private void GetAttack(Collider2D collider)
     {
         // BoxAttack colliders and units whose CharacterLand is "Fly" are never affected.
-        if (collider.gameObject.tag == "BoxAttack")
+        if (collider.gameObject.tag == StaticDatagame.BoxAttackTag)
         {
             return;
         }
-        if (collider.GetComponent<Character>() && collider.gameObject.GetComponent<Character>().Data.CharacterLand == "Fly")
+        if (collider.GetComponent<Character>() && collider.gameObject.GetComponent<Character>().Data.CharacterLand == StaticDatagame.FlyName)
         {
             return;
         }
@@ -104,7 +104,7 @@ public class MutaneOnTouch : MonoBehaviour
         if (_colliderHealth != null)
         {
             // Towers are always damaged and never converted.
-            if (collider.gameObject.tag == "Tower")
+            if (collider.gameObject.tag == StaticDatagame.TowerTag)
             {
                 OnCollideWithDamageable(_colliderHealth);
             }
