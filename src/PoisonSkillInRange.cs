@@ -59,7 +59,7 @@ public class PoisonSkillInRange : SkillBaseController
                 foreach (var target in listTarget)
                 {
                     // A Tower takes no poison; the targets after it in the list still do.
-                    if (target.gameObject.tag == "Tower")
+                    if (target.gameObject.tag == StaticDatagame.TowerTag)
                     {
                         continue;
                     }
